@@ -1,0 +1,58 @@
+using UnityEngine;
+using System.Collections.Generic;
+public class AutoWear : MonoBehaviour {
+
+	public string [] BoneNames; // Exported so that bone names are easily displayed in the Unity editor
+	
+	// Use this for initialization
+	void Start () {
+		
+	}
+	
+	// Update is called once per frame
+	bool bWeard = false;
+	void Update () {
+		// Waits until the object has a parent, then runs once: bWeard is set even when there is no
+		// SkinnedMeshRenderer.
+		if ( !bWeard && BoneNames.Length > 0 && transform.parent != null)
+		{
+			SkinnedMeshRenderer SSM =  renderer as SkinnedMeshRenderer;
+			if ( SSM != null )
+			{
+				List<Transform> newBones = new List<Transform>();
+				for (int i = 0; i < BoneNames.Length;i++)
+				{
+					Transform bone = FindBone(transform.parent , BoneNames[i]);
+					// Unmatched names are skipped, so the bone array can be shorter than
+					// BoneNames.
+					if (bone != null)
+					{
+						newBones.Add(bone);
+					}						
+				}
+				SSM.bones = newBones.ToArray();				
+			}
+			bWeard = true;
+		}
+	}
+
+	/// <summary>
+	/// Depth-first search that returns the first match in child order; Root itself is never
+	/// compared.
+	/// </summary>
+	Transform FindBone (Transform Root , string BoneName)
+	{
+		for (int i=0; i < Root.GetChildCount(); ++i)
+		{
+			if ( Root.GetChild(i).gameObject.name == BoneName)
+				return Root.GetChild(i);
+			else if (Root.GetChild(i).GetChildCount() > 0)
+			{
+				Transform t = FindBone( Root.GetChild(i) , BoneName );
+				if ( t!= null)
+					return t;
+			}
+		}
+		return null;
+	}
+}

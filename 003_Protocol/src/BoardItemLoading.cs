@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Marker type for the loading entry in a board list.
+/// </summary>
+public class BoardItemLoading : UIListItemContainer {
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Marker type for the main board list entry.
+/// </summary>
+public class BoardItemMain : UIListItemContainer {
+}

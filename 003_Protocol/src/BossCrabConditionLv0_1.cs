@@ -1,0 +1,23 @@
+public class BossCrabConditionLv0_1 : BossCrabConditionBase
+{
+    public BossCrabConditionLv0_1(BossCrabActor actor)
+        : base(actor)
+    {
+
+    }
+
+    /// <summary>
+    /// Triggers below 95% HP by summoning with arguments 1 and 6.
+    /// </summary>
+    public override bool Condition()
+    {
+        float a = pawnBaseData.GetHPRate();
+        return a < 0.95f;
+    }
+
+    public override bool Execute()
+    {
+        actor.StartSpawnJunior(1, 6, 0.0f);
+        return true;
+    }
+}

@@ -1,0 +1,21 @@
+/// <summary>
+/// Below 15% HP, uses the area skill.
+/// </summary>
+public class BossDragonConditionLv2_10 : BossDragonConditionBase
+{
+	public BossDragonConditionLv2_10(BossDragonActor actor) : base(actor)
+	{
+	}
+
+	public override bool Condition()
+	{
+		float hpRate = this.pawnBaseData.GetHPRate();
+		return hpRate < 0.15f;
+	}
+
+	public override bool Execute()
+	{
+		base.AttackSkill();
+		return true;
+	}
+}

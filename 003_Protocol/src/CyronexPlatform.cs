@@ -1,0 +1,14 @@
+using UnityEngine;
+using System.Security.Cryptography;
+
+using EvriZa;
+
+/// <summary>
+/// Adds nothing to Platform.
+/// </summary>
+public class CyronexPlatform : Platform
+{
+	public CyronexPlatform()
+	{
+	}
+}

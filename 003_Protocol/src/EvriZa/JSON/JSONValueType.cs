@@ -1,0 +1,17 @@
+using System;
+
+namespace EvriZa.JSON
+{
+    /// <summary>
+    /// Value type for the JSONObject class. Specifies the type of the value stored in a JSONObject.
+    /// </summary>
+    public enum JSONValueType
+    {
+        String,
+        Number,
+        Object,
+        Array,
+        Boolean,
+        Null
+    }
+}

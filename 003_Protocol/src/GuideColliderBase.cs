@@ -1,0 +1,7 @@
+using UnityEngine;
+/// <summary>
+/// Empty marker type for guide colliders.
+/// </summary>
+public class GuideColliderBase : MonoBehaviour
+{
+}

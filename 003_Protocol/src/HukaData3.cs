@@ -1,0 +1,96 @@
+using UnityEngine;
+public class HukaData3 : PawnBaseData 
+{
+	public HukaData3() : base()
+	{
+		
+	}
+
+	/// <summary>
+	/// The same stats as HukaData: 200 hp, 25 damage, 4.9 s attack delay.
+	/// </summary>
+	public override void Init (GameObject owner)
+	{
+		base.Init (owner);
+		
+		hp			  = 200;
+		maxHp		  = 200;
+		
+		damage		  = 25;
+		defense		  = 5;
+		
+		attackDelay   = 4.9f;
+		attackRange   = 150.0f;
+		
+		runSpeed	  = 4.0f;
+		
+		minDamageRate = 0.7f;
+		maxDamageRate = 1.5f;
+		
+		hasRigidbody = false;
+	}
+
+	
+	/// <summary>
+	/// This matches HukaData except for the joles clip, whose capitalised "Joing" has to match the
+	/// asset name exactly.
+	/// </summary>
+	protected override void InitAnimNames ()
+	{
+		base.InitAnimNames ();
+		
+		// idle
+		aniNameArray [(int)EAnimNames.idle01]			= "Ani_workman_3_idle";
+		
+		// run
+		aniNameArray [(int)EAnimNames.run01]			= "Ani_workman_3_run";
+		
+		// farm0
+		aniNameArray [(int)EAnimNames.farm0]			= "Ani_workman_3_farm0";
+		
+		// build
+		aniNameArray [(int)EAnimNames.build0]			= "Ani_workman_3_build0";
+		
+		// build
+		aniNameArray [(int)EAnimNames.special2]			= "Ani_workman_3_build1";
+		
+		// walk
+		aniNameArray [(int)EAnimNames.walk01]			= "Ani_workman_3_walk";
+		
+		// jolesexy
+		aniNameArray [(int)EAnimNames.joles]			= "ani_workman_5_Joing_001";
+		
+		// odd
+		aniNameArray [(int)EAnimNames.odd]				= "Ani_workman_3_house_out";
+		
+		// digEd
+		aniNameArray [(int)EAnimNames.digEd]			= "Ani_workman_3_dig_ed";
+		
+		// digSt
+		aniNameArray [(int)EAnimNames.digSt]			= "Ani_workman_3_dig_st";
+		
+		// build2
+		aniNameArray [(int)EAnimNames.special1]			= "Ani_workman_3_build2"; 
+		
+		// ranching
+		aniNameArray [(int)EAnimNames.ranching]			= "Ani_workman_3_ranch"; 
+		
+		aniNameArray [(int)EAnimNames.raising]			= "Ani_workman_3_product";
+		
+		aniNameArray [(int)EAnimNames.stretch]			= "Ani_workman_3_stretch";
+		
+		aniNameArray [(int)EAnimNames.special5]			= "Ani_workman_3_cutwood";
+		aniNameArray [(int)EAnimNames.special6]			= "Ani_workman_3_redundant";
+		// The raising and productEd slots share a single clip here as well.
+		aniNameArray [(int)EAnimNames.productEd]			= "Ani_workman_3_product";
+		
+		// fishing01
+		aniNameArray [(int)EAnimNames.special9]			= "Ani_workman_3_fishing01";
+		
+		// fishing02
+		aniNameArray [(int)EAnimNames.special10]			= "Ani_workman_3_fishing02";
+		
+		// fishing03
+		aniNameArray [(int)EAnimNames.special11]			= "Ani_workman_3_fishing03";
+	}
+}

@@ -1,0 +1,54 @@
+using UnityEngine;
+
+public class Tutorials87 : TutorialBase
+{
+	///////////////////////////////////////////////
+	// private / protected methods / variables
+
+	public override void CheckStatus()
+	{
+	}
+
+	protected override void NextQuest()
+	{
+	}
+
+	protected override void OnEvent( ref QuestEvent evt )
+	{
+		switch( state )
+		{
+		case 0:
+			State0(ref evt);
+			break;
+		}
+	}
+
+	void State0(ref QuestEvent evt)
+	{
+		switch( evt.eventID )
+		{
+		case GameEventID.StateEnter:
+			{
+				Watch(GameEventID.ChangedScene, true);
+				
+				Watch(GameEventID.UI_Show_Panel, true);
+				
+				NavigationMenuBar navi = MainHud.instance.navi;
+				
+				// The marker is shown only in Main. Any scene change then removes it.
+				if(GlobalSceneController.instance.currentScene == SceneType.Main)
+				if(FindHelpUI(navi.friend.gameObject) == null)
+				{
+					CreateHelpUI(navi.friend, new Vector3(0f, 0f, -10f));
+				}
+			}
+			break;
+
+		case GameEventID.ChangedScene:
+			{
+				ClearUI();
+			}
+			break;
+		}
+	}
+}

@@ -1,0 +1,43 @@
+using CustomQuest;
+
+public class Tutorials88 : TutorialBase
+{
+	public override void CheckStatus ()
+	{
+		
+	}
+	
+	private void State0 (ref QuestEvent evt)
+	{
+		switch (evt.eventID) {
+		case GameEventID.StateEnter :
+			if(GlobalSceneController.instance.currentScene == SceneType.AnotherLand)
+			{
+				for(int i=0; i<ManagerBase<SpotMgr>.instance.spotList[(int)SpotFunction.Venture].Count;i++)
+				{
+					UnityEngine.GameObject go = ManagerBase<SpotMgr>.instance.spotList[(int)SpotFunction.Venture][i];
+					if(null == FindHelpUI(go) )
+					{
+						CreateHelpUI(go, new UnityEngine.Vector3(0f, 30f, -15f));
+					}
+				}
+			}			
+			break;
+		}		
+	}
+	
+	protected override void OnEvent (ref QuestEvent evt)
+	{
+		switch( state ) 
+		{ 
+		case 0 :
+			State0(ref evt);
+			break;
+		}				
+	}
+	
+	protected override void NextQuest()
+	{
+			
+	}	
+}
