@@ -62,7 +62,7 @@ public static class AnimationController
 	/// The enum value, cast to byte, indexes the actor's aniNameArray, so the enum order must match
 	/// that array.
 	/// </summary>
-	public static void Play( BaseActor actor, EAnimNames animName, bool isLoop, bool isPlayImmediate, bool isPlayNow )
+	public static void Play( BaseActor actor, EAnimNames animName, bool isLoop = false, bool isPlayImmediate = false, bool isPlayNow = true )
 	{
 		AnimationController.Play( actor.gameObject, actor.pawnBaseData.aniNameArray[(byte)animName], isLoop, isPlayImmediate, isPlayNow );
 	}

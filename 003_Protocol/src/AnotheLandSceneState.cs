@@ -40,7 +40,7 @@ public class AnotheLandSceneState : SceneState
 	
 	override public void CompleteLoading()
 	{
-		landUpdater = FindObjectOfType(typeof(LandUpdater)) as LandUpdater;
+		landUpdater = UnityEngine.Object.FindObjectOfType(typeof(LandUpdater)) as LandUpdater;
 		
 		// The friend's land is built only after the visit reply arrives.
 		ProtocolMgr.instance.friendProtocol.ReqFriendVisit(delegate() {

@@ -244,7 +244,7 @@ public class AuthMgr : ManagerBase<AuthMgr>
             string adid = string.Empty;
 
             // On NewDordemex the uuid is also used as the ad id.
-            if (GlobalSceneController.instance.targetAuthPlatform == TargetAuthPlatform.NewDordemex)
+            if (GlobalSceneController.instance.targetAuthPlatform == TargetAuthPlatform.NewWesocial)
             {
                 adid = strUuid;
             }
@@ -276,7 +276,7 @@ public class AuthMgr : ManagerBase<AuthMgr>
 				AuthMgr.instance.SetKey ();
 				AuthMgr.instance.ReqAuth ();
 				break;
-			case TargetAuthPlatform.NewDordemex:
+			case TargetAuthPlatform.NewWesocial:
 				AuthMgr.instance.SetKey ();
 				break;
 			}

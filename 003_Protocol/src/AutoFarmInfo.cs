@@ -238,7 +238,7 @@ public class AutoFarmInfo : FarmInfo
 
     protected override void GrowDownPlantUpdateMode()
     {
-        if (LandMgr.instance.state == LandMgr.ELandEditMode.NONE)
+        if (LandMgr.instance.state == LandMgr.EBuildState.BuildState_Normal)
         {
             if (PickController.instance.isClick(this.gameObject))
             {

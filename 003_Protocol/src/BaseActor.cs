@@ -108,8 +108,8 @@ public class BaseActor : MonoBehaviour
         States = new State<BaseActor>[28];
         States[(int)EActorState.Default] = new DefaultState(this);
         States[(int)EActorState.Idle] = new IdleState(this);
-        States[(int)EActorState.Damage] = new DamageState(this);
-        States[(int)EActorState.MoveToUsePath] = new MoveToUsePathState(this); 
+        States[(int)EActorState.Damaged] = new DamageState(this);
+        States[(int)EActorState.MoveToUsePathNode] = new MoveToUsePathState(this); 
         States[(int)EActorState.Patrol] = new PatrolState(this);
         States[(int)EActorState.Stun] = new StunState(this);
         States[(int)EActorState.EndGame] = new EndGameState(this);

@@ -95,7 +95,7 @@ public class BattleActor : BaseActor
 			}
 		}
 		States[(int)EActorState.Idle] = new BattleIdleState(this);
-		States[(int)EActorState.Moving] = new BattleMoveState(this);
+		States[(int)EActorState.MoveToAttack] = new BattleMoveState(this);
 		States[(int)EActorState.MoveToTarget] = new BattleMoveToTargetState(this);
 		States[(int)EActorState.MoveToUsePathNode] = new BattleMoveToUsePathState(this);
 		States[(int)EActorState.Attack] = new BattleAttackState(this);
@@ -103,7 +103,7 @@ public class BattleActor : BaseActor
 		States[(int)EActorState.SkillAction] = new BattleSkillActionState(this);
 		States[(int)EActorState.Die] = new BattleDieState(this);
 		States[(int)EActorState.Resurrection] = new BattleResurrectionState(this);
-		States[(int)EActorState.SavedHero] = new BattleEndGameState(this);
+		States[(int)EActorState.EndGame] = new BattleEndGameState(this);
 
 
 		aggroSys = new Aggro(this);
@@ -570,7 +570,7 @@ public class BattleActor : BaseActor
             if (evt is ActorAnimNotifyEvent)
             {
                 ActorAnimNotifyEvent notiEvt = evt as ActorAnimNotifyEvent;
-                if (notiEvt.notifyType == AnimNotifyEventType.DoAttackAction)
+                if (notiEvt.notifyType == AnimNotifyEventType.StartAttack)
                 {
                     // Damage is dealt on the animation's attack notify, not when the state is
                     // entered.
@@ -627,7 +627,7 @@ public class BattleActor : BaseActor
             if (evt is ActorAnimNotifyEvent)
             {
                 ActorAnimNotifyEvent notiEvt = evt as ActorAnimNotifyEvent;
-                if (notiEvt.notifyType == AnimNotifyEventType.DoAttackAction)
+                if (notiEvt.notifyType == AnimNotifyEventType.StartAttack)
                 {
                     Attack();
                 }
@@ -913,7 +913,7 @@ public class BattleActor : BaseActor
 			owner.aggroSys = null;
 			owner.ignoreUpdateExt = true;
 
-            if (isWin && data.charClass != CHAR_CLASS.EnemyLeader)
+            if (isWin && data.charClass != CharClass.NotClass)
             {
                 AnimationController.Play(owner, EAnimNames.winning, false, true);
                 // Winners play the winning clip, then clip slot 22, then loop idle. The
@@ -934,7 +934,7 @@ public class BattleActor : BaseActor
 
 		public override void Update()
 		{
-			if(data.charClass != CHAR_CLASS.EnemyLeader && owner.transform.forward != targetForward)
+			if(data.charClass != CharClass.NotClass && owner.transform.forward != targetForward)
 				owner.transform.forward = Vector3.Lerp(owner.transform.forward, targetForward, Time.deltaTime * 2.5f);	
 		}
 	}
@@ -1035,7 +1035,7 @@ public class BattleActor : BaseActor
             if (evt is ActorAnimNotifyEvent)
             {
                 ActorAnimNotifyEvent notiEvt = evt as ActorAnimNotifyEvent;
-                if (notiEvt.notifyType == AnimNotifyEventType.DoAttackAction && actionFunc != null)
+                if (notiEvt.notifyType == AnimNotifyEventType.StartAttack && actionFunc != null)
                 {
                     actionFunc();
                 }
@@ -1106,9 +1106,9 @@ public class BattleActor : BaseActor
 	public virtual bool ChangeParts(int itemIndex)
 	{
 		
-		if (Singleton<TableInfo>.instance.itemDataTable[(int)ITEM_TABLE_TYPE.Equipment].Contains(itemIndex))
+		if (Singleton<TableInfo>.instance.itemDataTable[(int)InventoryMgr.ItemGroup.Equip].Contains(itemIndex))
 		{
-			TableInfo.EquipItemInfo itemInfo = (TableInfo.EquipItemInfo)Singleton<TableInfo>.instance.itemDataTable[(int)ITEM_TABLE_TYPE.Equipment][itemIndex];
+			TableInfo.EquipItemInfo itemInfo = (TableInfo.EquipItemInfo)Singleton<TableInfo>.instance.itemDataTable[(int)InventoryMgr.ItemGroup.Equip][itemIndex];
 			Transform equipItem = transform.FindChild(itemInfo.objectName);
 			if(equipItem != null)
 			{
@@ -1168,9 +1168,9 @@ public class BattleActor : BaseActor
 	
 	protected virtual void HideParts(int index)
 	{
-		if (Singleton<TableInfo>.instance.itemDataTable[(int)ITEM_TABLE_TYPE.Equipment].Contains(index))
+		if (Singleton<TableInfo>.instance.itemDataTable[(int)InventoryMgr.ItemGroup.Equip].Contains(index))
 		{
-			TableInfo.EquipItemInfo itemInfo = (TableInfo.EquipItemInfo)Singleton<TableInfo>.instance.itemDataTable[(int)ITEM_TABLE_TYPE.Equipment][index];
+			TableInfo.EquipItemInfo itemInfo = (TableInfo.EquipItemInfo)Singleton<TableInfo>.instance.itemDataTable[(int)InventoryMgr.ItemGroup.Equip][index];
 			Transform equipItem = transform.FindChild(itemInfo.objectName);
 			if(equipItem != null)
 			{

@@ -270,7 +270,7 @@ public class BattleResultPanel : GUIControllerBase
 		m_PlayerObj	= CommonData.SpawnHeroForUI((CharClass)teamInfo.hero.type, objTransform, teamInfo.hero.weaponType, teamInfo.hero.armorType, teamInfo.hero.helmetType);
 		float	uiScale	= 0;
 		// NAKED heroes are scaled to 90 and every other class to 120.
-		if ((CharClass)teamInfo.hero.type == CharClass.NAKED)
+		if ((CharClass)teamInfo.hero.type == CharClass.NotClass)
 			uiScale	= 90;
 		else
 			uiScale	= 120;

@@ -124,7 +124,7 @@ public class BerserkerActor : HeroActor
             if (evt is ActorAnimNotifyEvent)
             {
                 ActorAnimNotifyEvent attackEvt = evt as ActorAnimNotifyEvent;
-                if (attackEvt.notifyType == ActorAnimNotifyEvent.NotifyType.ACTION)
+                if (attackEvt.notifyType == AnimNotifyEventType.StartAttack)
                 {
                     // Damage is sent on the ACTION frame of the animation, and attack02 hits twice
                     // as hard, so a base damage of 25 becomes 50.
@@ -169,7 +169,7 @@ public class BerserkerActor : HeroActor
             {
                 ActorAnimNotifyEvent attackEvt = evt as ActorAnimNotifyEvent;
 
-                if (attackEvt.notifyType == ActorAnimNotifyEvent.NotifyType.ACTION)
+                if (attackEvt.notifyType == AnimNotifyEventType.DoSkillAction)
                 {
                     // Skill damage is base damage times skill1, cut down to an int; 25 times 1.5
                     // gives 37.

@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 
 
-using GameControllerAlvevik;
+using static GameControllerAlvevik;
 
 public class BossBaseActor : BattleActor
 {
@@ -70,7 +70,7 @@ public class BossBaseActor : BattleActor
 		patternManager.UpdateFunc();
 	}
 	
-	public void StartSpawnJunior(int spawnType, int juniorCount, float perSec)
+	public void StartSpawnJunior(int spawnType, int juniorCount, float perSec = 0f)
 	{
 		// Stored for SpawnNpc, which the skill action started below is expected to run.
 		spawnJuniorCount = juniorCount;
@@ -224,7 +224,7 @@ public class BossBaseActor : BattleActor
 	      	if (evt is ActorAnimNotifyEvent)
 	      	{
 	          	ActorAnimNotifyEvent e = evt as ActorAnimNotifyEvent;
-	          	if (e.notifyType == EAnimNotifyType.Attack)
+	          	if (e.notifyType == AnimNotifyEventType.StartAttack)
 	          	{
 					// Random.Range(0, 100) gives 0 to 99, so the third argument is true on 45 of
 					// 100 outcomes.

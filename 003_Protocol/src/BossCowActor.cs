@@ -16,8 +16,8 @@ public class BossCowActor : BossBaseActor
         base.InitExt();
         // These replace the base states so the boss-specific range and skill behaviour is used
         // whenever those states are requested.
-        States[EActorState.RangeAttack] = new RangeAttackState(this);
-        States[EActorState.SkillAction] = new SkillActionState(this);
+        States[(int)EActorState.RangeAttack] = new RangeAttackState(this);
+        States[(int)EActorState.SkillAction] = new SkillActionState(this);
 
         skinnedRenderer = gameObject.GetComponentInChildren<SkinnedMeshRenderer>();
         if (skinnedRenderer != null && skinnedRenderer.materials != null)
@@ -157,7 +157,7 @@ public class BossCowActor : BossBaseActor
             if (evt is ActorAnimNotifyEvent)
             {
                 ActorAnimNotifyEvent animEvent = evt as ActorAnimNotifyEvent;
-                if (animEvent.notifyType == AnimNotifyEventType.DoAttack)
+                if (animEvent.notifyType == AnimNotifyEventType.StartAttack)
                 {
                     Attack();
                 }

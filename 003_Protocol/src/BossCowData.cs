@@ -36,14 +36,14 @@ public class BossCowData : PawnBaseData
     protected override void InitAnimNames()
     {
 		aniNameArray[(int)EAnimNames.idle01] = "mob_boss_cow_idle_001";
-		aniNameArray[(int)EAnimNames.run01] = "mob_boss_cow_move_001";
-		aniNameArray[(int)EAnimNames.move01] = "mob_boss_cow_move_001";
-		aniNameArray[(int)EAnimNames.die01] = "mob_boss_cow_die_001";
+		aniNameArray[(int)EAnimNames.run] = "mob_boss_cow_move_001";
+		aniNameArray[(int)EAnimNames.walk] = "mob_boss_cow_move_001";
+		aniNameArray[(int)EAnimNames.die] = "mob_boss_cow_die_001";
 		aniNameArray[(int)EAnimNames.attack01] = "mob_boss_cow_attack_001";
 		// attack02 reuses the attack01 clip.
 		aniNameArray[(int)EAnimNames.attack02] = "mob_boss_cow_attack_001";
 		aniNameArray[(int)EAnimNames.range01] = "mob_boss_cow_range_001";
-		aniNameArray[(int)EAnimNames.show01] = "mob_boss_cow_start_001";
+		aniNameArray[(int)EAnimNames.start] = "mob_boss_cow_start_001";
 		aniNameArray[(int)EAnimNames.skill01] = "mob_boss_cow_skill_basics_001";
         aniNameArray[(int)EAnimNames.skill02] = "mob_boss_cow_skill_summons_001";
 	}

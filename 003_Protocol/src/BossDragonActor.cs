@@ -24,7 +24,7 @@ public class BossDragonActor : BossBaseActor
         base.InitExt();
 
         States[ (int)EActorState.Attack ] = new AttackState(this);
-        States[ (int)EActorState.Move ] = new MoveState(this);
+        States[ (int)EActorState.MoveToAttack ] = new MoveState(this);
         States[ (int)EActorState.RangeAttack ] = new RangeAttackState(this);
         States[ (int)EActorState.SkillAction ] = new SkillActionState(this);
 

@@ -33,7 +33,7 @@ public class BossDragonData : PawnBaseData
 
     protected override void InitAnimNames()
     {
-        aniNameArray[(int)EAnimNames.idle] = "mob_boss_dragon_idle_001";
+        aniNameArray[(int)EAnimNames.idle01] = "mob_boss_dragon_idle_001";
 
         aniNameArray[(int)EAnimNames.run] = "mob_boss_dragon_move_001";
 
@@ -41,8 +41,8 @@ public class BossDragonData : PawnBaseData
         aniNameArray[(int)EAnimNames.die] = "mob_boss_dragon_die_001";
         aniNameArray[(int)EAnimNames.attack01] = "mob_boss_dragon_attack_001";
         aniNameArray[(int)EAnimNames.attack02] = "mob_boss_dragon_attack_001";
-        aniNameArray[(int)EAnimNames.attackRange] = "mob_boss_dragon_range_001";
-        aniNameArray[(int)EAnimNames.DisAppear] = "mob_boss_dragon_start_001";
+        aniNameArray[(int)EAnimNames.range01] = "mob_boss_dragon_range_001";
+        aniNameArray[(int)EAnimNames.start] = "mob_boss_dragon_start_001";
         aniNameArray[(int)EAnimNames.skill01] = "mob_boss_dragon_skill_basic_fire_001";
         aniNameArray[(int)EAnimNames.skill02] = "mob_boss_dragon_skill_sommons_001";
     }

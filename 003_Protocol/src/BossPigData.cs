@@ -43,24 +43,24 @@ public class BossPigData : PawnBaseData
 	
 	protected override void InitAnimNames ()
 	{	
-		aniNameArray[(int)EAnimNames.idle] = "ani_monster_pig_0_idle0";
+		aniNameArray[(int)EAnimNames.idle01] = "ani_monster_pig_0_idle0";
 		
 		aniNameArray[(int)EAnimNames.run] = "ani_monster_pig_0_walk";
 		aniNameArray[(int)EAnimNames.walk] = "ani_monster_pig_0_walk";
 		
 		aniNameArray[(int)EAnimNames.die] = "ani_monster_pig_0_die0";
 		
-		aniNameArray[(int)EAnimNames.attack] = "ani_monster_pig_0_attack0";
+		aniNameArray[(int)EAnimNames.attack01] = "ani_monster_pig_0_attack0";
 		// attack and attack1 share one clip; attack2 uses the second clip.
-		aniNameArray[(int)EAnimNames.attack1] = "ani_monster_pig_0_attack0";
-		aniNameArray[(int)EAnimNames.attack2] = "ani_monster_pig_0_attack1";
+		aniNameArray[(int)EAnimNames.attack01] = "ani_monster_pig_0_attack0";
+		aniNameArray[(int)EAnimNames.attack02] = "ani_monster_pig_0_attack1";
 		
-		aniNameArray[(int)EAnimNames.skill] =  "ani_monster_pig_0_basics_001";
-		aniNameArray[(int)EAnimNames.skill1] = "ani_monster_pig_0_summons_001";		
+		aniNameArray[(int)EAnimNames.skill01] =  "ani_monster_pig_0_basics_001";
+		aniNameArray[(int)EAnimNames.skill02] = "ani_monster_pig_0_summons_001";		
 
-		aniNameArray[(int)EAnimNames.attacked] = "ani_monster_pig_0_damage0";
+		aniNameArray[(int)EAnimNames.damaged01] = "ani_monster_pig_0_damage0";
 		
-		aniNameArray[(int)EAnimNames.ranged] = "ani_monster_pig_0_range0";
+		aniNameArray[(int)EAnimNames.range01] = "ani_monster_pig_0_range0";
 	}	
 
 	/// <summary>

@@ -40,15 +40,15 @@ public class CowJuniorData : PawnBaseData
 	
 	protected override void InitAnimNames ()
 	{
-		aniNameArray[(int)EAnimNames.idle] = "mob_private_cowjr_idle_001";
+		aniNameArray[(int)EAnimNames.idle01] = "mob_private_cowjr_idle_001";
 		
 		aniNameArray[(int)EAnimNames.run] = "mob_private_cowjr_move_001";
 		aniNameArray[(int)EAnimNames.walk] = "mob_private_cowjr_move_001";
 		
 		aniNameArray[(int)EAnimNames.die] = "mob_private_cowjr_die_001";
 		
-		aniNameArray[(int)EAnimNames.attack] =  "mob_private_cowjr_attack_001";
-		aniNameArray[(int)EAnimNames.attack1] = "mob_private_cowjr_attack_001";		
+		aniNameArray[(int)EAnimNames.attack01] =  "mob_private_cowjr_attack_001";
+		aniNameArray[(int)EAnimNames.attack01] = "mob_private_cowjr_attack_001";		
 		
 		aniNameArray[(int)EAnimNames.start] = "mob_private_cowjr_start_001";
 	}

@@ -39,15 +39,15 @@ public class CrabJuniorData : PawnBaseData
 	
 	protected override void InitAnimNames ()
 	{
-		aniNameArray[(int)EAnimNames.idle] = "mob_private_crabjr_idle_001";
+		aniNameArray[(int)EAnimNames.idle01] = "mob_private_crabjr_idle_001";
 		
 		aniNameArray[(int)EAnimNames.run] = "mob_private_crabjr_move_001";
 		aniNameArray[(int)EAnimNames.walk] = "mob_private_crabjr_move_001";
 		
 		aniNameArray[(int)EAnimNames.die] = "mob_private_crabjr_die_001";
 		
-		aniNameArray[(int)EAnimNames.attack] = "mob_private_crabjr_attack_001";
-		aniNameArray[(int)EAnimNames.attack1] = "mob_private_crabjr_attack_001";		
+		aniNameArray[(int)EAnimNames.attack01] = "mob_private_crabjr_attack_001";
+		aniNameArray[(int)EAnimNames.attack01] = "mob_private_crabjr_attack_001";		
 		
 		aniNameArray[(int)EAnimNames.start] = "mob_private_crabjr_start_001";
 	}

@@ -12,7 +12,7 @@ public partial class CropsUIPage : GUIControllerBase
     public SpriteText NPCText1;
     public SpriteText NPCText2;
     public SpriteText TitleText;
-    private CropsUIPage.PLANTINFO plantStruct;
+    private PLANTINFO plantStruct;
     private TableInfo.ItemInfo itemInfo;
     private TableInfo.PlantInfo plantInfo;
     public bool isShowpage;
@@ -20,7 +20,7 @@ public partial class CropsUIPage : GUIControllerBase
     private string resSec;
     private string resMin;
     private string resHour;
-    private CropsUIPage.PLANTINFO dataInfo = default(CropsUIPage.PLANTINFO);
+    private PLANTINFO dataInfo = default(PLANTINFO);
 
     /// <summary>
     /// If no worker is available, a popup is shown and the page is destroyed. Destroy takes effect
@@ -36,7 +36,7 @@ public partial class CropsUIPage : GUIControllerBase
         this.exitButton.AddInputDelegate(new EZInputDelegate(this.ExitButtonClick));
         this.isShowpage = true;
         this.TitleText.Text = Singleton<LanguageMgr>.instance.GetEtc(50203).explanation;
-        this.plantStruct = default(CropsUIPage.PLANTINFO);
+        this.plantStruct = default(PLANTINFO);
         List<CropsInfo> list = new List<CropsInfo>();
         // One CropsInfo instance is reused, so every list entry refers to the same object and ends
         // up holding the last plant. Sorting and the table built from it reflect that.
@@ -116,7 +116,7 @@ public partial class CropsUIPage : GUIControllerBase
     private void SelectedItem()
     {
         UIListItemContainer component = this.scrollList.LastClickedControl.transform.parent.GetComponent<UIListItemContainer>();
-        this.plantStruct = (CropsUIPage.PLANTINFO)component.Data;
+        this.plantStruct = (PLANTINFO)component.Data;
         // Rows above the player's level are ignored. Their buttons are also disabled in SetItem.
         if (Singleton<UserInfo>.instance.account.level < this.plantStruct.level)
         {
@@ -192,7 +192,7 @@ public partial class CropsUIPage : GUIControllerBase
     private void SetItem(UIListItemContainer item)
     {
         item.gameObject.name = "Item_" + item.Index.ToString();
-        this.dataInfo = (CropsUIPage.PLANTINFO)item.Data;
+        this.dataInfo = (PLANTINFO)item.Data;
         SimpleSprite component = item.transform.Find("Icon").GetComponent<SimpleSprite>();
         component.SetLowerLeftPixel(Singleton<TableInfo>.instance.GetItemImageSize(component.transform, this.dataInfo.imageIndex));
         component.UpdateUVs();

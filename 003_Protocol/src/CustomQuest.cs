@@ -14,7 +14,7 @@ public class CustomQuest
 		public override void CheckStatus()
 		{
 			int itemCount = 0;
-			QuestInfo questInfo = this.relatedQuest;
+			Quest questInfo = this.relatedQuest;
 
 			foreach (int buildingId in questInfo.conditionIdxList)
 			{
@@ -105,7 +105,7 @@ public class CustomQuest
 		public override void CheckStatus()
 		{			
 			int itemCount = 0;
-			QuestInfo questInfo = this.relatedQuest;
+			Quest questInfo = this.relatedQuest;
 			
 			foreach (int itemId in questInfo.conditionIdxList)
 			{

@@ -26,7 +26,7 @@ public class DogActor : BaseActor
         // The states are registered before the first ChangeState so that GetNewState finds the
         // dog's own Idle.
         States[(int)EActorState.Idle] = new DogIdleState(this);
-        States[(int)EActorState.Others] = new DogOtherState(this);       
+        States[(int)EActorState.Other] = new DogOtherState(this);       
 
         //ChangeState
         StateMachine.ChangeState(GetNewState(EActorState.Idle));

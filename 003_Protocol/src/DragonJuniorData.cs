@@ -40,15 +40,15 @@ public class DragonJuniorData : PawnBaseData
 	
 	protected override void InitAnimNames ()
 	{
-		aniNameArray[(int)EAnimNames.idle] = "mob_private_dragonjr_idle_001";
+		aniNameArray[(int)EAnimNames.idle01] = "mob_private_dragonjr_idle_001";
 		
 		aniNameArray[(int)EAnimNames.run] = "mob_private_dragonjr_move_001";
 		aniNameArray[(int)EAnimNames.walk] = "mob_private_dragonjr_move_001";
 		
 		aniNameArray[(int)EAnimNames.die] = "mob_private_dragonjr_die_001";
 		
-		aniNameArray[(int)EAnimNames.attack] = "mob_private_dragonjr_attack_001";
-		aniNameArray[(int)EAnimNames.attack1] = "mob_private_dragonjr_attack_001";		
+		aniNameArray[(int)EAnimNames.attack01] = "mob_private_dragonjr_attack_001";
+		aniNameArray[(int)EAnimNames.attack01] = "mob_private_dragonjr_attack_001";		
 		
 		// The start slot holds the beaten clip.
 		aniNameArray[(int)EAnimNames.start] = "mob_private_dragonjr_beaten_001";

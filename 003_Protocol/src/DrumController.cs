@@ -1,5 +1,4 @@
 using UnityEngine;
-using TenDigitProtocol;
 
 /// <summary>
 /// Drum sign that friends stamp on another player's land. The owner can open it once eight stamps
@@ -206,7 +205,7 @@ public class DrumController : SignBase
                             // A user who left the game gets the NoEvent placeholder photo and the
                             // shared UV rect, with no image load and no friend mark.
                             images[j].renderer.material = Singleton<PictureManager>.instance.GetPhotoTex(0,
-                                PictureManager.PictureType.NoEvent);
+                                (int)PictureManager.NotPhoto.SignOut);
                             images[j].SetUVs(ManagerBase<GUIControlMgr>.instance.mUVRect);
                             
 
@@ -341,7 +340,7 @@ public class DrumController : SignBase
                     if (Singleton<PictureManager>.instance.IsInactiveUser(signInfoList[i].fIdx))
                     {
                         images[i].renderer.material = Singleton<PictureManager>.instance.GetPhotoTex(0,
-                            PictureManager.PictureType.NoEvent);
+                            (int)PictureManager.NotPhoto.SignOut);
                         images[i].SetUVs(ManagerBase<GUIControlMgr>.instance.mUVRect);
                     }
                     else

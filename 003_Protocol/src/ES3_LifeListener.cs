@@ -524,7 +524,7 @@ public class EventSystem : MonoBehaviour
 	/// watcher's DispatchEvent can call Notify again, and pruning mid-dispatch would change the
 	/// list being walked.
 	/// </summary>
-	public void Notify(GameEventID eventId, object param0, object param1, object param2)
+	public void Notify(GameEventID eventId, object param0 = null, object param1 = null, object param2 = null)
 	{
 		if (notifyCount == 0)
 			UpdateList();
@@ -666,7 +666,7 @@ public class EventSystem : MonoBehaviour
 	}
 	
 	// 퀘스트의 상태를 로드함.
-	public void LoadQuest(int questIdx, int watcherState, int curCount, int actuallyCnt)
+	public void LoadQuest(int questIdx, int watcherState = 0, int curCount = 0, int actuallyCnt = -1)
 	{
 		// CreateQuest returns questId -1 when the table has no entry for the index.
 		Quest quest = Quest.CreateQuest(questIdx);

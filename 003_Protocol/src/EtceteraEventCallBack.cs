@@ -107,7 +107,7 @@ internal class EtceteraEventCallBack : MonoBehaviour
         ProtocolMgr.instance.userProtocol.ReqItemPayment(param, (json) =>
         {
             Protocol.Errno errno = (Protocol.Errno)(int)json["errno"].ln; //에러 코드
-            if (Protocol.Errno.ERR_OK == errno)
+            if (Protocol.Errno.not_error == errno)
             {
                 Debug.Log("u_pl_i = " + json["u_pl_i"].ln); //구매 후 재화. ex) "u_pl_i":3
 				ProtocolMgr.instance.userProtocol.ReqInfo(UserProtocol.UserInfoOption.Asset);
@@ -204,7 +204,7 @@ internal class EtceteraEventCallBack : MonoBehaviour
     void UnRegisterAction()
     {
         EZGUIController.instance.IsIndiCator(true);      
-        if(GlobalSceneController.instance.targetAuthPlatform == TargetAuthPlatform.Elnedor)
+        if(GlobalSceneController.instance.targetAuthPlatform == TargetAuthPlatform.Wesocial)
         {
             ProtocolMgr.instance.userProtocol.ReqLogout(1, () =>
                 {

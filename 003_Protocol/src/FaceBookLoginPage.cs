@@ -127,11 +127,11 @@ public class FaceBookLoginPage : MonoBehaviour {
 	void StartToSocial(ref POINTER_INFO ptr){
 		if ((ptr.evt != POINTER_INFO.INPUT_EVENT.TAP)) return;
 
-		GlobalSceneController.instance.childrenAuthPlatform = TargetAuthPlatform.NewDordemex;
+		GlobalSceneController.instance.childrenAuthPlatform = TargetAuthPlatform.NewWesocial;
 
 		switch(Singleton<UserInfo>.instance.certificationCode){
 		case 1:
-			ProtocolMgr.instance.userProtocol.ReqLoginWithUUID(String.Empty, String.Empty, (int)TargetAuthPlatform.Need_Account_Create);
+			ProtocolMgr.instance.userProtocol.ReqLoginWithUUID(String.Empty, String.Empty, (int)TargetAuthPlatform.Wesocial);
 			break;
 		case 2:
 			ManagerBase<UIFullController>.instance.CreateLoginPage();

@@ -1,4 +1,3 @@
-using playerInfo;
 using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;

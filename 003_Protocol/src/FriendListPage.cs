@@ -87,17 +87,17 @@ public class FriendListPage : GUIControllerBase
 	/// </summary>
 	private void CheckInviteBtn()
 	{
-		if(Startup.msCountryType == Startup.CountryType.KOR)
+		if(Startup.msCountryType == CountryType.KOREA)
 		{
 			if((GlobalSceneController.instance.targetAuthPlatform == TargetAuthPlatform.Kakao) && 
-				(GlobalSceneController.instance.purchaseType == PurchaseType.APPSTORE))//카카오 페이지이고 앱스토어버젼이라면 카카오만 남음
+				(GlobalSceneController.instance.purchaseType == PurchaseType.AppStore))//카카오 페이지이고 앱스토어버젼이라면 카카오만 남음
 			{
 				mKaKaoBtn.Text = Singleton<LanguageMgr>.instance.GetEtc(50471).explanation;
 				mKaKaoBtn.SetInputDelegate(KaKaoBtnClick);
 				Destroy(mTStoreBtn.gameObject);
 				Destroy(mFacebookBtn.gameObject);
 			}
-			else if((GlobalSceneController.instance.targetAuthPlatform == TargetAuthPlatform.NewDordemex) &&
+			else if((GlobalSceneController.instance.targetAuthPlatform == TargetAuthPlatform.NewWesocial) &&
 					(GlobalSceneController.instance.purchaseType == PurchaseType.TStore))//자체 플랫폼 페이지이고 Tstore버젼이면 페이스북만 남음
 			{
 				mFacebookBtn.Text = Singleton<LanguageMgr>.instance.GetEtc(50481).explanation;
@@ -1204,7 +1204,7 @@ public class FriendListPage : GUIControllerBase
 	
 	private void CreateSNSInvitePage()
 	{
-		if(Startup.msCountryType == Startup.CountryType.KOR)
+		if(Startup.msCountryType == CountryType.KOREA)
 		{
 			if(GlobalSceneController.instance.purchaseType == PurchaseType.TStore)
 			{
@@ -1225,7 +1225,7 @@ public class FriendListPage : GUIControllerBase
 					FacebookAndroid.login();
 				}				
 			}
-			else if(GlobalSceneController.instance.purchaseType == PurchaseType.APPSTORE)
+			else if(GlobalSceneController.instance.purchaseType == PurchaseType.AppStore)
 			{
 				CreateInvitePage();
 			}

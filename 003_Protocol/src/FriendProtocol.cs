@@ -1040,7 +1040,7 @@ public class FriendProtocol : ProtocolBase
     }
 
     //베스트 프렌드 리스트 요청
-    public void ReqBestFriendList(long lastFidx, Action FriendListEvent)
+    public void ReqBestFriendList(long lastFidx = 0, Action FriendListEvent = null)
     {
         JSONObject jsonObject = CreateUidxJson();
         jsonObject.AddField(lastFidx);
@@ -1949,7 +1949,7 @@ public class FriendProtocol : ProtocolBase
             recievedFriendVisitResult.info.kakaoId = "0" ;
         }
 
-        recievedFriendVisitResult.actionCountList = new int[(int)MainPage.ActionPointCategory.MAX];
+        recievedFriendVisitResult.actionCountList = new int[(int)ESpotType.Count];
         for (int i = 0; i < recievedFriendVisitResult.actionCountList.Length; ++i) {
             recievedFriendVisitResult.actionCountList[i] = 0;
         }
@@ -1968,7 +1968,7 @@ public class FriendProtocol : ProtocolBase
 
         // The Alba slot always takes the local daily count, overwriting anything the server sent
         // for that category, so this must run after the action loop.
-        recievedFriendVisitResult.actionCountList[(int)MainPage.ActionPointCategory.Alba] = Singleton<UserInfo>.instance.GetTodayAlbaCount();
+        recievedFriendVisitResult.actionCountList[(int)ESpotType.Alba] = Singleton<UserInfo>.instance.GetTodayAlbaCount();
 
         if (!JSONObject.IsNull(jsonObject["building"])) {
             int count = jsonObject["building"].list.Count;

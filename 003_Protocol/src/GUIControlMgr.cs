@@ -354,7 +354,7 @@ public class GUIControlMgr : ManagerBase<GUIControlMgr>
     {
         // Attach and effect objects are loaded as a GUIControllerBase prefab and grouped under
         // UIobjs, so Clear removes them together.
-        GUIControllerBase attachObj = Instantiate(Singleton<ResourceMgr>.instance.Load<GUIControllerBase>(name)) as GUIControllerBase;
+        GUIControllerBase attachObj = UnityEngine.Object.Instantiate(Singleton<ResourceMgr>.instance.Load<GUIControllerBase>(name)) as GUIControllerBase;
         if(attachObj != null)
         {
             // Attached tooltips start 3000 units up, out of view, until their controller places
@@ -391,7 +391,7 @@ public class GUIControlMgr : ManagerBase<GUIControlMgr>
     #region Effect UI
     public GUIControllerBase AddEffectObj(string name)
     {
-        GUIControllerBase effectObj = Instantiate(Singleton<ResourceMgr>.instance.Load<GUIControllerBase>(name)) as GUIControllerBase;
+        GUIControllerBase effectObj = UnityEngine.Object.Instantiate(Singleton<ResourceMgr>.instance.Load<GUIControllerBase>(name)) as GUIControllerBase;
         if(effectObj != null)
         {
             effectObj.transform.parent = mUIobj.transform;
@@ -462,7 +462,7 @@ public class GUIControlMgr : ManagerBase<GUIControlMgr>
         if(obj == null) return;
         if(obj == null || obj.mAttachMono == null)
         {
-            Destroy(obj);
+            UnityEngine.Object.Destroy(obj);
             return;
         }
         StructureController str = obj.mAttachMono as StructureController;
@@ -525,7 +525,7 @@ public class GUIControlMgr : ManagerBase<GUIControlMgr>
         if(mUIAttachList.Contains(obj))
         {    
             mUIAttachList.Remove(obj);
-            Destroy(obj.gameObject);
+            UnityEngine.Object.Destroy(obj.gameObject);
         }
     }
     #endregion
@@ -610,7 +610,7 @@ public class GUIControlMgr : ManagerBase<GUIControlMgr>
     {
         get
         {
-            if(mlandUpdater == null) mlandUpdater = FindObjectOfType(typeof(LandUpdater)) as LandUpdater;
+            if(mlandUpdater == null) mlandUpdater = UnityEngine.Object.FindObjectOfType(typeof(LandUpdater)) as LandUpdater;
             return mlandUpdater;
         }
     }

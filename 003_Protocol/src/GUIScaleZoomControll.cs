@@ -1,5 +1,4 @@
 using UnityEngine;
-using TenDigitProtocol;
 
 
 public class GUIScaleZoomControll : GUIControllerBase

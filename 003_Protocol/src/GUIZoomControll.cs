@@ -1,5 +1,4 @@
 using UnityEngine;
-using TenDigitProtocol;
 
 
 public class GUIZoomControll : GUIControllerBase

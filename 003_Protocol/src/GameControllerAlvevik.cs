@@ -2,7 +2,7 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using StartLocation;
+using static StartLocation;
 
 public class GameControllerAlvevik : MonoBehaviour
 {
@@ -143,9 +143,9 @@ public class GameControllerAlvevik : MonoBehaviour
 
 	void InitStartLocation ()
 	{
-		meleeLocationList = StartLocation.StartLocation.GetLocations ( StartLocation.StartLocation.VikingType.MeleeViking, true );
-		rangeLocationList = StartLocation.StartLocation.GetLocations ( StartLocation.StartLocation.VikingType.RangeViking, true );
-        bossLocation = StartLocation.StartLocation.GetLocation ( StartLocation.StartLocation.VikingType.NPCBoss, 0, false );
+		meleeLocationList = StartLocation.GetLocations ( StartLocation.VikingType.MeleeViking, true );
+		rangeLocationList = StartLocation.GetLocations ( StartLocation.VikingType.RangeViking, true );
+        bossLocation = StartLocation.GetLocation ( StartLocation.VikingType.NPCBoss, 0, false );
     }
 
 	void InitMonsterInfo ()
@@ -691,7 +691,7 @@ public class GameControllerAlvevik : MonoBehaviour
 		isBattleEnd = true;
 		SoundMgr.instance.PlayClip (  bWin ? "Sound/Battle/bgm_battle_win_001" : "Sound/Battle/bgm_battle_lose_001" );
 		// 일단 추가
-		EZGUIController.instance.channelType = bWin ? ChannelType.BattleReportWin : ChannelType.BattleReportLose;
+		EZGUIController.instance.channelType = bWin ? ChannelType.BattleReportWin : ChannelType.BattleReportFail;
 		byte skillId = 1;
 
 		foreach ( BattleActor actor in MessageDispatcher.Instance.vikingList )
@@ -731,7 +731,7 @@ public class GameControllerAlvevik : MonoBehaviour
 
 					actor.nodeList = new Vector3[2];
 					actor.nodeList[0] = actor.gameObject.transform.position;
-					actor.nodeList[1] = StartLocation.StartLocation.GetLocation ( StartLocation.StartLocation.VikingType.Other, skillId, false ).position;
+					actor.nodeList[1] = StartLocation.GetLocation ( StartLocation.VikingType.Other, skillId, false ).position;
 					// skillId starts at 1 and goes up for each surviving hero, so each gets a
 					// different end location index.
 					skillId++;

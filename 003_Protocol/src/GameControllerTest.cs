@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using System;
-using AssemblyCSharp;
 
 /// <summary>
 /// Test harness for a single boss battle: places heroes by role and the boss, sets the arena

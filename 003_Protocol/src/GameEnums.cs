@@ -13,6 +13,7 @@ public enum ATTACHTYPE
     StandBy = 40,
     DropItem = 50,
     BuildControll = 80,
+    MiddleTop = 90,
 }
 
 /// <summary>
@@ -549,7 +550,9 @@ public enum StandByType
     StructureInvenMove,
     AlbaAccept,
     AlbaReject,
-    None
+    None,
+    Purchase,
+    SpecialPurchase
 }
 
 public enum SystemPerformance
@@ -581,7 +584,6 @@ public enum TargetServer
     Beta = 2
 }
 
-[AddComponentMenu("GUIBaseEx")]
 enum TextType
 {
     UIBtn = 0,
@@ -595,7 +597,8 @@ public enum UITYPE
     Full = 0,
     PopUp,
     Attach,
-    Effect
+    Effect,
+    None
 }
 
 public enum Visibility

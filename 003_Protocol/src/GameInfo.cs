@@ -983,7 +983,7 @@ public class GameInfo : Singleton<GameInfo>
 			Singleton<TableInfo>.instance.GetHeroDataInfo(heroType);
 		damage += heroInfo.damage;
 		
-		TableInfo.EquipmentItemInfo equipInfo = 
+		TableInfo.EquipItemInfo equipInfo = 
 			Singleton<TableInfo>.instance.GetEquipmentItemInfo(equipType);
 		damage += equipInfo.effectAtk;
 		
@@ -1008,7 +1008,7 @@ public class GameInfo : Singleton<GameInfo>
 		// 단계별 스펙 
 		defense += upGrade;
 		
-		TableInfo.EquipmentItemInfo equipInfo = 
+		TableInfo.EquipItemInfo equipInfo = 
 			Singleton<TableInfo>.instance.GetEquipmentItemInfo(equipType);
 		defense += equipInfo.effectDef;
 		
@@ -1027,7 +1027,7 @@ public class GameInfo : Singleton<GameInfo>
 			Singleton<TableInfo>.instance.GetHeroDataInfo(heroType);
 		hp += heroInfo.hp;
 		
-		TableInfo.EquipmentItemInfo equipInfo = 
+		TableInfo.EquipItemInfo equipInfo = 
 			Singleton<TableInfo>.instance.GetEquipmentItemInfo(equipType);
 		hp += equipInfo.effectHp;
 		

@@ -64,7 +64,7 @@ public class GiftPearl_Message : GUIControllerBase
         pearlCount = PearlCount;
         fidx = Fidx;
 		
-		btn1.SetInputDelegate(x => {
+		btn1.SetInputDelegate((ref POINTER_INFO x) => {
 			if (x.evt == POINTER_INFO.INPUT_EVENT.TAP)
 			{
 				// The send button is disabled at once so a second tap cannot send twice.
@@ -82,7 +82,7 @@ public class GiftPearl_Message : GUIControllerBase
 			}
 		});
 		
-		exitBtn.SetInputDelegate(x => {
+		exitBtn.SetInputDelegate((ref POINTER_INFO x) => {
 			if (x.evt == POINTER_INFO.INPUT_EVENT.TAP)
 			{
 				if( ManagerBase< PickController >.instance.enabled == false && camController != null && GlobalSceneController.instance.currentScene != SceneType.Login )

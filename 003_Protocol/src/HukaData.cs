@@ -46,7 +46,7 @@ public class HukaData : PawnBaseData
 		aniNameArray [(int)EAnimNames.idle01]			= "Ani_workman_3_idle";
 			
 		// run
-		aniNameArray [(int)EAnimNames.run01]			= "Ani_workman_3_run";
+		aniNameArray [(int)EAnimNames.run]			= "Ani_workman_3_run";
 				
 		// farm0
 		aniNameArray [(int)EAnimNames.farm0]			= "Ani_workman_3_farm0";
@@ -55,46 +55,46 @@ public class HukaData : PawnBaseData
 		aniNameArray [(int)EAnimNames.build0]			= "Ani_workman_3_build0";
 			
 		// build
-		aniNameArray [(int)EAnimNames.special2]			= "Ani_workman_3_build1";
+		aniNameArray [(int)EAnimNames.build1]			= "Ani_workman_3_build1";
 
 		// walk
-		aniNameArray [(int)EAnimNames.walk01]			= "Ani_workman_3_walk";
+		aniNameArray [(int)EAnimNames.walk]			= "Ani_workman_3_walk";
 
 		// jolesexy
-		aniNameArray [(int)EAnimNames.joles]			= "Ani_workman_3_joing";
+		aniNameArray [(int)EAnimNames.other]			= "Ani_workman_3_joing";
 
 		// odd
-		aniNameArray [(int)EAnimNames.odd]				= "Ani_workman_3_house_out";
+		aniNameArray [(int)EAnimNames.jump]				= "Ani_workman_3_house_out";
 				
 		// digEd
-		aniNameArray [(int)EAnimNames.digEd]			= "Ani_workman_3_dig_ed";
+		aniNameArray [(int)EAnimNames.goOut]			= "Ani_workman_3_dig_ed";
 		
 		// digSt
-		aniNameArray [(int)EAnimNames.digSt]			= "Ani_workman_3_dig_st";
+		aniNameArray [(int)EAnimNames.goIn]			= "Ani_workman_3_dig_st";
 
 		// build2
-		aniNameArray [(int)EAnimNames.special1]			= "Ani_workman_3_build2"; 
+		aniNameArray [(int)EAnimNames.build2]			= "Ani_workman_3_build2"; 
 
 		// ranching
-		aniNameArray [(int)EAnimNames.ranching]			= "Ani_workman_3_ranch"; 
+		aniNameArray [(int)EAnimNames.ranch0]			= "Ani_workman_3_ranch"; 
 		
-		aniNameArray [(int)EAnimNames.raising]			= "Ani_workman_3_product";
+		aniNameArray [(int)EAnimNames.product0]			= "Ani_workman_3_product";
 
 		// The raising and productEd slots share one clip.
 		aniNameArray [(int)EAnimNames.stretch]			= "Ani_workman_3_stretch";
 
-		aniNameArray [(int)EAnimNames.special5]			= "Ani_workman_3_cutwood";
+		aniNameArray [(int)EAnimNames.cutwood]			= "Ani_workman_3_cutwood";
 		// special2 carries build1 and special1 carries build2, so the slot numbers do not follow
 		// the clip numbers.
-		aniNameArray [(int)EAnimNames.special6]			= "Ani_workman_3_redundant";
+		aniNameArray [(int)EAnimNames.discharge]			= "Ani_workman_3_redundant";
 		
-		aniNameArray [(int)EAnimNames.productEd]			= "Ani_workman_3_product";
+		aniNameArray [(int)EAnimNames.product0]			= "Ani_workman_3_product";
 
 		// fishing01
-		aniNameArray [(int)EAnimNames.special9]			= "Ani_workman_3_fishing01";
+		aniNameArray [(int)EAnimNames.fishingStart]			= "Ani_workman_3_fishing01";
 
-		aniNameArray [(int)EAnimNames.special10]			= "Ani_workman_3_fishing02";
+		aniNameArray [(int)EAnimNames.fishing]			= "Ani_workman_3_fishing02";
 
-		aniNameArray [(int)EAnimNames.special11]			= "Ani_workman_3_fishing03";
+		aniNameArray [(int)EAnimNames.fishingEnd]			= "Ani_workman_3_fishing03";
 	}
 }

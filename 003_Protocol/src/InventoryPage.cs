@@ -154,9 +154,9 @@ public class InventoryPage : GUIControllerBase
             baseSprite.SetControlState(UIButton.CONTROL_STATE.ACTIVE);
             nameText.SetColor(Singleton<UIColorMgr>.instance.mShopBlue);
 
-            SetExplain(mStateBoxList[num].data);
+            SetExplain((ItemBase)mStateBoxList[num].data);
 
-            BtnActive(mStateBoxList[num].data);
+            BtnActive((ItemBase)mStateBoxList[num].data);
         }
 
         else if (mStateBoxList[num].StateNum == (int)UIStateToggleBtn.State.OnTap)
@@ -515,7 +515,7 @@ public class InventoryPage : GUIControllerBase
 
         // The ShopState.Item category uses SetImage with false, which takes the equipment image
         // path. Other categories show either a building model or an item image.
-        if (state == (int)Define.ShopState.Item)
+        if (state == (int)InventoryMgr.ItemGroup.Equip)
         {
             SetImage(pic, data, false);
         }
@@ -625,7 +625,7 @@ public class InventoryPage : GUIControllerBase
                     
                     // Sell is only enabled after a slot with data is selected. Sell is reached
                     // only with a valid iCurSlotIdx.
-                    ItemBase item = mStateBoxList[Singleton<InventoryMgr>.instance.iCurSlotIdx].data;
+                    ItemBase item = (ItemBase)mStateBoxList[Singleton<InventoryMgr>.instance.iCurSlotIdx].data;
 
                         EventSystem.instance.Notify(GameEventID.UI_Clk_Inventory_Sell, item.type, 0, 0);
 
@@ -633,7 +633,7 @@ public class InventoryPage : GUIControllerBase
 
                         // The only difference is the bool flag. It is true for the LandItem
                         // category.
-                        if (Singleton<GameInfo>.instance.mCategoryState != (int)Define.ShopState.LandItem)
+                        if (Singleton<GameInfo>.instance.mCategoryState != (int)InventoryMgr.ItemGroup.Deco)
                             GUIPopupController.instance.CreateSellSliderPopup(item, false, (i, j) => { SellItem(i, j); });
                         else GUIPopupController.instance.CreateSellSliderPopup(item, true, (i, j) => { SellItem(i, j); });
                 }
@@ -696,7 +696,7 @@ public class InventoryPage : GUIControllerBase
                     SoundMgr.instance.StopClip();
                     SoundMgr.instance.PlayClip(SoundMgr.instance.soundName.select);
 
-                    ItemBase item = mStateBoxList[Singleton<InventoryMgr>.instance.iCurSlotIdx].data;
+                    ItemBase item = (ItemBase)mStateBoxList[Singleton<InventoryMgr>.instance.iCurSlotIdx].data;
 
                     // Box opening and hero coupons keep the page open, because they report results
                     // here. Every other use closes the inventory first.
@@ -847,7 +847,7 @@ public class InventoryPage : GUIControllerBase
         SoundMgr.instance.StopClip();
         SoundMgr.instance.PlayClip("Sound/Main/se_hero_delete_001");
 
-        ItemBase item = mStateBoxList[Singleton<InventoryMgr>.instance.iCurSlotIdx].data;
+        ItemBase item = (ItemBase)mStateBoxList[Singleton<InventoryMgr>.instance.iCurSlotIdx].data;
 
         // The hero is dismissed locally and the item is removed without waiting for the server
         // reply.

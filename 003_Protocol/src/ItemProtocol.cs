@@ -1,4 +1,4 @@
-using GALDELIX;
+using VK;
 using UnityEngine;
 
 /// <summary>

@@ -167,7 +167,7 @@ public class JukeBox : MonoBehaviour
 		PlayRandomBGM(false, names);
 	}
 	
-	public void PlayClip(string name)
+	public void PlayClip(string name, bool isLoop = false)
 	{
 		if(Singleton<OptionMgr>.instance.GetFxSound() == false) { return; }
 		
@@ -186,7 +186,7 @@ public class JukeBox : MonoBehaviour
 		// Round-robin: the fourth call reuses the first source and cuts off whatever it was
 		// playing.
 		mSFX[count].clip = sound;
-		mSFX[count].loop = false;
+		mSFX[count].loop = isLoop;
 		mSFX[count].volume = globalEffectVolume;
 		mSFX[count].Play();
 		

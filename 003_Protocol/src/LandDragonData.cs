@@ -33,13 +33,13 @@ public class LandDragonData : PawnBaseData
 	
 	protected override void InitAnimNames()
 	{
-		aniNameArray[ (int)EAnimNames.idle00 ]		= "mob_private_dragonjr_idle_001";
+		aniNameArray[ (int)EAnimNames.idle01 ]		= "mob_private_dragonjr_idle_001";
 		aniNameArray[ (int)EAnimNames.run ]			= "mob_private_dragonjr_move_001";
 		aniNameArray[ (int)EAnimNames.walk ]		= "mob_private_dragonjr_move_001";
 		aniNameArray[ (int)EAnimNames.die ]			= "mob_private_dragonjr_die_001";
-		aniNameArray[ (int)EAnimNames.attack00 ]	= "mob_private_dragonjr_attack_001";
 		aniNameArray[ (int)EAnimNames.attack01 ]	= "mob_private_dragonjr_attack_001";
-		aniNameArray[ (int)EAnimNames.beaten ]		= "mob_private_dragonjr_beaten_001";
+		aniNameArray[ (int)EAnimNames.attack01 ]	= "mob_private_dragonjr_attack_001";
+		aniNameArray[ (int)EAnimNames.damaged01 ]		= "mob_private_dragonjr_beaten_001";
 	}
 	
 	public override Vector3 GetProjectileStartPos()

@@ -356,7 +356,7 @@ public partial class LandMgr: ManagerBase<LandMgr>
                     {
                         ManagerBase<CollideMgr>.instance.RemoveIgnoreList(makingObj.gameObject);
                         makingObj.tag = "Untagged";
-                        Destroy(makingObj.gameObject);
+                        UnityEngine.Object.Destroy(makingObj.gameObject);
                         makingObj = null;
                         RefreshCollider();
                     }
@@ -404,7 +404,7 @@ public partial class LandMgr: ManagerBase<LandMgr>
 					{
 						ManagerBase<CollideMgr>.instance.RemoveIgnoreList(makingObj.gameObject);
 						makingObj.tag = "Untagged";
-						Destroy(makingObj.gameObject);
+						UnityEngine.Object.Destroy(makingObj.gameObject);
 						
 						RefreshCollider();
 					}

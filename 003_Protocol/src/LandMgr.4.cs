@@ -12,7 +12,7 @@ public partial class LandMgr : ManagerBase<LandMgr>{
 			CharClass type = (CharClass)heroData.typeIndex;
 			string prefabPath = "Prefab/";
 
-			GameObject rsltObj = Instantiate(Singleton<ResourceMgr>.instance.Load(prefabPath + CommonData.GetVikingResourceName(type))) as GameObject;
+			GameObject rsltObj = UnityEngine.Object.Instantiate(Singleton<ResourceMgr>.instance.Load(prefabPath + CommonData.GetVikingResourceName(type))) as GameObject;
 			rsltObj.tag = "hero";
 			rsltObj.name = heroData.name;
 
@@ -94,7 +94,7 @@ public partial class LandMgr : ManagerBase<LandMgr>{
 					//===== Sphere Collider제거, Box Collider 부착.
 					SphereCollider sphereCol =  actor.gameObject.AddComponent<SphereCollider>();
 					if(sphereCol != null) {
-						DestroyImmediate(sphereCol);
+						UnityEngine.Object.DestroyImmediate(sphereCol);
 						BoxCollider boxCol =  rsltObj.AddComponent<BoxCollider>();
 						boxCol.center = new Vector3(0.0f, 1.25f, 0.0f);
 						boxCol.size = new Vector3(1.5f, 2.5f, 1.5f);
@@ -216,7 +216,7 @@ public partial class LandMgr : ManagerBase<LandMgr>{
 	{
 		if(obj != null)
 		{
-			GameObject go = Instantiate(Singleton<ResourceMgr>.instance.Load("ProcessedPrefab/HeroRenderCamera")) as GameObject;
+			GameObject go = UnityEngine.Object.Instantiate(Singleton<ResourceMgr>.instance.Load("ProcessedPrefab/HeroRenderCamera")) as GameObject;
 			
 			if(go != null)
 			{
@@ -334,7 +334,7 @@ public partial class LandMgr : ManagerBase<LandMgr>{
 			if(obj != null) {
 				Singleton<LimitBuildMgr>.instance.SubBuildCount(info.keyString);
 				ManagerBase<LandWorkerMgr>.instance.RemoveWaitingList(obj.gameObject);
-				DestroyImmediate(obj.gameObject);
+				UnityEngine.Object.DestroyImmediate(obj.gameObject);
 			}
 			RefreshCollider();
 			
@@ -481,7 +481,7 @@ public partial class LandMgr : ManagerBase<LandMgr>{
 			Action deleteFunc = () => {
 				//마을 클리어 관련 정보 삭제
 				Singleton<GameInfo>.instance.DeleteHelpMark(obj);
-				Destroy(obj);
+				UnityEngine.Object.Destroy(obj);
 			};
 
 			if(obj != null) {
@@ -536,7 +536,7 @@ public partial class LandMgr : ManagerBase<LandMgr>{
 					obj.tag = "Untagged";
 					iTween.ScaleBy(obj.gameObject, iTween.Hash("amount",new Vector3(0,0,0), "time", 1f, "easetype", iTween.EaseType.easeInElastic));
 					TempUtil.StartCoroutine( () => {
-						Destroy(obj.gameObject);
+						UnityEngine.Object.Destroy(obj.gameObject);
 					}, 1.0f );
 				}
 				RefreshCollider();
@@ -721,7 +721,7 @@ public partial class LandMgr : ManagerBase<LandMgr>{
 		}
 	}
 	
-	public void SendCollect(StructureBase obj, int index) {
+	public void SendCollect(StructureBase obj, int index = -1) {
 		SendCollect(obj, index, FarmBase.EPlantsState.NONE);
 	}
 

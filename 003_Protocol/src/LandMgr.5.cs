@@ -587,7 +587,7 @@ public partial class LandMgr : ManagerBase<LandMgr>
 
     public bool IsNoneState()
     {
-        if (state == EState.NONE)
+        if (state == EBuildState.BuildState_Normal)
         {
             return true;
         }

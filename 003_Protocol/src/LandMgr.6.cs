@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using SNGAssetBundle;
 
 public partial class LandMgr : ManagerBase<LandMgr>
 {
@@ -729,7 +728,7 @@ public partial class LandMgr : ManagerBase<LandMgr>
             {
                 // Only work farms that are idle (SELECTPLANT or NONCROP) qualify. They also need a
                 // positive building index and no pending 4006 entry in StandByMgr.
-                if (workFarmInfo.plantsState == FarmBase.EPlantsState.SELECTPLANT || workFarmInfo.plantsState == FarmBase.EPlantsState.NONCROP)
+                if (workFarmInfo.plantsState == FarmBase.EPlantsState.SELECTPLANT || workFarmInfo.plantsState == FarmBase.EPlantsState.NONE)
                 {
                     StructureController strCon = workFarmInfo.GetComponent<StructureController>();
                     if (strCon != null && strCon.mBldgIdx > 0)

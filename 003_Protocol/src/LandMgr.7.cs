@@ -561,7 +561,7 @@ public partial class LandMgr : ManagerBase<LandMgr>
     /// Refreshes one building and collects it once the refresh answers. Objects that are not a
     /// StructureController are refreshed only if they are DummyInfo with a positive building index.
     /// </summary>
-    public void SendBuildingRefreshAndCollect( StructureBase obj, int Index )
+    public void SendBuildingRefreshAndCollect( StructureBase obj, int Index = -1 )
     {
         System.Action actSuccess = () =>
         {

@@ -141,12 +141,12 @@ public partial class LandMgr : ManagerBase<LandMgr>
 	{
 		if (ManagerBase<LandMgr>.instance.wcPage != null)
 		{
-			Destroy(ManagerBase<LandMgr>.instance.wcPage.gameObject);
+			UnityEngine.Object.Destroy(ManagerBase<LandMgr>.instance.wcPage.gameObject);
 		}
 		
 		if (ManagerBase<LandMgr>.instance.wfcPage != null)
 		{
-			Destroy(ManagerBase<LandMgr>.instance.wfcPage.gameObject);
+			UnityEngine.Object.Destroy(ManagerBase<LandMgr>.instance.wfcPage.gameObject);
 		}
 	}
 
@@ -227,7 +227,7 @@ public partial class LandMgr : ManagerBase<LandMgr>
 				{
 					// A leftover build preview is destroyed before redesign starts so only one
 					// object is being moved.
-					Destroy( makingObj );
+					UnityEngine.Object.Destroy( makingObj );
 					makingObj = null;
 				}
 				
@@ -295,7 +295,7 @@ public partial class LandMgr : ManagerBase<LandMgr>
 				{
 					// Collection starts only for farms waiting or choosing a plant, and only when
 					// a worker can be sent.
-					if( plantFarm.plantsState == FarmBase.EPlantsState.WAIT || plantFarm.plantsState == FarmBase.EPlantsState.SELECTPLANT )
+					if( plantFarm.plantsState == FarmBase.EPlantsState.NONE || plantFarm.plantsState == FarmBase.EPlantsState.SELECTPLANT )
 					{
 						if( ManagerBase<LandWorkerMgr>.instance.IsPopWorker(plantFarm.gameObject) )
 						{
@@ -358,7 +358,7 @@ public partial class LandMgr : ManagerBase<LandMgr>
 			case EBuildState.BuildState_SeaBuilding:
 				if( makingObj != null )
 				{					
-					Destroy( makingObj );
+					UnityEngine.Object.Destroy( makingObj );
 
 					makingObj = null;
 				}
@@ -374,18 +374,18 @@ public partial class LandMgr : ManagerBase<LandMgr>
 					}
 					else if( destRedesignObj != null )
 					{					
-						Destroy( destRedesignObj );
+						UnityEngine.Object.Destroy( destRedesignObj );
 						
 						destRedesignObj = null;
 					}					
 					
-					Destroy( makingObj );
+					UnityEngine.Object.Destroy( makingObj );
 					
 					makingObj = null;
 				}
 				else if( destRedesignObj != null )
 				{					
-					Destroy( destRedesignObj );
+					UnityEngine.Object.Destroy( destRedesignObj );
 					
 					destRedesignObj = null;
 				}

@@ -144,7 +144,7 @@ public class LandMonActor : BaseActor
 			StateMachine.ChangeState( GetNewState( EActorState.Die ) );
 			
 			// 죽은 몹을 타겟팅 하고 있는 액터들의 타겟을 해제한다
-			UserInfo.HeroInfo[] heroInfo = Singleton< UserInfo >.instance.heros;
+			UserInfo.HeroInfo[] heroInfo = Singleton< UserInfo >.instance.heros.ToArray();
 			foreach(UserInfo.HeroInfo heroInfoTmp in heroInfo)
 			{
 				// Every hero object is expected to carry a BattleActor; a hero without one throws
@@ -170,7 +170,7 @@ public class LandMonActor : BaseActor
 				StateMachine.ChangeState( GetNewState( EActorState.Idle ) );
 			}
 			
-			animation.Blend(pawnBaseData.aniNameArray[(int)EAnimNames.beaten]);
+			animation.Blend(pawnBaseData.aniNameArray[(int)EAnimNames.damaged01]);
 		}
 		
 		return EReactType.Damaged;
@@ -551,7 +551,7 @@ public class LandMonActor : BaseActor
 			if( ( evt as ActorAnimNotifyEvent ) != null )
 			{
 				ActorAnimNotifyEvent notifyEvent	= evt as ActorAnimNotifyEvent;
-				if( notifyEvent.notifyType == AnimNotifyEventType.Trigger && worker != null )
+				if( notifyEvent.notifyType == AnimNotifyEventType.StartAttack && worker != null )
 				{
 					if(isPlaySound)
 						SoundMgr.instance.PlayClip("Sound/Char/se_landmon_shot_001");

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using FriendProtocol;
+using static FriendProtocol;
 
 public class LoadMgr : ManagerBase<LoadMgr>
 {

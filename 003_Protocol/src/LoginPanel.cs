@@ -80,7 +80,7 @@ public class LoginPanel : GUIControllerBase
 		}
 		
 		// From here on the login is treated as the NewDordemex flow.
-		GlobalSceneController.instance.childrenAuthPlatform = TargetAuthPlatform.NewDordemex;
+		GlobalSceneController.instance.childrenAuthPlatform = TargetAuthPlatform.NewWesocial;
 	}
 	
 	protected void LateUpdate ()
@@ -195,7 +195,7 @@ public class LoginPanel : GUIControllerBase
 			EtceteraBindingAndroid.showWebView(url);
 
 			// 외부브라우저로 인하여 앱이 정지되었을 때 플러그인을 초기화
-			if(GlobalSceneController.instance.targetAuthPlatform == TargetAuthPlatform.NewDordemex)
+			if(GlobalSceneController.instance.targetAuthPlatform == TargetAuthPlatform.NewWesocial)
 			{
 				// Re-initialises the plugin because the external browser pauses the app.
 				EtceteraBindingAndroid.InitZalraniaPlugin();
@@ -219,7 +219,7 @@ public class LoginPanel : GUIControllerBase
 			EtceteraBindingAndroid.showWebView(url);	
 			
 			// 외부브라우저로 인하여 앱이 정지되었을 때 플러그인을 초기화
-			if(GlobalSceneController.instance.targetAuthPlatform == TargetAuthPlatform.NewDordemex)
+			if(GlobalSceneController.instance.targetAuthPlatform == TargetAuthPlatform.NewWesocial)
 			{
 				EtceteraBindingAndroid.InitZalraniaPlugin();
 			}

@@ -97,8 +97,8 @@ public class LoginProcess : MonoBehaviour
 
 	void ProcessLogin ()
 	{
-		if (GlobalSceneController.instance.targetAuthPlatform == TargetAuthPlatform.Default ||
-			GlobalSceneController.instance.targetAuthPlatform == TargetAuthPlatform.NewDordemex)
+		if (GlobalSceneController.instance.targetAuthPlatform == TargetAuthPlatform.Wesocial ||
+			GlobalSceneController.instance.targetAuthPlatform == TargetAuthPlatform.NewWesocial)
 		{
 			// 1 logs in automatically; 2 and 3 open the login page; 2003 is a blocked account;
 			// other codes do nothing.

@@ -133,7 +133,7 @@ public class MainSceneState : SceneState
 			}
 		});
 		
-		landUpdater = FindObjectOfType(typeof(LandUpdater)) as LandUpdater;
+		landUpdater = UnityEngine.Object.FindObjectOfType(typeof(LandUpdater)) as LandUpdater;
 		if (landUpdater != null)
 		{
 			landUpdater.BuildMyLand();

@@ -40,14 +40,14 @@ public class MiniPigData : PawnBaseData
 	
 	protected override void InitAnimNames ()
 	{
-		aniNameArray[(int)EAnimNames.idle] = "mob_private_pigjr_idle_001";
+		aniNameArray[(int)EAnimNames.idle01] = "mob_private_pigjr_idle_001";
 		
 		aniNameArray[(int)EAnimNames.run] = "mob_private_pigjr_run_001";
 		aniNameArray[(int)EAnimNames.walk] = "mob_private_pigjr_run_001";
 		
 		aniNameArray[(int)EAnimNames.die] = "mob_private_pigjr_die_001";
 		
-		aniNameArray[(int)EAnimNames.attack] = "mob_private_pigjr_attack_001";
-		aniNameArray[(int)EAnimNames.attack1] = "mob_private_pigjr_attack_001";		
+		aniNameArray[(int)EAnimNames.attack01] = "mob_private_pigjr_attack_001";
+		aniNameArray[(int)EAnimNames.attack01] = "mob_private_pigjr_attack_001";		
 	}
 }

@@ -378,7 +378,7 @@ public class NewBoardPage : GUIControllerBase
     			nameText.userDatas = rtlt.transform;
             }
 			
-			dateText.Text = GetElapsedStrFromTimeStamp( LIST.Time );
+			dateText.Text = TimeDate( LIST.Time );
 			nameText2.Text = " " + Singleton<LanguageMgr>.instance.GetEtc( 50188 ).explanation;
 			photoBtn.SetInputDelegate(GoUserLink);
 			nameText.SetInputDelegate(GoUserLink);

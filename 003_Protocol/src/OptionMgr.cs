@@ -34,7 +34,7 @@ public class OptionMgr : Singleton<OptionMgr>{
 		
 		// On the lowest tier music, animation and effects are forced off and quality is pinned to
 		// Fastest, whatever was saved.
-		if(StructureController.GetSystemPerformance() == SystemPerformance.NONE){
+		if(StructureController.GetSystemPerformance() == SystemPerformance.LOW){
 			SoundMgr.instance.playBGM	=	false;
 			mAni						=	false;
 			mEffect						=	false;
@@ -70,7 +70,7 @@ public class OptionMgr : Singleton<OptionMgr>{
 	/// </summary>
 	public void SetGraphic(SystemPerformance v){
 		
-		if(StructureController.GetSystemPerformance() == SystemPerformance.NONE)
+		if(StructureController.GetSystemPerformance() == SystemPerformance.LOW)
 			return;
 			
 		// A value outside BEST, GOOD and LOW leaves mGraphic as it was, but that value is still

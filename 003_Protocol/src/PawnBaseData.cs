@@ -144,7 +144,7 @@ public class PawnBaseData : MonoBehaviour
 		skill2					= 0.0f;
 
 		// 저사양 환경에서는 폴리곤을 아끼기 위해 일부밖에 없는 몬스터들 그림자 제거
-		if (StructureController.GetSystemPerformance() == SYSTEM_PERFORMANCE.LOW && ownerGO != null)
+		if (StructureController.GetSystemPerformance() == SystemPerformance.LOW && ownerGO != null)
 		{
 			Transform shadowObj = ownerGO.transform.FindChild("shadow_opacity_001");
 			if (shadowObj != null)

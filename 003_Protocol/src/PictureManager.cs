@@ -153,7 +153,7 @@ public class PictureManager : Singleton<PictureManager>
         return mtrl;
     }
 
-    public Material GetPhotoTex(long fidx, int index)
+    public Material GetPhotoTex(long fidx, int index = 0)
     {
         if (photoTex.ContainsKey(fidx) && photoTex[fidx].ContainsKey(index))
             return photoTex[fidx][index];

@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System;
-using Network;
-using UI;
 
 /// <summary>
 /// 건물 별 작동 스크립트

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using SimpleJson;
 
 public class PopupTypeAlba : GUIControllerBase {
 	public enum AlbaPopup_Status {

@@ -49,7 +49,7 @@ public class PopupTypeBoard : GUIControllerBase
 	{
 		mNameType = nameType;
 		
-		if(mNameType == PopUpBoardNameType.Body)
+		if(mNameType == PopUpBoardNameType.Notice)
 		{
 			SetText_shadow(titleName, Singleton<LanguageMgr>.instance.GetEtc(50638).explanation);
 			mEmptyText.Text = Singleton<LanguageMgr>.instance.GetEtc(50639).explanation;

@@ -142,7 +142,7 @@ public class PopupTypeInfo : GUIControllerBase
 		// 비활성 유저라면
 		if (Singleton<PictureManager>.instance.IsInactiveUser(_fidx))
 		{
-			photoImage.renderer.material 	= Singleton<PictureManager>.instance.GetPhotoTex(0, TRIBE_TYPE.CREW);
+			photoImage.renderer.material 	= Singleton<PictureManager>.instance.GetPhotoTex(0, (int)PictureManager.NotPhoto.SignOut);
 			photoImage.SetUVs(ManagerBase<GUIControlMgr>.instance.mUVRect);
 			SetExplanation(Singleton<LanguageMgr>.instance.GetEtc(50397).explanation);
 		}

@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using Id = ProtocolEnum.RequestId;
-using P31RestKit;
 
 public class PopupTypeProgressSocial : GUIControllerBase
 {

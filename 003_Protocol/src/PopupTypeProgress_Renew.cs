@@ -258,7 +258,7 @@ public class PopupTypeProgress_Renew : GUIControllerBase
 
 			button1.Text = Singleton<LanguageMgr>.instance.GetEtc(50159).explanation;		// 다시만들기 버튼
 		}
-		else if (progressType == ProgressType_R.progressCrop)
+		else if (progressType == ProgressType_R.progress2D)
 		{
 			Destroy(mBuildingBase.gameObject);
 			// The kept base is moved to the popup's origin so the layout does not depend on its

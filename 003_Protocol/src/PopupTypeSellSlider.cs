@@ -195,7 +195,7 @@ public class PopupTypeSellSlider : GUIControllerBase
         }
         else
         {
-			if (Singleton<GameInfo>.instance.mCategoryState != CATEGORY_STATE.clothesType)
+			if (Singleton<GameInfo>.instance.mCategoryState != (int)InventoryMgr.ItemGroup.Equip)
             {
 				TableInfo.ItemInfo		info			= (TableInfo.ItemInfo)Singleton<TableInfo>.instance.GetItemInfo(mInfo.type);
 				

@@ -35,7 +35,7 @@ public class PresentPage : GUIControllerBase
 	private string str;
 	
 	public int index;
-	public GameInfo.GIFT_PEARL_INFO info = null;
+	public GameInfo.GIFT_PEARL_INFO info;
 	
 	private Vector2 pearlPos = Vector2.zero;
 	private Vector2 giftPos  = Vector2.zero;

@@ -18,9 +18,9 @@ public class ProductMaker
 	{
 		switch (GlobalSceneController.instance.purchaseType) 
 		{
-		case GlobalSceneController.PurchaseType.TStore:
+		case PurchaseType.TStore:
 			return ProductMaker.TStoreProductID(pearlCount);
-		case GlobalSceneController.PurchaseType.GooglePlay:
+		case PurchaseType.GooglePlay:
 			return ProductMaker.GoogleProductID(pearlCount);
 		default:
 			return string.Empty;
@@ -203,11 +203,11 @@ public class ProductMaker
         {
             switch (GlobalSceneController.instance.purchaseType)
             {
-                case GlobalSceneController.PurchaseType.AppStore:
+                case PurchaseType.AppStore:
                     return makeAppStoreItem(storeInfo, con); // 앱스토어
-                case GlobalSceneController.PurchaseType.TStore:
+                case PurchaseType.TStore:
                     return makeTStoreItem(storeInfo, con); // TStore
-                case GlobalSceneController.PurchaseType.GooglePlay:
+                case PurchaseType.GooglePlay:
                     return makeGoogleItem(storeInfo, con); // 구글
                 default:
                     return null;

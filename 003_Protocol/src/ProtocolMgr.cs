@@ -91,7 +91,7 @@ public class ProtocolMgr : ProtocolBase {
                     // or logs out of the platform; anywhere else it returns to the logo scene.
                     if (GlobalSceneController.instance.currentScene == SceneType.Logo || GlobalSceneController.instance.currentScene == SceneType.Login) {
                         EZGUIController.instance.IsIndiCator(true);
-                        if (GlobalSceneController.instance.targetAuthPlatform == TargetAuthPlatform.NewWesocial || GlobalSceneController.instance.targetAuthPlatform == TargetAuthPlatform.NONE) {
+                        if (GlobalSceneController.instance.targetAuthPlatform == TargetAuthPlatform.NewWesocial || GlobalSceneController.instance.targetAuthPlatform == TargetAuthPlatform.None) {
                             GUIPopupController.instance.CreateErrorMessageBox(Singleton<LanguageMgr>.instance.GetEtc(50231).explanation, Singleton<LanguageMgr>.instance.GetEtc(50075).explanation, delegate {
                                 EZGUIController.instance.IsIndiCator(false);
                                 LoginPanel loginPanel = UIFullController.instance.CreateLoginPage();

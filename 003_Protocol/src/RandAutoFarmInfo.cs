@@ -1,5 +1,4 @@
 using UnityEngine;
-using SK;
 
 public class RandAutoFarmInfo : AutoFarmInfo
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using SK;
 
 public class RecipeFactoryInfo : FarmInfo
 {
@@ -103,7 +102,7 @@ public class RecipeFactoryInfo : FarmInfo
 
 	protected override void DefaultUpdateMode()
 	{
-		if (ManagerBase<LandMgr>.instance.state == LandMgr.State.DEFAULT && ManagerBase<PickController>.instance.isClick(base.gameObject))
+		if (ManagerBase<LandMgr>.instance.state == LandMgr.EBuildState.BuildState_Normal && ManagerBase<PickController>.instance.isClick(base.gameObject))
 		{
 			// The picked object, not necessarily this one, becomes the selected farm object.
 			GameObject clickObj = ManagerBase<PickController>.instance.GetClickObj();

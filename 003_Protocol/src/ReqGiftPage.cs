@@ -149,7 +149,7 @@ public class ReqGiftPage : GUIControllerBase {
 		}
 
 		int idx = acceptList[0].Index;
-		UserProtocol.UserRecvGiftResult giftResult = acceptList[0].data as UserProtocol.UserRecvGiftResult;
+		UserProtocol.UserRecvGiftResult giftResult = (UserProtocol.UserRecvGiftResult)acceptList[0].data;
 		int itemIdx = giftResult.itemIdx;
 
 		// check inventory
@@ -173,7 +173,7 @@ public class ReqGiftPage : GUIControllerBase {
 
 		// The standby entry's fail action asks for a resend of this item. It is destroyed once the
 		// server answers.
-		StandByBase standbyBase = new StandByBase(StandByType.None, 2003, giftResult.itemIdx, objList => {}, fail);
+		StandByBase standbyBase = new StandByBase(StandByType.None, 2003, giftResult.itemIdx, (long objList) => {}, fail);
 		
 		bool canNext = false;
 		// If StandByMgr refuses the entry, no request goes out, canNext never turns true, and the
@@ -218,7 +218,7 @@ public class ReqGiftPage : GUIControllerBase {
 	/// For WISH, the rows come from the local gift table and the player picks one at most. RECIEVED
 	/// and SEND load the server gift lists through SetData(bool).
 	/// </summary>
-	public void SetData(TYPE type, System.Action ExitAction)
+	public void SetData(TYPE type, System.Action ExitAction = null)
 	{
 		mExitAction = ExitAction;	
 		currentType = type;
@@ -507,7 +507,7 @@ public class ReqGiftPage : GUIControllerBase {
 				bool isInvenFull = false;
 
 				for (int i = 0; i < acceptList.Count; i++) {
-					UserProtocol.UserRecvGiftResult gift = acceptList[i].data as UserProtocol.UserRecvGiftResult;
+					UserProtocol.UserRecvGiftResult gift = (UserProtocol.UserRecvGiftResult)acceptList[i].data;
 
 					int itemIndex =  gift.itemIdx;
 					if (slotItemCheckDict.ContainsKey(itemIndex)) {

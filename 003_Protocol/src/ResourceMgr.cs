@@ -296,7 +296,7 @@ public class ResourceMgr : Singleton<ResourceMgr>
     /// The callback runs before the object is destroyed and unused assets are released. The coin
     /// and status UI are then refreshed.
     /// </summary>
-    public void UnloadUnusedAssets(GameObject obj, Action DestoryEvent)
+    public void UnloadUnusedAssets(GameObject obj, Action DestoryEvent = null)
     {
         if (DestoryEvent != null)
         {

@@ -158,7 +158,7 @@ public class RubyFarmInfo : FactoryInfo
 			// loaded. Later starts reuse it and re-bind the click.
 			if (GlobalSceneController.instance.currentScene == SceneType.Main && harvest == null && itemInfo != null && itemInfo.keyString != null)
 			{
-                GUIControllerBase createHarvest = ManagerBase<GUIControlMgr>.instance.CreateHaverst(strCon, GUIControlMgr.ATTACHTYPE.Harvest);
+                GUIControllerBase createHarvest = ManagerBase<GUIControlMgr>.instance.CreateHaverst(strCon, ATTACHTYPE.Harvest);
 				harvest = createHarvest as HarvestUIPage;
 				harvest.harvestImage.SetLowerLeftPixel(Singleton<TableInfo>.instance.GetItemImageSize(harvest.harvestImage.transform, productInfo.gainItemIndex));
 				harvest.harvestClick = action;
@@ -596,7 +596,7 @@ public class RubyFarmInfo : FactoryInfo
 		// complete, and its click handler is not rebound.
 		if (GlobalSceneController.instance.currentScene == SceneType.Main && harvest == null && itemInfo.keyString != null)
 		{
-            GUIControllerBase createHarvest = ManagerBase<GUIControlMgr>.instance.CreateHaverst(strCon, GUIControlMgr.ATTACHTYPE.Harvest);
+            GUIControllerBase createHarvest = ManagerBase<GUIControlMgr>.instance.CreateHaverst(strCon, ATTACHTYPE.Harvest);
 			harvest = createHarvest as HarvestUIPage;
 			harvest.Init();
 			harvest.harvestClick = action;

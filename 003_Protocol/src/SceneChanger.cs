@@ -36,8 +36,8 @@ public class SceneChanger : IntroUIBase
 	{	
 		switch(GlobalSceneController.instance.targetAuthPlatform)
 		{
-		case TargetAuthPlatform.Dordemex:
-		case TargetAuthPlatform.NewDordemex:
+		case TargetAuthPlatform.Wesocial:
+		case TargetAuthPlatform.NewWesocial:
 		case TargetAuthPlatform.Cyronex:
 			
 			CheckText();

@@ -89,7 +89,7 @@ public class SeagullActor : BaseActor
         {
             base.Enter();
 
-            owner.animation.CrossFade(owner.pawnBaseData.aniNameArray[(int)EAnimNames.run01]);
+            owner.animation.CrossFade(owner.pawnBaseData.aniNameArray[(int)EAnimNames.run]);
         }
 
 

@@ -163,7 +163,7 @@ public class ShipActor : BaseActor
     {
         // Taps are only handled in the Main scene while the land is in no edit mode.
         if (waitingInteraction && GlobalSceneController.instance.currentScene == SceneType.Main
-            && ManagerBase<LandMgr>.instance.state == LandMgr.State.None)
+            && ManagerBase<LandMgr>.instance.state == LandMgr.EBuildState.BuildState_Normal)
         {
             CheckToolTip();
 

@@ -97,7 +97,7 @@ public class ShipPanel : MonoBehaviour
     public void OpenGiftGUI()
     {
         EZGUIController.instance.IsIndiCator(false);
-        List<UserInfo.FriendInfo> friendGift = ProtocolMgr.instance.friendProtocol.recievedFriendGiftListResult;
+        List<FriendProtocol.FriendGiftListResult> friendGift = ProtocolMgr.instance.friendProtocol.recievedFriendGiftListResult;
         if (friendGift.Count > 0)
         {
         }
@@ -106,7 +106,7 @@ public class ShipPanel : MonoBehaviour
     public void OpenWishGUI()
     {
         EZGUIController.instance.IsIndiCator(false);
-        List<UserInfo.RecvGiftInfo> wishGift = ProtocolMgr.instance.userProtocol.recievedUserRecvGiftListResult;
+        List<UserProtocol.UserRecvGiftResult> wishGift = ProtocolMgr.instance.userProtocol.recievedUserRecvGiftListResult;
 
         if (wishGift.Count > 0)
         {

@@ -4,7 +4,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using SIS;
 
 // 상점 UI 상태
 public class ShopPage : GUIControllerBase
@@ -147,7 +146,7 @@ public class ShopPage : GUIControllerBase
 					// paid currency total is taken from the server reply, not computed on the
 					// client.
 					Protocol.Errno err = (Protocol.Errno)(int)(_PaymentJSon["errno"].ln);
-					if (err == Protocol.Errno.None)
+					if (err == Protocol.Errno.not_error)
 					{
 						// The asset refresh runs asynchronously: the success popup and the Japan
 						// payment report are shown only after fresh asset numbers arrive, while
@@ -262,7 +261,7 @@ public class ShopPage : GUIControllerBase
                     UIManager.instance.UnlockInput();
 
                     Protocol.Errno err = (Protocol.Errno)(int)(_PaymentJSon["errno"].ln);
-                    if (err == Protocol.Errno.None)
+                    if (err == Protocol.Errno.not_error)
                     {
                         // The asset refresh here has no callback; the currency bar depends on
                         // ShopEvent or a later SetCoinInfo to update.
@@ -2107,7 +2106,7 @@ public class ShopPage : GUIControllerBase
                 ProtocolMgr.instance.userProtocol.ReqGooglePaymentEnable(info.productID, email, delegate(JSONObject obj)
                 {
                     Protocol.Errno err = (Protocol.Errno)(int)(obj["errno"].ln);
-                    if (err == Protocol.Errno.None)
+                    if (err == Protocol.Errno.not_error)
                     {
                         InAppBilling.instance.Buy(GlobalSceneController.instance.ProductID, Singleton<UserInfo>.instance.account.uidx.ToString());
                     }
@@ -2275,9 +2274,9 @@ public class ShopPage : GUIControllerBase
                     };
 
                     StandByBase standByBase = new StandByBase(StandByType.None, (int)StandByType.Purchase, info.typeIndex,
-                        completeStandByAction: delegate(int idx)
+                        _receiveEvent: delegate(int idx)
                         {
-                        }, completAction: standbyCompleteAction);
+                        }, _failEvent: standbyCompleteAction);
 
                     Action afterAllAction = delegate()
                     {
@@ -2339,9 +2338,9 @@ public class ShopPage : GUIControllerBase
                 };
 
                 StandByBase standByBase = new StandByBase(StandByType.None, (int)StandByType.SpecialPurchase, info.typeIndex,
-                    completeStandByAction: delegate(int idx)
+                    _receiveEvent: delegate(int idx)
                     {
-                    }, completAction: standbyCompleteAction);
+                    }, _failEvent: standbyCompleteAction);
 
                 Action afterAllAction = delegate()
                 {

@@ -1,6 +1,5 @@
 using ClientFrameWork;
 using UnityEngine;
-using VikingLanguage;
 
 /// <summary>
 /// One skill button of a battle character. It shows and hides the button, and on a tap it resets

@@ -27,7 +27,7 @@ public class SorceressActor : HeroActor
         base.Init(data, guiPage);
         States[(int)EActorState.MoveToUsePathNode] = new SorceressMoveToUsePathState(this);
         States[(int)EActorState.Attack] = new SorceressAttackState(this);
-        States[(int)EActorState.Skillaction] = new SorceressSkillActionState(this);
+        States[(int)EActorState.SkillAction] = new SorceressSkillActionState(this);
         // awayDistance is compared with targetDistance, so it holds half the squared attack range;
         // with attackRange 4 it is 8, the distance squared at which the sorceress backs off.
         awayDistance = data.attackRange * data.attackRange * 0.5f;
@@ -151,7 +151,7 @@ public class SorceressActor : HeroActor
                 ActorAnimNotifyEvent ae = evt as ActorAnimNotifyEvent;
                 switch (ae.notifyType)
                 {
-                    case ActorAnimNotifyEvent.NotifyType.ATTACK:
+                    case AnimNotifyEventType.StartAttack:
                         // The projectile is spawned only on the animation's ATTACK notify, and
                         // skipped if the target is gone by then.
                         if (qr.targetActor != null)
@@ -188,7 +188,7 @@ public class SorceressActor : HeroActor
             }
             else
             {
-                effectObj = owner.SpawnEffectEx("Prefab/fx_sorcerer_skill_bolt_001_02", owner.gameObject.transform, new Vector3(0.0f, 0.0f, 0.0f));
+                effectObj = qu.SpawnEffectEx("Prefab/fx_sorcerer_skill_bolt_001_02", qu.gameObject.transform, new Vector3(0.0f, 0.0f, 0.0f));
             }
         }
     }

@@ -712,7 +712,7 @@ public class BossBearData : PawnBaseData
 	
 	protected override void InitAnimNames()
 	{
-		aniNameArray[(int)EAnimNames.idle]  			= "mob_boss_bear_idle_001";
+		aniNameArray[(int)EAnimNames.idle01]  			= "mob_boss_bear_idle_001";
 		aniNameArray[(int)EAnimNames.walk]  			= "mob_boss_bear_move_001";
 		aniNameArray[(int)EAnimNames.run]  				= "mob_boss_bear_move_001";
 		aniNameArray[(int)EAnimNames.die] 				= "mob_boss_bear_die_001";
@@ -720,8 +720,8 @@ public class BossBearData : PawnBaseData
 		// Both attack slots share one clip.
 		aniNameArray[(int)EAnimNames.attack02] 			= "mob_boss_bear_attack_001";
 		
-		aniNameArray[(int)EAnimNames.rangeAttack]		= "mob_boss_bear_range_001";
-		aniNameArray[(int)EAnimNames.startMotion]		= "mob_boss_bear_start_001";
+		aniNameArray[(int)EAnimNames.range01]		= "mob_boss_bear_range_001";
+		aniNameArray[(int)EAnimNames.start]		= "mob_boss_bear_start_001";
 		aniNameArray[(int)EAnimNames.skill01]			= "mob_boss_bear_skill_basics_001";
 		aniNameArray[(int)EAnimNames.skill02]			= "mob_boss_bear_skill_summons_001";
 	}

@@ -7,12 +7,12 @@ public class SpotMgr : ManagerBase<SpotMgr> {
 	/// One table per spot type, indexed by the enum value, mapping a building GameObject to its
 	/// marker object.
 	/// </summary>
-	public Hashtable[]			spotList = new Hashtable[(int)ESpotType.MaxCount];
+	public Hashtable[]			spotList = new Hashtable[(int)ESpotType.Count];
 	public long					mBuildUidx = -1;
 	
 	public SpotMgr()
 	{
-		spotList = new Hashtable[(int)ESpotType.MaxCount];
+		spotList = new Hashtable[(int)ESpotType.Count];
 		
 		for(int i = 0; i < spotList.Length; ++i)
 		{
@@ -193,7 +193,7 @@ public class SpotMgr : ManagerBase<SpotMgr> {
 	
 	public void RemoveAll()
 	{
-		for(int i = 0; i < (int)ESpotType.MaxCount; ++i)
+		for(int i = 0; i < (int)ESpotType.Count; ++i)
 		{
 			Remove((ESpotType)i);
 		}

@@ -14,7 +14,7 @@ public class StartLocation : MonoBehaviour
     /// Collects every marker of the given type. It returns null, not an empty list, when none
     /// match.
     /// </summary>
-    public static List<StartLocation.StartLocData> GetLocations(StartLocation.VikingType type, bool canDestroy)
+    public static List<StartLocation.StartLocData> GetLocations(StartLocation.VikingType type, bool canDestroy = false)
     {
         List<StartLocation.StartLocData> list = new List<StartLocation.StartLocData>();
         GameObject[] gameObjectsWithTag = GameObject.FindGameObjectsWithTag("StartLocation");
@@ -32,7 +32,7 @@ public class StartLocation : MonoBehaviour
         return list.Count > 0 ? list : null;
     }
 
-    public static StartLocation.StartLocData GetLocation(StartLocation.VikingType type, int index, bool canDestroy)
+    public static StartLocation.StartLocData GetLocation(StartLocation.VikingType type, int index = 0, bool canDestroy = false)
     {
         StartLocation.StartLocData startLocData = null;
         GameObject[] gameObjectsWithTag = GameObject.FindGameObjectsWithTag("StartLocation");

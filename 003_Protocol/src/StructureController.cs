@@ -133,7 +133,7 @@ public class StructureController : StructureBase
 				UnityEngine.Object.Destroy(particleRenderer.gameObject);
 			}
 		}
-		if (Singleton<OptionMgr>.instance.GetGraphic() == OptionMgr.ERes.RES_LOW)
+		if (Singleton<OptionMgr>.instance.GetGraphic() == SystemPerformance.LOW)
 		{
 			MeshRenderer[] componentsInChildren3 = obj.GetComponentsInChildren<MeshRenderer>();
 			MeshRenderer[] array4 = componentsInChildren3;
@@ -345,11 +345,11 @@ public class StructureController : StructureBase
 				SoundMgr.instance.StopClip();
 				SoundMgr.instance.PlayClip(structureInfo.soundPath);
 			}
-			if (structureInfo.NextLevelKey != "nothing" && structureInfo.NextLevelKey != string.Empty && structureInfo.keyString.StartsWith("base") && ManagerBase<LandMgr>.instance.state == LandMgr.EBuildState.BuildState_None)
+			if (structureInfo.NextLevelKey != "nothing" && structureInfo.NextLevelKey != string.Empty && structureInfo.keyString.StartsWith("base") && ManagerBase<LandMgr>.instance.state == LandMgr.EBuildState.BuildState_Normal)
 			{
 				ClickObj();
 			}
-			if (structureInfo.keyString.StartsWith("job01") && !ManagerBase<LandMgr>.instance.makeWorker && ManagerBase<LandMgr>.instance.state == LandMgr.EBuildState.BuildState_None && GlobalSceneController.instance.currentScene == SceneType.Main)
+			if (structureInfo.keyString.StartsWith("job01") && !ManagerBase<LandMgr>.instance.makeWorker && ManagerBase<LandMgr>.instance.state == LandMgr.EBuildState.BuildState_Normal && GlobalSceneController.instance.currentScene == SceneType.Main)
 			{
 				ManagerBase<UIFullController>.instance.CreateWorkerPage();
 			}

@@ -183,7 +183,7 @@ public class TutorialBase : EventWatcher
 	public static List<DummyInfo> GetBuildingDummyList(int buildingType)
 	{
 		List<DummyInfo> list = new List<DummyInfo>();
-		DummyInfo[] searchResult = FindObjectsOfType(typeof(DummyInfo)) as DummyInfo[];
+		DummyInfo[] searchResult = UnityEngine.Object.FindObjectsOfType(typeof(DummyInfo)) as DummyInfo[];
 		for (int i = 0; i < searchResult.Length; i++) {
 			if (searchResult[i] is DummyInfo) {
 				if (searchResult[i].structureInfo.buildingType == buildingType) {
@@ -247,7 +247,7 @@ public class TutorialBase : EventWatcher
 		for (int i = 0; i < helpImageList.Count; i++) {
 			GameObject go = helpImageList[i] as GameObject;
 			if (go != null) {
-				DestroyImmediate(go);
+				UnityEngine.Object.DestroyImmediate(go);
 			}
 		}
 		helpImageList.Clear();
@@ -264,7 +264,7 @@ public class TutorialBase : EventWatcher
 			if (helpImageList[i] == null) continue;
 			UITargetChaser chaser = (UITargetChaser) helpImageList[i].GetComponent<UITargetChaser>();
 			if (chaser != null && chaser.transform.parent == targetObj.transform) {
-				DestroyImmediate(chaser.gameObject);
+				UnityEngine.Object.DestroyImmediate(chaser.gameObject);
 				index = i;
 			}
 		}
@@ -284,7 +284,7 @@ public class TutorialBase : EventWatcher
 			if (helpImageList[i] == null) continue;
 			UITargetChaser chaser = helpImageList[i].GetComponent<UITargetChaser>();
 			if (chaser != null && chaser.target.gameObject == targetObj) {
-				DestroyImmediate(chaser.gameObject);
+				UnityEngine.Object.DestroyImmediate(chaser.gameObject);
 				index = i;
 			}
 		}

@@ -1,5 +1,5 @@
 using System;
-using CustomQuest;
+using static CustomQuest;
 using UnityEngine;
 
 public class Tutorials11 : TutorialBase

@@ -1,5 +1,5 @@
 using UnityEngine;
-using CustomQuest;
+using static CustomQuest;
 
 public class Tutorials13 : BuildingStructureWatcher
 {	

@@ -1,7 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using CustomQuest;
+using static CustomQuest;
 
 public class Tutorials18 : TutorialBase
 {	

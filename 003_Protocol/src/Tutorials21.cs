@@ -1,6 +1,6 @@
 using System;
 using UnityEngine;
-using CustomQuest;
+using static CustomQuest;
 
 public class Tutorials21 : TutorialBase
 {	
@@ -40,7 +40,7 @@ public class Tutorials21 : TutorialBase
 			
 			
 			// Every Wish ship in the scene gets a 3D marker, and no ship gets none.
-			ShipActor[] shipActors = FindObjectsOfType(typeof(ShipActor)) as ShipActor[];
+			ShipActor[] shipActors = UnityEngine.Object.FindObjectsOfType(typeof(ShipActor)) as ShipActor[];
 			
 			foreach(ShipActor shipActor in shipActors)
 			{

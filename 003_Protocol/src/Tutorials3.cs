@@ -87,7 +87,7 @@ public class Tutorials3 : TutorialBase
 				{
 					EventSystem.AddQuestHelpMessage(relatedQuest, 0, false);
 					
-					savedMonPanel = FindObjectOfType(typeof(MonsterSelectPanel)) as MonsterSelectPanel;
+					savedMonPanel = UnityEngine.Object.FindObjectOfType(typeof(MonsterSelectPanel)) as MonsterSelectPanel;
 				}
 			}
 			break;
@@ -152,7 +152,7 @@ public class Tutorials3 : TutorialBase
 				{
 					// TRY CLOSE STORY PANEL
 					
-					savedFriendPanel = FindObjectOfType(typeof(FriendSelectPanel)) as FriendSelectPanel;
+					savedFriendPanel = UnityEngine.Object.FindObjectOfType(typeof(FriendSelectPanel)) as FriendSelectPanel;
 					
 					FriendSelectPanel friendPanel = savedFriendPanel;
 					
@@ -372,7 +372,7 @@ public class Tutorials3 : TutorialBase
 				Watch(GameEventID.Call_MySelf, true);
 				Watch(GameEventID.Use_Skill, true);
 				
-				BattlePagePanel battlePanel = FindObjectOfType(typeof(BattlePagePanel)) as BattlePagePanel;
+				BattlePagePanel battlePanel = UnityEngine.Object.FindObjectOfType(typeof(BattlePagePanel)) as BattlePagePanel;
 				
 				battlePanel.pauseBtn.controlIsEnabled = false;
 				
@@ -429,7 +429,7 @@ public class Tutorials3 : TutorialBase
 			// Unwatching the event then makes it one-shot.
 			if( (int)evt.param0 == 1 && isFirstHelp11 == true)
 			{
-				GameControllerAlvevik gcAlvevik = FindObjectOfType(typeof(GameControllerAlvevik)) as GameControllerAlvevik;
+				GameControllerAlvevik gcAlvevik = UnityEngine.Object.FindObjectOfType(typeof(GameControllerAlvevik)) as GameControllerAlvevik;
 				
 				if( gcAlvevik.isBattleEnd == false)
 				{
@@ -465,7 +465,7 @@ public class Tutorials3 : TutorialBase
 				
 				if( (int)evt.param0 == 999)
 				{
-					GameControllerAlvevik gcAlvevik = FindObjectOfType(typeof(GameControllerAlvevik)) as GameControllerAlvevik;
+					GameControllerAlvevik gcAlvevik = UnityEngine.Object.FindObjectOfType(typeof(GameControllerAlvevik)) as GameControllerAlvevik;
 					gcAlvevik.camController.isFreezed = true;
 				}
 				
@@ -595,7 +595,7 @@ public class Tutorials3 : TutorialBase
 	{
 		yield return new WaitForSeconds(0.75f);
 		
-		GameControllerAlvevik gcAlvevik = FindObjectOfType(typeof(GameControllerAlvevik)) as GameControllerAlvevik;
+		GameControllerAlvevik gcAlvevik = UnityEngine.Object.FindObjectOfType(typeof(GameControllerAlvevik)) as GameControllerAlvevik;
 		gcAlvevik.camController.isFreezed = true;
 	}
 	
@@ -608,7 +608,7 @@ public class Tutorials3 : TutorialBase
 		// One frame is skipped before the controller lookup.
 		yield return null;
 		
-		GameControllerAlvevik gcAlvevik = FindObjectOfType(typeof(GameControllerAlvevik)) as GameControllerAlvevik;
+		GameControllerAlvevik gcAlvevik = UnityEngine.Object.FindObjectOfType(typeof(GameControllerAlvevik)) as GameControllerAlvevik;
 		gcAlvevik.camController.isFreezed = true;
 		
 		if( index != 0)
@@ -634,11 +634,11 @@ public class Tutorials3 : TutorialBase
 		
 		if( index == 100)
 		{
-			BattlePagePanel battlePanel = FindObjectOfType(typeof(BattlePagePanel)) as BattlePagePanel;
+			BattlePagePanel battlePanel = UnityEngine.Object.FindObjectOfType(typeof(BattlePagePanel)) as BattlePagePanel;
 			
 			battlePanel.pauseBtn.controlIsEnabled = true;
 			
-			gcAlvevik = FindObjectOfType(typeof(GameControllerAlvevik)) as GameControllerAlvevik;
+			gcAlvevik = UnityEngine.Object.FindObjectOfType(typeof(GameControllerAlvevik)) as GameControllerAlvevik;
 			gcAlvevik.camController.isFreezed = false;
 			
 			PickController.instance.enabled = true;

@@ -1,10 +1,10 @@
-using CustomQuest;
+using static CustomQuest;
 
 public class Tutorials33 : TutorialBase
 {	
 	protected override void OnEvent (ref QuestEvent evt)
 	{		
-		Debug.Log("zendero quest ! Tutorials33 OnEvent : "+state+", "+evt.eventID);
+		UnityEngine.Debug.Log("zendero quest ! Tutorials33 OnEvent : "+state+", "+evt.eventID);
 		
 		base.OnEvent(ref evt);		
 		switch (state) {

@@ -1,5 +1,4 @@
-using CustomQuest;
-using Network;
+using static CustomQuest;
 
 public class Tutorials7 : TutorialBase
 {

@@ -1,6 +1,6 @@
 using System;
 using UnityEngine;
-using CustomQuest;
+using static CustomQuest;
 
 public class Tutorials76 : TutorialBase
 {

@@ -1,4 +1,4 @@
-using CustomQuest;
+using static CustomQuest;
 
 public class Tutorials88 : TutorialBase
 {
@@ -13,9 +13,9 @@ public class Tutorials88 : TutorialBase
 		case GameEventID.StateEnter :
 			if(GlobalSceneController.instance.currentScene == SceneType.AnotherLand)
 			{
-				for(int i=0; i<ManagerBase<SpotMgr>.instance.spotList[(int)SpotFunction.Venture].Count;i++)
+				for(int i=0; i<ManagerBase<SpotMgr>.instance.spotList[(int)ESpotType.Treasure].Count;i++)
 				{
-					UnityEngine.GameObject go = ManagerBase<SpotMgr>.instance.spotList[(int)SpotFunction.Venture][i];
+					UnityEngine.GameObject go = ManagerBase<SpotMgr>.instance.spotList[(int)ESpotType.Treasure][i] as UnityEngine.GameObject;
 					if(null == FindHelpUI(go) )
 					{
 						CreateHelpUI(go, new UnityEngine.Vector3(0f, 30f, -15f));

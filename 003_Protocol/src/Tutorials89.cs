@@ -1,4 +1,4 @@
-using CustomQuest;
+using static CustomQuest;
 
 public class Tutorials89 : TutorialBase
 {
@@ -13,9 +13,9 @@ public class Tutorials89 : TutorialBase
 		case GameEventID.StateEnter :
 			if(GlobalSceneController.instance.currentScene == SceneType.AnotherLand)
 			{
-				for(int i=0; i<ManagerBase<SpotMgr>.instance.spotList[(int)SpotFunction.Refine].Count;i++)
+				for(int i=0; i<ManagerBase<SpotMgr>.instance.spotList[(int)ESpotType.OldDrum].Count;i++)
 				{
-					UnityEngine.GameObject go = ManagerBase<SpotMgr>.instance.spotList[(int)SpotFunction.Refine][i];
+					UnityEngine.GameObject go = ManagerBase<SpotMgr>.instance.spotList[(int)ESpotType.OldDrum][i] as UnityEngine.GameObject;
 					if(null == FindHelpUI(go) )
 					{
 						CreateHelpUI(go, new UnityEngine.Vector3(0f, 0f, -10f));

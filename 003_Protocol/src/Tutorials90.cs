@@ -1,4 +1,4 @@
-using CustomQuest;
+using static CustomQuest;
 
 public class Tutorials90 : TutorialBase
 {
@@ -15,9 +15,9 @@ public class Tutorials90 : TutorialBase
 			{
 				// Factory spots in AnotherLand each get one marker. The lookup before CreateHelpUI
 				// keeps re-entering this state from adding duplicates.
-				for(int i=0; i<ManagerBase<SpotMgr>.instance.spotList[(int)SpotFunction.Factory].Count;i++)
+				for(int i=0; i<ManagerBase<SpotMgr>.instance.spotList[(int)ESpotType.CloudStamp].Count;i++)
 				{
-					UnityEngine.GameObject go = ManagerBase<SpotMgr>.instance.spotList[(int)SpotFunction.Factory][i];
+					UnityEngine.GameObject go = ManagerBase<SpotMgr>.instance.spotList[(int)ESpotType.CloudStamp][i] as UnityEngine.GameObject;
 					if(null == FindHelpUI(go) )
 					{
 						CreateHelpUI(go, new UnityEngine.Vector3(0f, 0f, -10f));

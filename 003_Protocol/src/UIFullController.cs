@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System;
-using P31RestKit;
 
 /// <summary>
 /// Central factory for full-screen pages and popups. Most Create methods freeze the main camera's

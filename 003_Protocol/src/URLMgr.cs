@@ -44,7 +44,7 @@ public class URLMgr
 		string webUrl = NetworkBase.getInstance().m_szWebViewUrl;
 		string targetUrl = string.Empty;
 		
-		if(GlobalSceneController.instance.targetAuthPlatform == TargetAuthPlatform.Valvoto)
+		if(GlobalSceneController.instance.targetAuthPlatform == TargetAuthPlatform.Wesocial)
 		{
 			targetUrl = webUrl +
 						"gameCode=" + Singleton<UserInfo>.instance.gameCode +
@@ -118,7 +118,7 @@ public class URLMgr
 		{
 			return string.Format("{0}Kakao", store);
 		}
-		else if(GlobalSceneController.instance.targetAuthPlatform == TargetAuthPlatform.Valvoto || GlobalSceneController.instance.targetAuthPlatform == TargetAuthPlatform.NewWesocial)
+		else if(GlobalSceneController.instance.targetAuthPlatform == TargetAuthPlatform.Wesocial || GlobalSceneController.instance.targetAuthPlatform == TargetAuthPlatform.NewWesocial)
 		{
 			return string.Format("{0}Wesocial", store);			
 		}

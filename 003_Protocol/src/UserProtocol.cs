@@ -19,6 +19,10 @@ public class UserProtocol : ProtocolBase
 		Quests = 64, //BIT(6) -- 제거예정
 		Worker = 128, //BIT(7)
 		Battle = 256, //BIT(8)
+		ExAlba = 512, //BIT(9)
+		BestFriends = 1024, //BIT(10)
+		GachaStatus = 2048, //BIT(11)
+		kTierWorldInfo = 4096, //BIT(12)
 
 		All = Account | Buildings | Inventory | Heros | Friends | Quests | Worker | Battle
 	}
@@ -1124,7 +1128,7 @@ public class UserProtocol : ProtocolBase
 		System.Text.StringBuilder sb = new System.Text.StringBuilder();
 
 		//(mzgm 전용)
-		if(GlobalSceneController.instance.targetAuthPlatform == TargetAuthPlatform.MzGameMaster)
+		if(GlobalSceneController.instance.targetAuthPlatform == TargetAuthPlatform.Wesocial)
 		{
 			if (_platformCode == 0)
 			{
@@ -1178,7 +1182,7 @@ public class UserProtocol : ProtocolBase
 
 		EZGUIController.instance.IsIndiCator(true);
 		{
-			if (GlobalSceneController.instance.targetAuthPlatform == TargetAuthPlatform.MzGameMaster)
+			if (GlobalSceneController.instance.targetAuthPlatform == TargetAuthPlatform.Wesocial)
 			{
 				NetworkBase.getInstance().SendData(1000, sb.ToString());
 			}
@@ -1624,7 +1628,7 @@ public class UserProtocol : ProtocolBase
 			GlobalSceneController.instance.LoadLevel(SceneType.Main, true, false);
 		}
 		//mzgm 인증일때
-		else if (GlobalSceneController.instance.targetAuthPlatform == TargetAuthPlatform.MzGameMaster)
+		else if (GlobalSceneController.instance.targetAuthPlatform == TargetAuthPlatform.Wesocial)
 		{
 			if (GlobalSceneController.instance.currentScene == SceneType.Logo)
 			{

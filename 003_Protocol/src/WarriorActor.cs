@@ -16,7 +16,7 @@ public class WarriorActor : HeroActor
     {
         base.Init(data, guiPage);
         States[(int)EActorState.Attack] = new AttackState(this);
-        States[(int)EActorState.Skillaction] = new WarriorSkillActionState(this);
+        States[(int)EActorState.SkillAction] = new WarriorSkillActionState(this);
         // Skill01 plays at 1.3x speed; the bash effect in WarriorSkillActionState is sped up to
         // match.
         AnimationController.GetAnimState(this, EAnimNames.skill01).speed = 1.3f;
@@ -101,7 +101,7 @@ public class WarriorActor : HeroActor
                 ActorAnimNotifyEvent ae = evt as ActorAnimNotifyEvent;
                 switch (ae.notifyType)
                 {
-                    case ActorAnimNotifyEvent.NotifyType.ATTACK:
+                    case AnimNotifyEventType.StartAttack:
                         // Range(0, 100) on ints yields 0 to 99, so values below 20 give a 20%
                         // knockback chance.
                         bool isKnockback = owner.canKnockBack ? (UnityEngine.Random.Range(0, 100)) < 20 : false;
@@ -126,7 +126,7 @@ public class WarriorActor : HeroActor
 
             if (skillIndex == 0)
             {
-                effectObj = owner.SpawnEffectEx("Prefab/fx_warrior_skill_bash_001", owner.gameObject.transform, new Vector3(0.0f, 0.0f, 0.0f));
+                effectObj = qu.SpawnEffectEx("Prefab/fx_warrior_skill_bash_001", qu.gameObject.transform, new Vector3(0.0f, 0.0f, 0.0f));
                 effectObj.animation["fx_warrior_skill_bash_001"].speed = 1.3f;
                 
                 
@@ -134,8 +134,8 @@ public class WarriorActor : HeroActor
             else
             {
 
-                effectObj = owner.SpawnEffectEx("Prefab/fx_warrior_skill_aggro_001", owner.gameObject.transform, new Vector3(0.0f, 0.0f, 0.0f));
-                owner.SpawnEffectEx("Prefab/fx_warrior_skill_aggro_002", owner.gameObject.transform, new Vector3(0.0f, 0.0f, 0.0f));
+                effectObj = qu.SpawnEffectEx("Prefab/fx_warrior_skill_aggro_001", qu.gameObject.transform, new Vector3(0.0f, 0.0f, 0.0f));
+                qu.SpawnEffectEx("Prefab/fx_warrior_skill_aggro_002", qu.gameObject.transform, new Vector3(0.0f, 0.0f, 0.0f));
                  
             }
             // Effects are spawned before base.Enter here, the reverse of the sorceress skill

@@ -97,7 +97,7 @@ public class WhaleActor : BaseActor
         public override void Enter()
         {
             base.Enter();
-            owner.animation.CrossFade(owner.pawnBaseData.aniNameArray[(int)EAnimNames.swim]);
+            owner.animation.CrossFade(owner.pawnBaseData.aniNameArray[(int)EAnimNames.run]);
             
             // Resting Y height that the whale eases back to after diving.
             savedYPos = -7.6f; // 웨일 동적 생성되는 yPos

@@ -128,7 +128,7 @@ public class WizardActor : HeroActor
                 ActorAnimNotifyEvent ae = evt as ActorAnimNotifyEvent;
                 switch (ae.notifyType)
                 {
-                    case ActorAnimNotifyEvent.NotifyType.ATTACK:
+                    case AnimNotifyEventType.StartAttack:
                         if (qr.targetActor != null)
                         {
                             // Any animation other than attack01 fires the passive projectile.

@@ -138,7 +138,7 @@ public class WorkFarmInfo : FarmInfo {
 	/// </summary>
 	protected override void GrowDownPlantUpdateMode()
 	{
-		if( ManagerBase<LandMgr>.instance.state == LAND_STATE.NONE 
+		if( ManagerBase<LandMgr>.instance.state == LandMgr.EBuildState.BuildState_Normal 
 		   && ManagerBase<PickController>.instance.isClick (this.gameObject))
 		{
 			ManagerBase<PickController>.instance.GetClickObj();

@@ -137,7 +137,7 @@ public class WorkerActor : BaseActor
 		States[(int)EActorState.Other] = new OtherState(this);
 		States[(int)EActorState.Stretch] = new StretchState(this);
 		States[(int)EActorState.MoveToTarget] = new WorkerMoveToTarget(this);
-		States[(int)EActorState.fastbuild] = new FastWorkState(this);
+		States[(int)EActorState.FastBuild] = new FastWorkState(this);
 		States[(int)EActorState.Teleport] = new TeleportState(this);
 		States[(int)EActorState.Discharge] = new Discharge(this);
 		States[(int)EActorState.PickUp] = new PickUpState(this);
@@ -883,13 +883,13 @@ public class WorkerActor : BaseActor
 								owner.currentToolObj = owner.pitchforkObj;
 								owner.currentToolObj.transform.rotation = owner.weaponBone.rotation;
 								
-								state = owner.animation.CrossFadeQueued(owner.pawnBaseData.aniNameArray[(int)EAnimNames.cut], 0.3f, QueueMode.PlayNow);
+								state = owner.animation.CrossFadeQueued(owner.pawnBaseData.aniNameArray[(int)EAnimNames.cutwood], 0.3f, QueueMode.PlayNow);
 								state.speed = animationSpeed;
 							}else if(farmInfo.plantInfo.keyString.StartsWith("fishinghole")){
 								
 								SetToolObj("fishing");
 								
-								state = owner.animation.CrossFadeQueued(owner.pawnBaseData.aniNameArray[(int)EAnimNames.fishgoin], 0.3f, QueueMode.PlayNow);
+								state = owner.animation.CrossFadeQueued(owner.pawnBaseData.aniNameArray[(int)EAnimNames.fishingStart], 0.3f, QueueMode.PlayNow);
 								
 								// The rod's own cast and wait clips are queued to match the
 								// worker's fishgoin and fishing clips. QueueMode.CompleteOthers
@@ -914,7 +914,7 @@ public class WorkerActor : BaseActor
 						SetToolObj("pitch");
 						owner.currentToolObj = owner.pitchforkObj;
 						owner.currentToolObj.transform.rotation = owner.weaponBone.rotation;
-						state = owner.animation.CrossFadeQueued(owner.pawnBaseData.aniNameArray[(int)EAnimNames.farmgoin], 0.3f, QueueMode.PlayNow);
+						state = owner.animation.CrossFadeQueued(owner.pawnBaseData.aniNameArray[(int)EAnimNames.farm0], 0.3f, QueueMode.PlayNow);
 						state.speed = animationSpeed;
 					}
 				}else{
@@ -1266,7 +1266,7 @@ public class WorkerActor : BaseActor
 						// A farm that has already reached READY or beyond is discarded before the
 						// worker travels there. It is also removed from the manager's waiting
 						// list.
-						if(farmInfo.plantsState >= FarmInfo.EPlantsState.READY)
+						if(farmInfo.plantsState >= FarmInfo.EPlantsState.COMPLETE)
 						{
 							owner.workList.Remove(workInfo);
 							owner.StateMachine.ChangeState(owner.GetNewState(EActorState.Patrol));

@@ -1,0 +1,61 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Daily attendance page (NewGUI/FullUINew/CheckAttendance). On opening it asks the server for the
+/// attendance list (1066), whose reply also hands out today's reward, and shows the day count; OK
+/// confirms the attendance (1067) and closes the page.
+/// </summary>
+public class CheckAttendance : GUIControllerBase
+{
+	public class CheckAttendaceDayInfo
+	{
+		public int itemIndex;
+		public int itemCount;
+	}
+
+	public class CheckAttendacRewardItem
+	{
+		public int index;
+		public int count;
+		public int rewardType;
+	}
+
+	public class CheckAttendaceInfo
+	{
+		public int dayCount;
+		// 출석일 -> 그날의 보상
+		public Dictionary<int, CheckAttendaceDayInfo> dayInfo = new Dictionary<int, CheckAttendaceDayInfo>();
+		// 이번에 받은 보상
+		public List<CheckAttendacRewardItem> RewardInfo = new List<CheckAttendacRewardItem>();
+	}
+
+	private const string pagePath = "NewGUI/FullUINew/CheckAttendance";
+
+	public SpriteText dayCountText;
+	public UIButton okButton;
+	public CheckAttendaceInfo info;
+
+	void Start()
+	{
+		okButton.SetInputDelegate(ClickOk);
+		ProtocolMgr.instance.userProtocol.ReqCheckAttendanceInfo(SetInfo);
+	}
+
+	void SetInfo(CheckAttendaceInfo _info)
+	{
+		info = _info;
+		dayCountText.Text = _info.dayCount.ToString();
+	}
+
+	void ClickOk(ref POINTER_INFO ptr)
+	{
+		if (ptr.evt == POINTER_INFO.INPUT_EVENT.TAP)
+		{
+			ProtocolMgr.instance.userProtocol.ReqCheckAttendanceRewardInfo(delegate()
+			{
+				GUIControlMgr.instance.RemoveFullObj(pagePath);
+			});
+		}
+	}
+}

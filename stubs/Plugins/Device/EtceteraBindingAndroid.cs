@@ -1,0 +1,74 @@
+// Stand-in for the game's Android bridge (native plug-in): device answers come from StandInSettings,
+// unzip extracts the data zip for real, and native UI / platform calls do nothing but are recorded
+// in Calls. A T store purchase never completes unless StandInSettings.BillingPays is set.
+using System.Collections.Generic;
+using System.IO;
+using System.IO.Compression;
+
+public static class EtceteraBindingAndroid
+{
+    // Every call that reaches the bridge, by method name (with its first argument when it has one).
+    public static List<string> Calls = new List<string>();
+
+    private static void Record(string call)
+    {
+        Calls.Add(call);
+    }
+
+    // Extracts dir/fileName (a zip) into dir/version, replacing files already there.
+    public static void unzip(string dir, string fileName, string version)
+    {
+        Record("unzip " + fileName);
+        ZipFile.ExtractToDirectory(Path.Combine(dir, fileName), Path.Combine(dir, version), true);
+    }
+
+    public static string GetBundleVersion() { return StandInSettings.BundleVersion; }
+    public static string RequestDeviceInfo() { Record("RequestDeviceInfo"); return StandInSettings.DeviceInfo; }
+    public static int NetworkStatus() { return StandInSettings.NetworkStatus; }
+    public static string GetGoogleAccount(string type) { Record("GetGoogleAccount " + type); return StandInSettings.GoogleAccount; }
+
+    // The signed-in platform user, as the platform reports it.
+    public static string PlatformGetInfo()
+    {
+        Record("PlatformGetInfo");
+        VK.JSONObject info = VK.JSONObject.obj;
+        info.AddField("user_id", StandInSettings.PlatformUserId);
+        info.AddField("nickname", "player" + StandInSettings.PlatformUserId);
+        info.AddField("profile_image_url", "");
+        info.AddField("accessToken", "token-" + StandInSettings.PlatformUserId);
+        info.AddField("refreshToken", "refresh-" + StandInSettings.PlatformUserId);
+        return info.print();
+    }
+
+    public static int PlatformInit(string param) { Record("PlatformInit " + param); return 0; }
+    public static int PlatformFriendListCount(int state) { Record("PlatformFriendListCount " + state); return 0; }
+    public static string PlatformGetFriendList(int state, int index) { Record("PlatformGetFriendList " + state); return string.Empty; }
+    public static bool OpenLineApp(string scheme) { Record("OpenLineApp " + scheme); return false; }
+    public static bool sendKakaoPlusFriend(string id) { Record("sendKakaoPlusFriend " + id); return false; }
+
+    public static void RequestItemBuy(double uidx, string productId, string tid)
+    {
+        Record("RequestItemBuy " + productId);
+        if (StandInSettings.BillingPays)
+            UnityEngine.GameObject.Find("EtceteraManager").SendMessage("OnRequestPurchaseTStoreCallback", tid);
+    }
+
+    public static void showWebView(string url) { Record("showWebView " + url); }
+    public static void killProcess() { Record("killProcess"); }
+    public static void Resume(int state) { Record("Resume " + state); }
+    public static void PlatformRefreshInfo() { Record("PlatformRefreshInfo"); }
+    public static void OpenPhotoPicker(string param, string title, string camera, string album) { Record("OpenPhotoPicker " + param); }
+    public static void InitZalraniaPlugin() { Record("InitZalraniaPlugin"); }
+    public static void EndZalraniaPlugin() { Record("EndZalraniaPlugin"); }
+    public static void PlatformLogout() { Record("PlatformLogout"); }
+    public static void SendPaymentInfo(string store, float price, string currency) { Record("SendPaymentInfo " + store); }
+    public static void PlatformSendMsg(string key) { Record("PlatformSendMsg " + key); }
+    public static void PlatformReqAutoLogin() { Record("PlatformReqAutoLogin"); }
+    public static void PlatformLogin01() { Record("PlatformLogin01"); }
+    public static void OpenNetworkManager() { Record("OpenNetworkManager"); }
+    public static void AddScheduls(string schedules) { Record("AddScheduls " + schedules); }
+    public static void SetPersistentDataPath(string path) { Record("SetPersistentDataPath " + path); }
+    public static void SetSound(bool push, bool bgm, bool effect) { Record("SetSound"); }
+    public static void PlatformUnRegister() { Record("PlatformUnRegister"); }
+    public static void PlatformSendMassge(string id, string message) { Record("PlatformSendMassge " + id); }
+}
