@@ -15,6 +15,12 @@ public class UiKitTests
 	public void TapOnLoginButtonRunsLoginPanelHandler()
 	{
 		EngineHost.Reset();
+		// What the start chain has done before the login page opens: tables and server settings loaded.
+		string tables = System.IO.Path.Combine(EngineHost.ResourcesRoot, "..", "Data", "Tables");
+		Singleton<TableInfo>.instance.Init(tables);
+		Singleton<LanguageMgr>.instance.Init(tables);
+		PlatformMgr.instance.LoadPlatformTables();
+		Singleton<OptionMgr>.instance.SetFxSound(false);
 		AddChild<Camera>(new GameObject("EZ_GUI_Group"), "UICamera");
 
 		// The login page as its prefab sets it up: the panel and the controls bound to its fields.

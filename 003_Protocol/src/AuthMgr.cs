@@ -304,7 +304,7 @@ public class AuthMgr : ManagerBase<AuthMgr>
 			});
             return;
         }
-
+        iAuth = AGENT_SEQ.kSEQ_PLATFORM_LOGINED;
     }
 
 

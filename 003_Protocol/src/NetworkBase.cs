@@ -1329,11 +1329,11 @@ public class NetworkBase
 
     IEnumerator SendToAuth()
     {
-        while (ManagerBase<AuthMgr>.instance.AuthStatus != AGENT_SEQ.kSEQ_AGENT_ERROR)
+        do
         {
             ManagerBase<AuthMgr>.instance.Auth();
             Auth();
-        }
+        } while (ManagerBase<AuthMgr>.instance.AuthStatus != AGENT_SEQ.kSEQ_AGENT_ERROR);
         yield return null;
     }
     void Auth()

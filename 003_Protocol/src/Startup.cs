@@ -53,6 +53,11 @@ public class Startup : MonoBehaviour {
         {
             PlatformMgr.instance.StartCyronexSDK( this.CyronexGateNotificationCallBack, this.CyronexSDKStartSuccessCallBack, this.CyronexSDKStartFailedCallBack );
         }
+        else
+        {   // no platform gate: the version server comes from Resources/XMLURLs
+            GlobalSceneController.instance.mGameServer = PlatformMgr.GetXMLURL( mTargetServer, mCountryType );
+            StartCoroutine( DoCheckXmlVersion( ) );
+        }
     }
 
     // 최초 게이트 통신에서 받은 noticeInfo 는 여기서 들어온다.

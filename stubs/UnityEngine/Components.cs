@@ -290,15 +290,17 @@ namespace UnityEngine
 		public static void DrawRay(Vector3 from, Vector3 direction) { }
 	}
 
-	// ---- Android bridge: no Java side; calls do nothing and return default ----
+	// ---- Android bridge: no Java side; calls do nothing and return default (an empty object for AndroidJavaObject) ----
 	public class AndroidJavaObject : IDisposable
 	{
 		public AndroidJavaObject(string className, params object[] args) { }
 		internal AndroidJavaObject() { }
 		public void Call(string methodName, params object[] args) { }
-		public T Call<T>(string methodName, params object[] args) { return default(T); }
+		public T Call<T>(string methodName, params object[] args) { return Default<T>(); }
 		public void CallStatic(string methodName, params object[] args) { }
-		public T CallStatic<T>(string methodName, params object[] args) { return default(T); }
+		public T CallStatic<T>(string methodName, params object[] args) { return Default<T>(); }
+		// A Java object asked for (e.g. a plug-in's instance) is an empty one that takes calls.
+		static T Default<T>() { return typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject() : default(T); }
 		public T Get<T>(string fieldName) { return default(T); }
 		public void Set<T>(string fieldName, T val) { }
 		public T GetStatic<T>(string fieldName) { return default(T); }

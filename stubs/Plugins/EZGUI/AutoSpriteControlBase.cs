@@ -75,19 +75,9 @@ public class AutoSpriteControlBase : SpriteRoot, IUIObject
 		inputDelegate += del;
 	}
 
-	public virtual void RemoveInputDelegate (EZInputDelegate del)
-	{
-		inputDelegate -= del;
-	}
-
 	public virtual void SetValueChangedDelegate (EZValueChangedDelegate del)
 	{
 		changeDelegate = del;
-	}
-
-	public virtual void AddValueChangedDelegate (EZValueChangedDelegate del)
-	{
-		changeDelegate += del;
 	}
 
 	// What a tap changes on this control (a radio button turns on, a toggle moves to its next state).

@@ -6,8 +6,6 @@ public class AnimParams
 {
 	public Vector3 vec;
 	public Vector3 vec2;
-	public Color color;
-	public float floatParam;
 }
 
 public class EZAnimation
@@ -50,11 +48,6 @@ public class EZTransition
 	public void AddTransitionEndDelegate (EZTransitionEndDelegate del)
 	{
 		endDelegates += del;
-	}
-
-	public void RemoveTransitionEndDelegate (EZTransitionEndDelegate del)
-	{
-		endDelegates -= del;
 	}
 
 	public void Start ()

@@ -88,11 +88,6 @@ public class SpriteText : MonoBehaviour
 		m_hidden = tf;
 	}
 
-	public bool IsHidden ()
-	{
-		return m_hidden;
-	}
-
 	public void Unclip ()
 	{
 	}

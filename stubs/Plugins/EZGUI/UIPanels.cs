@@ -81,11 +81,6 @@ public class UIManager : MonoBehaviour
 		s_instance = this;
 	}
 
-	public int InputLockCount
-	{
-		get { return inputLockCount; }
-	}
-
 	public void LockInput ()
 	{
 		inputLockCount++;

@@ -96,11 +96,6 @@ public class UIScrollList : MonoBehaviour
 		InsertItem(item, items.Count);
 	}
 
-	public void InsertItem (GameObject itemGO, int position)
-	{
-		InsertItem((IUIListObject)itemGO.GetComponent(typeof(IUIListObject)), position);
-	}
-
 	public void InsertItem (IUIListObject item, int position)
 	{
 		MakeMover();
@@ -118,11 +113,6 @@ public class UIScrollList : MonoBehaviour
 		if (destroy)
 			Destroy(item.gameObject);
 		Reindex();
-	}
-
-	public void RemoveItem (IUIListObject item, bool destroy)
-	{
-		RemoveItem(items.IndexOf(item), destroy);
 	}
 
 	public void ClearList (bool destroy)
@@ -145,11 +135,6 @@ public class UIScrollList : MonoBehaviour
 	public void ScrollToItem (int index, float scrollTime)
 	{
 		scrollPos = items.Count > 1 ? (float)index / (items.Count - 1) : 0f;
-	}
-
-	public void ScrollToItem (IUIListObject item, float scrollTime)
-	{
-		ScrollToItem(items.IndexOf(item), scrollTime);
 	}
 
 	public void SetValueChangedDelegate (EZValueChangedDelegate del)

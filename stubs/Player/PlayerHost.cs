@@ -1,0 +1,136 @@
+// Stand-in of the Unity player: what the host does at launch (settings of the build, the engine stand-in's
+// folders and host map, scene 0) and the frame loop. Usable in-process: Start(options), then Step/RunUntil.
+using System;
+using System.Globalization;
+using System.IO;
+using System.Threading;
+using UnityEngine;
+
+namespace StandInPlayer
+{
+	public class PlayerOptions
+	{
+		public CountryType Country = CountryType.JAPAN;
+		public TargetAuthPlatform Platform = TargetAuthPlatform.Cyronex;
+		public TargetServer Server = TargetServer.Real;
+		public PurchaseType Purchase = PurchaseType.GooglePlay;
+		public string GameServer = StandInSettings.GameServer;
+		public string DataRoot = Path.Combine(Directory.GetCurrentDirectory(), "run");
+		public bool Fresh;
+		public bool WithServer, ServerLog;
+		public int Frames;          // 0: until told to quit
+		public bool UntilMain;      // stop once the island is built in the Main scene
+		public string LoginId, LoginPassword;   // typed into the login page, then its OK button is tapped
+	}
+
+	public static class PlayerHost
+	{
+		public static PlayerOptions Options;
+		public static StandInServer.GameServer Server;
+		public static int Frame;
+		static bool quit;
+		static bool loginTapped;
+		static int loginSeenAt = -1;
+
+		// The named hosts of the build's settings and data (the patch host of CyronexStartup, the version host of
+		// Resources/XMLURLs) that this run maps to the game server.
+		public static readonly string[] MappedHosts = { "patch.example", "game.example" };
+
+		public static void Start(PlayerOptions o)
+		{
+			Options = o;
+			CultureInfo.DefaultThreadCurrentCulture = CultureInfo.InvariantCulture;
+			CultureInfo.DefaultThreadCurrentUICulture = CultureInfo.InvariantCulture;
+			Thread.CurrentThread.CurrentCulture = CultureInfo.InvariantCulture;
+			Thread.CurrentThread.CurrentUICulture = CultureInfo.InvariantCulture;
+			if (o.WithServer)
+			{
+				Server = new StandInServer.GameServer();
+				if (o.ServerLog) Server.Log = Console.WriteLine;
+				Uri given;
+				int port = Uri.TryCreate(o.GameServer, UriKind.Absolute, out given) && given.Port > 0 ? given.Port : 0;
+				Server.Start(port);
+				o.GameServer = Server.BaseUrl;
+			}
+			o.GameServer = o.GameServer.TrimEnd('/');
+			StandInSettings.GameServer = o.GameServer;
+			if (o.Fresh && Directory.Exists(o.DataRoot)) Directory.Delete(o.DataRoot, true);
+			Directory.CreateDirectory(o.DataRoot);
+
+			EngineHost.Reset();
+			EngineHost.DataRoot = o.DataRoot;
+			EngineHost.Platform = RuntimePlatform.Android;
+			EngineHost.SceneNames = Scenes.Names;
+			EngineHost.HostMap.Clear();
+			foreach (string name in MappedHosts) EngineHost.HostMap[name] = o.GameServer;
+			EngineHost.SceneLoader = Scenes.Load;
+			Scenes.Country = o.Country;
+			Scenes.Platform = o.Platform;
+			Scenes.Server = o.Server;
+			Scenes.Purchase = o.Purchase;
+			Frame = 0;
+			quit = false;
+			loginTapped = false;
+			loginSeenAt = -1;
+			// A script of the host's own that hears the application quit.
+			GameObject host = new GameObject("PlayerHost");
+			UnityEngine.Object.DontDestroyOnLoad(host);
+			host.AddComponent<QuitListener>();
+			Scenes.Load(0);
+		}
+
+		public static void Stop()
+		{
+			EngineHost.Reset();
+			if (Server != null) { Server.Stop(); Server = null; }
+		}
+
+		public static bool Quitting { get { return quit || EtceteraBindingAndroid.Calls.Contains("killProcess"); } }
+
+		public static void Step()
+		{
+			EngineHost.Step();
+			Frame++;
+			TypeLogin();
+		}
+
+		// Runs frames until cond holds, the frame budget is used, or the game quits.
+		public static bool RunUntil(Func<bool> cond, int maxFrames)
+		{
+			for (int i = 0; maxFrames <= 0 || i < maxFrames; i++)
+			{
+				if (cond()) return true;
+				if (Quitting) return false;
+				Step();
+			}
+			return cond();
+		}
+
+		// The island of the Main scene is built: the land loader made every building the account holds.
+		public static bool MainBuilt()
+		{
+			if (Application.loadedLevel != (int)SceneType.Main || !LandMgr.instance.isSceneLoaded) return false;
+			return Singleton<UserInfo>.instance.building.Count > 0 && LandMgr.instance.structureList.Count >= Singleton<UserInfo>.instance.building.Count;
+		}
+
+		// With an id and password given, types them into the login page once it is shown and taps its OK button.
+		static void TypeLogin()
+		{
+			if (loginTapped || Options.LoginId == null) return;
+			LoginPanel page = UnityEngine.Object.FindObjectOfType(typeof(LoginPanel)) as LoginPanel;
+			if (page == null) { loginSeenAt = -1; return; }
+			if (loginSeenAt < 0) loginSeenAt = Frame;
+			if (Frame < loginSeenAt + 2) return;     // its Start has wired the button
+			loginTapped = true;
+			page.idText.Text = Options.LoginId;
+			page.passText.Text = Options.LoginPassword ?? "";
+			Console.WriteLine("[player] login page: tapping OK as " + Options.LoginId);
+			page.loginButton.Tap();
+		}
+
+		class QuitListener : MonoBehaviour
+		{
+			void OnApplicationQuit() { quit = true; }
+		}
+	}
+}
