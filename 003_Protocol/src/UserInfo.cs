@@ -110,7 +110,7 @@ public class UserInfo : Singleton<UserInfo>
 		}
 	}
 
-	public class BlogInfo
+	public struct BlogInfo
 	{
 		public long blogIndex, blogFirstidx, timeStamp, replyCount, LikeCount, ImageIndex;
 		public string blogFirstName, contents, allowUserIdx;
@@ -118,7 +118,7 @@ public class UserInfo : Singleton<UserInfo>
 		public bool show;
 	}
 
-	public class BoardInfo
+	public struct BoardInfo
 	{
 		public long idx, fIdx, timeStamp;
 		public string name, contents;
@@ -344,7 +344,6 @@ public class UserInfo : Singleton<UserInfo>
 		battles = new BattleInfo();
 		snsInfo = new SNSInfoData();
 		nkey = 0;
-		certificationCode = 0;
 		hasGift = false;
 		newBoardCount = newMessageCount = 0;
 		heros.Clear();

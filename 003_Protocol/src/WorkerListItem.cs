@@ -158,7 +158,7 @@ public class WorkerListItem : UIScrollList
 			}
 		}
 		// This tutorial case enables the first worker only while no land workers exist.
-		if(Singleton<UserInfo>.instance.WorkerCount < 30 && quest.watcherState == 1 && i == 0 && (ManagerBase<LandWorkerMgr>.instance.GetWorkerCount() == 0))
+		if(Singleton<UserInfo>.instance.WorkerCount < 30 && quest != null && quest.watcherState == 1 && i == 0 && (ManagerBase<LandWorkerMgr>.instance.GetWorkerCount() == 0))
 		{
 			items[i].transform.FindChild("Background").GetComponent<UIButton>().controlIsEnabled = true;
 		}	

@@ -38,6 +38,14 @@ namespace StandInServer
             RegisterUser();
             RegisterMain();
             RegisterLand();
+            RegisterSocial();
+            RegisterBuild();
+            RegisterFarm();
+            RegisterCrew();
+            RegisterQuest();
+            RegisterShop();
+            RegisterBattle();
+            RegisterAccount();
         }
 
         public static long Now() { return DateTimeOffset.UtcNow.ToUnixTimeSeconds(); }
@@ -48,8 +56,9 @@ namespace StandInServer
             if (n == null) return 0;
             JsonValue v = n as JsonValue;
             if (v == null) return 0;
-            long l; double d; string s;
+            long l; int i; double d; string s;
             if (v.TryGetValue(out l)) return l;
+            if (v.TryGetValue(out i)) return i;   // a value this server made itself from an int
             if (v.TryGetValue(out d)) return (long)d;
             if (v.TryGetValue(out s) && double.TryParse(s, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out d)) return (long)d;
             bool b;
@@ -80,6 +89,7 @@ namespace StandInServer
             if (q.Me == null && q.Info != null && q.Info.Count > 0) q.Me = Data.Find(q.Long(0));
             Action<Request> handler;
             if (Handlers.TryGetValue(q.Cmd, out handler)) handler(q);
+            CountQuests(q);
             return q.Reply;
         }
 

@@ -101,6 +101,7 @@ namespace StandInServer
         {
             Player p = q.Me;
             Crop crop = p == null ? null : p.Crops.FirstOrDefault(c => c.Building == q.Long(1));
+            if (crop == null && HarvestMade(q)) return;   // a ranch, factory, work spot or auto deco (CommandsFarm.cs)
             if (crop == null) { q.Reply["info"] = Arr(q.Long(1)); q.Refuse(ErrNonePlant); return; }
             if (crop.Finish > Now()) { q.Refuse(ErrCollect); return; }
             Dictionary<string, string> plant = Tables.Row("RecipeData.xml", "PlantUIInfo", crop.Type);

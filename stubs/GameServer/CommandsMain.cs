@@ -29,7 +29,8 @@ namespace StandInServer
             Handlers[9003] = LandMobKill;
         }
 
-        int Both(Player me, Player f) { return f.Following.Contains(me.Uidx) ? 1 : 0; }
+        // 0: not followed, 1: followed by me only, 2: both ways (ProfilePage/FriendListPage read 2 as mutual, and a delete takes 2 off).
+        int Both(Player me, Player f) { return !me.Following.Contains(f.Uidx) ? 0 : f.Following.Contains(me.Uidx) ? 2 : 1; }
         int Point(Player me, Player f) { int v; return me.Points.TryGetValue(f.Uidx.ToString(), out v) ? v : 0; }
         static Hero FirstHero(Player f) { return f.Heroes.FirstOrDefault() ?? new Hero(); }
 
@@ -39,7 +40,7 @@ namespace StandInServer
         {
             Hero h = FirstHero(f);
             return Arr(f.Uidx, B64(f.Nickname), f.Level, Both(me, f), Point(me, f), f.LoginTime, B64(f.Memo), h.Idx, h.Type, h.Atk, h.Def,
-                h.Helmet, h.Armor, h.Weapon, 0, 0, "", 0, 0, 0, 0, 0, f.LoginTime);
+                h.Helmet, h.Armor, h.Weapon, 0, 0, "", 0, 0, 0, 0, Favorite(me, f), f.LoginTime);
         }
 
         // ProcessFriendList / ProcessBestFriendList: fIdx, name, level, both, memo, hIdx, type, atk, def, helmet, armor,
@@ -97,7 +98,7 @@ namespace StandInServer
             q.Reply["info"] = Arr(t);
         }
 
-        // 8000: quest {cmpl_list: [ids], doing_list: [[refID, startSec, par0, par1, usedPearl, countID, goalID]]}.
+        // 8000: quest {cmpl_list: [ids], doing_list: [[refID, count1-3, pearl1-3]]} (the order QuestInfo.UpdateCondition reads).
         void QuestList(Request q)
         {
             if (q.Me == null) return;
@@ -114,7 +115,7 @@ namespace StandInServer
             JsonArray ids = q.Body["quest"] as JsonArray;
             long id = ids != null && ids.Count > 0 ? Num(ids[0]) : 0;
             if (q.Me == null || Tables.Quest((int)id) == null || q.Me.Quests.Done.Contains(id) || q.Me.Quests.Doing.Any(d => d[0] == id)) { q.Refuse(ErrMiddle); return; }
-            long[] row = new long[] { id, Now(), 0, 0, 0, 0, 0 };
+            long[] row = new long[] { id, 0, 0, 0, 0, 0, 0 };   // [refID, count1-3, pearl1-3] (CommandsQuest.cs)
             q.Me.Quests.Doing.Add(row);
             q.Reply["quest"] = new JsonObject { ["doing_list"] = Arr(Arr(row.Select(v => (object)v).ToArray())) };
         }

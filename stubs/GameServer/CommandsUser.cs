@@ -134,6 +134,7 @@ namespace StandInServer
         {
             r["user"] = Arr(p.Uidx, p.Email, B64(p.Nickname), p.Tech, p.Level, p.Exp, p.Gold, p.Pearl, p.Heart, B64(p.Memo), 0, 1, 0, 1, 0, 0, 1);
             r["user_ext"] = new JsonObject { ["pl_ext"] = p.BlackPearl };
+            r["attendance"] = AttendanceOpen(p);
             r["info"] = Arr(1, p.Guid, p.AuthToken, 0);
             r["push"] = Arr(Arr(p.Push.Select(x => (object)x).ToArray()));
         }
@@ -152,7 +153,7 @@ namespace StandInServer
             r["crop"] = Rows(p.Crops, c => Arr(c.Building, c.Type, c.Finish, c.Decay));
             r["made"] = Rows(p.Made, m => Arr(m.Building, m.Type, m.Finish, m.Count, m.Decay));
             r["stamp"] = new JsonArray();
-            r["gift"] = p.FriendGifts.Count > 0 ? 1 : 0;
+            r["gift"] = p.Received.Count > 0 ? 1 : 0;   // the gift box on the island: gifts friends sent (CommandsSocial.cs)
             r["new_board"] = 0;
         }
 

@@ -73,6 +73,7 @@ namespace StandInServer
                 probe.Stop();
             }
             Port = port;
+            Commands.BaseUrl = BaseUrl;
             listener = new HttpListener();
             listener.Prefixes.Add(BaseUrl + "/");
             listener.Start();
@@ -109,7 +110,10 @@ namespace StandInServer
                 if (path.EndsWith("/protocolz.php")) { body = Encoding.ASCII.GetBytes(Protocol(req)); type = "text/plain"; }
                 else if (path.EndsWith("/xmlversion.php")) body = Json(XmlVersion(req));
                 else if (path.StartsWith("/data/")) { body = TablesZip(); type = "application/zip"; }
-                else if (path.EndsWith("/version.php")) body = Json(new JsonObject { ["GameUrl"] = Uri.EscapeDataString(BaseUrl + "/protocolz.php") });
+                else if (path.EndsWith("/version.php")) body = Json(new JsonObject { ["GameUrl"] = Uri.EscapeDataString(BaseUrl + "/protocolz.php"), ["ImageUrl"] = Uri.EscapeDataString(BaseUrl + "/") });
+                else if (path.EndsWith("imageUpload.php")) { body = Encoding.ASCII.GetBytes(Commands.ImageUpload(ReadAll(req), req.ContentType ?? "", path.EndsWith("/blogimageUpload.php"))); type = "text/plain"; }
+                else if (Commands.Image(path) != null) { body = Commands.Image(path); type = "image/png"; }
+                else if (path == "/me" || path == "/me/friends") lock (Commands) body = Json(Commands.Graph(path, req.QueryString["access_token"] ?? ""));
                 else if (path.EndsWith("/conf.php")) body = Json(Conf());
                 else if (path.EndsWith("/QUAREVANAsset.xml")) { body = Encoding.UTF8.GetBytes(AssetList()); type = "text/xml"; }
                 else if (path.EndsWith("/QUAREVANPatch.xml")) { body = Encoding.UTF8.GetBytes("<LorvoVio QUAREVANAssetPatchRev=\"0\"><QUAREVANAssetPatchs /></LorvoVio>"); type = "text/xml"; }
@@ -128,6 +132,8 @@ namespace StandInServer
             ctx.Response.OutputStream.Write(body, 0, body.Length);
             ctx.Response.Close();
         }
+
+        static byte[] ReadAll(HttpListenerRequest req) { MemoryStream m = new MemoryStream(); req.InputStream.CopyTo(m); return m.ToArray(); }
 
         static byte[] Json(JsonNode n) { return Encoding.ASCII.GetBytes(n.ToJsonString(WriteOptions)); }
 

@@ -27,6 +27,18 @@ namespace StandInServer
             return Rows("Items.xml", null).FirstOrDefault(r => Int(r, "Index") == index);
         }
 
+        // <Data><Equipments><Equipment Index=.. Part=.. .../> row by Index.
+        public Dictionary<string, string> Equipment(int index)
+        {
+            return Rows("Equipments.xml", null).FirstOrDefault(r => Int(r, "Index") == index);
+        }
+
+        // A row of an attribute table (StructureInfos.xml, Items.xml) by its KeyString.
+        public Dictionary<string, string> ByKey(string file, string key)
+        {
+            return Rows(file, null).FirstOrDefault(r => r.ContainsKey("KeyString") && r["KeyString"] == key);
+        }
+
         // <Data><QuestTables><QuestTable RefID=.. Exp=.. Gold=.. .../> row by RefID.
         public Dictionary<string, string> Quest(int refId)
         {
@@ -38,6 +50,12 @@ namespace StandInServer
         {
             return Rows(file, sheet).FirstOrDefault(r => Int(r, column) == index);
         }
+
+        // Every row of a SpreadsheetML sheet.
+        public IEnumerable<Dictionary<string, string>> Sheet(string file, string sheet) { return Rows(file, sheet); }
+
+        // Every row of an attribute-row file (<Data><Plural><Item .../>).
+        public IEnumerable<Dictionary<string, string>> List(string file) { return Rows(file, null); }
 
         public static int Int(Dictionary<string, string> row, string column)
         {

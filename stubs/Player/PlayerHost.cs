@@ -14,13 +14,15 @@ namespace StandInPlayer
 		public TargetAuthPlatform Platform = TargetAuthPlatform.Cyronex;
 		public TargetServer Server = TargetServer.Real;
 		public PurchaseType Purchase = PurchaseType.GooglePlay;
-		public string GameServer = StandInSettings.GameServer;
+		public string GameServer;   // default StandInSettings.GameServer
 		public string DataRoot = Path.Combine(Directory.GetCurrentDirectory(), "run");
 		public bool Fresh;
 		public bool WithServer, ServerLog;
 		public int Frames;          // 0: until told to quit
 		public bool UntilMain;      // stop once the island is built in the Main scene
 		public string LoginId, LoginPassword;   // typed into the login page, then its OK button is tapped
+		public bool PlatformSignedIn = true;    // the device's platform SDK holds a signed-in user at launch (else its
+		                                        // sign-in page comes and the player taps its Cyronex button)
 	}
 
 	public static class PlayerHost
@@ -28,17 +30,20 @@ namespace StandInPlayer
 		public static PlayerOptions Options;
 		public static StandInServer.GameServer Server;
 		public static int Frame;
-		static bool quit;
+		static bool quit, launched;
 		static bool loginTapped;
 		static int loginSeenAt = -1;
 
-		// The named hosts of the build's settings and data (the patch host of CyronexStartup, the version host of
-		// Resources/XMLURLs) that this run maps to the game server.
-		public static readonly string[] MappedHosts = { "patch.example", "game.example" };
+		// The named hosts of the build's settings, code and data (the patch host of CyronexStartup, the version host
+		// of Resources/XMLURLs, the notice/marketing/image hosts of NetworkBase and URLMgr): this run sends them all
+		// to the game server, so nothing leaves the machine.
+		public static readonly string[] MappedHosts = { "patch.example", "xml.game.example", "viking-image.example", "cdn.game.example",
+			"image.game.example", "web.game.example", "check.platform.example", "check.platformtest.example" };
 
 		public static void Start(PlayerOptions o)
 		{
 			Options = o;
+			if (Server != null) { Server.Stop(); Server = null; }   // the last run's, if it was not stopped
 			CultureInfo.DefaultThreadCurrentCulture = CultureInfo.InvariantCulture;
 			CultureInfo.DefaultThreadCurrentUICulture = CultureInfo.InvariantCulture;
 			Thread.CurrentThread.CurrentCulture = CultureInfo.InvariantCulture;
@@ -47,18 +52,19 @@ namespace StandInPlayer
 			{
 				Server = new StandInServer.GameServer();
 				if (o.ServerLog) Server.Log = Console.WriteLine;
+				// On the port of --game-server when one was given, else on a free port.
 				Uri given;
-				int port = Uri.TryCreate(o.GameServer, UriKind.Absolute, out given) && given.Port > 0 ? given.Port : 0;
-				Server.Start(port);
+				Server.Start(o.GameServer != null && Uri.TryCreate(o.GameServer, UriKind.Absolute, out given) ? given.Port : 0);
 				o.GameServer = Server.BaseUrl;
 			}
-			o.GameServer = o.GameServer.TrimEnd('/');
+			o.GameServer = (o.GameServer ?? StandInSettings.GameServer).TrimEnd('/');
 			StandInSettings.GameServer = o.GameServer;
+			StandInSettings.PlatformSignedIn = o.PlatformSignedIn;
 			if (o.Fresh && Directory.Exists(o.DataRoot)) Directory.Delete(o.DataRoot, true);
 			Directory.CreateDirectory(o.DataRoot);
 
-			EngineHost.Reset();
-			EngineHost.DataRoot = o.DataRoot;
+			if (launched) Relaunch.Reset(o.DataRoot); else { EngineHost.Reset(Relaunch.Kept()); EngineHost.DataRoot = o.DataRoot; }
+			launched = true;
 			EngineHost.Platform = RuntimePlatform.Android;
 			EngineHost.SceneNames = Scenes.Names;
 			EngineHost.HostMap.Clear();
@@ -79,16 +85,24 @@ namespace StandInPlayer
 			Scenes.Load(0);
 		}
 
+		// The program ends: the scripts hear OnApplicationQuit and the PlayerPrefs are written, as Unity does on quit.
 		public static void Stop()
 		{
-			EngineHost.Reset();
+			if (launched && !quit) Application.Quit();
+			PlayerPrefs.Save();
+			EngineHost.Reset(Relaunch.Kept());
 			if (Server != null) { Server.Stop(); Server = null; }
 		}
 
 		public static bool Quitting { get { return quit || EtceteraBindingAndroid.Calls.Contains("killProcess"); } }
 
+		// Told to quit from outside the frame loop (Ctrl+C): the next frame quits the application.
+		static volatile bool quitRequested;
+		public static void RequestQuit() { quitRequested = true; }
+
 		public static void Step()
 		{
+			if (quitRequested) { quitRequested = false; Application.Quit(); }
 			EngineHost.Step();
 			Frame++;
 			TypeLogin();
@@ -113,17 +127,28 @@ namespace StandInPlayer
 			return Singleton<UserInfo>.instance.building.Count > 0 && LandMgr.instance.structureList.Count >= Singleton<UserInfo>.instance.building.Count;
 		}
 
-		// With an id and password given, types them into the login page once it is shown and taps its OK button.
+		// With an id and password given, types them into the login page once it is shown and taps its OK button; when
+		// the platform sign-in page is shown, taps its Cyronex button.
 		static void TypeLogin()
 		{
-			if (loginTapped || Options.LoginId == null) return;
+			if (loginTapped) return;
+			CyronexLoginPage signIn = Options.PlatformSignedIn ? null : UnityEngine.Object.FindObjectOfType(typeof(CyronexLoginPage)) as CyronexLoginPage;
+			if (signIn != null && Frame >= loginSeenAt + 2 && loginSeenAt >= 0)
+			{
+				loginTapped = true;
+				Console.WriteLine("[player] platform sign-in page: tapping Cyronex");
+				signIn.startToDordemexBtn.Tap();
+				return;
+			}
+			if (signIn != null) { if (loginSeenAt < 0) loginSeenAt = Frame; return; }
+			if (Options.LoginId == null) return;
 			LoginPanel page = UnityEngine.Object.FindObjectOfType(typeof(LoginPanel)) as LoginPanel;
 			if (page == null) { loginSeenAt = -1; return; }
 			if (loginSeenAt < 0) loginSeenAt = Frame;
 			if (Frame < loginSeenAt + 2) return;     // its Start has wired the button
 			loginTapped = true;
-			page.idText.Text = Options.LoginId;
-			page.passText.Text = Options.LoginPassword ?? "";
+			page.idText.Type(Options.LoginId);
+			page.passText.Type(Options.LoginPassword ?? "");
 			Console.WriteLine("[player] login page: tapping OK as " + Options.LoginId);
 			page.loginButton.Tap();
 		}

@@ -2,7 +2,8 @@
 // inspector settings from the command line) and runs the frame loop.
 //   dotnet run --project stubs/Player -- [--country JAPAN|KOREA] [--platform Cyronex|NewWesocial|...] [--server Real|Beta|Alpha]
 //     [--purchase GooglePlay|AppStore|TStore] [--game-server http://127.0.0.1:8777] [--with-server [--server-log]] [--data-root DIR] [--fresh]
-//     [--frames N] [--until-main] [--id ID --password PW]
+//     [--frames N] [--until-main] [--id ID --password PW] [--signed-out]
+// Without --frames (and --until-main) it runs in real time until Ctrl+C or until the game quits.
 using System;
 using UnityEngine;
 
@@ -31,14 +32,26 @@ namespace StandInPlayer
 					case "--server-log": o.ServerLog = true; break;
 					case "--fresh": o.Fresh = true; break;
 					case "--until-main": o.UntilMain = true; break;
+					case "--signed-out": o.PlatformSignedIn = false; break;
 					default: Console.Error.WriteLine("unknown option " + args[i]); return 2;
 				}
 			}
-			Console.CancelKeyPress += (s, e) => { e.Cancel = true; Application.Quit(); };
+			Console.CancelKeyPress += (s, e) => { e.Cancel = true; PlayerHost.RequestQuit(); };
 			PlayerHost.Start(o);
 			if (PlayerHost.Server != null) Console.WriteLine("[player] game server on " + PlayerHost.Server.BaseUrl);
-			bool reached = PlayerHost.RunUntil(() => o.UntilMain && PlayerHost.MainBuilt(), o.Frames);
+			// With no frame count the game runs in real time (a frame per step of the clock) until it is told to quit.
+			System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
+			bool paced = o.Frames <= 0 && !o.UntilMain;
+			bool reached = PlayerHost.RunUntil(() =>
+			{
+				if (paced) System.Threading.Thread.Sleep(Math.Max(0, (int)(PlayerHost.Frame * EngineHost.FrameStep * 1000 - clock.ElapsedMilliseconds)));
+				return o.UntilMain && PlayerHost.MainBuilt();
+			}, o.Frames);
 			Console.WriteLine("[player] stopped after " + PlayerHost.Frame + " frames in scene " + (SceneType)Application.loadedLevel);
+			// The message boxes left open (e.g. a refused login) with their texts.
+			foreach (PopupTypeWarning box in UnityEngine.Object.FindObjectsOfType(typeof(PopupTypeWarning)))
+				foreach (SpriteText text in box.GetComponentsInChildren<SpriteText>())
+					if (!string.IsNullOrEmpty(text.Text)) Console.WriteLine("[player] message box " + text.name + ": " + text.Text.Replace("\n", " "));
 			if (PlayerHost.MainBuilt())
 				foreach (UserInfo.BuildingInfo b in Singleton<UserInfo>.instance.building)
 					Console.WriteLine("[player] building " + b.srvbldgIdx + " type " + b.type + " at " + b.position);

@@ -58,6 +58,7 @@ namespace StandInPlayer
 				case SceneType.Battle_Dragon:
 					Gui();
 					MainCamera();
+					BattleGround();
 					new GameObject("GameControllerAlvevik").AddComponent<GameControllerAlvevik>();
 					break;
 				case SceneType.Maintenance:
@@ -78,9 +79,9 @@ namespace StandInPlayer
 		static void Gui()
 		{
 			GameObject group = new GameObject("EZ_GUI_Group");
-			Child(group, "UICamera").AddComponent<Camera>();
+			Camera uiCamera = Child(group, "UICamera").AddComponent<Camera>();
 			Child(group, "Camera").AddComponent<Camera>();
-			new GameObject("UIManager").AddComponent<UIManager>();
+			new GameObject("UIManager").AddComponent<UIManager>().uiCameras = new[] { new EZCameraSettings { camera = uiCamera } };
 			new GameObject("UIPanelManager").AddComponent<UIPanelManager>();
 			GameObject bridge = new GameObject("EtceteraManager");
 			bridge.AddComponent<EtceteraManager>();
@@ -94,15 +95,67 @@ namespace StandInPlayer
 			cam.AddComponent<Camera>();
 		}
 
+		// A battle field: the camera's controller, the StartLocation markers (boss at the centre, five melee and five
+		// ranged places in front of it, the walk-off places, the junior spawn points) and two GuideRect move zones.
+		static void BattleGround()
+		{
+			GameObject.Find("Main Camera").AddComponent<CameraController>();
+			new GameObject("Ground").transform.parent = new GameObject("Collider").transform;
+			Mark(StartLocation.VikingType.NPCBoss, 0, new Vector3(0, 0, 0));
+			Mark(StartLocation.VikingType.NPCBoss, 1, new Vector3(8, 0, 0));
+			for (int i = 0; i < 5; i++)
+			{
+				Mark(StartLocation.VikingType.MeleeViking, i, new Vector3(-4 + 2 * i, 0, -6));
+				Mark(StartLocation.VikingType.RangeViking, i, new Vector3(-4 + 2 * i, 0, -12));
+				Mark(StartLocation.VikingType.Other, i + 1, new Vector3(-4 + 2 * i, 0, -20));
+			}
+			for (int i = 0; i < 10; i++) Mark(StartLocation.VikingType.Enemy, i, new Vector3(-9 + 2 * i, 0, 8));
+			for (int i = 1; i <= 2; i++)
+			{
+				GameObject zone = new GameObject("GuideRect" + i);
+				zone.transform.position = new Vector3(0, 0, i == 1 ? -8 : 12);
+				zone.transform.localScale = new Vector3(30, 1, 20);
+			}
+		}
+
+		static void Mark(StartLocation.VikingType type, int index, Vector3 pos)
+		{
+			GameObject go = new GameObject("StartLocation");
+			go.tag = "StartLocation";
+			go.transform.position = pos;
+			StartLocation loc = go.AddComponent<StartLocation>();
+			loc.vikingType = type;
+			loc.positionIndex = index;
+		}
+
 		// The island scene: the land loader, the camera that looks at it, and the island's ground.
 		static void Land()
 		{
 			GameObject cam = new GameObject("Main Camera");
 			cam.tag = "MainCamera";
 			cam.AddComponent<Camera>();
-			cam.AddComponent<MainCameraController>();
+			// The camera's preset as the scene's inspector holds it: looking down on the island.
+			MainCameraController controller = cam.AddComponent<MainCameraController>();
+			controller.cameraMode = new[] { new CameraInfo(new Vector3(63, 90, 58), new Vector3(45, 225, 0), 30, null, false, true, true) };
+			controller.cameraMode[0].cameraBoundary = controller.cameraBoundary;
+			// The island: its ground, its two harbour labels and the five ground extensions that tech levels uncover.
 			GameObject land = new GameObject("land_vc");
 			Child(Child(land, "island"), "island_field_001");
+			landText labels = land.AddComponent<landText>();
+			labels.tex_ArrivalText = Child(land, "ArrivalText").AddComponent<SpriteText>();
+			labels.tex_Departure = Child(land, "DepartureText").AddComponent<SpriteText>();
+			labels.island_extension = new GameObject[5];
+			for (int i = 0; i < 5; i++) labels.island_extension[i] = Child(land, "island_extension_00" + (i + 1));
+			// The paths of the ships (a few points around the harbour), read by PathNodeInfo.
+			GameObject storage = new GameObject("GameInfoStorage");
+			storage.AddComponent<PathNodeInfo>();
+			for (int n = 1; n <= 3; n++)
+			{
+				GameObject path = Child(storage, "shipNode" + n);
+				for (int i = 0; i < 3; i++) Child(path, "node" + i).transform.position = new Vector3(20 + 10 * i, 0, -60 + 5 * n);
+			}
+			// The placement grid of the island (CollideMgr): made once on start from the tagged objects (LandMgr.MakeCollide).
+			new GameObject("MakePathCollider").AddComponent<MakePathCollider>();
 			new GameObject("LandUpdater").AddComponent<LandUpdater>();
 		}
 	}

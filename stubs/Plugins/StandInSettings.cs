@@ -25,6 +25,12 @@ public static class StandInSettings
     public static string AdId = "standin-adid";
     public static string GoogleAccount = "player@example.com";
 
+    // The sound switches the device keeps (the bridge's SetSound changes them; the device info reports them).
+    public static bool Bgm = true, Effect = true;
+
+    // The maintenance window the platform gate reports (local time); none while unset.
+    public static DateTime? MaintenanceBegin, MaintenanceEnd;
+
     // The '/'-separated device string AuthMgr splits: uuid/device/os version/ad id/bundle version/
     // bgm/effect/(unused)/plus list/user id. Unless set, it is built from the values above.
     private static string deviceInfo;
@@ -33,7 +39,7 @@ public static class StandInSettings
         get
         {
             return deviceInfo ?? string.Join("/", UnityEngine.SystemInfo.deviceUniqueIdentifier, "StandInDevice", "10",
-                AdId, BundleVersion, "True", "True", "0", "", PlatformUserId);
+                AdId, BundleVersion, Bgm.ToString(), Effect.ToString(), "0", "", PlatformUserId);
         }
         set { deviceInfo = value; }
     }

@@ -51,6 +51,9 @@ namespace UnityEngine
 					if (File.Exists(basePath + ext)) return new TextAsset(name, File.ReadAllBytes(basePath + ext));
 			if ((any || type == typeof(GameObject)) && File.Exists(basePath + ".prefab.json"))
 				return PrefabReader.Read(File.ReadAllText(basePath + ".prefab.json"));
+			// A script type asks for that component on the prefab's root.
+			if (typeof(Component).IsAssignableFrom(type) && File.Exists(basePath + ".prefab.json"))
+				return PrefabReader.Read(File.ReadAllText(basePath + ".prefab.json")).GetComponent(type);
 			if (any || typeof(Texture).IsAssignableFrom(type))
 				foreach (string ext in new[] { ".png", ".jpg" })
 					if (File.Exists(basePath + ext))
@@ -63,6 +66,7 @@ namespace UnityEngine
 			if (typeof(Texture).IsAssignableFrom(type)) return new Texture2D(2, 2) { name = name };
 			if (type == typeof(Material)) return new Material((Shader)null) { name = name };
 			if (type == typeof(AudioClip)) return new AudioClip { name = name };
+			if (typeof(Component).IsAssignableFrom(type)) return null;   // no prefab carries it
 			if (type == typeof(Object) || type == typeof(GameObject))
 			{
 				bool a = Scene.creatingAsset;
@@ -80,7 +84,7 @@ namespace UnityEngine
 	// Builds a prefab template (not in the scene) from the plain JSON format of the team brief.
 	static class PrefabReader
 	{
-		class Pending { public object target; public MemberInfo member; public string reference; }
+		class Pending { public object target; public MemberInfo member; public string reference; public List<string> references; }
 
 		internal static GameObject Read(string json)
 		{
@@ -92,7 +96,15 @@ namespace UnityEngine
 				{
 					List<Pending> refs = new List<Pending>();
 					GameObject root = Build(doc.RootElement, null, refs);
-					foreach (Pending p in refs) Assign(p.target, p.member, Resolve(root, p.reference, MemberType(p.member)));
+					foreach (Pending p in refs)
+					{
+						Type mt = MemberType(p.member);
+						if (p.references == null) { Assign(p.target, p.member, Resolve(root, p.reference, mt)); continue; }
+						// An array of references: each element resolved as the array's element type.
+						Array arr = Array.CreateInstance(mt.GetElementType(), p.references.Count);
+						for (int i = 0; i < arr.Length; i++) arr.SetValue(Resolve(root, p.references[i], mt.GetElementType()), i);
+						Assign(p.target, p.member, arr);
+					}
 					return root;
 				}
 			}
@@ -116,6 +128,10 @@ namespace UnityEngine
 					Type t = Scene.FindType(typeName);
 					if (t == null) { Debug.LogError("Prefab component type not found: " + typeName); continue; }
 					Component comp = t == typeof(Transform) ? go.tr : go.GetComponent(t) != null && t.IsSealed ? go.GetComponent(t) : go.AddComponent(t);
+					// A saved script's string fields are never null: Unity stores them as "".
+					for (Type b = t; b != null && b != typeof(Component); b = b.BaseType)
+						foreach (FieldInfo sf in b.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+							if (sf.FieldType == typeof(string) && (sf.IsPublic || sf.IsDefined(typeof(SerializeField), false)) && sf.GetValue(comp) == null) sf.SetValue(comp, "");
 					JsonElement fields;
 					if (!c.TryGetProperty("fields", out fields)) continue;
 					foreach (JsonProperty f in fields.EnumerateObject())
@@ -124,6 +140,8 @@ namespace UnityEngine
 						if (m == null) { Debug.LogError("Prefab: " + typeName + " has no member " + f.Name); continue; }
 						if (f.Value.ValueKind == JsonValueKind.String && f.Value.GetString().StartsWith("@"))
 							refs.Add(new Pending { target = comp, member = m, reference = f.Value.GetString() });
+						else if (f.Value.ValueKind == JsonValueKind.Array && f.Value.GetArrayLength() > 0 && f.Value[0].ValueKind == JsonValueKind.String && f.Value[0].GetString().StartsWith("@"))
+							refs.Add(new Pending { target = comp, member = m, references = new List<JsonElement>(f.Value.EnumerateArray()).ConvertAll(r => r.GetString()) });
 						else Assign(comp, m, Convert(f.Value, MemberType(m)));
 					}
 				}

@@ -44,11 +44,34 @@ namespace UnityEngine
 	{
 		public float length { get; set; }
 		public WrapMode wrapMode { get; set; }
+		public AnimationEvent[] events { get; set; } = new AnimationEvent[0];
+		public void AddEvent(AnimationEvent evt) { List<AnimationEvent> l = new List<AnimationEvent>(events); l.Add(evt); events = l.ToArray(); }
+	}
+	// A call at a time of a clip: the function of that name on the animated object's scripts gets the parameter
+	// its own argument type asks for (string, float, int or enum, the event itself, or none).
+	public sealed class AnimationEvent
+	{
+		public float time { get; set; }
+		public string functionName { get; set; } = "";
+		public string stringParameter { get; set; } = "";
+		public float floatParameter { get; set; }
+		public int intParameter { get; set; }
+		public Object objectReferenceParameter { get; set; }
+		internal object ArgumentFor(Type t)
+		{
+			if (t == typeof(string)) return stringParameter;
+			if (t == typeof(float)) return floatParameter;
+			if (t == typeof(int)) return intParameter;
+			if (t.IsEnum) return Enum.ToObject(t, intParameter);
+			if (t == typeof(AnimationEvent)) return this;
+			return objectReferenceParameter;
+		}
 	}
 	public sealed class AnimationState
 	{
 		internal Animation owner;
 		internal float startedAt = -1;
+		internal float ticked = -1;
 		public string name { get; set; }
 		public AnimationClip clip { get; set; }
 		public float speed { get; set; } = 1f;
@@ -78,6 +101,7 @@ namespace UnityEngine
 	{
 		[NonSerialized] List<AnimationState> states = new List<AnimationState>();
 		[NonSerialized] Queue<string> queued = new Queue<string>();
+		public AnimationClip[] clips = new AnimationClip[0];   // the clips of the object (a prefab lists them with lengths and events)
 		public AnimationClip clip { get; set; }
 		public WrapMode wrapMode { get; set; }
 
@@ -86,7 +110,8 @@ namespace UnityEngine
 		{
 			foreach (AnimationState s in states) if (s.name == name) return s;
 			if (!create) return null;
-			AnimationState n = new AnimationState { owner = this, name = name, clip = new AnimationClip { name = name } };
+			AnimationState n = new AnimationState { owner = this, name = name, clip = Array.Find(clips, c => c != null && c.name == name) ?? new AnimationClip { name = name } };
+			n.wrapMode = n.clip.wrapMode;
 			states.Add(n);
 			return n;
 		}
@@ -100,8 +125,32 @@ namespace UnityEngine
 			foreach (AnimationState s in states) s.startedAt = -1;
 			AnimationState st = State(name, true);
 			st.startedAt = Time.time;
+			st.ticked = -1e-4f;
 			st.enabled = true;
 			return true;
+		}
+
+		// One frame of the clips that play: the events whose time was passed since the last frame are sent.
+		internal void Tick()
+		{
+			Advance();
+			foreach (AnimationState s in states.ToArray())
+			{
+				float started = s.startedAt, len = s.length;
+				if (started < 0 || s.clip.events.Length == 0) continue;
+				WrapMode m = s.wrapMode != WrapMode.Default ? s.wrapMode : wrapMode;
+				bool loop = m == WrapMode.Loop || m == WrapMode.PingPong;
+				float prev = s.ticked, now = s.time;
+				if (!loop) { now = Math.Min(now, len); if (prev >= len) continue; }
+				s.ticked = now;
+				foreach (AnimationEvent e in s.clip.events)
+				{
+					int times = !loop ? (e.time > prev && e.time <= now ? 1 : 0)
+						: len <= 0 ? 0 : (int)Math.Floor((now - e.time) / len) - (int)Math.Floor((prev - e.time) / len);
+					for (int i = 0; i < times && s.startedAt == started && enabled && !destroyed; i++)
+						gameObject.SendMessage(e.functionName, e, SendMessageOptions.DontRequireReceiver);
+				}
+			}
 		}
 
 		public bool isPlaying { get { Advance(); return isPlayingNow; } }
@@ -167,9 +216,29 @@ namespace UnityEngine
 		public bool isKinematic { get; set; }
 		public bool detectCollisions { get; set; } = true;
 		public RigidbodyConstraints constraints { get; set; }
-		public void AddForce(Vector3 force) { }
-		public void AddForce(Vector3 force, ForceMode mode) { }
-		public void AddForce(float x, float y, float z) { }
+		public float mass { get; set; } = 1f;
+		// Forces move the body (no gravity, nothing collides): a force changes the velocity, the frame's physics
+		// step moves the body by it and the drag slows it; a frozen axis does not move.
+		public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
+		public void AddForce(Vector3 force, ForceMode mode)
+		{
+			if (isKinematic) return;
+			if (mode == ForceMode.Force) velocity += force / mass * Time.fixedDeltaTime;
+			else if (mode == ForceMode.Acceleration) velocity += force * Time.fixedDeltaTime;
+			else if (mode == ForceMode.Impulse) velocity += force / mass;
+			else velocity += force;
+		}
+		public void AddForce(float x, float y, float z) { AddForce(new Vector3(x, y, z)); }
+		internal void Step(float dt)
+		{
+			Vector3 v = velocity;
+			if ((constraints & RigidbodyConstraints.FreezePositionX) != 0) v.x = 0;
+			if ((constraints & RigidbodyConstraints.FreezePositionY) != 0) v.y = 0;
+			if ((constraints & RigidbodyConstraints.FreezePositionZ) != 0) v.z = 0;
+			if (isKinematic || v == Vector3.zero) { velocity = Vector3.zero; return; }
+			transform.position += v * dt;
+			velocity = v * Mathf.Clamp01(1f - drag * dt);
+		}
 	}
 	public struct RaycastHit
 	{

@@ -27,11 +27,13 @@ namespace UnityEngine
 			return Directory.GetCurrentDirectory();
 		}
 
-		// Destroys every object and sets the clock back; settings (roots, host map, platform) stay.
-		public static void Reset()
+		// Destroys every object and sets the clock back; settings (roots, host map, platform) stay. Root objects
+		// in keep stay alive or come back (their scripts stay awake, their coroutines and invokes end).
+		public static void Reset(params GameObject[] keep)
 		{
-			foreach (GameObject go in Scene.all.ToArray()) if (go.tr.parent == null) Scene.DestroyNow(go);
+			foreach (GameObject go in Scene.all.ToArray()) if (go.tr.parent == null && Array.IndexOf(keep, go) < 0) Scene.DestroyNow(go);
 			Scene.Clear();
+			foreach (GameObject go in keep) if ((object)go != null) Scene.Rejoin(go);
 			Time.Reset();
 			Application.Reset();
 			PlayerPrefs.loaded = null;
@@ -62,7 +64,7 @@ namespace UnityEngine
 		public static float fixedDeltaTime = EngineHost.FrameStep;
 		internal static float unscaledTime;
 		public static float realtimeSinceStartup { get { return unscaledTime; } }
-		internal static void Reset() { deltaTime = 0; time = 0; unscaledTime = 0; timeScale = 1f; }
+		internal static void Reset() { deltaTime = 0; time = 0; unscaledTime = 0; timeScale = 1f; fixedDeltaTime = EngineHost.FrameStep; }
 	}
 
 	internal static class Scene
@@ -82,6 +84,18 @@ namespace UnityEngine
 		}
 
 		internal static void Register(GameObject go) { if (!go.isAsset) all.Add(go); }
+		// A kept object joins the new scene list (alive again if an earlier Reset destroyed it).
+		internal static void Rejoin(GameObject go)
+		{
+			go.destroyed = false;
+			all.Add(go);
+			foreach (Component c in go.components)
+			{
+				c.destroyed = false;
+				if (c is MonoBehaviour) { ((MonoBehaviour)c).coroutines.Clear(); behaviours.Add((MonoBehaviour)c); }
+			}
+			foreach (Transform t in go.tr.children) Rejoin(t.go);
+		}
 		internal static IEnumerable<GameObject> Objects() { return all.ToArray(); }
 
 		internal static Type FindType(string name)
@@ -136,7 +150,9 @@ namespace UnityEngine
 			if (m == null) return false;
 			try
 			{
-				object r = m.Invoke(target, m.GetParameters().Length == 0 ? null : new object[] { value });
+				ParameterInfo[] ps = m.GetParameters();
+				if (value is AnimationEvent && ps.Length == 1) value = ((AnimationEvent)value).ArgumentFor(ps[0].ParameterType);
+				object r = m.Invoke(target, ps.Length == 0 ? null : new object[] { value });
 				if (r is IEnumerator && target is MonoBehaviour) StartCoroutine((MonoBehaviour)target, (IEnumerator)r, null);
 			}
 			catch (Exception e) { Debug.LogException(e is TargetInvocationException ? e.InnerException : e); }
@@ -216,6 +232,11 @@ namespace UnityEngine
 				}
 			}
 			Each("FixedUpdate");
+			foreach (GameObject go in all.ToArray())
+			{
+				Rigidbody body = go.destroyed || !go.activeInHierarchy ? null : go.GetComponent<Rigidbody>();
+				if (body != null) body.Step(Time.deltaTime);
+			}
 			Resume(w => w is WaitForFixedUpdate);
 			Each("Update");
 			foreach (Invocation inv in invokes.ToArray())
@@ -224,6 +245,11 @@ namespace UnityEngine
 				if (inv.target.destroyed) { invokes.Remove(inv); continue; }
 				if (inv.rate < 0) invokes.Remove(inv); else inv.at += Math.Max(inv.rate, 1e-4f);
 				Call(inv.target, inv.method);
+			}
+			foreach (GameObject go in all.ToArray())
+			{
+				Animation anim = go.destroyed || !go.activeInHierarchy ? null : go.GetComponent<Animation>();
+				if (anim != null && anim.enabled) anim.Tick();
 			}
 			Resume(w => !(w is WaitForEndOfFrame) && !(w is WaitForFixedUpdate));
 			Each("LateUpdate");
@@ -381,6 +407,19 @@ namespace UnityEngine
 				if (!mb.destroyed && mb.go.activeInHierarchy) CallMessage(mb, message, value);
 		}
 
+		// A script whose class has no constructor without arguments is made like the engine makes it: its own
+		// constructor does not run, the engine's base classes' do.
+		internal static Component NewComponent(Type type)
+		{
+			if (type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null)
+				return (Component)Activator.CreateInstance(type, true);
+			object o = System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
+			Type b = type.BaseType;
+			while (b.Assembly != typeof(Component).Assembly) b = b.BaseType;
+			b.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null).Invoke(o, null);
+			return (Component)o;
+		}
+
 		// ---- instantiate ----
 		internal static Object Instantiate(Object original, Vector3? pos, Quaternion? rot)
 		{
@@ -425,7 +464,7 @@ namespace UnityEngine
 			foreach (Component c in src.components)
 			{
 				if (c is Transform || c.destroyed) continue;
-				Component n = (Component)Activator.CreateInstance(c.GetType());
+				Component n = NewComponent(c.GetType());
 				n.go = g;
 				g.components.Add(n);
 				map[c] = n;

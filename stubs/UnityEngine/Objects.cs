@@ -125,7 +125,7 @@ namespace UnityEngine
 
 		public Component AddComponent(Type type)
 		{
-			Component c = (Component)Activator.CreateInstance(type);
+			Component c = Scene.NewComponent(type);
 			c.go = this;
 			components.Add(c);
 			Scene.ComponentAdded(c);

@@ -68,7 +68,7 @@ public static class EtceteraBindingAndroid
     public static void OpenNetworkManager() { Record("OpenNetworkManager"); }
     public static void AddScheduls(string schedules) { Record("AddScheduls " + schedules); }
     public static void SetPersistentDataPath(string path) { Record("SetPersistentDataPath " + path); }
-    public static void SetSound(bool push, bool bgm, bool effect) { Record("SetSound"); }
+    public static void SetSound(bool push, bool bgm, bool effect) { Record("SetSound"); StandInSettings.Bgm = bgm; StandInSettings.Effect = effect; }
     public static void PlatformUnRegister() { Record("PlatformUnRegister"); }
     public static void PlatformSendMassge(string id, string message) { Record("PlatformSendMassge " + id); }
 }

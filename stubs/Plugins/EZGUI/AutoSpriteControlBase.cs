@@ -89,13 +89,14 @@ public class AutoSpriteControlBase : SpriteRoot, IUIObject
 	{
 		if (!m_controlIsEnabled)
 			return;
-		if (ptr.evt == POINTER_INFO.INPUT_EVENT.TAP)
-			OnTap();
+		// The input handler sees the control as it was before the tap (a radio not yet on, a toggle's old state).
 		if (inputDelegate != null)
 			inputDelegate(ref ptr);
 		if (ptr.evt != POINTER_INFO.INPUT_EVENT.TAP)
 			return;
-		if (changeDelegate != null)
+		OnTap();
+		// A radio button reports its own change when its value moves.
+		if (changeDelegate != null && !(this is UIRadioBtn))
 			changeDelegate(this);
 		if (scriptWithMethodToInvoke != null && !string.IsNullOrEmpty(methodToInvoke))
 			scriptWithMethodToInvoke.SendMessage(methodToInvoke);

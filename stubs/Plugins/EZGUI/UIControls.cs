@@ -8,18 +8,21 @@ public class UIRadioBtn : AutoSpriteControlBase
 	public AudioSource soundToPlay;
 	protected bool btnValue;
 
-	// Turning one on turns off the others of its group under the same parent.
+	// Turning one on turns off the others of its group under the same parent; each one whose value moves (by a
+	// tap or by code) reports it to its value-changed handler.
 	public bool Value
 	{
 		get { return btnValue; }
 		set
 		{
+			bool was = btnValue;
 			btnValue = value;
-			if (!value || transform.parent == null)
-				return;
-			foreach (UIRadioBtn other in transform.parent.GetComponentsInChildren<UIRadioBtn>())
-				if (other != this && other.radioGroup == radioGroup && other.transform.parent == transform.parent)
-					other.btnValue = false;
+			if (value && transform.parent != null)
+				foreach (UIRadioBtn other in transform.parent.GetComponentsInChildren<UIRadioBtn>())
+					if (other != this && other.radioGroup == radioGroup && other.transform.parent == transform.parent && other.btnValue)
+						other.Value = false;
+			if (was != value && changeDelegate != null)
+				changeDelegate(this);
 		}
 	}
 

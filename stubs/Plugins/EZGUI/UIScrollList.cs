@@ -112,6 +112,8 @@ public class UIScrollList : MonoBehaviour
 		item.List = null;
 		if (destroy)
 			Destroy(item.gameObject);
+		else
+			item.transform.parent = null;   // a kept item leaves the list (pooled items outlive their page)
 		Reindex();
 	}
 

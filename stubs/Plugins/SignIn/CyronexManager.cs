@@ -1,5 +1,5 @@
 // Stand-in for the Cyronex platform SDK's manager component: start hands out the gate info whose
-// game server is StandInSettings.GameServer; sign-in state is StandInSettings.PlatformSignedIn
+// game server is StandInSettings.GameServer (and the maintenance window of StandInSettings, when set); sign-in state is StandInSettings.PlatformSignedIn
 // (the SDK keeps a user signed in across runs on a device). Callbacks come at once with a JSON
 // result {"result":"success"|"fail", ...}.
 using System;
@@ -67,6 +67,19 @@ public class CyronexManager : MonoBehaviour
         gate.AddField("client", client);
         gate.AddField("game_domain", gameDomain);
         gate.AddField("notice", VK.JSONObject.obj);
+        if (StandInSettings.MaintenanceBegin != null)
+        {
+            VK.JSONObject maintenance = VK.JSONObject.obj;
+            maintenance.AddField("id", "1");
+            maintenance.AddField("begin", StandInSettings.MaintenanceBegin.Value.ToString("yyyyMMddHHmmss"));
+            maintenance.AddField("end", StandInSettings.MaintenanceEnd.Value.ToString("yyyyMMddHHmmss"));
+            maintenance.AddField("maintenanceType", "all");
+            maintenance.AddField("domain", domain);
+            maintenance.AddField("reason", "null");
+            maintenance.AddField("maintenanceStyle", "image");
+            maintenance.AddField("game", gameCode);
+            gate.AddField("maintenance", maintenance);
+        }
         VK.JSONObject info = VK.JSONObject.obj;
         info.AddField("gateInfo", gate);
         gateInfoJson = info.print();

@@ -1,0 +1,198 @@
+// Jobs of quests and attendance (issue 12). Each runs from the in-process start (server and player to the Main
+// scene, where the quest list arrives and the first quest starts), drives the taps the quest pages and the
+// attendance page offer, runs frames until the replies are handled, and checks the client's state and the server's.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using StandInPlayer;
+using UnityEngine;
+using Xunit;
+
+public class QuestStart : IDisposable
+{
+	public QuestStart() : this(false) { }
+
+	// poor: the player has no pearls (set on the server before the login).
+	protected QuestStart(bool poor)
+	{
+		PlayerHost.Start(new PlayerOptions { WithServer = true, GameServer = "http://127.0.0.1:0", Fresh = true, DataRoot = Path.Combine(Path.GetTempPath(), "quest-jobs-" + Guid.NewGuid().ToString("N")) });
+		if (poor)
+			foreach (StandInServer.Player p in PlayerHost.Server.Data.Players) { p.Pearl = 0; p.BlackPearl = 0; }
+		Assert.True(PlayerHost.RunUntil(() => PlayerHost.MainBuilt() && EventSystem.instance.IsDoingQuest(1), 3000), "the start reaches the island and quest 1 starts");
+	}
+
+	public void Dispose() { PlayerHost.Stop(); }
+}
+
+public class PoorQuestStart : QuestStart
+{
+	public PoorQuestStart() : base(true) { }
+}
+
+static class QuestPages
+{
+	public static StandInServer.Player Me { get { return PlayerHost.Server.Data.Find(Singleton<UserInfo>.instance.account.uidx); } }
+
+	public static void Frames(int n) { for (int i = 0; i < n; i++) PlayerHost.Step(); }
+
+	public static T Find<T>() where T : UnityEngine.Object { return (T)UnityEngine.Object.FindObjectOfType(typeof(T)); }
+
+	// The day's attendance page opens on entering the island (and hides the HUD): its OK closes it.
+	public static void CloseAttendance()
+	{
+		Assert.True(PlayerHost.RunUntil(() => Find<CheckAttendance>() != null && Find<CheckAttendance>().info != null, 300));
+		Find<CheckAttendance>().okButton.Tap();
+		Assert.True(PlayerHost.RunUntil(() => Find<CheckAttendance>() == null, 100));
+	}
+
+	// The HUD menu's island button: the island is built again (and the quest list read again).
+	public static void BackToIsland()
+	{
+		MainHud.instance.navi.MenuBtn.Tap();
+		MainHud.instance.navi.land.Tap();
+		PlayerHost.RunUntil(() => !PlayerHost.MainBuilt(), 100);
+		Assert.True(PlayerHost.RunUntil(() => PlayerHost.MainBuilt() && EventSystem.instance.mQuestAlarm != null, 600));
+		Frames(30);   // a second: the alarm's Start and the steps after entering the island (0.7 s)
+	}
+
+	// The quest alarm of the HUD -> the quest list -> the quest's row -> its info popup.
+	public static PopupTypeQuestInfo OpenQuestInfo(uint refId)
+	{
+		EventSystem.instance.mQuestAlarm.questButton.Tap();
+		Frames(2);
+		PopupTypeQuestList list = Find<PopupTypeQuestList>();
+		string title = Singleton<TableInfo>.instance.QuestList[refId].Title;
+		QuestListItem row = list.mScrollList.items.Cast<QuestListItem>().Last(i => i.GetTextElement("Summary").Text == title);
+		((BTButton)row.GetElement("Background")).Tap();
+		Frames(2);
+		return Find<PopupTypeQuestInfo>();
+	}
+}
+
+public class QuestJobTests : IClassFixture<QuestStart>
+{
+	// Quest 1 (plant a crop, MakeBegin counted by the server on 4001) started by itself after the island was built;
+	// planting counts it on both sides, and the info popup's reward button completes it (8002) with the table's reward.
+	[Fact]
+	public void FirstQuestCountsPlantingCompletesAndPays()
+	{
+		StandInServer.Player me = QuestPages.Me;
+		long[] row = me.Quests.Doing.Single(d => d[0] == 1);
+		Assert.Equal(0, row[1]);
+		Assert.False(EventSystem.instance.CompleteQuest(1));
+
+		QuestPages.CloseAttendance();
+		StructureController farm = LandMgr.instance.structureList.First(s => s.farmInfo != null && !me.Crops.Any(c => c.Building == s.mBldgIdx));
+		LandMgr.instance.SendCollectStart(farm, 1);   // the handler the crops page reaches for wheat (crop 1)
+		Assert.True(PlayerHost.RunUntil(() => EventSystem.instance.CompleteQuest(1), 300));
+		Assert.Equal(1, row[1]);
+		Assert.Contains(me.Crops, c => c.Building == farm.mBldgIdx);
+
+		// The quest alarm shows once the quest list is read again: back on the island, 8000 brings the server's count.
+		QuestPages.BackToIsland();
+		Assert.NotNull(EventSystem.instance.mQuestAlarm);
+		Assert.True(EventSystem.instance.CompleteQuest(1));
+
+		PopupTypeQuestInfo info = QuestPages.OpenQuestInfo(1);
+		Assert.Equal("50", info.mGoldText.Text);
+		Assert.Equal("10", info.mExpText.Text);
+		Assert.Equal("1", info.Condition1.Count1.Text);
+		Assert.True(info.mRewardText.gameObject.activeSelf);
+
+		UserInfo.UserAccountInfo account = Singleton<UserInfo>.instance.account;
+		int gold = account.gold, exp = account.exp, serverGold = me.Gold;
+		info.mFuncButton.Tap();
+		Assert.True(PlayerHost.RunUntil(() => EventSystem.instance.IsCompleteQuest(1), 300));
+		Assert.False(EventSystem.instance.IsDoingQuest(1));
+		Assert.Contains(1L, me.Quests.Done);
+		Assert.DoesNotContain(me.Quests.Doing, d => d[0] == 1);
+		Assert.Equal(serverGold + 50, me.Gold);
+		Assert.Equal(gold + 50, account.gold);
+		Assert.Equal(exp + 10, account.exp);
+		Assert.Equal(me.Exp, account.exp);
+	}
+}
+
+public class AttendanceJobTests : IClassFixture<QuestStart>
+{
+	// The login said today's attendance is open: on entering the island the server's 1066 gave today's reward
+	// (into both inventories) and the attendance page opened; the page's own 1066 gives nothing more, its OK (1067)
+	// closes it, and the attendance is not offered again that day.
+	[Fact]
+	public void AttendanceRewardOfTheDayIsShownOnce()
+	{
+		StandInServer.Player me = QuestPages.Me;
+		Assert.True(PlayerHost.RunUntil(() => QuestPages.Find<CheckAttendance>() != null && QuestPages.Find<CheckAttendance>().info != null, 300));
+		CheckAttendance page = QuestPages.Find<CheckAttendance>();
+		Assert.Equal(1, me.AttendDays);
+		Assert.Equal("1", page.dayCountText.Text);
+		int held = me.Inventory.Where(i => i[0] == StandInServer.Commands.AttendanceItem).Sum(i => i[1]);
+		Assert.Equal(3, held);   // the seed's 2 and today's 1
+		Assert.Equal(held, Singleton<InventoryMgr>.instance.GetItemCount(StandInServer.Commands.AttendanceItem));
+		Assert.Equal(0, Singleton<UserInfo>.instance.account.checkAttendance);
+
+		page.okButton.Tap();
+		Assert.True(PlayerHost.RunUntil(() => QuestPages.Find<CheckAttendance>() == null, 100));
+
+		QuestPages.BackToIsland();
+		QuestPages.Frames(60);
+		Assert.Null(QuestPages.Find<CheckAttendance>());
+		Assert.Equal(1, me.AttendDays);
+		Assert.Equal(0, StandInServer.Commands.AttendanceOpen(me));
+		Assert.Equal(held, Singleton<InventoryMgr>.instance.GetItemCount(StandInServer.Commands.AttendanceItem));
+	}
+}
+
+public class QuestPearlJobTests : IClassFixture<PoorQuestStart>
+{
+	// Completing a quest's condition with pearls needs its GoalPearl: without pearls the info popup closes and the
+	// lack-of-money popup opens (PopupTypeQuestInfo.PearlBtnClick); no 8003 goes out and nothing changes.
+	[Fact]
+	public void PearlCompletionWithoutPearlsIsRefused()
+	{
+		StandInServer.Player me = QuestPages.Me;
+		Assert.Equal(0, Singleton<UserInfo>.instance.account.cash + Singleton<UserInfo>.instance.account.blackcash);
+		List<string> sent = new List<string>();
+		PlayerHost.Server.Log = s => { lock (sent) sent.Add(s); };
+
+		QuestPages.CloseAttendance();
+		QuestPages.BackToIsland();
+		PopupTypeQuestInfo info = QuestPages.OpenQuestInfo(1);
+		info.Condition1.pearlBtn.Tap();
+		QuestPages.Frames(20);
+
+		Assert.Null(QuestPages.Find<PopupTypeQuestInfo>());
+		Assert.Null(QuestPages.Find<PopupTypeQuestAlert>());
+		Assert.NotNull(QuestPages.Find<Popup_LackOfMoney>());
+		lock (sent) Assert.DoesNotContain(sent, s => s.Contains("\"cmd\":8003"));
+		Assert.Equal(0, me.Quests.Doing.Single(d => d[0] == 1)[4]);
+		Assert.Equal(0u, EventSystem.instance.GetDoingQuestInfo(1).mCondisionList[0].mUsedPearl);
+		Assert.False(EventSystem.instance.CompleteQuest(1));
+	}
+}
+
+public class QuestPearlPayJobTests : IClassFixture<QuestStart>
+{
+	// With pearls, the condition's pearl button asks in the quest alert; its OK sends 8003, the server takes the
+	// GoalPearl (black pearls first) and marks the slot, and the client counts the condition as done.
+	[Fact]
+	public void PearlCompletionPaysAndCompletesTheCondition()
+	{
+		StandInServer.Player me = QuestPages.Me;
+		QuestPages.CloseAttendance();
+		QuestPages.BackToIsland();
+		int pearls = me.Pearl + me.BlackPearl;
+		PopupTypeQuestInfo info = QuestPages.OpenQuestInfo(1);
+		Assert.False(EventSystem.instance.CompleteQuest(1));
+		info.Condition1.pearlBtn.Tap();
+		QuestPages.Frames(2);
+		QuestPages.Find<PopupTypeQuestAlert>().OKButton.Tap();
+		Assert.True(PlayerHost.RunUntil(() => EventSystem.instance.CompleteQuest(1), 300));
+		Assert.Equal(1u, EventSystem.instance.GetDoingQuestInfo(1).mCondisionList[0].mUsedPearl);
+		Assert.Equal(1, me.Quests.Doing.Single(d => d[0] == 1)[4]);
+		Assert.Equal(pearls - 1, me.Pearl + me.BlackPearl);
+		UserInfo.UserAccountInfo account = Singleton<UserInfo>.instance.account;
+		Assert.Equal(me.Pearl + me.BlackPearl, account.cash + account.blackcash);
+	}
+}

@@ -1,0 +1,36 @@
+// The start (issue 7): the stand-in server and the player in one process, from scene 0 to the Main scene. The island
+// is built from the buildings the server holds for the account, and the quest list has been asked for (8000).
+using System;
+using System.IO;
+using System.Linq;
+using StandInPlayer;
+using Xunit;
+
+public class StartTests
+{
+	[Fact]
+	public void StartReachesTheIslandTheServerHolds()
+	{
+		PlayerHost.Start(new PlayerOptions { WithServer = true, GameServer = "http://127.0.0.1:0", Fresh = true,
+			DataRoot = Path.Combine(Path.GetTempPath(), "start-" + Guid.NewGuid().ToString("N")) });
+		bool questListAsked = false;
+		PlayerHost.Server.Log = line => { if (line.Contains("\"cmd\":8000")) questListAsked = true; };
+		try
+		{
+			Assert.True(PlayerHost.RunUntil(PlayerHost.MainBuilt, 3000), "the start reaches the built island");
+			StandInServer.Player me = PlayerHost.Server.Data.Find(Singleton<UserInfo>.instance.account.uidx);
+			Assert.NotNull(me);
+			// Server index, structure type and cell (the server keeps x and z times ten) of every building.
+			var held = me.Buildings.Select(b => b.Idx + " " + b.Type + " " + b.X + "," + b.Z).OrderBy(b => b).ToList();
+			var built = ManagerBase<LandMgr>.instance.structureList.Select(s => s.mBldgIdx + " " + s.structureInfo.buildingType + " "
+				+ Math.Round(s.transform.position.x * 10) + "," + Math.Round(s.transform.position.z * 10)).OrderBy(b => b).ToList();
+			Assert.Equal(held, built);
+			Assert.True(PlayerHost.RunUntil(() => questListAsked, 300), "the quest list is asked for (8000)");
+			Assert.NotNull(MainHud.instance);
+		}
+		finally
+		{
+			PlayerHost.Stop();
+		}
+	}
+}
