@@ -258,3 +258,44 @@ public class AccountMaintenanceTests
 		}
 	}
 }
+
+// Gate notices: the notices the platform gate reports open on the island (PopupTypeCyronexGate_Notice, one page of
+// the GateNoticeScroll per notice, a numbered page button each); "show once a day" keeps today in the device's
+// preferences, and the next start does not show them again that day.
+public class AccountGateNoticeTests
+{
+	[Fact]
+	public void GateNotices_ShownOnTheIsland_OnceADay()
+	{
+		StandInSettings.GateNotices.AddRange(new[] { "http://image.game.example/notice/1.png", "http://image.game.example/notice/2.png" });
+		string data = Path.Combine(Path.GetTempPath(), "account-notice-" + Guid.NewGuid().ToString("N"));
+		try
+		{
+			PlayerHost.Start(new PlayerOptions { WithServer = true, GameServer = "http://127.0.0.1:0", Fresh = true, DataRoot = data });
+			Assert.True(PlayerHost.RunUntil(PlayerHost.MainBuilt, 3000), "the start reaches the island");
+			PopupTypeCyronexGate_Notice popup = null;
+			Assert.True(Account.Until(() => (popup = Account.Find<PopupTypeCyronexGate_Notice>()) != null, 300), "the notices are shown");
+			Account.Frames(2);
+			Assert.Equal(2, popup.mNoticeScroll.Count);
+			Assert.Equal(2, popup.mPageButtonList.Count);
+			Assert.Equal(new[] { "1", "2" }, popup.mPageButtonList.Select(b => b.transform.FindChild("Base").GetComponent<BTButton>().Text));
+			popup.mShowBtn.Tap();
+			Assert.Equal(DateTime.Now.Day.ToString(), PlayerPrefs.GetString("mGateNoticePopup"));
+			popup.m_ExitButton.Tap();
+			Account.Frames(2);
+			Assert.Null(Account.Find<PopupTypeCyronexGate_Notice>());
+			PlayerHost.Stop();
+
+			PlayerHost.Start(new PlayerOptions { WithServer = true, GameServer = "http://127.0.0.1:0", DataRoot = data });
+			Assert.True(PlayerHost.RunUntil(PlayerHost.MainBuilt, 3000), "the restart reaches the island");
+			Account.Frames(200);
+			Assert.True(GlobalSceneController.instance.isGateNotice);
+			Assert.Null(Account.Find<PopupTypeCyronexGate_Notice>());
+		}
+		finally
+		{
+			StandInSettings.GateNotices.Clear();
+			PlayerHost.Stop();
+		}
+	}
+}

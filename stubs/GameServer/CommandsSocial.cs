@@ -16,8 +16,8 @@ namespace StandInServer
         public const int ErrNoUser = 1009, ErrBlockFriend = 1300, ErrBlockedUser = 1301;
         public const int FriendMax = 250;   // FriendProtocol.MaxFriendList
 
-        // Photos (imageUpload.php: profile photos by "folder/fidx[_n]", blogimageUpload.php: blog photos by
-        // "folder/uidx_postIdx[_n]"; folder = fidx / 5000 + 1 as NetworkBase builds the fetch URLs) and where they are served.
+        // Photos as NetworkBase fetches them: profile photos by "fidx / 5000 + 1/fidx[_n]", blog photos by
+        // "blog/postIdx / 1000 + 1/postIdx_uidx"; BaseUrl is where they are served.
         public readonly Dictionary<string, byte[]> Images = new Dictionary<string, byte[]>();
         public string BaseUrl = "";
 
@@ -130,8 +130,8 @@ namespace StandInServer
             }
         }
 
-        // imageUpload.php / blogimageUpload.php: a multipart form with the encrypted fields enid (uidx), sk (session key),
-        // fn (file name), index (photo slot, absent for 0) and the picture in "file". Answers "OK".
+        // imageUpload.php / blogimageUpload.php: a multipart form with encrypted fields (enid uidx, sk session key; profile:
+        // fn file name, index photo slot (absent for 0); blog: blogid post, blogimgidx) and the picture in "file".
         public string ImageUpload(byte[] form, string contentType, bool blog)
         {
             string boundary = "--" + contentType.Substring(contentType.IndexOf("boundary=") + 9).Trim('"');
@@ -147,10 +147,13 @@ namespace StandInServer
                 parts[key] = Encoding.Latin1.GetBytes(value);
             }
             Func<string, string> field = k => parts.ContainsKey(k) ? Envelope.Decrypt(Encoding.ASCII.GetString(parts[k])) : "";
-            long uidx;
-            if (!parts.ContainsKey("file") || !long.TryParse(field("fn"), out uidx)) return "ERROR";
+            long uidx, post;
+            if (!parts.ContainsKey("file") || !long.TryParse(field(blog ? "enid" : "fn"), out uidx)) return "ERROR";
             string index = field("index");
-            lock (this) Images[(blog ? "blog/" : "") + (uidx / 5000 + 1) + "/" + uidx + (index == "" || index == "0" ? "" : "_" + index)] = parts["file"];
+            string image = !blog ? (uidx / 5000 + 1) + "/" + uidx + (index == "" || index == "0" ? "" : "_" + index)
+                : long.TryParse(field("blogid"), out post) ? "blog/" + (post / 1000 + 1) + "/" + post + "_" + uidx : null;
+            if (image == null) return "ERROR";
+            lock (this) Images[image] = parts["file"];
             return "OK";
         }
 

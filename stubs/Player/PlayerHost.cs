@@ -38,7 +38,9 @@ namespace StandInPlayer
 		// of Resources/XMLURLs, the notice/marketing/image hosts of NetworkBase and URLMgr): this run sends them all
 		// to the game server, so nothing leaves the machine.
 		public static readonly string[] MappedHosts = { "patch.example", "xml.game.example", "viking-image.example", "cdn.game.example",
-			"image.game.example", "web.game.example", "check.platform.example", "check.platformtest.example" };
+			"image.game.example", "web.game.example", "check.platform.example", "check.platformtest.example", "game.example",
+			"m.platform.example", "m.platformdev.example", "m.platformtest.example", "203.0.113.10", "203.0.113.20",
+			"graph.facebook.com", "www.facebook.com", "api.twitter.com", "line.naver.jp", "itunes.apple.com" };
 
 		public static void Start(PlayerOptions o)
 		{

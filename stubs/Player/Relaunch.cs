@@ -18,6 +18,9 @@ namespace StandInPlayer
 			"Immotal.isLive", "popupObject.isLive", "NoahHandler.mConnectCount", "MainSceneState.requestedTimeForBestFriends",
 			"LandMgr.landUseItemCount", "CameraController.viewMode" };
 
+		// Handlers that a class sets where it declares them (once per process): they stay.
+		static readonly string[] Initialized = { "LanguageMgr.tm" };
+
 		// Classes whose static constructor makes their shared instance (and scene object).
 		static readonly Type[] MadeByStaticConstructor = { typeof(EventSystem), typeof(SoundMgr), typeof(GUIPopupController), typeof(ProtocolMgr) };
 
@@ -59,7 +62,7 @@ namespace StandInPlayer
 					if (t.ContainsGenericParameters) continue;
 					foreach (FieldInfo f in t.GetFields(Statics))
 					{
-						if (f.IsLiteral || f.IsInitOnly) continue;
+						if (f.IsLiteral || f.IsInitOnly || Array.IndexOf(Initialized, t.Name + "." + f.Name) >= 0) continue;
 						Type ft = f.FieldType;
 						// Scene objects, handlers of dead objects, self-made singletons and the flags: back to nothing.
 						if (typeof(UnityEngine.Object).IsAssignableFrom(ft) || typeof(Delegate).IsAssignableFrom(ft) || ft == t || Array.IndexOf(Flags, t.Name + "." + f.Name) >= 0)

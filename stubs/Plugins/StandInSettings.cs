@@ -31,6 +31,9 @@ public static class StandInSettings
     // The maintenance window the platform gate reports (local time); none while unset.
     public static DateTime? MaintenanceBegin, MaintenanceEnd;
 
+    // The notices the platform gate reports: the image URL of each, shown from yesterday to tomorrow.
+    public static System.Collections.Generic.List<string> GateNotices = new System.Collections.Generic.List<string>();
+
     // The '/'-separated device string AuthMgr splits: uuid/device/os version/ad id/bundle version/
     // bgm/effect/(unused)/plus list/user id. Unless set, it is built from the values above.
     private static string deviceInfo;

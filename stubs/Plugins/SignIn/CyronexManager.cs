@@ -1,5 +1,5 @@
 // Stand-in for the Cyronex platform SDK's manager component: start hands out the gate info whose
-// game server is StandInSettings.GameServer (and the maintenance window of StandInSettings, when set); sign-in state is StandInSettings.PlatformSignedIn
+// game server is StandInSettings.GameServer (and the maintenance window and notices of StandInSettings); sign-in state is StandInSettings.PlatformSignedIn
 // (the SDK keeps a user signed in across runs on a device). Callbacks come at once with a JSON
 // result {"result":"success"|"fail", ...}.
 using System;
@@ -66,7 +66,22 @@ public class CyronexManager : MonoBehaviour
         VK.JSONObject gate = VK.JSONObject.obj;
         gate.AddField("client", client);
         gate.AddField("game_domain", gameDomain);
-        gate.AddField("notice", VK.JSONObject.obj);
+        VK.JSONObject notices = VK.JSONObject.obj;
+        for (int i = 0; i < StandInSettings.GateNotices.Count; i++)
+        {
+            VK.JSONObject notice = VK.JSONObject.obj;
+            notice.AddField("id", (i + 1).ToString());
+            notice.AddField("begin", DateTime.Now.AddDays(-1).ToString("yyyyMMddHHmmss"));
+            notice.AddField("end", DateTime.Now.AddDays(1).ToString("yyyyMMddHHmmss"));
+            notice.AddField("contents", StandInSettings.GateNotices[i]);
+            notice.AddField("domain", domain);
+            notice.AddField("showType", "image");
+            notice.AddField("detailLink", "");
+            notice.AddField("game", gameCode);
+            notice.AddField("noticeType", "notice");
+            notices.AddField((i + 1).ToString(), notice);
+        }
+        gate.AddField("notice", notices);
         if (StandInSettings.MaintenanceBegin != null)
         {
             VK.JSONObject maintenance = VK.JSONObject.obj;
