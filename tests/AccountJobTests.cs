@@ -79,7 +79,8 @@ public class AccountJobTests : IClassFixture<AccountStart>
 	public AccountJobTests(AccountStart s) { start = s; me = s.Me; }
 
 	// The nickname page the island opens for a name with '_': a name the filter table rejects (NickNameFilters "GM")
-	// keeps the search off and sends nothing; a free name is checked (1024), then OK changes it (1025).
+	// keeps the search off and sends nothing; a name another player has is checked (1024) and refused (OK stays off);
+	// a free name is checked, then OK changes it (1025).
 	[Fact]
 	public void NicknameCheckAndChange()
 	{
@@ -95,6 +96,13 @@ public class AccountJobTests : IClassFixture<AccountStart>
 		Account.Frames(20);
 		Assert.Equal(checks, start.Count(1024));
 		Assert.False(page.okayButton.controlIsEnabled);
+
+		page.searchTextField.Type("Mina");
+		page.searchButton.Tap();
+		Assert.True(Account.Until(() => start.Count(1024) == checks + 1, 100));
+		Account.Frames(5);
+		Assert.False(page.okayButton.controlIsEnabled);
+		Assert.Equal(Account.Etc(50595), page.enableNick.Text);
 
 		page.searchTextField.Type("Harvester");
 		Assert.True(page.searchButton.controlIsEnabled);
@@ -113,7 +121,7 @@ public class AccountJobTests : IClassFixture<AccountStart>
 	}
 
 	// The profile's memo button opens the memo page; its change button sends the memo (1003), the page closes and
-	// the account is asked again, so the profile and the account show the kept memo.
+	// the account is asked again (1001), so the account shows the kept memo.
 	[Fact]
 	public void ChangeMemo()
 	{
@@ -190,12 +198,12 @@ public class AccountJobTests : IClassFixture<AccountStart>
 	}
 }
 
-// Settings kept across a restart: music and sound effects off on the setting page are still off after the program
-// starts again on the same device.
+// Settings kept across a restart: music and sound effects off on the setting page, and on its graphics page the
+// middle quality and the building animations off, are still so after the program starts again on the same device.
 public class AccountSettingsTests
 {
 	[Fact]
-	public void SoundSettings_KeptAcrossARestart()
+	public void SoundAndGraphicsSettings_KeptAcrossARestart()
 	{
 		string data = Path.Combine(Path.GetTempPath(), "account-settings-" + Guid.NewGuid().ToString("N"));
 		try
@@ -208,6 +216,17 @@ public class AccountSettingsTests
 			Account.Row(page, "EffectSound").Tap();
 			Assert.False(Singleton<OptionMgr>.instance.GetBGM());
 			Assert.False(Singleton<OptionMgr>.instance.GetFxSound());
+			page.mContainer_Graphic.transform.FindChild("Button").GetComponent<BTButton>().Tap();
+			SettingPage_Graphic graphic = null;
+			Assert.True(Account.Until(() => (graphic = Account.Find<SettingPage_Graphic>()) != null, 10));
+			Account.Frames(2);
+			Assert.True(graphic.mQualityBtns[2].Value);
+			graphic.mQualityBtns[1].Tap();
+			graphic.mStructureAni.transform.FindChild("Button").GetComponent<UIStateToggleBtn>().Tap();
+			Assert.Equal(SystemPerformance.GOOD, Singleton<OptionMgr>.instance.GetGraphic());
+			Assert.Equal(QualityLevel.Simple, QualitySettings.currentLevel);
+			Assert.False(Singleton<OptionMgr>.instance.GetAnimation());
+			graphic.exitButton.Tap();
 			page.exitButton.Tap();
 			PlayerHost.Stop();
 
@@ -215,6 +234,9 @@ public class AccountSettingsTests
 			Assert.True(PlayerHost.RunUntil(PlayerHost.MainBuilt, 3000), "the restart reaches the island");
 			Assert.False(Singleton<OptionMgr>.instance.GetBGM());
 			Assert.False(Singleton<OptionMgr>.instance.GetFxSound());
+			Assert.Equal(SystemPerformance.GOOD, Singleton<OptionMgr>.instance.GetGraphic());
+			Assert.Equal(QualityLevel.Simple, QualitySettings.currentLevel);
+			Assert.False(Singleton<OptionMgr>.instance.GetAnimation());
 			page = Account.OpenSettings();
 			Assert.Equal(1, Account.Row(page, "BGM").StateNum);
 			Assert.Equal(1, Account.Row(page, "EffectSound").StateNum);
