@@ -45,6 +45,7 @@ public class FarmStart : IDisposable
         Me.Heart = 150;
         Me.Workers = new List<int[]> { new[] { 1, 5 } };
         Me.Quests.Done.AddRange(new long[] { 1, 2, 3 });
+        Seed(now);
         Assert.True(PlayerHost.RunUntil(PlayerHost.MainBuilt, 6000), "the start reaches the island");
         // The day's attendance page opens on entering the island: its OK closes it.
         CheckAttendance page = null;
@@ -56,6 +57,9 @@ public class FarmStart : IDisposable
         // The workers walk out to the island before they take jobs (CropsUIPage needs a free one).
         Assert.True(PlayerHost.RunUntil(() => ManagerBase<LandWorkerMgr>.instance.workerCount >= 2, 3000), "the workers are ready");
     }
+
+    // What a start of its own adds to the account before the login (FarmMoreJobTests.cs).
+    protected virtual void Seed(long now) { }
 
     public void Dispose() { PlayerHost.Stop(); }
 }

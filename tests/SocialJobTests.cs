@@ -410,7 +410,7 @@ public class SocialJobTests : IClassFixture<SocialStart>
 			Assert.Equal(junPearls + 37, Srv(Jun).Pearl);
 			StandInServer.PearlGift gift = Srv(Jun).PearlGifts.Single();
 			Assert.Equal(Me, gift.From);
-			Assert.Equal("For you", gift.Ment);
+			Assert.Equal("For you", gift.Msg);
 		}
 		finally
 		{

@@ -706,7 +706,7 @@ public class UserInfo : Singleton<UserInfo>
 		{
 			if (Singleton<GameInfo>.instance.giftList.Count > 0)
 			{
-				GUIPopupController.instance.CreatePresentPopup();
+				GUIPopupController.instance.CreatePresentPopup().info = Singleton<GameInfo>.instance.giftList[0];
 			}
 		});
 	}

@@ -456,7 +456,7 @@ namespace StandInServer
         }
 
         // 2031 ReqGiftPearl: [uidx, fidx, pearls, ment]: the pearls go from this player to the friend, with the message
-        // in the friend's pearl gift list (1027).
+        // in the friend's pearl gift list (1027: the sender's message is its userMsg, the pearls its giftMent).
         void GiftPearl(Request q)
         {
             Player f = Data.Find(q.Long(1));
@@ -464,7 +464,7 @@ namespace StandInServer
             if (q.Me == null || f == null || pearls <= 0 || q.Me.Pearl < pearls) { q.Refuse(ErrMiddle); return; }
             q.Me.Pearl -= pearls;
             f.Pearl += pearls;
-            f.PearlGifts.Add(new PearlGift { Index = f.PearlGifts.Select(g => g.Index).DefaultIfEmpty(0).Max() + 1, From = q.Me.Uidx, Ment = Decode(q.Str(3)), Time = Now(), Msg = pearls.ToString(), Type = 1 });
+            f.PearlGifts.Add(new PearlGift { Index = f.PearlGifts.Select(g => g.Index).DefaultIfEmpty(0).Max() + 1, From = q.Me.Uidx, Ment = pearls.ToString(), Time = Now(), Msg = Decode(q.Str(3)), Type = 1 });
             AddAsset(q.Reply, q.Me);
         }
 
