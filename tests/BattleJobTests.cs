@@ -110,6 +110,8 @@ public class BattleEntryTests : IClassFixture<BattleStart>
 		Battle.TapHudBattle();
 		MonsterSelectPanel page = null;
 		Assert.True(Battle.Until(() => Battle.Scene == SceneType.CombatLobby && (page = Battle.Find<MonsterSelectPanel>()) != null, 900));
+		// The lobby loads without waiting for 7005's reply: its counts are there once the reply is handled.
+		Assert.True(Battle.Until(() => Battle.User.battles.maxBattleCount > 0, 300), "the battle info (7005) is handled");
 		Assert.Equal(me.Fight.Count, Battle.User.battles.battleCount);
 		Assert.Equal(me.Fight.MaxCount, Battle.User.battles.maxBattleCount);
 		Assert.Equal(5, page.monsterBtns.Length);

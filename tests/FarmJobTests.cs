@@ -46,7 +46,7 @@ public class FarmStart : IDisposable
         Me.Workers = new List<int[]> { new[] { 1, 5 } };
         Me.Quests.Done.AddRange(new long[] { 1, 2, 3 });
         Seed(now);
-        Assert.True(PlayerHost.RunUntil(PlayerHost.MainBuilt, 6000), "the start reaches the island");
+        Assert.True(PlayerHost.RunUntil(Built, 6000), "the start reaches the island");
         // The day's attendance page opens on entering the island: its OK closes it.
         CheckAttendance page = null;
         if (PlayerHost.RunUntil(() => (page = UnityEngine.Object.FindObjectOfType(typeof(CheckAttendance)) as CheckAttendance) != null && page.info != null, 300))
@@ -60,6 +60,8 @@ public class FarmStart : IDisposable
 
     // What a start of its own adds to the account before the login (FarmMoreJobTests.cs).
     protected virtual void Seed(long now) { }
+
+    protected virtual bool Built() { return PlayerHost.MainBuilt(); }
 
     public void Dispose() { PlayerHost.Stop(); }
 }

@@ -37,16 +37,16 @@ public class SocialJobTests : IClassFixture<SocialStart>
 		Assert.Equal(Me, Singleton<UserInfo>.instance.account.uidx);
 	}
 
-	static StandInServer.Player Srv(long uidx) { return PlayerHost.Server.Data.Find(uidx); }
-	static void Frames(int n) { for (int i = 0; i < n; i++) PlayerHost.Step(); }
-	static T Find<T>() where T : UnityEngine.Object { return UnityEngine.Object.FindObjectOfType(typeof(T)) as T; }
+	internal static StandInServer.Player Srv(long uidx) { return PlayerHost.Server.Data.Find(uidx); }
+	internal static void Frames(int n) { for (int i = 0; i < n; i++) PlayerHost.Step(); }
+	internal static T Find<T>() where T : UnityEngine.Object { return UnityEngine.Object.FindObjectOfType(typeof(T)) as T; }
 	static string Etc(int id) { return Singleton<LanguageMgr>.instance.GetEtc(id).explanation; }
 	static bool Following(long fidx) { return Singleton<UserInfo>.instance.GetFollowingByIdx(fidx).fIdx == fidx; }
 
-	static PopupTypeWarning[] Popups() { return UnityEngine.Object.FindObjectsOfType(typeof(PopupTypeWarning)).Cast<PopupTypeWarning>().ToArray(); }
+	internal static PopupTypeWarning[] Popups() { return UnityEngine.Object.FindObjectsOfType(typeof(PopupTypeWarning)).Cast<PopupTypeWarning>().ToArray(); }
 
 	// OK on each message box, the queued ones too (GUIControlMgr shows one at a time).
-	static void CloseMessages()
+	internal static void CloseMessages()
 	{
 		Frames(3);
 		for (int i = 0; i < 10 && Popups().Length > 0; i++)
@@ -57,7 +57,7 @@ public class SocialJobTests : IClassFixture<SocialStart>
 	}
 
 	// The friend list (the menu's friend button), then the tap on that friend's box: the profile comes from 2060.
-	static ProfilePage OpenProfile(long fidx)
+	internal static ProfilePage OpenProfile(long fidx)
 	{
 		ManagerBase<UIFullController>.instance.CreateFriendList();
 		Frames(3);
@@ -71,13 +71,13 @@ public class SocialJobTests : IClassFixture<SocialStart>
 	}
 
 	// The profile's four buttons are laid out per relation; the shown one wired to this handler of ProfilePage.
-	static UIButton ProfileButton(ProfilePage page, string handler)
+	internal static UIButton ProfileButton(ProfilePage page, string handler)
 	{
 		System.Reflection.FieldInfo input = typeof(AutoSpriteControlBase).GetField("inputDelegate", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
 		return new[] { page.mBtn1, page.mBtn2, page.mBtn3, page.mBtn4 }.First(b => b.gameObject.activeSelf && ((Delegate)input.GetValue(b)).Method.Name == handler);
 	}
 
-	static bool FriendLandBuilt(long fidx)
+	internal static bool FriendLandBuilt(long fidx)
 	{
 		FriendProtocol.FriendVisitResult visit = ProtocolMgr.instance.friendProtocol.recievedFriendVisitResult;
 		return GlobalSceneController.instance.currentScene == SceneType.AnotherLand && LandMgr.instance.isSceneLoaded && visit.info.fIdx == fidx
@@ -85,7 +85,7 @@ public class SocialJobTests : IClassFixture<SocialStart>
 	}
 
 	// Profile -> visit (2064 check, the AnotherLand scene, 2010) until the friend's island and its HUD are up.
-	static OtherLandHUD VisitIsland(long fidx)
+	internal static OtherLandHUD VisitIsland(long fidx)
 	{
 		ProfileButton(OpenProfile(fidx), "FriendVisitClick").Tap();
 		Assert.True(PlayerHost.RunUntil(() => FriendLandBuilt(fidx), 600));

@@ -84,8 +84,6 @@ public class HukaData : PawnBaseData
 		aniNameArray [(int)EAnimNames.stretch]			= "Ani_workman_3_stretch";
 
 		aniNameArray [(int)EAnimNames.cutwood]			= "Ani_workman_3_cutwood";
-		// special2 carries build1 and special1 carries build2, so the slot numbers do not follow
-		// the clip numbers.
 		aniNameArray [(int)EAnimNames.discharge]			= "Ani_workman_3_redundant";
 		
 		aniNameArray [(int)EAnimNames.product0]			= "Ani_workman_3_product";

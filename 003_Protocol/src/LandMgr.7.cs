@@ -202,7 +202,7 @@ public partial class LandMgr : ManagerBase<LandMgr>
             
             //인벤토리 갱신
             
-            ManagerBase<ProtocolMgr>.instance.userProtocol.ReqInfo( UserProtocol.UserInfoOption.Inventory, new System.Action( () =>
+            ProtocolMgr.instance.userProtocol.ReqInfo( UserProtocol.UserInfoOption.Inventory, new System.Action( () =>
             {
                 if( inven != null )
                 {
@@ -284,7 +284,7 @@ public partial class LandMgr : ManagerBase<LandMgr>
             // does not unlock it.
             UIManager.instance.LockInput();
 
-            ManagerBase<ProtocolMgr>.instance.itemProtocol.ReqUseLandItem( itemIndex );
+            ProtocolMgr.instance.itemProtocol.ReqUseLandItem( itemIndex );
         }
     }
 
@@ -479,7 +479,7 @@ public partial class LandMgr : ManagerBase<LandMgr>
 
                 if( ManagerBase<StandByMgr>.instance.Add( new StandByBase( StandByType.None, 5007, itemIndex, actSuccess, actFail) ) )
                 {
-                    ManagerBase<ProtocolMgr>.instance.itemProtocol.ReqItemInfo( itemIndex );
+                    ProtocolMgr.instance.itemProtocol.ReqItemInfo( itemIndex );
                 }
             }
         }
@@ -514,7 +514,7 @@ public partial class LandMgr : ManagerBase<LandMgr>
                 }
             };
 
-            ManagerBase<ProtocolMgr>.instance.itemProtocol.ReqItemRefreshInfo( itemIndex, actSuccess );
+            ProtocolMgr.instance.itemProtocol.ReqItemRefreshInfo( itemIndex, actSuccess );
         }
     }
 
@@ -816,7 +816,7 @@ public partial class LandMgr : ManagerBase<LandMgr>
 
             string text = _text;
 
-            ManagerBase< ProtocolMgr >.instance.buildProtocol.ReqBoardTextInfo( Index, text, 
+            ProtocolMgr.instance.buildProtocol.ReqBoardTextInfo( Index, text, 
                 () =>
                 {
                     obj.GetComponent<BoardInfo>().boardTooltip.SetTooltipText( text );

@@ -354,7 +354,7 @@ public class NewBoardPage : GUIControllerBase
 		foreach ( UserInfo.ReplyInfo LIST in Singleton<UserInfo>.instance.replyInfo)
 		{
 			SimpleSprite bg0 = content1.transform.FindChild( "middle_image" ).GetComponent<SimpleSprite>();
-			SimpleSprite newBg0 = boardScrollList.CreateItem(content) as SimpleSprite;
+			SimpleSprite newBg0 = ((Component)boardScrollList.CreateItem(content)).GetComponent<SimpleSprite>();
 			
 			SimpleSprite rtlt = newBg0.transform.FindChild("Photo").gameObject.GetComponent<SimpleSprite>();
             SpriteText dateText = newBg0.transform.FindChild("Date").gameObject.GetComponent<SpriteText>();

@@ -179,7 +179,10 @@ public class UserInfo : Singleton<UserInfo>
 		public BattleMode curBattleMode;
 		public long curIndex;
 		public int battleCount, maxBattleCount;
-		public int skillPoint, _skillPoint, maxSkillPoint, accumSkillPoint;
+		// _skillPoint: the points held, the server's (7005/7006/7004 replies) plus the ones the fight added and has not sent
+		// yet (accumSkillPoint); skillPoint reads them and a set adds to them, up to the maximum (three grades of 33).
+		public int _skillPoint, maxSkillPoint = 99, accumSkillPoint;
+		public int skillPoint { get { return _skillPoint; } set { _skillPoint = Math.Min(_skillPoint + value, maxSkillPoint); } }
 		public int numPotion, numResurrection, bestTime, inUseItemStamp;
 		public int usableBattleIndex, usableMmodeIndex;
 		public BattleTeamInfo[] teamInfo = new BattleTeamInfo[0];
@@ -613,17 +616,18 @@ public class UserInfo : Singleton<UserInfo>
 	#endregion
 
 	#region part-time (alba)
-	/// <summary>Part-time jobs taken today (one master entry each).</summary>
-	public int GetTodayAlbaCount() { return Alba_MasterList.Count; }
+	/// <summary>Part-time uses left today: the normal ones and the coupons (ReqAlba spends these).</summary>
+	public int GetTodayAlbaCount() { return mAlbaCounter.normal + mAlbaCounter.coupon; }
 
 	/// <summary>Today's jobs taken plus the normal and coupon uses left.</summary>
 	public int GetMyAlbaMaxCount() { return Alba_MasterList.Count + mAlbaCounter.normal + mAlbaCounter.coupon; }
 
 	public int GetMyTotalAlbaMaxCount() { return GetMyAlbaMaxCount() + mAlbaCounter.newb; }
 
-	public bool canAlbaAsk() { return GetMyAlbaMaxCount() - GetTodayAlbaCount() > 0; }
+	public bool canAlbaAsk() { return GetTodayAlbaCount() > 0; }
 
-	public bool IsAlba(long fidx) { return Alba_MasterList.Exists(m => m.UserIdx == fidx); }
+	/// <summary>Part-time help can be asked on this friend's island: no job taken there yet.</summary>
+	public bool IsAlba(long fidx) { return !Alba_MasterList.Exists(m => m.UserIdx == fidx); }
 
 	/// <summary>Indexes in Alba_MasterList of the jobs taken for this master.</summary>
 	public int[] FindMasterIDs(long fidx)

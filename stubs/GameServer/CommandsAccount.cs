@@ -1,5 +1,5 @@
 // Plain stand-in of the game's server: account commands (memo, nickname check and change, push options, logout,
-// account delete), in the positional shapes UserProtocol sends and reads.
+// account delete, guest accounts and their platform code), in the positional shapes UserProtocol sends and reads.
 using System;
 using System.Linq;
 using System.Text;
@@ -16,6 +16,31 @@ namespace StandInServer
             Handlers[1201] = PushOption;
             Handlers[1998] = Logout;
             Handlers[1996] = DeleteAccount;
+            Handlers[1997] = SetPlatformCode;
+        }
+
+        // A guest: an account of a device only, with no member id (login id) and no platform member linked to it.
+        static bool Guest(Player p) { return string.IsNullOrEmpty(p.LoginId) && p.SnsIds.Count == 0; }
+
+        // A device login (empty id) from a device no account knows: a guest account for the device, owning what a new
+        // player owns (the town hall and a farm, the inventory slots) under a name of its own.
+        Player NewGuest(string uuid)
+        {
+            Player p = new Player { Uidx = Data.Players.Max(x => x.Uidx) + 1, Guid = random.Next(1, int.MaxValue), AuthToken = random.Next(1, int.MaxValue) };
+            p.Nickname = "Guest" + p.Uidx;
+            p.Uuids.Add(uuid);
+            p.Buildings.Add(new Building { Idx = 1, Type = Tables.Int(Tables.ByKey("StructureInfos.xml", "base01"), "Index") });
+            p.Buildings.Add(new Building { Idx = 2, Type = Tables.Int(Tables.ByKey("StructureInfos.xml", "farm01"), "Index"), X = 40 });
+            p.NextBuildingIdx = 3;
+            for (int c = 1; c <= 5; c++) p.Slots.Add(new[] { c, 20, 0 });
+            Data.Players.Add(p);
+            return p;
+        }
+
+        // 1997 ReqSetPlatformCode: [uidx, platform index] (5 = the device's account is a member now, 6 = still a guest).
+        void SetPlatformCode(Request q)
+        {
+            if (q.Me != null) q.Me.PlatformCode = (int)q.Long(1);
         }
 
         // 1003 ReqSetMemo: [uidx, base64 of the memo's UTF-8].

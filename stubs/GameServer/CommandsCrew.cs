@@ -3,8 +3,8 @@
 // HeroData.xml UpgradeData, 6004 equip: the worn piece goes back to the inventory) and part-time help (2036 ask to
 // help at a friend's building, 2037 the owner takes the helper on or turns it away, 2044 a note to the owner; the
 // account section carries alba_able/alba_master/alba_slave and the replies to show, alba_response_list, which 1031 and
-// 1056 mark read). The client checks the limits and the money before it asks, so the server keeps the state and
-// charges.
+// 1056 mark read; a visit, 2010, carries the visitor's alba_able/my_alba_master and the friend's alba_slave). The client
+// checks the limits and the money before it asks, so the server keeps the state and charges.
 using System;
 using System.Linq;
 using System.Text.Json.Nodes;
@@ -36,6 +36,17 @@ namespace StandInServer
                     if (p != null) AddAlba(q.Reply, p);
                 };
             }
+            // A visit (2010) also carries the visitor's uses left and jobs taken, and the helpers on the friend's buildings.
+            Action<Request> visit = Handlers[2010];
+            Handlers[2010] = q =>
+            {
+                visit(q);
+                Player f = Data.Find(q.Long(1));
+                if (q.Me == null || f == null || q.Reply["info"] == null) return;
+                q.Reply["alba_able"] = Arr(q.Me.AlbaAble[0], q.Me.AlbaAble[1], q.Me.AlbaAble[2]);
+                q.Reply["my_alba_master"] = Rows(q.Me.AlbaMasters, m => Arr(m[0], m[1], m[2], m[3]));
+                q.Reply["alba_slave"] = Rows(f.AlbaSlaves, a => Arr(a[0], a[2]));
+            };
         }
 
         void AddAlba(JsonObject r, Player p)

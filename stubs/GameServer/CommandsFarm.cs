@@ -225,17 +225,32 @@ namespace StandInServer
         }
 
         // 4009 old drum: [uidx, building index] -> [index, reward item]; the full drum gives two of a product
-        // (LandMgr.SendOpenOldDrum adds item x2). 4011 cloud / 4013 candy: [uidx, building index] -> [index, 0] with the
-        // asset (the client reads asset[1]); opening them changes nothing the server keeps.
+        // (LandMgr.SendOpenOldDrum adds item x2) and it waits a day (LoadMgr: finish time). 4011 cloud / 4013 candy:
+        // [uidx, building index] -> [index, 0] with the asset (the client reads asset[1]). The sign's stamps are used up.
         void OpenBox(Request q)
         {
             Player p = q.Me;
             Building b = p == null ? null : FindBuilding(p, q.Long(1));
             if (b == null) { q.Refuse(ErrMiddle); return; }
             int item = q.Cmd == 4009 ? 302 : 0;
-            if (item > 0) AddItem(p, item, 2);
+            if (item > 0) { AddItem(p, item, 2); b.Finish = Now() + 86400; }
+            p.Stamps.RemoveAll(t => t[0] == b.Idx);
+            // The cloud's rain (CloudController.ApplyEffect): a growing crop is 30% of its grow time nearer, or 3 s from ripe.
+            foreach (Crop c in q.Cmd == 4011 ? p.Crops.Where(c => c.Finish > Now()) : new Crop[0])
+            {
+                long left = c.Finish - Now(), cut = (long)(Tables.Int(Tables.Row("RecipeData.xml", "PlantUIInfo", c.Type), "ProductTime") * 0.3);
+                if (left < cut) cut = left - 3;
+                c.Finish -= cut;
+                c.Decay -= cut;
+            }
             q.Reply["info"] = Arr(b.Idx, item);
             AddAsset(q.Reply, p);
+        }
+
+        // Stamp rows of the login's "stamp" and the cloud list's "cloudstamp": [sign, friend, name, photo status].
+        JsonArray StampRows(IEnumerable<long[]> stamps)
+        {
+            return Rows(stamps, t => { Player f = Data.Find(t[1]); return Arr(t[0], t[1], B64(f != null ? f.Nickname : ""), 0); });
         }
 
         // 3010 ReqEachBuildingInfo: [uidx, index] -> [index, build finish, fidx, crop type, crop finish, crop decay,

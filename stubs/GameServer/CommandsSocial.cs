@@ -49,12 +49,12 @@ namespace StandInServer
             Handlers[2020] = q => Help(q, (f, b) => { foreach (Crop c in f.Crops.Where(c => c.Building == b.Idx)) { long keep = Math.Max(c.Decay - c.Finish, 3600); c.Finish = Now(); c.Decay = Now() + keep; } });
             Handlers[2021] = q => Help(q, (f, b) => { foreach (Made m in f.Made.Where(m => m.Building == b.Idx)) { long keep = Math.Max(m.Decay - m.Finish, 3600); m.Finish = Now(); m.Decay = Now() + keep; } });
             Handlers[2022] = q => Help(q, (f, b) => { });
-            Handlers[2023] = q => Help(q, (f, b) => { });
+            Handlers[2023] = q => Help(q, (f, b) => f.Stamps.Add(new[] { b.Idx, q.Me.Uidx }));   // the stamp on the sign, in the island's "stamp" rows
             Handlers[2034] = q => Help(q, (f, b) => { });
             Handlers[2024] = Lotto;
             Handlers[2035] = q => { if (q.Me != null) q.Reply["info"] = Arr(q.Long(1)); };
             Handlers[2032] = FriendBuilding;
-            Handlers[2033] = q => { q.Reply["info"] = Arr(q.Long(2)); q.Reply["cloudstamp"] = new JsonArray(); };
+            Handlers[2033] = q => { Player o = Data.Find(q.Long(1)); q.Reply["info"] = Arr(q.Long(2)); q.Reply["cloudstamp"] = o == null ? new JsonArray() : StampRows(o.Stamps.Where(t => t[0] == q.Long(2))); };
             Handlers[2054] = q => { q.Reply["info"] = Arr(q.Long(2)); q.Reply["cloudstamp"] = new JsonArray(); };
             // gifts
             Handlers[1007] = q => { if (q.Me != null) q.Reply["info"] = Arr(q.Me.WishTime, q.Me.Wish); };
@@ -322,13 +322,14 @@ namespace StandInServer
                 h.Armor, h.Helmet, h.Weapon, 0, 0, c[7]));
         }
 
-        // 1059 ReqBuyMiniProfile: [uidx, index]: the MiniProfiles row's Price in gold (BuyType 0) or pearls (1).
+        // 1059 ReqBuyMiniProfile: [uidx, index]: the MiniProfiles row's Price in gold (BuyType 0), hearts (1) or pearls (2).
         void BuyMiniProfile(Request q)
         {
             Dictionary<string, string> row = Tables.List("MiniProfiles.xml").FirstOrDefault(r => Tables.Int(r, "Index") == q.Long(1));
             if (q.Me == null || row == null || q.Me.MiniProfiles.Contains((int)q.Long(1))) { q.Refuse(ErrMiddle); return; }
             int price = Tables.Int(row, "Price");
-            if (Tables.Int(row, "BuyType") == 1) { if (q.Me.Pearl < price) { q.Refuse(ErrMiddle); return; } q.Me.Pearl -= price; }
+            if (Tables.Int(row, "BuyType") == 2) { if (q.Me.Pearl < price) { q.Refuse(ErrMiddle); return; } q.Me.Pearl -= price; }
+            else if (Tables.Int(row, "BuyType") == 1) { if (q.Me.Heart < price) { q.Refuse(ErrMiddle); return; } q.Me.Heart -= price; }
             else { if (q.Me.Gold < price) { q.Refuse(ErrMiddle); return; } q.Me.Gold -= price; }
             q.Me.MiniProfiles.Add((int)q.Long(1));
             AddAsset(q.Reply, q.Me);

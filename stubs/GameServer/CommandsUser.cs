@@ -1,5 +1,6 @@
 // Plain stand-in of the game's server: user commands (1xxx) and the login/info reply sections, in the positional
 // shapes UserProtocol's reply handlers read (SetUserAccountData, SetUserBuildingData, SetUserInvenData, ...).
+using System.Collections.Generic;
 using System.Linq;
 using System.Text.Json.Nodes;
 
@@ -41,10 +42,11 @@ namespace StandInServer
         }
 
         // ReqInit: [bundleVersion, device, uuid, mac, osVersion] -> info [certCode, guid, authToken, weSocialID, wn_notice,
-        // blockDays, blockExpire]. Cert code 1 = a device that logged in before (auto login), 2 = show the login page.
+        // blockDays, blockExpire]. Cert code 1 = a device of a member account (auto login), 2 = show the login page (no account or a guest).
         void Init(Request q)
         {
             Player p = ByUuid(q.Str(2));
+            if (p != null && Guest(p)) p = null;   // a guest device has no member account: the login page again
             q.Reply["info"] = Arr(p != null ? 1 : 2, p != null ? p.Guid : 0, p != null ? p.AuthToken : 0, p != null ? p.LoginId : "", 0, 0, "");
         }
 
@@ -63,8 +65,7 @@ namespace StandInServer
             else if (q.Str(0) == "")
             {
                 uuid = q.Str(3);
-                p = ByUuid(uuid);
-                if (p == null) { q.Refuse(ErrNoUuid); return; }
+                p = ByUuid(uuid) ?? NewGuest(uuid);   // a device no account knows plays as a guest (CommandsAccount.cs)
             }
             else
             {
@@ -135,7 +136,7 @@ namespace StandInServer
             r["user"] = Arr(p.Uidx, p.Email, B64(p.Nickname), p.Tech, p.Level, p.Exp, p.Gold, p.Pearl, p.Heart, B64(p.Memo), 0, 1, 0, 1, 0, 0, 1);
             r["user_ext"] = new JsonObject { ["pl_ext"] = p.BlackPearl };
             r["attendance"] = AttendanceOpen(p);
-            r["info"] = Arr(1, p.Guid, p.AuthToken, 0);
+            r["info"] = Arr(Guest(p) ? 2 : 1, p.Guid, p.AuthToken, 0);
             r["push"] = Arr(Arr(p.Push.Select(x => (object)x).ToArray()));
         }
 
@@ -152,9 +153,12 @@ namespace StandInServer
             r["building"] = Rows(p.Buildings, b => Arr(b.Idx, b.Type, b.Tech, b.X, b.Z, b.Finish, b.Fidx, B64(b.FriendName)));
             r["crop"] = Rows(p.Crops, c => Arr(c.Building, c.Type, c.Finish, c.Decay));
             r["made"] = Rows(p.Made, m => Arr(m.Building, m.Type, m.Finish, m.Count, m.Decay));
-            r["stamp"] = new JsonArray();
+            r["stamp"] = StampRows(p.Stamps);
             r["gift"] = p.Received.Count > 0 ? 1 : 0;   // the gift box on the island: gifts friends sent (CommandsSocial.cs)
             r["new_board"] = 0;
+            List<Building> boards = p.Buildings.Where(b => b.Board != "").ToList();   // signboard texts (3011)
+            r["sboard_msg_cnt"] = boards.Count;
+            r["sboard_msg"] = Rows(boards, b => Arr(b.Idx, B64(b.Board)));
         }
 
         void AddInventory(JsonObject r, Player p)

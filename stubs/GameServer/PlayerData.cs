@@ -67,6 +67,7 @@ namespace StandInServer
         public long LandMobTime;
         public int[] Push = new int[] { 1, 1, 1, 1, 1, 1, 1, 1 };
         public string PushToken = "";
+        public int PlatformCode;                    // 1997: 5 = member, 6 = guest (CommandsAccount.cs)
         public long LoginTime;
         public long NextBuildingIdx;
         // Social (CommandsSocial.cs): guest board, favourite marks, islands visited (latest last), wished item and its time.
@@ -91,6 +92,7 @@ namespace StandInServer
         public List<long[]> AlbaMasters = new List<long[]>();
         public int[] AlbaAble = new int[] { 3, 0, 0 };
         public List<long[]> AlbaReports = new List<long[]>();   // replies to show: [status, no, helper uidx, exp, gold, heart]
+        public List<long[]> Stamps = new List<long[]>();   // friends' stamps on this island's signs (old drum, cloud): [building, friend uidx]
     }
 
     public class PlayerFile
@@ -106,6 +108,7 @@ namespace StandInServer
             foreach (Player p in file.Players)
             {
                 p.NextBuildingIdx = p.Buildings.Count == 0 ? 1 : p.Buildings.Max(b => b.Idx) + 1;
+                foreach (Made m in p.Made) { m.Finish += Commands.Now(); m.Decay += Commands.Now(); }   // seed made times: seconds from the load
             }
             return file;
         }

@@ -65,7 +65,8 @@ namespace StandInPlayer
 			if (o.Fresh && Directory.Exists(o.DataRoot)) Directory.Delete(o.DataRoot, true);
 			Directory.CreateDirectory(o.DataRoot);
 
-			if (launched) Relaunch.Reset(o.DataRoot); else { EngineHost.Reset(Relaunch.Kept()); EngineHost.DataRoot = o.DataRoot; }
+			// Every start makes the game's statics new: code of this process may have used them before the first start.
+			Relaunch.Reset(o.DataRoot);
 			launched = true;
 			EngineHost.Platform = RuntimePlatform.Android;
 			EngineHost.SceneNames = Scenes.Names;

@@ -1,6 +1,7 @@
 // Stand-in for the game's Android bridge (native plug-in): device answers come from StandInSettings,
-// unzip extracts the data zip for real, and native UI / platform calls do nothing but are recorded
-// in Calls. A T store purchase never completes unless StandInSettings.BillingPays is set.
+// unzip extracts the data zip for real, native UI calls are recorded in Calls, and the platform's
+// login, info, logout and unregister answer through the receiver's callbacks as the device does.
+// A T store purchase never completes unless StandInSettings.BillingPays is set.
 using System.Collections.Generic;
 using System.IO;
 using System.IO.Compression;
@@ -14,6 +15,11 @@ public static class EtceteraBindingAndroid
     {
         Calls.Add(call);
     }
+
+    // What the native layer sends back to the "EtceteraManager" object (method, argument), as the device does on a
+    // later frame; the receiver component delivers them (EtceteraManager.Update).
+    public static Queue<string[]> Callbacks = new Queue<string[]>();
+    private static void CallBack(string method, string param) { Callbacks.Enqueue(new[] { method, param }); }
 
     // Extracts dir/fileName (a zip) into dir/version, replacing files already there.
     public static void unzip(string dir, string fileName, string version)
@@ -56,19 +62,20 @@ public static class EtceteraBindingAndroid
     public static void showWebView(string url) { Record("showWebView " + url); }
     public static void killProcess() { Record("killProcess"); }
     public static void Resume(int state) { Record("Resume " + state); }
-    public static void PlatformRefreshInfo() { Record("PlatformRefreshInfo"); }
+    public static void PlatformRefreshInfo() { Record("PlatformRefreshInfo"); CallBack("OnInfoCallback", StandInSettings.PlatformSignedIn ? "0" : "-1"); }
     public static void OpenPhotoPicker(string param, string title, string camera, string album) { Record("OpenPhotoPicker " + param); }
     public static void InitZalraniaPlugin() { Record("InitZalraniaPlugin"); }
     public static void EndZalraniaPlugin() { Record("EndZalraniaPlugin"); }
-    public static void PlatformLogout() { Record("PlatformLogout"); }
+    public static void PlatformLogout() { Record("PlatformLogout"); StandInSettings.PlatformSignedIn = false; CallBack("OnLogoutCallback", "0"); }
     public static void SendPaymentInfo(string store, float price, string currency) { Record("SendPaymentInfo " + store); }
     public static void PlatformSendMsg(string key) { Record("PlatformSendMsg " + key); }
     public static void PlatformReqAutoLogin() { Record("PlatformReqAutoLogin"); }
-    public static void PlatformLogin01() { Record("PlatformLogin01"); }
+    // The platform's login: the player signs in on its page (or is signed in already).
+    public static void PlatformLogin01() { Record("PlatformLogin01"); StandInSettings.PlatformSignedIn = true; CallBack("OnLoginCallback", "0"); }
     public static void OpenNetworkManager() { Record("OpenNetworkManager"); }
     public static void AddScheduls(string schedules) { Record("AddScheduls " + schedules); }
     public static void SetPersistentDataPath(string path) { Record("SetPersistentDataPath " + path); }
     public static void SetSound(bool push, bool bgm, bool effect) { Record("SetSound"); StandInSettings.Bgm = bgm; StandInSettings.Effect = effect; }
-    public static void PlatformUnRegister() { Record("PlatformUnRegister"); }
+    public static void PlatformUnRegister() { Record("PlatformUnRegister"); StandInSettings.PlatformSignedIn = false; CallBack("KakaoUnregister", "Successed"); }
     public static void PlatformSendMassge(string id, string message) { Record("PlatformSendMassge " + id); }
 }

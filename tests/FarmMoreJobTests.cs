@@ -1,0 +1,181 @@
+// More farm jobs (issue 8) from the in-process start as "farmer", on a start of their own (FarmStart with more seed):
+// writing on a signboard and finishing a product at once with pearls.
+using System;
+using System.Linq;
+using StandInPlayer;
+using StandInServer;
+using UnityEngine;
+using Xunit;
+
+// Besides FarmStart's account: two signboards (17 written "Welcome" before, 18 blank), a cow ranch (19) making milk and
+// the old drum (20) with eight friends' stamps, the cloud (21) with sixteen, a fishing hole (22) and an artifact (23), and
+// a beaver (fishes) and a dragon (digs) among the workers.
+public class FarmMoreStart : FarmStart
+{
+    protected override void Seed(long now)
+    {
+        foreach (int[] b in new[] { new[] { 17, 15, 0, 120 }, new[] { 18, 15, 0, 160 }, new[] { 19, 3, 0, 200 }, new[] { 20, 16, 0, 240 }, new[] { 21, 17, 0, 280 }, new[] { 22, 18, 40, 280 }, new[] { 23, 19, 80, 280 } })
+            Me.Buildings.Add(new Building { Idx = b[0], Type = b[1], X = b[2], Z = b[3] });
+        Me.Buildings.Single(b => b.Idx == 17).Board = "Welcome";
+        Me.NextBuildingIdx = 24;
+        Me.Workers.Add(new[] { 2, 1 });
+        Me.Workers.Add(new[] { 3, 1 });
+        for (long f = 10002; f < 10010; f++) Me.Stamps.Add(new[] { 20, f });
+        for (long f = 10002; f < 10018; f++) Me.Stamps.Add(new[] { 21, f });
+        Me.Made.Add(new Made { Building = 19, Type = 1, Count = 1, Finish = now + 100, Decay = now + 3700 });
+    }
+
+    // The old drum is a sign, not a structure (LoadMgr): the island is built when every other building is.
+    protected override bool Built()
+    {
+        return Application.loadedLevel == (int)SceneType.Main && LandMgr.instance.isSceneLoaded
+            && LandMgr.instance.structureList.Count >= Singleton<UserInfo>.instance.building.Count - 1;
+    }
+}
+
+public class FarmMoreJobTests : IClassFixture<FarmMoreStart>
+{
+    readonly Player me;
+
+    public FarmMoreJobTests(FarmMoreStart start) { me = start.Me; }
+
+    static T Page<T>() where T : UnityEngine.Object { return FarmJobTests.Page<T>(); }
+
+    static StructureController Building(long idx) { return LandMgr.instance.GetObjectFromIndex(idx).GetComponent<StructureController>(); }
+
+    static void Run(Func<bool> cond) { Assert.True(PlayerHost.RunUntil(cond, 600)); }
+
+    // A blank signboard's tooltip opens the writing page; the text typed, sent and confirmed is on the board (3011). The
+    // board written before shows its text from the login (sboard_msg).
+    [Fact]
+    public void WriteOnASignboard()
+    {
+        BoardInfo written = Building(17).GetComponent<BoardInfo>(), board = Building(18).GetComponent<BoardInfo>();
+        Assert.Equal("Welcome", written.boardTooltip.GetTooltipText());
+        board.boardTooltip.backgroundButton.Tap();
+        Run(() => Page<BoardInform>() != null);
+        BoardInform page = Page<BoardInform>();
+        PlayerHost.Step();   // its Start wires the buttons
+        page.contentText.Type("Fresh eggs");
+        page.sendButton.Tap();
+        Run(() => Page<PopupTypeMakeWarning_BoardConfirm>() != null);
+        PlayerHost.Step();
+        Page<PopupTypeMakeWarning_BoardConfirm>().button1.Tap();
+        Run(() => board.boardTooltip.GetTooltipText() == "Fresh eggs");
+
+        Assert.Equal("Fresh eggs", me.Buildings.Single(b => b.Idx == 18).Board);
+        Assert.Null(Page<BoardInform>());
+    }
+
+    // Picking a ranch while it makes milk opens its progress page; "immediately" and OK pay the pearls and the milk is
+    // ready (4008).
+    [Fact]
+    public void FinishAProductAtOnce()
+    {
+        StructureController ranch = Building(19);
+        int pearls = me.Pearl + me.BlackPearl;
+        ranch.farmInfo.ClickEvent();
+        Run(() => Page<PopupTypeProgress_Renew>() != null);
+        PlayerHost.Step();   // the page's Start wires its buttons
+        Page<PopupTypeProgress_Renew>().immediatelyButton.Tap();
+        Run(() => Page<Popup_Allimmediate>() != null);
+        PlayerHost.Step();
+        Page<Popup_Allimmediate>().button1.Tap();
+        Run(() => ranch.farmInfo.plantsState == FarmBase.EPlantsState.COMPLETE && ranch.enabled);
+
+        Assert.True(me.Made.Single(m => m.Building == 19).Finish <= Commands.Now());
+        Assert.Equal(pearls - 1, me.Pearl + me.BlackPearl);
+        Assert.Equal(me.Pearl + me.BlackPearl, Singleton<UserInfo>.instance.account.cash + Singleton<UserInfo>.instance.account.blackcash);
+    }
+
+    // Picking the old drum with eight stamps opens its page; "open" opens it (4009): two corn are in the inventory, the
+    // stamps are used up and the drum waits for its next day.
+    [Fact]
+    public void OpenTheOldDrum()
+    {
+        DrumController drum = LandMgr.instance.GetSignObjFromIndex(20).GetComponent<DrumController>();
+        Func<int> corn = () => me.Inventory.Where(i => i[0] == 302).Sum(i => i[1]);
+        int held = InventoryMgr.instance.GetItemCount(302), serverCorn = corn();
+        Assert.Equal(8, drum.GetSignCount());
+        FarmJobTests.Pick(drum.gameObject);
+        Run(() => Page<OldDrumControllPage>() != null);
+        Page<OldDrumControllPage>().OpenBut.Tap();
+        Run(() => drum.toggleMode == DrumController.ToggleMode.Immediately);
+
+        Assert.Equal(held + 2, InventoryMgr.instance.GetItemCount(302));
+        Assert.Equal(serverCorn + 2, corn());
+        Assert.DoesNotContain(me.Stamps, t => t[0] == 20);
+        Assert.True(me.Buildings.Single(b => b.Idx == 20).Finish > Commands.Now());
+    }
+
+    // A gold statue kept in the inventory, placed on a free cell and confirmed, is built from the item (3008) and starts
+    // what it makes (3007): the server makes its gold and the statue shows it growing.
+    [Fact]
+    public void StartAnAutoDecoPlacedFromTheInventory()
+    {
+        me.Inventory.Add(new[] { 208, 1 });
+        InventoryMgr.instance.AddItem(208, 1);
+        LandMgr.instance.StartBuild("deco02", 0, true);
+        LandMgr.instance.makingObj.transform.position = new Vector3(-9, 0.04f, -9);
+        PlayerHost.Step();
+        PlayerHost.Step();
+        UIButton ok = LandMgr.instance.bcPage.transform.FindChild("OkButton").GetComponent<UIButton>();
+        typeof(PickController).GetProperty("firstUI").GetSetMethod(true).Invoke(ManagerBase<PickController>.instance, new object[] { ok.gameObject });   // the finger on it
+        ok.Tap();
+        AutoFarmInfo statue = null;
+        Run(() => (statue = UnityEngine.Object.FindObjectsOfType(typeof(AutoFarmInfo)).Cast<AutoFarmInfo>()
+            .FirstOrDefault(a => a.strCon.mBldgIdx > 0 && a.transform.position.x == -9)) != null && statue.plantsState == FarmBase.EPlantsState.SPROUT);
+
+        Made made = me.Made.Single(m => m.Building == statue.strCon.mBldgIdx);
+        Assert.Equal(20, made.Count);
+        Assert.True(made.Finish > Commands.Now());
+        Assert.DoesNotContain(me.Inventory, i => i[0] == 208);
+    }
+
+    // Picking the cloud opens its page and its stamp list (2033); with sixteen stamps "open" makes it rain (4011): the
+    // growing corn is 30% of its grow time (36 s) nearer its harvest on the client and the server, the stamps are used up
+    // and the cloud rests.
+    [Fact]
+    public void OpenTheCloud()
+    {
+        CloudController cloud = LandMgr.instance.GetSignObjFromIndex(21).GetComponent<CloudController>();
+        FarmInfo corn = Building(3).farmInfo;
+        Crop crop = me.Crops.Single(c => c.Building == 3);
+        long finish = crop.Finish;
+        double left = corn.timer.totalTime;
+        FarmJobTests.Pick(cloud.gameObject);
+        Run(() => Page<CloudFactoryPage>() != null && cloud.GetSignCount() == 16);
+        Page<CloudFactoryPage>().OpenBtn.Tap();
+        Run(() => cloud.reuseTime > 0);
+
+        Assert.True(corn.timer.totalTime < left - 30);
+        Assert.Equal(finish - 36, crop.Finish);
+        Assert.DoesNotContain(me.Stamps, t => t[0] == 21);
+        Assert.Equal(0, cloud.GetSignCount());
+    }
+
+    // Picking the fishing hole opens its work-spot page; tapping it sends the beaver there (LandMgr.SendFishing, 4006):
+    // the hole is being fished.
+    [Fact]
+    public void FishAtTheFishingHole() { SendToWork(22, 3, w => w.GetComponent<BeaverData>() != null); }
+
+    // Picking the artifact opens its work-spot page; tapping it sends the dragon there (LandMgr.SendArtifact, 4006).
+    [Fact]
+    public void DigAtTheArtifact() { SendToWork(23, 4, w => w.GetComponent<WorkerDragonData>() != null); }
+
+    static void SendToWork(long idx, int recipe, Func<WorkerActor, bool> kind)
+    {
+        StructureController spot = Building(idx);
+        WorkerActor worker = null;
+        Run(() => (worker = LandMgr.instance.workerActorList.FirstOrDefault(w => w != null && kind(w) && w.IsWorkAbleState())) != null);
+        spot.farmInfo.ClickEvent();
+        Run(() => Page<WorkFarmControllerPage>() != null);
+        Page<WorkFarmControllerPage>().background_BTB.Tap();
+        Run(() => spot.farmInfo.plantsState == FarmBase.EPlantsState.SPROUT);
+
+        Made made = PlayerHost.Server.Data.Find(10001).Made.Single(m => m.Building == idx);
+        Assert.Equal(recipe, made.Type);
+        Assert.True(made.Finish > Commands.Now());
+        Assert.Same(worker, ManagerBase<LandWorkerMgr>.instance.FindWorkingWorker(spot.gameObject));
+    }
+}
