@@ -10,9 +10,9 @@ using StandInPlayer;
 using UnityEngine;
 using Xunit;
 
-public class CrewAlbaStart : IDisposable
+public class CrewOvenStart : IDisposable
 {
-	public CrewAlbaStart()
+	public CrewOvenStart()
 	{
 		PlayerHost.Start(new PlayerOptions { WithServer = true, GameServer = "http://127.0.0.1:0", Fresh = true,
 			DataRoot = Path.Combine(Path.GetTempPath(), "crew-alba-" + Guid.NewGuid().ToString("N")) });
@@ -22,9 +22,9 @@ public class CrewAlbaStart : IDisposable
 	public void Dispose() { PlayerHost.Stop(); }
 }
 
-public class CrewAlbaJobTests : IClassFixture<CrewAlbaStart>
+public class CrewAlbaJobTests : IClassFixture<CrewOvenStart>
 {
-	public CrewAlbaJobTests(CrewAlbaStart start) { }
+	public CrewAlbaJobTests(CrewOvenStart start) { }
 
 	static T Find<T>() where T : UnityEngine.Object { return UnityEngine.Object.FindObjectOfType(typeof(T)) as T; }
 	static UserInfo User { get { return Singleton<UserInfo>.instance; } }

@@ -1,8 +1,8 @@
 // More crew jobs (issue 10): asking to help (alba) at a friend's building. The start is the in-process one; the seed
 // gives the friend Mina a bakery with a half-baked loaf, and the farmer the day's three uses (alba_able).
-// The offer needs more than an hour of work left on the building (FarmInfo.SetPlayerTooltipAlbaImageState), and no
-// product in the tables takes that long (bread 120 s, milk 60 s, deco02 300 s): so on this data the help is refused,
-// which the test checks; the offer and 2036 themselves need a product row of more than an hour.
+// The offer needs more than an hour of work left on the building (FarmInfo.SetPlayerTooltipAlbaImageState); the loaf
+// (bread 120 s) has less, so the help is refused, which the test checks. The offer and 2036 on a longer product
+// (Mina's stone oven, factory02) are CrewAlbaJobTests.
 // A visit is driven the way SocialJobTests does it (friend list -> profile -> visit); the pick on the friend's
 // building is given the way PickController reports one, and the building's script reads it (FarmInfo.LateUpdate).
 using System;
