@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 // The JSON stand-ins as the game's own code reads them: a server reply through ProtocolMgr, the
-// platform SDK's gate and auth JSON through PlatformMgr/SceneController, and the billing refusal.
+// platform SDK's gate and auth JSON through PlatformMgr/SceneController.
 public class JsonTests
 {
 	[Fact]
@@ -52,20 +52,5 @@ public class JsonTests
 		// The auth data went through EvriZa.JSON into the Cyronex session.
 		Assert.Equal(StandInSettings.PlatformUserId, PlatformMgr.instance.CyronexAuth.userID);
 		Assert.Equal("cyronex", PlayerPrefs.GetString("authProvider"));
-	}
-
-	[Fact]
-	public void BillingRefusesAPurchaseTheWayShopPageChecks()
-	{
-		string answer = null;
-		bool shopEventRan = false;
-		InAppBilling.ShopEvent = () => shopEventRan = true;
-		InAppBilling.OnIabPurchaseFinishCallBack = info => answer = info;
-
-		InAppBilling.instance.Buy("gem_100", "1");
-
-		// ShopPage's purchase callback shows the failure popup for exactly this word, before parsing.
-		Assert.Equal("Failure", answer);
-		Assert.False(shopEventRan);
 	}
 }

@@ -1,5 +1,6 @@
 // The start (issue 7): the stand-in server and the player in one process, from scene 0 to the Main scene. The island
-// is built from the buildings the server holds for the account, and the quest list has been asked for (8000).
+// is built from the buildings the server holds for the account, and the quest list has been asked for (8000). The
+// Korean ID/password login through the login page: a wrong password is refused by the server and shown by the code.
 using System;
 using System.IO;
 using System.Linq;
@@ -27,6 +28,27 @@ public class StartTests
 			Assert.Equal(held, built);
 			Assert.True(PlayerHost.RunUntil(() => questListAsked, 300), "the quest list is asked for (8000)");
 			Assert.NotNull(MainHud.instance);
+		}
+		finally
+		{
+			PlayerHost.Stop();
+		}
+	}
+
+	[Fact]
+	public void WrongPasswordIsRefusedAndShown()
+	{
+		PlayerHost.Start(new PlayerOptions { WithServer = true, GameServer = "http://127.0.0.1:0", Fresh = true,
+			Country = CountryType.KOREA, Platform = TargetAuthPlatform.NewWesocial, LoginId = "farmer", LoginPassword = "wrong",
+			DataRoot = Path.Combine(Path.GetTempPath(), "start-" + Guid.NewGuid().ToString("N")) });
+		try
+		{
+			PopupTypeWarning box = null;
+			Assert.True(PlayerHost.RunUntil(() => (box = UnityEngine.Object.FindObjectOfType(typeof(PopupTypeWarning)) as PopupTypeWarning) != null, 3000),
+				"the refusal's message box opens");
+			Assert.Equal(SceneType.Login, (SceneType)UnityEngine.Application.loadedLevel);
+			Assert.Contains(box.GetComponentsInChildren<SpriteText>(), t => t.Text == "Please re-enter your password");
+			Assert.Empty(Singleton<UserInfo>.instance.building);
 		}
 		finally
 		{

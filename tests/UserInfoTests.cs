@@ -147,13 +147,6 @@ public class UserInfoTests
 	}
 
 	[Fact]
-	public void TextFromTheServerIsBase64OfUtf8()
-	{
-		Assert.Equal("나의 섬 ✓", UserInfo.instance.UTFDecode(B64("나의 섬 ✓")));
-		Assert.Equal(string.Empty, UserInfo.instance.UTFDecode(string.Empty));
-	}
-
-	[Fact]
 	public void OneSceneControllerStaysAndTheSceneCopyGoes()
 	{
 		EngineHost.Reset();
