@@ -263,14 +263,13 @@ public class SocialMoreJobTests : IClassFixture<SocialStart>
 	}
 
 	// The device's SNS layer reports a friend who plays the game by his member id (AddAppFriendFacebookCallback, sent by
-	// name to the callback object; no scene here carries one, so the test puts it up): 2006 follows the player with
+	// name to the scene's callback object): 2006 follows the player with
 	// that SNS id.
 	[Fact]
 	public void AddFriendFromSnsCallback()
 	{
 		Srv(Me).Following.Remove(Mina);
-		GameObject native = new GameObject("NativeEventCallback");
-		native.AddComponent<NativeEventCallback>();
+		GameObject native = GameObject.Find("NativeEventCallback");
 		try
 		{
 			native.SendMessage("AddAppFriendFacebookCallback", "1000002");
@@ -280,7 +279,6 @@ public class SocialMoreJobTests : IClassFixture<SocialStart>
 		}
 		finally
 		{
-			UnityEngine.Object.Destroy(native);
 			if (!Srv(Me).Following.Contains(Mina)) Srv(Me).Following.Add(Mina);
 		}
 	}

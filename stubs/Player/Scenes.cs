@@ -75,7 +75,7 @@ namespace StandInPlayer
 			return c;
 		}
 
-		// The UI kit's roots and the native bridge's receiver, in every scene with UI.
+		// The UI kit's roots and the native bridge's receivers, in every scene with UI.
 		static void Gui()
 		{
 			GameObject group = new GameObject("EZ_GUI_Group");
@@ -86,6 +86,7 @@ namespace StandInPlayer
 			GameObject bridge = new GameObject("EtceteraManager");
 			bridge.AddComponent<EtceteraManager>();
 			bridge.AddComponent("EtceteraEventCallBack");
+			new GameObject("NativeEventCallback").AddComponent<NativeEventCallback>();
 		}
 
 		static void MainCamera()
@@ -157,6 +158,8 @@ namespace StandInPlayer
 			// The placement grid of the island (CollideMgr): made once on start from the tagged objects (LandMgr.MakeCollide).
 			new GameObject("MakePathCollider").AddComponent<MakePathCollider>();
 			new GameObject("LandUpdater").AddComponent<LandUpdater>();
+			// The island's guest book, a scene object found by name: its tap opens the board of the island's owner (PopCon).
+			new GameObject("building_base_guest_001").AddComponent<PopCon>();
 		}
 	}
 }
