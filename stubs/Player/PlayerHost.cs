@@ -107,6 +107,7 @@ namespace StandInPlayer
 		{
 			if (quitRequested) { quitRequested = false; Application.Quit(); }
 			EngineHost.Step();
+			Relaunch.TablesRead();
 			Frame++;
 			TypeLogin();
 		}

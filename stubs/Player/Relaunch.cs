@@ -38,6 +38,16 @@ namespace StandInPlayer
 			Set(typeof(ProtocolMgr), "instance", protocols);
 		}
 
+		// A new process makes GameInfo when it is first used, after the run has read its tables (its constructor sorts
+		// the shop lists from them); the GameInfo made here sorts them once this run's tables are read (after a frame).
+		static bool sortPending;
+		public static void TablesRead()
+		{
+			if (!sortPending || Singleton<TableInfo>.instance.buildingUIFarm == null) return;
+			sortPending = false;
+			Singleton<GameInfo>.instance.ShopSortDataInit();
+		}
+
 		static void Set(Type t, string property, object value) { t.GetProperty(property, Statics).GetSetMethod(true).Invoke(null, new[] { value }); }
 
 		// The objects of the game's static readonly fields: a process makes them once.
@@ -86,6 +96,7 @@ namespace StandInPlayer
 				foreach (FieldInfo f in t.GetFields(Statics))
 					if (!f.IsLiteral && !f.IsInitOnly) f.SetValue(null, f.FieldType == typeof(Hashtable) ? new Hashtable() : Activator.CreateInstance(f.FieldType, true));
 			RunStaticConstructors();
+			sortPending = true;
 			// What the device bridge and the SDKs recorded belongs to the last run.
 			foreach (Type t in typeof(StandInSettings).Assembly.GetTypes())
 			{
