@@ -227,6 +227,21 @@ namespace StandInServer
             return new JsonObject { ["data"] = data };
         }
 
+        // The Twitter API stand-in (api.twitter.com mapped to this server), for the member whose OAuth token ("token-" +
+        // member id) is given: the account, its friends (the member's SNS friends, cursor 0: one page) and the posted
+        // statuses (kept in Tweets).
+        public List<string> Tweets = new List<string>();
+        public JsonObject Twitter(string path, string token, string status)
+        {
+            Player p = BySns(token.StartsWith("token-") ? token.Substring(6) : token);
+            if (p == null) return new JsonObject { ["errors"] = Arr("invalid token") };
+            if (path == "/1.1/account/verify_credentials.json") return new JsonObject { ["id_str"] = token.Substring(6), ["name"] = p.Nickname };
+            if (path == "/1.1/statuses/update.json") { Tweets.Add(status); return new JsonObject { ["id_str"] = Tweets.Count.ToString(), ["text"] = status }; }
+            JsonArray users = new JsonArray();
+            foreach (string[] f in p.SnsFriends) users.Add(new JsonObject { ["id_str"] = f[0], ["name"] = f[1], ["profile_image_url"] = "", ["screen_name"] = f[0] });
+            return new JsonObject { ["users"] = users, ["next_cursor_str"] = "0" };
+        }
+
         static int Count(Request q, int i) { return q.Info != null && q.Info.Count > i ? (int)q.Long(i) : int.MaxValue; }
         static long NextIdx(IEnumerable<long> ids) { return ids.DefaultIfEmpty(0).Max() + 1; }
         static string Decode(string b64)

@@ -114,6 +114,7 @@ namespace StandInServer
                 else if (path.EndsWith("imageUpload.php")) { body = Encoding.ASCII.GetBytes(Commands.ImageUpload(ReadAll(req), req.ContentType ?? "", path.EndsWith("/blogimageUpload.php"))); type = "text/plain"; }
                 else if (Commands.Image(path) != null) { body = Commands.Image(path); type = "image/png"; }
                 else if (path == "/me" || path == "/me/friends") lock (Commands) body = Json(Commands.Graph(path, req.QueryString["access_token"] ?? ""));
+                else if (path.StartsWith("/1.1/")) lock (Commands) body = Json(Commands.Twitter(path, req.QueryString["oauth_token"] ?? System.Text.RegularExpressions.Regex.Match(req.Headers["Authorization"] ?? "", "oauth_token=\"([^\"]*)\"").Groups[1].Value, Uri.UnescapeDataString(Encoding.UTF8.GetString(ReadAll(req)).Replace("status=", ""))));
                 else if (path.EndsWith("/conf.php")) body = Json(Conf());
                 else if (path.EndsWith("/QUAREVANAsset.xml")) { body = Encoding.UTF8.GetBytes(AssetList()); type = "text/xml"; }
                 else if (path.EndsWith("/QUAREVANPatch.xml")) { body = Encoding.UTF8.GetBytes("<LorvoVio QUAREVANAssetPatchRev=\"0\"><QUAREVANAssetPatchs /></LorvoVio>"); type = "text/xml"; }
