@@ -1,6 +1,6 @@
 // Stand-in for the game's Android bridge (native plug-in): device answers come from StandInSettings,
 // unzip extracts the data zip for real, native UI calls are recorded in Calls, and the platform's
-// login, info, logout and unregister answer through the receiver's callbacks as the device does.
+// login, info, logout, unregister and sent messages answer through the receiver's callbacks as the device does.
 // A T store purchase never completes unless StandInSettings.BillingPays is set.
 using System.Collections.Generic;
 using System.IO;
@@ -47,8 +47,19 @@ public static class EtceteraBindingAndroid
     }
 
     public static int PlatformInit(string param) { Record("PlatformInit " + param); return 0; }
-    public static int PlatformFriendListCount(int state) { Record("PlatformFriendListCount " + state); return 0; }
-    public static string PlatformGetFriendList(int state, int index) { Record("PlatformGetFriendList " + state); return string.Empty; }
+    // The platform user's friends in the platform's two lists (state 0, 1), each [user_id, nickname]; a test fills them.
+    public static List<string[]>[] PlatformFriends = { new List<string[]>(), new List<string[]>() };
+    public static int PlatformFriendListCount(int state) { Record("PlatformFriendListCount " + state); return PlatformFriends[state].Count; }
+    public static string PlatformGetFriendList(int state, int index)
+    {
+        Record("PlatformGetFriendList " + state);
+        VK.JSONObject f = VK.JSONObject.obj;
+        f.AddField("user_id", long.Parse(PlatformFriends[state][index][0]));
+        f.AddField("nickname", PlatformFriends[state][index][1]);
+        f.AddField("profile_image_url", "");
+        f.AddField("message_blocked", false);
+        return f.print();
+    }
     public static bool OpenLineApp(string scheme) { Record("OpenLineApp " + scheme); return false; }
     public static bool sendKakaoPlusFriend(string id) { Record("sendKakaoPlusFriend " + id); return false; }
 
@@ -77,5 +88,6 @@ public static class EtceteraBindingAndroid
     public static void SetPersistentDataPath(string path) { Record("SetPersistentDataPath " + path); }
     public static void SetSound(bool push, bool bgm, bool effect) { Record("SetSound"); StandInSettings.Bgm = bgm; StandInSettings.Effect = effect; }
     public static void PlatformUnRegister() { Record("PlatformUnRegister"); StandInSettings.PlatformSignedIn = false; CallBack("KakaoUnregister", "Successed"); }
-    public static void PlatformSendMassge(string id, string message) { Record("PlatformSendMassge " + id); }
+    // The platform sends the message to the friend and reports it sent.
+    public static void PlatformSendMassge(string id, string message) { Record("PlatformSendMassge " + id); CallBack("kakaoSendMessageCallback", "0"); }
 }
