@@ -19,7 +19,7 @@ public class BuildStart : IDisposable
 		PlayerHost.Start(new PlayerOptions { WithServer = true, GameServer = "http://127.0.0.1:0", Fresh = true, DataRoot = Path.Combine(Path.GetTempPath(), "build-jobs-" + Guid.NewGuid().ToString("N")) });
 		// Players past the quests (QuestTable 1-3): no quest story page opens over the island and holds its camera.
 		foreach (StandInServer.Player p in PlayerHost.Server.Data.Players) p.Quests.Done.AddRange(new long[] { 1, 2, 3 });
-		PlayerHost.RunUntil(PlayerHost.MainBuilt, 3000);
+		Assert.True(PlayerHost.RunUntil(PlayerHost.MainBuilt, 3000), "the start reaches the island");
 		// The day's attendance page opens on entering the island and holds the input: its OK closes it.
 		CheckAttendance page = null;
 		if (PlayerHost.RunUntil(() => (page = (CheckAttendance)UnityEngine.Object.FindObjectOfType(typeof(CheckAttendance))) != null && page.info != null, 300))

@@ -15,7 +15,7 @@ public class ShopStart : IDisposable
 	public ShopStart()
 	{
 		PlayerHost.Start(new PlayerOptions { WithServer = true, GameServer = "http://127.0.0.1:0", Fresh = true, DataRoot = Path.Combine(Path.GetTempPath(), "shop-jobs-" + Guid.NewGuid().ToString("N")) });
-		PlayerHost.RunUntil(PlayerHost.MainBuilt, 3000);
+		Assert.True(PlayerHost.RunUntil(PlayerHost.MainBuilt, 3000), "the start reaches the island");
 	}
 
 	public void Dispose() { StandInSettings.BillingPays = false; PlayerHost.Stop(); }
