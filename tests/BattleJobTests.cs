@@ -26,13 +26,7 @@ public class BattleStart : IDisposable
 		Me.BattleRecords["1"] = 120;
 		if (!hero) Me.Heroes.Clear();
 		Assert.True(PlayerHost.RunUntil(PlayerHost.MainBuilt, 3000), "the start reaches the island");
-		// The day's attendance page comes up over the island: its OK closes it.
-		CheckAttendance page = null;
-		if (PlayerHost.RunUntil(() => (page = Battle.Find<CheckAttendance>()) != null && page.info != null, 300))
-		{
-			page.okButton.Tap();
-			PlayerHost.RunUntil(() => Battle.Find<CheckAttendance>() == null, 100);
-		}
+		StartTests.CloseAttendance();
 		PlayerHost.RunUntil(() => false, 30);
 	}
 

@@ -25,12 +25,7 @@ public class BattleItemsStart : IDisposable
 		Me.Inventory.Add(new[] { 108, 1 });
 		Me.Fight.SkillPoint = 99;
 		Assert.True(PlayerHost.RunUntil(PlayerHost.MainBuilt, 3000), "the start reaches the island");
-		CheckAttendance page = null;
-		if (PlayerHost.RunUntil(() => (page = Battle.Find<CheckAttendance>()) != null && page.info != null, 300))
-		{
-			page.okButton.Tap();
-			PlayerHost.RunUntil(() => Battle.Find<CheckAttendance>() == null, 100);
-		}
+		StartTests.CloseAttendance();
 		PlayerHost.RunUntil(() => false, 30);
 	}
 

@@ -20,13 +20,7 @@ public class BuildStart : IDisposable
 		// Players past the quests (QuestTable 1-3): no quest story page opens over the island and holds its camera.
 		foreach (StandInServer.Player p in PlayerHost.Server.Data.Players) p.Quests.Done.AddRange(new long[] { 1, 2, 3 });
 		Assert.True(PlayerHost.RunUntil(PlayerHost.MainBuilt, 3000), "the start reaches the island");
-		// The day's attendance page opens on entering the island and holds the input: its OK closes it.
-		CheckAttendance page = null;
-		if (PlayerHost.RunUntil(() => (page = (CheckAttendance)UnityEngine.Object.FindObjectOfType(typeof(CheckAttendance))) != null && page.info != null, 300))
-		{
-			page.okButton.Tap();
-			PlayerHost.RunUntil(() => UnityEngine.Object.FindObjectOfType(typeof(CheckAttendance)) == null, 100);
-		}
+		StartTests.CloseAttendance();
 	}
 
 	public void Dispose() { PlayerHost.Stop(); }

@@ -47,13 +47,7 @@ public class FarmStart : IDisposable
         Me.Quests.Done.AddRange(new long[] { 1, 2, 3 });
         Seed(now);
         Assert.True(PlayerHost.RunUntil(Built, 6000), "the start reaches the island");
-        // The day's attendance page opens on entering the island: its OK closes it.
-        CheckAttendance page = null;
-        if (PlayerHost.RunUntil(() => (page = UnityEngine.Object.FindObjectOfType(typeof(CheckAttendance)) as CheckAttendance) != null && page.info != null, 300))
-        {
-            page.okButton.Tap();
-            PlayerHost.RunUntil(() => UnityEngine.Object.FindObjectOfType(typeof(CheckAttendance)) == null, 100);
-        }
+        StartTests.CloseAttendance();
         // The workers walk out to the island before they take jobs (CropsUIPage needs a free one).
         Assert.True(PlayerHost.RunUntil(() => ManagerBase<LandWorkerMgr>.instance.workerCount >= 2, 3000), "the workers are ready");
     }

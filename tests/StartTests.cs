@@ -9,6 +9,17 @@ using Xunit;
 
 public class StartTests
 {
+	// The day's attendance page opens on entering the island and holds the input: its OK closes it.
+	public static void CloseAttendance()
+	{
+		CheckAttendance page = null;
+		if (PlayerHost.RunUntil(() => (page = UnityEngine.Object.FindObjectOfType(typeof(CheckAttendance)) as CheckAttendance) != null && page.info != null, 300))
+		{
+			page.okButton.Tap();
+			PlayerHost.RunUntil(() => UnityEngine.Object.FindObjectOfType(typeof(CheckAttendance)) == null, 100);
+		}
+	}
+
 	[Fact]
 	public void StartReachesTheIslandTheServerHolds()
 	{
