@@ -50,6 +50,20 @@ namespace StandInServer
 
         public static long Now() { return DateTimeOffset.UtcNow.ToUnixTimeSeconds(); }
 
+        // Pearls to finish now what ends at finish: one per started hour left (TempUtil.GetPerlCount).
+        static int Pearls(long finish) { long left = finish - Now(); return left <= 0 ? 0 : (int)Math.Ceiling(left / 3600.0); }
+
+        // Gold and pearls paid together, or nothing when either is short; black pearls pay first (UserInfo.selectCashType).
+        static bool Pay(Player p, int gold, int pearls)
+        {
+            if (p.Gold < gold || p.Pearl + p.BlackPearl < pearls) return false;
+            int black = Math.Min(pearls, p.BlackPearl);
+            p.BlackPearl -= black;
+            p.Pearl -= pearls - black;
+            p.Gold -= gold;
+            return true;
+        }
+
         // The client's JSON writer may send numbers as numbers or as quoted strings.
         public static long Num(JsonNode n)
         {

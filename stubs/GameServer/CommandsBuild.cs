@@ -60,8 +60,7 @@ namespace StandInServer
         {
             Player p = q.Me;
             Building b = p == null ? null : FindBuilding(p, q.Long(1));
-            long rest = b == null ? 0 : b.Finish - Now();
-            if (b == null || !Pay(p, 0, rest <= 0 ? 0 : (int)((rest + 3599) / 3600))) { q.Refuse(ErrBuildUseCash); return; }
+            if (b == null || !Pay(p, 0, Pearls(b.Finish))) { q.Refuse(ErrBuildUseCash); return; }
             b.Finish = 0;
             q.Reply["info"] = Arr(b.Idx);
             AddAsset(q.Reply, p);

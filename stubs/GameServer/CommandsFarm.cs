@@ -36,17 +36,6 @@ namespace StandInServer
 
         Dictionary<string, string> Recipe(string sheet, string key) { return Tables.Sheet("RecipeData.xml", sheet).FirstOrDefault(r => r["KeyString"] == key); }
 
-        static int Pearls(long finish) { long left = finish - Now(); return left <= 0 ? 0 : (int)Math.Ceiling(left / 3600.0); }
-
-        bool PayPearls(Player p, int cash)
-        {
-            if (p.Pearl + p.BlackPearl < cash) return false;
-            int black = Math.Min(cash, p.BlackPearl);
-            p.BlackPearl -= black;
-            p.Pearl -= cash - black;
-            return true;
-        }
-
         bool Take(Player p, IEnumerable<int[]> needs)
         {
             List<int[]> list = needs.Where(n => n[0] > 0 && n[1] > 0).ToList();
@@ -61,7 +50,7 @@ namespace StandInServer
         {
             Player p = q.Me;
             Crop crop = p == null ? null : p.Crops.FirstOrDefault(c => c.Building == q.Long(1));
-            if (crop == null || !PayPearls(p, Pearls(crop.Finish))) { q.Refuse(ErrUseCash); return; }
+            if (crop == null || !Pay(p, 0, Pearls(crop.Finish))) { q.Refuse(ErrUseCash); return; }
             if (crop.Finish > Now()) { crop.Decay -= crop.Finish - Now(); crop.Finish = Now(); }
             q.Reply["info"] = Arr(crop.Building);
             AddAsset(q.Reply, p);
@@ -90,7 +79,7 @@ namespace StandInServer
         {
             Player p = q.Me;
             Made m = p == null ? null : p.Made.FirstOrDefault(x => x.Building == q.Long(1));
-            if (m == null || !PayPearls(p, Pearls(m.Finish))) { q.Refuse(ErrUseCash); return; }
+            if (m == null || !Pay(p, 0, Pearls(m.Finish))) { q.Refuse(ErrUseCash); return; }
             if (m.Finish > Now()) { m.Decay -= m.Finish - Now(); m.Finish = Now(); }
             q.Reply["info"] = Arr(m.Building);
             AddAsset(q.Reply, p);
@@ -201,7 +190,7 @@ namespace StandInServer
             }
             List<Crop> crops = p == null ? new List<Crop>() : p.Crops.Where(c => idxs.Contains(c.Building) && c.Finish > Now()).ToList();
             List<Made> made = p == null ? new List<Made>() : p.Made.Where(m => idxs.Contains(m.Building) && m.Finish > Now()).ToList();
-            if (p == null || !PayPearls(p, crops.Sum(c => Pearls(c.Finish)) + made.Sum(m => Pearls(m.Finish)))) { q.Refuse(ErrUseCash); return; }
+            if (p == null || !Pay(p, 0, crops.Sum(c => Pearls(c.Finish)) + made.Sum(m => Pearls(m.Finish)))) { q.Refuse(ErrUseCash); return; }
             foreach (Crop c in crops) { c.Decay += Now() - c.Finish; c.Finish = Now(); }
             foreach (Made m in made) { m.Decay += Now() - m.Finish; m.Finish = Now(); }
             q.Reply["infos"] = Arr(crops.Select(c => (object)c.Building).Concat(made.Select(m => (object)m.Building)).ToArray());
@@ -284,7 +273,7 @@ namespace StandInServer
             string sheet = Key(b).StartsWith("smith") ? "BlackSmith_Product" : Key(b).StartsWith("mill") ? "LumberMill_Product" : null;
             bool cash = q.Long(2) >= 1000;
             Dictionary<string, string> r = sheet == null ? null : Tables.Row("RecipeData.xml", sheet, (int)q.Long(2) - (cash ? 1000 : 0));
-            if (r == null || (cash ? !PayPearls(p, Tables.Int(r, "cash")) : !Take(p, new[] { 1, 2, 3 }.Select(i => new[] { Tables.Int(r, "ItemID" + i), Tables.Int(r, "Count" + i) }))))
+            if (r == null || (cash ? !Pay(p, 0, Tables.Int(r, "cash")) : !Take(p, new[] { 1, 2, 3 }.Select(i => new[] { Tables.Int(r, "ItemID" + i), Tables.Int(r, "Count" + i) }))))
             { q.Refuse(ErrCombine); return; }
             bool won = random.Next(100) < Tables.Int(r, "SuccessRate");
             int item = Tables.Int(r, "ProductID");

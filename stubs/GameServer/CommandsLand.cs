@@ -52,10 +52,7 @@ namespace StandInServer
             if (p == null || row == null) { q.Refuse(ErrMiddle); return; }
             if (p.Gold < price) { q.Refuse(ErrBuildGold); return; }
             if (p.Pearl + p.BlackPearl < cash) { q.Refuse(ErrBuildCash); return; }
-            p.Gold -= price;
-            int black = System.Math.Min(cash, p.BlackPearl);   // black pearls pay first (UserInfo.selectCashType)
-            p.BlackPearl -= black;
-            p.Pearl -= cash - black;
+            Pay(p, price, cash);
             Building b = new Building { Idx = p.NextBuildingIdx++, Type = (int)q.Long(1), Tech = (int)q.Long(2), X = (int)q.Long(3), Z = (int)q.Long(4), Finish = time > 0 ? Now() + time : 0 };
             p.Buildings.Add(b);
             q.Reply["info"] = Arr(instance, b.Idx);

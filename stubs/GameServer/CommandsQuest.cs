@@ -62,10 +62,7 @@ namespace StandInServer
             long[] doing = p == null ? null : p.Quests.Doing.FirstOrDefault(d => d[0] == id);
             if (doing == null || slot < 1 || slot > 3) { q.Refuse(ErrMiddle); return; }
             int cost = Tables.Int(Tables.Quest((int)id), "GoalPearl" + slot);
-            if (p.Pearl + p.BlackPearl < cost) { q.Refuse(ErrMiddle); return; }
-            int black = System.Math.Min(cost, p.BlackPearl);
-            p.BlackPearl -= black;
-            p.Pearl -= cost - black;
+            if (!Pay(p, 0, cost)) { q.Refuse(ErrMiddle); return; }
             doing[3 + slot] = 1;
             q.Reply["quest"] = new JsonObject { ["doing_list"] = Arr(QuestRow(doing)) };
             AddAsset(q.Reply, p);

@@ -44,16 +44,6 @@ namespace StandInServer
             if (slot[1] <= 0) p.Inventory.Remove(slot);
         }
 
-        static bool Pay(Player p, int gold, int pearls)
-        {
-            if (p.Gold < gold || p.Pearl + p.BlackPearl < pearls) return false;
-            int black = System.Math.Min(pearls, p.BlackPearl);   // black pearls pay first (UserInfo.selectCashType)
-            p.BlackPearl -= black;
-            p.Pearl -= pearls - black;
-            p.Gold -= gold;
-            return true;
-        }
-
         // 5003 ReqSaleItem: [uidx, item, count]; the Items.xml Sell price per unit, in gold (Sell_Type 1) or hearts.
         void ItemSale(Request q)
         {
