@@ -156,11 +156,7 @@ namespace StandInServer
             int old = part == 1 ? h.Helmet : part == 2 ? h.Armor : h.Weapon;
             if (part == 1) h.Helmet = item; else if (part == 2) h.Armor = item; else h.Weapon = item;
             if (--have[1] == 0) p.Inventory.Remove(have);
-            if (old > 0)
-            {
-                int[] back = p.Inventory.FirstOrDefault(i => i[0] == old);
-                if (back == null) p.Inventory.Add(new int[] { old, 1 }); else back[1]++;
-            }
+            if (old > 0) AddItem(p, old, 1);
             q.Reply["info"] = Arr(h.Idx, item);
         }
     }

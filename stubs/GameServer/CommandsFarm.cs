@@ -39,7 +39,7 @@ namespace StandInServer
         bool Take(Player p, IEnumerable<int[]> needs)
         {
             List<int[]> list = needs.Where(n => n[0] > 0 && n[1] > 0).ToList();
-            if (list.Any(n => p.Inventory.Where(i => i[0] == n[0]).Sum(i => i[1]) < n[1])) return false;
+            if (list.Any(n => Held(p, n[0]) < n[1])) return false;
             foreach (int[] n in list) AddItem(p, n[0], -n[1]);
             p.Inventory.RemoveAll(i => i[1] <= 0);
             return true;
