@@ -245,8 +245,7 @@ public class CustomQuest
                         delegate(UserInfo.QuestInfo info) { return info.questIndex == 3; });
 
                 // Ignores the event while quest 3 is present and its watcher state is not 255.
-                // Find returns null when no entry matches, so this line assumes quest 3 is in the
-                // list.
+                // Find returns questIndex 0 when no entry matches.
                 if (questInfo.questIndex == 3 && questInfo.watcherState != 255)
                 {
                     break;

@@ -314,10 +314,10 @@ public class LandMonManager : MonoBehaviour
 				// 퀘스트-줄도마뱀 죽이기
 				UserInfo.QuestInfo tempQInfo = UserInfo.instance.questInfoList.Find(delegate(UserInfo.QuestInfo info) { return info.questIndex == 2; });
 				
-				// The quest entry with questIndex 2 must exist, or tempQInfo is null when no hero
-				// is found. With no hero and watcherState 1, the damage equals full hp so the
-				// monster dies at once. Otherwise each tap deals 15.
-				if (heroActor == null && tempQInfo != null && tempQInfo.watcherState == 1)
+				// A missing quest entry with questIndex 2 comes back as an empty value (watcherState
+				// 0). With no hero and watcherState 1, the damage equals full hp so the monster dies
+				// at once. Otherwise each tap deals 15.
+				if (heroActor == null && tempQInfo.watcherState == 1)
 				{
 					//quest 진행중일때 hero 주변에 없는 상태면 무조건 바로 죽게하기
 					MessageDispatcher.Instance.Discharge(monActor, null, new AttackEvent(monActor.pawnBaseData.hp, EDamageType.Magical));

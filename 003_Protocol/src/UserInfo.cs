@@ -101,7 +101,7 @@ public class UserInfo : Singleton<UserInfo>
 		public WorkerInfo(int _type, int _count) { type = _type; count = _count; }
 	}
 
-	public class QuestInfo
+	public struct QuestInfo
 	{
 		public int questIndex, watcherState, curCount, actuallyIdxCount;
 		public QuestInfo(int _questIndex, int _watcherState, int _curCount, int _actuallyIdxCount)

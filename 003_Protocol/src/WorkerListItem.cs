@@ -128,7 +128,7 @@ public class WorkerListItem : UIScrollList
 		// farmTable.
 		TableInfo.FarmsInfo info = (TableInfo.FarmsInfo)Singleton<TableInfo>.instance.farmTable[Singleton<UserInfo>.instance.account.level];
 		
-		// The quest with index 4 must exist, or the watcherState check below throws.
+		// A missing quest 4 comes back as an empty value (watcherState 0).
 		UserInfo.QuestInfo quest = Singleton<UserInfo>.instance.questInfoList.Find(q => q.questIndex == 4);
 		
 		// A non-zero cash price takes precedence over the gold price. Either value is coloured
@@ -158,7 +158,7 @@ public class WorkerListItem : UIScrollList
 			}
 		}
 		// This tutorial case enables the first worker only while no land workers exist.
-		if(Singleton<UserInfo>.instance.WorkerCount < 30 && quest != null && quest.watcherState == 1 && i == 0 && (ManagerBase<LandWorkerMgr>.instance.GetWorkerCount() == 0))
+		if(Singleton<UserInfo>.instance.WorkerCount < 30 && quest.watcherState == 1 && i == 0 && (ManagerBase<LandWorkerMgr>.instance.GetWorkerCount() == 0))
 		{
 			items[i].transform.FindChild("Background").GetComponent<UIButton>().controlIsEnabled = true;
 		}	
