@@ -12,8 +12,8 @@ using Xunit;
 // the login page comes; its OK logs in by the device (platform code 0 sends an empty id and password) and the server
 // makes a guest account for the device. On the setting page the guest row (GuestButton) stands where logout was; its
 // join opens the member site's web view; when the view closes the device is asked again (1999), now a member's
-// (code 1), and the platform code goes to the server (1997, 5 = member); the setting page closes. The guest row's
-// logout opens the logout page (LogoutPage).
+// (code 1), and the platform code goes to the server (1997, 5 = member); the setting page closes. Before that the guest
+// row's logout opens the logout page (LogoutPage), whose logout (1998) brings back the login page.
 public class AccountGuestTests
 {
 	[Fact]
@@ -37,15 +37,25 @@ public class AccountGuestTests
 			Assert.Equal(guest.Uidx, Account.User.account.uidx);
 			Assert.Equal(2, Account.User.certificationCode);
 
-			// The guest row's logout opens the logout page in place of the setting page. That page's buttons are never
-			// wired (nothing calls its _Start or Init), so the player goes on from the HUD.
+			// The guest row's logout opens the logout page in place of the setting page; its logout (the finger on it)
+			// ends the session (1998) and the login page comes back, where the guest logs in by the device again.
 			SettingPage page = Account.OpenSettings();
 			GuestButton row = page.GetComponentInChildren<GuestButton>();
 			Assert.NotNull(row);
 			Account.Frames(2);
 			row.logoutButton.Tap();
-			Assert.True(Account.Until(() => Account.Find<SettingPage>() == null, 10));
-			Assert.NotNull(Account.Find<LogoutPage>());
+			LogoutPage logout = null;
+			Assert.True(Account.Until(() => Account.Find<SettingPage>() == null && (logout = Account.Find<LogoutPage>()) != null, 10));
+			Account.Frames(2);
+			typeof(PickController).GetProperty("firstUI").GetSetMethod(true).Invoke(ManagerBase<PickController>.instance, new object[] { logout.deleteButton.gameObject });
+			logout.deleteButton.Tap();
+			Assert.True(PlayerHost.RunUntil(() => (login = Account.Find<LoginPanel>()) != null, 3000), "the login page comes back");
+			Assert.False(PlayerHost.Server.Commands.HasSession(guest.Uidx));
+			Account.Frames(2);
+			login.idText.Type("someone");
+			login.passText.Type("anything");
+			login.loginButton.Tap();
+			Assert.True(PlayerHost.RunUntil(PlayerHost.MainBuilt, 3000), "the guest is back on the island");
 
 			page = Account.OpenSettings();
 			row = page.GetComponentInChildren<GuestButton>();

@@ -16,6 +16,9 @@ public class LogoutPage : GUIControllerBase
 
 	private string url = string.Empty;
 
+	// The engine's Start: the texts, then the buttons.
+	void Start() { _Start(); Init(); }
+
 	protected void _Start()   
 	{
 		// The black skin is parented here at local z 15 so it is destroyed with this page and sits
