@@ -15,15 +15,17 @@ public class BattleStart : IDisposable
 	public StandInServer.Player Me;
 
 	// hero: the account keeps its hero (false: the account has none). The battle tutorial counts as done (a best
-	// time against monster 1), so the lobby opens without the tutorial prompt.
+	// time against monster 1), so the lobby opens without the tutorial prompt. usable: the account's usable battle
+	// index (2 opens the first boss's Normal).
 	public BattleStart() : this(true) { }
 
-	protected BattleStart(bool hero)
+	protected BattleStart(bool hero, int usable = 0)
 	{
 		PlayerHost.Start(new PlayerOptions { WithServer = true, GameServer = "http://127.0.0.1:0", Fresh = true,
 			DataRoot = Path.Combine(Path.GetTempPath(), "battle-jobs-" + Guid.NewGuid().ToString("N")) });
 		Me = PlayerHost.Server.Data.Find(10001);
 		Me.BattleRecords["1"] = 120;
+		Me.Battle[0] = usable;
 		if (!hero) Me.Heroes.Clear();
 		Assert.True(PlayerHost.RunUntil(PlayerHost.MainBuilt, 3000), "the start reaches the island");
 		StartTests.CloseAttendance();
@@ -36,6 +38,11 @@ public class BattleStart : IDisposable
 public class NoHeroStart : BattleStart
 {
 	public NoHeroStart() : base(false) { }
+}
+
+public class NormalOpenStart : BattleStart
+{
+	public NormalOpenStart() : base(true, 2) { }
 }
 
 static class Battle
@@ -68,14 +75,16 @@ static class Battle
 		return page;
 	}
 
-	// Boss Pig on Easy (MonsterInfo row 1), the friend Jun's warrior as helper, then the page's battle button (7001).
-	public static GameControllerAlvevik Fight()
+	// Boss Pig on Easy (MonsterInfo row 1; mode 1 Normal, row 2), the friend Jun's warrior as helper, then the page's
+	// battle button (7001).
+	public static GameControllerAlvevik Fight(int mode = 0)
 	{
 		GameControllerAlvevik game = Find<GameControllerAlvevik>();
 		if (game != null && !game.isBattleEnd) return game;
 		MonsterSelectPanel bosses = Lobby();
 		bosses.monsterBtns[0].Tap();
-		bosses.easyBtn.Tap();
+		new[] { bosses.easyBtn, bosses.normalBtn }[mode].Tap();
+		Frames(1);
 		bosses.battleBtn.Tap();
 		FriendSelectPanel helpers = null;
 		Assert.True(Until(() => (helpers = Find<FriendSelectPanel>()) != null, 100), "the helper pick page is open");
@@ -205,5 +214,22 @@ public class BattleJobTests : IClassFixture<BattleStart>
 		Battle.Frames(5);
 		result.transform.Find("BattleBtnGroup/BattleMapBtn").GetComponent<UIButton>().Tap();
 		Assert.True(Battle.Until(() => Battle.Scene == SceneType.CombatLobby && Battle.Find<MonsterSelectPanel>() != null, 900), "the lobby comes back");
+	}
+}
+
+public class BattleModeTests : IClassFixture<NormalOpenStart>
+{
+	readonly StandInServer.Player me;
+
+	public BattleModeTests(NormalOpenStart start) { me = start.Me; }
+
+	// The lobby's Normal button (its method to invoke, ClickNormalButton) picks the Normal row: 7001 starts MonsterInfo
+	// row 2 and its boss has that row's hit points.
+	[Fact]
+	public void NormalStartsTheNormalRow()
+	{
+		GameControllerAlvevik game = Battle.Fight(1);
+		Assert.Equal(2, me.Fight.Monster);
+		Assert.Equal(StandInServer.Tables.Int(PlayerHost.Server.Commands.Tables.Row("MonsterInfo.xml", "Monster", 2), "Hp"), game.bossActors[0].pawnBaseData.maxHp);
 	}
 }

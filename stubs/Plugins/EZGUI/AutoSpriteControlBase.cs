@@ -98,8 +98,9 @@ public class AutoSpriteControlBase : SpriteRoot, IUIObject
 		// A radio button reports its own change when its value moves.
 		if (changeDelegate != null && !(this is UIRadioBtn))
 			changeDelegate(this);
+		// The kit invokes the method as MonoBehaviour.Invoke does: its overload without parameters, later in the frame.
 		if (scriptWithMethodToInvoke != null && !string.IsNullOrEmpty(methodToInvoke))
-			scriptWithMethodToInvoke.SendMessage(methodToInvoke);
+			scriptWithMethodToInvoke.Invoke(methodToInvoke, 0f);
 		// A control inside a list item tells its list that it was clicked.
 		for (Transform t = transform; t != null; t = t.parent)
 		{
