@@ -390,3 +390,37 @@ public class FarmJobTests : IClassFixture<FarmStart>
         Assert.Equal(serverMilk - 1, held(303));
     }
 }
+
+// The level-up loads the next level's quests, so it runs on a start of its own.
+public class FarmLevelStart : FarmStart { }
+
+public class FarmLevelJobTests : IClassFixture<FarmLevelStart>
+{
+    readonly Player me;
+
+    public FarmLevelJobTests(FarmLevelStart start) { me = start.Me; }
+
+    // A harvest that brings the exp to the level's need (UserData NextExp) sends the level-up (1014) once: the server
+    // and the HUD show the next level, and the farm and worker limits are the next level's (UserData FarmInfo).
+    [Fact]
+    public void HarvestReachingTheLevelsExpLevelsUp()
+    {
+        StructureController farm = LandMgr.instance.GetObjectFromIndex(4).GetComponent<StructureController>();
+        Assert.True(PlayerHost.RunUntil(() => farm.farmInfo.plantsState == FarmBase.EPlantsState.COMPLETE, 600));
+        UserInfo user = Singleton<UserInfo>.instance;
+        int level = me.Level, sent = 0;
+        me.Exp = user.config.nextExp - 1;
+        PlayerHost.Server.Log = l => { if (l.Contains("\"cmd\":1014")) sent++; };
+        farm.harverst.harvestButton.Tap();
+        Assert.True(PlayerHost.RunUntil(() => user.account.level == level + 1, 600));
+        PlayerHost.RunUntil(() => false, 60);
+
+        Assert.Equal(1, sent);
+        Assert.Equal(level + 1, me.Level);
+        Assert.Equal(me.Exp, user.account.exp);
+        Assert.Equal((level + 1).ToString(), MainHud.instance.statusInfo.LvObj.transform.Find("LevelText").GetComponent<SpriteText>().Text);
+        Dictionary<string, string> row = PlayerHost.Server.Commands.Tables.Row("UserData.xml", "FarmInfo", level + 1, "level");
+        Assert.Equal(Tables.Int(row, "available"), user.config.maxFarmCount);
+        Assert.Equal(Tables.Int(row, "worker"), user.config.maxWorkerCount);
+    }
+}

@@ -423,15 +423,18 @@ public class UserInfo : Singleton<UserInfo>
 		recvMessage = recvList;
 	}
 
-	// "asset": [gold, cash, exp, level, heart] with "asset_ext": {pl_ext} (black pearls)
+	// "asset": [gold, cash, exp, level, heart] with "asset_ext": {pl_ext} (black pearls). The exp that reaches the
+	// level's need (config.nextExp) sends the level-up (1014) once.
 	public void SetAssetData(int gold, int cash, int blackcash, int exp, int level, int heart)
 	{
+		bool levelUp = account.exp < config.nextExp && exp >= config.nextExp;
 		account.gold = gold;
 		account.cash = cash;
 		account.blackcash = blackcash;
 		account.exp = exp;
 		account.level = level;
 		account.heart = heart;
+		if (levelUp) ManagerBase<LandMgr>.instance.SendLevelUpInfo();
 	}
 
 	public void SetAlbaCounter(VK.JSONObject json) { mAlbaCounter.SetStatus(json); }
