@@ -11,6 +11,9 @@ using Xunit;
 
 public class QuestStart : IDisposable
 {
+	// The attendance lists (1066) the server answered: request and reply, as its log has them.
+	public List<string> Attendance = new List<string>();
+
 	public QuestStart() : this(false) { }
 
 	// poor: the player has no pearls (set on the server before the login).
@@ -19,6 +22,7 @@ public class QuestStart : IDisposable
 		PlayerHost.Start(new PlayerOptions { WithServer = true, GameServer = "http://127.0.0.1:0", Fresh = true, DataRoot = Path.Combine(Path.GetTempPath(), "quest-jobs-" + Guid.NewGuid().ToString("N")) });
 		if (poor)
 			foreach (StandInServer.Player p in PlayerHost.Server.Data.Players) { p.Pearl = 0; p.BlackPearl = 0; }
+		PlayerHost.Server.Log = l => { if (l.Contains("\"cmd\":1066")) lock (Attendance) Attendance.Add(l); };
 		Assert.True(PlayerHost.RunUntil(() => PlayerHost.MainBuilt() && EventSystem.instance.IsDoingQuest(1), 3000), "the start reaches the island and quest 1 starts");
 	}
 
@@ -116,9 +120,13 @@ public class QuestJobTests : IClassFixture<QuestStart>
 
 public class AttendanceJobTests : IClassFixture<QuestStart>
 {
+	readonly QuestStart start;
+
+	public AttendanceJobTests(QuestStart s) { start = s; }
+
 	// The login said today's attendance is open: on entering the island the server's 1066 gave today's reward
-	// (into both inventories) and the attendance page opened; the page's own 1066 gives nothing more, its OK (1067)
-	// closes it, and the attendance is not offered again that day.
+	// (into both inventories) and the attendance page opened with that reply: the day count and the reward; its OK
+	// (1067) closes it, and the attendance is not offered (nor 1066 sent) again that day.
 	[Fact]
 	public void AttendanceRewardOfTheDayIsShownOnce()
 	{
@@ -127,6 +135,10 @@ public class AttendanceJobTests : IClassFixture<QuestStart>
 		CheckAttendance page = QuestPages.Find<CheckAttendance>();
 		Assert.Equal(1, me.AttendDays);
 		Assert.Equal("1", page.dayCountText.Text);
+		string reply = Assert.Single(start.Attendance);
+		System.Text.Json.Nodes.JsonNode reward = System.Text.Json.Nodes.JsonNode.Parse(reply.Substring(reply.IndexOf("=> ") + 3))["reward"][0];
+		Assert.StartsWith(Singleton<TableInfo>.instance.GetItemName((int)reward[0]) + " ", page.rewardText.Text);
+		Assert.EndsWith(reward[1].ToString(), page.rewardText.Text);
 		int held = me.Inventory.Where(i => i[0] == StandInServer.Commands.AttendanceItem).Sum(i => i[1]);
 		Assert.Equal(3, held);   // the seed's 2 and today's 1
 		Assert.Equal(held, Singleton<InventoryMgr>.instance.GetItemCount(StandInServer.Commands.AttendanceItem));
@@ -141,6 +153,7 @@ public class AttendanceJobTests : IClassFixture<QuestStart>
 		Assert.Equal(1, me.AttendDays);
 		Assert.Equal(0, StandInServer.Commands.AttendanceOpen(me));
 		Assert.Equal(held, Singleton<InventoryMgr>.instance.GetItemCount(StandInServer.Commands.AttendanceItem));
+		Assert.Single(start.Attendance);
 	}
 }
 

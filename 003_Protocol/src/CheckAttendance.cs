@@ -2,9 +2,9 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Daily attendance page (NewGUI/FullUINew/CheckAttendance). On opening it asks the server for the
-/// attendance list (1066), whose reply also hands out today's reward, and shows the day count; OK
-/// confirms the attendance (1067) and closes the page.
+/// Daily attendance page (NewGUI/FullUINew/CheckAttendance). It shows the attendance list (1066) that
+/// UserInfo.TodayCheckAttendance asked for, whose reply also handed out today's reward: the day count
+/// and the reward; OK confirms the attendance (1067) and closes the page.
 /// </summary>
 public class CheckAttendance : GUIControllerBase
 {
@@ -33,19 +33,22 @@ public class CheckAttendance : GUIControllerBase
 	private const string pagePath = "NewGUI/FullUINew/CheckAttendance";
 
 	public SpriteText dayCountText;
+	public SpriteText rewardText;
 	public UIButton okButton;
 	public CheckAttendaceInfo info;
 
-	void Start()
+	protected override void Awake()
 	{
+		base.Awake();
 		okButton.SetInputDelegate(ClickOk);
-		ProtocolMgr.instance.userProtocol.ReqCheckAttendanceInfo(SetInfo);
 	}
 
-	void SetInfo(CheckAttendaceInfo _info)
+	public void SetInfo(CheckAttendaceInfo _info)
 	{
 		info = _info;
 		dayCountText.Text = _info.dayCount.ToString();
+		foreach (CheckAttendacRewardItem reward in _info.RewardInfo)
+			rewardText.Text = Singleton<TableInfo>.instance.GetItemName(reward.index) + " " + string.Format(Singleton<LanguageMgr>.instance.GetEtc(50456).explanation, reward.count);
 	}
 
 	void ClickOk(ref POINTER_INFO ptr)

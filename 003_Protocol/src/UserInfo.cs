@@ -680,14 +680,15 @@ public class UserInfo : Singleton<UserInfo>
 	#endregion
 
 	#region after entering the island
-	/// <summary>When today's attendance is open, its page is shown with the server's rewards.</summary>
+	/// <summary>When today's attendance is open, its page is shown with the server's reply: the day count and today's
+	/// reward.</summary>
 	public void TodayCheckAttendance()
 	{
 		if (account.checkAttendance == 0) return;
 		ProtocolMgr.instance.userProtocol.ReqCheckAttendanceInfo(info =>
 		{
 			account.checkAttendance = 0;
-			ManagerBase<UIFullController>.instance.CreateCheckAttendance();
+			ManagerBase<UIFullController>.instance.CreateCheckAttendance().SetInfo(info);
 		});
 	}
 
