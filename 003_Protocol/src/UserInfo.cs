@@ -101,7 +101,7 @@ public class UserInfo : Singleton<UserInfo>
 		public WorkerInfo(int _type, int _count) { type = _type; count = _count; }
 	}
 
-	public class QuestInfo
+	public struct QuestInfo
 	{
 		public int questIndex, watcherState, curCount, actuallyIdxCount;
 		public QuestInfo(int _questIndex, int _watcherState, int _curCount, int _actuallyIdxCount)
@@ -423,15 +423,18 @@ public class UserInfo : Singleton<UserInfo>
 		recvMessage = recvList;
 	}
 
-	// "asset": [gold, cash, exp, level, heart] with "asset_ext": {pl_ext} (black pearls)
+	// "asset": [gold, cash, exp, level, heart] with "asset_ext": {pl_ext} (black pearls). The exp that reaches the
+	// level's need (config.nextExp) sends the level-up (1014) once.
 	public void SetAssetData(int gold, int cash, int blackcash, int exp, int level, int heart)
 	{
+		bool levelUp = account.exp < config.nextExp && exp >= config.nextExp;
 		account.gold = gold;
 		account.cash = cash;
 		account.blackcash = blackcash;
 		account.exp = exp;
 		account.level = level;
 		account.heart = heart;
+		if (levelUp) ManagerBase<LandMgr>.instance.SendLevelUpInfo();
 	}
 
 	public void SetAlbaCounter(VK.JSONObject json) { mAlbaCounter.SetStatus(json); }
@@ -677,14 +680,15 @@ public class UserInfo : Singleton<UserInfo>
 	#endregion
 
 	#region after entering the island
-	/// <summary>When today's attendance is open, its page is shown with the server's rewards.</summary>
+	/// <summary>When today's attendance is open, its page is shown with the server's reply: the day count and today's
+	/// reward.</summary>
 	public void TodayCheckAttendance()
 	{
 		if (account.checkAttendance == 0) return;
 		ProtocolMgr.instance.userProtocol.ReqCheckAttendanceInfo(info =>
 		{
 			account.checkAttendance = 0;
-			ManagerBase<UIFullController>.instance.CreateCheckAttendance();
+			ManagerBase<UIFullController>.instance.CreateCheckAttendance().SetInfo(info);
 		});
 	}
 
