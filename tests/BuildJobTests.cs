@@ -85,8 +85,8 @@ public class BuildJobTests : IClassFixture<BuildStart>
 
 	static UIButton Button(BuildControllPage page, string name) { return page.transform.FindChild(name).GetComponent<UIButton>(); }
 
-	// The HUD's store button, the shop's category tab and the first building of its list (the shop's list pool holds
-	// one item: MainSceneState caches one list item per entry of decoList2).
+	// The HUD's store button and the shop's category tab, until its list is up (the shop's list pool holds one item per
+	// entry of decoList2, MainSceneState: Shop_Deco2s has as many rows as the longest tab).
 	static ShopPage OpenShop(int category)
 	{
 		Tap(MainHud.instance.navi.StoreButton);
@@ -98,17 +98,22 @@ public class BuildJobTests : IClassFixture<BuildStart>
 		return shop;
 	}
 
-	static void PickFromShop(int category)
+	static BTButton Listed(ShopPage shop, int item) { return (BTButton)shop.mScrolllist.GetItem(item).transform.FindChild("Base").GetComponent<BTButton>(); }
+
+	// The buildings that a tab lists.
+	static string[] Tab(int category)
 	{
 		ShopPage shop = OpenShop(category);
-		Tap(shop.mScrolllist.GetItem(0).transform.FindChild("Base").GetComponent<BTButton>());
+		string[] keys = Enumerable.Range(0, shop.mScrolllist.Count).Select(i => ((DATAINFO)Listed(shop, i).data).keyString).ToArray();
+		CloseShop(shop);
+		return keys;
 	}
 
 	// The building picked in the shop (ShopPage.SelectedBuilditem -> LandMgr.StartBuild), its preview dragged to
 	// (x, z); the placing page comes up over it.
-	static BuildControllPage Place(int category, float x, float z)
+	static BuildControllPage Place(int category, float x, float z, int item = 0)
 	{
-		PickFromShop(category);
+		Tap(Listed(OpenShop(category), item));
 		Land.makingObj.transform.position = new Vector3(x, 0.04f, z);
 		Frames(2);
 		return Land.bcPage;
@@ -163,7 +168,7 @@ public class BuildJobTests : IClassFixture<BuildStart>
 		try
 		{
 			ShopPage shop = OpenShop((int)ShopPage.Btn.farming);
-			Tap(shop.mScrolllist.GetItem(0).transform.FindChild("Base").GetComponent<BTButton>());
+			Tap(Listed(shop, 0));
 			Frames(2);
 			Assert.True(Land.makingObj == null);
 			Popup_LackOfMoney popup = Find<Popup_LackOfMoney>();
@@ -192,7 +197,7 @@ public class BuildJobTests : IClassFixture<BuildStart>
 		int gold = Me.Gold, count = Me.Buildings.Count;
 		// The shop greys the blacksmith out (ShopPage.CheckBuyLevel: limit reached): its tap starts no build.
 		ShopPage shop = OpenShop((int)ShopPage.Btn.industry);
-		BTButton item = (BTButton)shop.mScrolllist.GetItem(0).transform.FindChild("Base").GetComponent<BTButton>();
+		BTButton item = Listed(shop, 0);
 		Assert.False(item.controlIsEnabled);
 		Tap(item);
 		Frames(30);
@@ -316,15 +321,16 @@ public class BuildJobTests : IClassFixture<BuildStart>
 	[Fact]
 	public void LetTheBuildFinishOnItsTimer()
 	{
-		// The cow ranch takes 10 s (the shop's pick of it: LandMgr.StartBuild). A worker builds it on the dummy's timer;
-		// when the time is over the dummy asks the server to end it (3002). Frames are paced to the wall clock here,
-		// because the server keeps real time.
-		Land.StartBuild("ranch01");
-		Land.makingObj.transform.position = new Vector3(-12, 0.04f, 2);
-		Frames(2);
-		Tap(Button(Land.bcPage, "OkButton"));
+		// The farming and factory tabs list each of their buildings; the cow ranch, the farming tab's second, takes 10 s.
+		// A worker builds it on the dummy's timer; when the time is over the dummy asks the server to end it (3002).
+		// Frames are paced to the wall clock here, because the server keeps real time.
+		Assert.Equal(new[] { "farm01", "ranch01" }, Tab((int)ShopPage.Btn.farming));
+		Assert.Equal(new[] { "factory01", "job01" }, Tab((int)ShopPage.Btn.factory));
+		int gold = Me.Gold;
+		Tap(Button(Place((int)ShopPage.Btn.farming, -12, 2, 1), "OkButton"));
 		DummyInfo dummy = null;
 		Assert.True(Until(() => (dummy = Dummy("ranch01")) != null && dummy.mBldgIdx > 0));
+		Assert.Equal(gold - 200, Me.Gold);
 		long idx = dummy.mBldgIdx;
 		Assert.True(Me.Buildings.First(b => b.Idx == idx).Finish > 0);
 		DateTime end = DateTime.UtcNow.AddSeconds(30);
