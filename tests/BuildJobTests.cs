@@ -245,12 +245,17 @@ public class BuildJobTests : IClassFixture<BuildStart>
 	[Fact]
 	public void BuildFromAnInventoryItemUsesTheItem()
 	{
-		// A flower bed kept in the inventory (as storing one puts it there), used from the inventory page
-		// (InventoryPage -> LandMgr.StartBuild with the item), dragged to a free cell and confirmed.
-		Me.Inventory.Add(new[] { 204, 1 });
-		Singleton<InventoryMgr>.instance.AddItem(204, 1);
-		int count = Me.Buildings.Count;
-		Land.StartBuild("deco01", 0, true);
+		// A field kept in the inventory (as storing one puts it there): its slot on the buildings tab, then the page's
+		// Use button (InventoryPage.UseButtonClick -> LandMgr.StartBuild with the item), dragged to a free cell and
+		// confirmed (3008).
+		Me.Inventory.Add(new[] { 201, 1 });
+		Singleton<InventoryMgr>.instance.AddItem(201, 1);
+		int count = Me.Buildings.Count, held = Singleton<InventoryMgr>.instance.GetItemCount(201), serverHeld = Me.Inventory.Where(i => i[0] == 201).Sum(i => i[1]);
+		UIStateToggleBtn slot;
+		InventoryPage page = ShopJobTests.OpenInventory((int)InventoryMgr.ItemGroup.Deco, 201, out slot);
+		ShopJobTests.Press(slot);
+		Assert.True(page.mUseBtn.controlIsEnabled);
+		page.mUseBtn.Tap();
 		Land.makingObj.transform.position = new Vector3(-9, 0.04f, -9);
 		Frames(2);
 		Tap(Button(Land.bcPage, "OkButton"));
@@ -259,10 +264,11 @@ public class BuildJobTests : IClassFixture<BuildStart>
 
 		StandInServer.Building built = Me.Buildings.First(b => b.Idx == placed.mBldgIdx);
 		Assert.Equal(count + 1, Me.Buildings.Count);
+		Assert.Equal("farm01", placed.structureInfo.keyString);
 		Assert.Equal(placed.structureInfo.buildingType, built.Type);
 		Assert.Equal(-90, built.X);
-		Assert.DoesNotContain(Me.Inventory, i => i[0] == 204);
-		Assert.Equal(0, Singleton<InventoryMgr>.instance.GetItemCount(204));
+		Assert.Equal(serverHeld - 1, Me.Inventory.Where(i => i[0] == 201).Sum(i => i[1]));
+		Assert.Equal(held - 1, Singleton<InventoryMgr>.instance.GetItemCount(201));
 	}
 
 	[Fact]

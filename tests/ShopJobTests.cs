@@ -42,7 +42,7 @@ public class ShopJobTests : IClassFixture<ShopStart>
 
 	// A slot of the inventory reads its state as it was before the tap (InventoryPage.EquipBoxClickEvent), so the
 	// slot's registered input handler gets the tap.
-	static void Press(AutoSpriteControlBase control)
+	internal static void Press(AutoSpriteControlBase control)
 	{
 		EZInputDelegate handler = (EZInputDelegate)typeof(AutoSpriteControlBase).GetField("inputDelegate", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(control);
 		POINTER_INFO ptr = new POINTER_INFO();
@@ -52,7 +52,7 @@ public class ShopJobTests : IClassFixture<ShopStart>
 	}
 
 	// Opens the inventory on a category tab and returns the page and the slot holding the item.
-	static InventoryPage OpenInventory(int category, int item, out UIStateToggleBtn slot)
+	internal static InventoryPage OpenInventory(int category, int item, out UIStateToggleBtn slot)
 	{
 		Assert.True(PlayerHost.MainBuilt());
 		ManagerBase<UIFullController>.instance.CreateInvenPage();
