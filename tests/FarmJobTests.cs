@@ -25,7 +25,7 @@ public class FarmStart : IDisposable
         });
         // The account as the server keeps it before the login: farms 3 and 7 growing corn, farms 4 and 15 ripe wheat, farm 8 empty;
         // a cow ranch (6), a bakery (9), the hero fountain (10), a smithy (11), a tree to cut (12), the heart box (13), a
-        // gold statue (14) whose gold is made and a lumber mill (16); milk, iron, wood and hearts for the jobs; five workers (two tend the corn). Its
+        // gold statue (14) whose gold is made and a lumber mill (16); milk, iron, wood, a heart box key and hearts for the jobs; five workers (two tend the corn). Its
         // quests are done, so no quest page opens over the island.
         Me = PlayerHost.Server.Data.Find(10001);
         long now = Commands.Now();
@@ -41,6 +41,7 @@ public class FarmStart : IDisposable
         Me.Made.Add(new Made { Building = 14, Type = 0, Count = 20, Finish = now - 5, Decay = now + 86395 });
         Me.Inventory.Add(new[] { 303, 1 });
         Me.Inventory.Add(new[] { 306, 2 });
+        Me.Inventory.Add(new[] { 400, 1 });
         Me.Inventory.Add(new[] { 305, 2 });
         Me.Heart = 150;
         Me.Workers = new List<int[]> { new[] { 1, 5 } };
@@ -333,26 +334,45 @@ public class FarmJobTests : IClassFixture<FarmStart>
         Assert.NotNull(ManagerBase<LandWorkerMgr>.instance.FindWorkingWorker(tree.gameObject));
     }
 
-    // Picking the heart box opens it; choosing hearts and OK opens the box (4007): 100 hearts are paid and what it held is
-    // in the inventory.
+    // Picking the heart box opens it; a choice and OK open the box (4007), and OK again closes it.
+    static void OpenHeartBox(Func<HeartBoxControllPage, UIButton> choice)
+    {
+        Pick(Building(13).gameObject);
+        Run(() => Page<HeartBoxControllPage>() != null);
+        HeartBoxControllPage box = Page<HeartBoxControllPage>();
+        choice(box).Tap();
+        box.mOkButton.Tap();
+        Run(() => box.selectedIndex == 3);
+        box.mOkButton.Tap();
+        Run(() => Page<HeartBoxControllPage>() == null);
+    }
+
+    // Hearts: 100 hearts are paid and what the box held is in the inventory.
     [Fact]
     public void OpenTheHeartBox()
     {
         int[] products = { 301, 302, 303, 304, 305, 306 };
         Func<int> held = () => me.Inventory.Where(i => products.Contains(i[0])).Sum(i => i[1]);
         int hearts = me.Heart, before = held();
-        Pick(Building(13).gameObject);
-        Run(() => Page<HeartBoxControllPage>() != null);
-        HeartBoxControllPage box = Page<HeartBoxControllPage>();
-        box.Button1.Tap();
-        box.mOkButton.Tap();
-        Run(() => box.selectedIndex == 3);
-        box.mOkButton.Tap();
+        OpenHeartBox(box => box.Button1);
 
         Assert.Equal(hearts - 100, me.Heart);
         Assert.Equal(me.Heart, Singleton<UserInfo>.instance.account.heart);
         Assert.Equal(before + 1, held());
         foreach (int item in products) Assert.Equal(me.Inventory.Where(i => i[0] == item).Sum(i => i[1]), InventoryMgr.instance.GetItemCount(item));
+    }
+
+    // The key (item 400, held since the login): it is used up on both sides instead of hearts.
+    [Fact]
+    public void OpenTheHeartBoxWithAKey()
+    {
+        int hearts = me.Heart;
+        Assert.Equal(1, InventoryMgr.instance.GetItemCount(400));
+        OpenHeartBox(box => box.Button2);
+
+        Assert.Equal(0, InventoryMgr.instance.GetItemCount(400));
+        Assert.DoesNotContain(me.Inventory, i => i[0] == 400);
+        Assert.Equal(hearts, me.Heart);
     }
 
     // The harvest marker over the gold statue collects the gold it made and starts its next round (4005, collect type 3).
