@@ -313,6 +313,23 @@ public class ShopJobTests : IClassFixture<ShopStart>
 		Frames(2);
 	}
 
+	// A coupon that pays pearls: the server adds them, the reward popup shows them as the pearl item
+	// (InventoryMgr.ItemGold.pearl) and its OK closes it.
+	[Fact]
+	public void UseAPearlCoupon()
+	{
+		int pearls = Me.Pearl;
+		GUIPopupController.instance.CreateCoupon();
+		PopupTypeCoupon popup = Find<PopupTypeCoupon>();
+		EnterCode(popup.mField, popup.mOkayButton, "PEARLS0000000010");
+		Assert.True(Until(() => Find<PopupTypeCouponItem>() != null));
+		Assert.Equal(pearls + 10, Me.Pearl);
+		Assert.Contains(Singleton<TableInfo>.instance.GetItemName(30001), Find<PopupTypeCouponItem>().mExplain.Text);
+		Find<PopupTypeCouponItem>().mOkBtn.Tap();
+		Frames(2);
+		Assert.Null(Find<PopupTypeCouponItem>());
+	}
+
 	[Fact]
 	public void EnterAnInviteCode()
 	{

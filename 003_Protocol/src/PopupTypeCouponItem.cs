@@ -10,14 +10,14 @@ public class PopupTypeCouponItem : GUIControllerBase {
 
 	public void SetItemInfo(int _type, int _itemIndex, int _itemCount)
 	{
-		// Currency rewards (types 1, 2, 4) are shown using fixed item indices and are not added to
-		// the inventory; every other type is added to the inventory and shown by its own index.
+		// Currency rewards (types 1, 2, 4) are shown as the InventoryMgr.ItemGold items and are not added
+		// to the inventory; every other type is added to the inventory and shown by its own index.
 		if(_type == 1) // 골드
-			_itemIndex = 30002;
-		else if(_type == 2) // 하트
-			_itemIndex = 30001;
-		else if(_type == 4) // 진주
 			_itemIndex = 30000;
+		else if(_type == 2) // 하트
+			_itemIndex = 30002;
+		else if(_type == 4) // 진주
+			_itemIndex = 30001;
 		else{ // 아이템
 			Singleton<InventoryMgr>.instance.AddItem(_itemIndex, _itemCount);
 			Singleton<InventoryMgr>.instance.Sort();
