@@ -1,7 +1,8 @@
 // Jobs of the inventory and the shop (issue 11): sell, use on the land, open a box, more places, shop purchases with
 // pearls, real-money purchases (Google Play and T store; the store stand-ins pay only when a test lets them), the
-// merchant, coupons and invite codes. Each runs from the in-process start (server and player to the Main scene), taps
-// the page's controls, runs frames until the reply is handled, and checks the client's state and the server's.
+// merchant, coupons and invite codes, the Japanese shop pages. Each runs from the in-process start (server and player
+// to the Main scene), taps the page's controls, runs frames until the reply is handled, and checks the client's state
+// and the server's.
 using System;
 using System.IO;
 using System.Linq;
@@ -328,6 +329,46 @@ public class ShopJobTests : IClassFixture<ShopStart>
 		Find<PopupTypeCouponItem>().mOkBtn.Tap();
 		Frames(2);
 		Assert.Null(Find<PopupTypeCouponItem>());
+	}
+
+	static void Shows(int etc, Transform page, string path)
+	{
+		Assert.NotEmpty(global::Account.Etc(etc));
+		Assert.Equal(global::Account.Etc(etc), page.Find(path).GetComponent<SpriteText>().Text);
+	}
+
+	// In Japan the coin shop opens its purchase warning; a product asks first for the age, its cancel then for the
+	// parents' consent; the list's last entry opens the commercial-law page.
+	[Fact]
+	public void JapaneseShopPagesShowTheirTexts()
+	{
+		ShopPage page = OpenCoinShop();
+		Frames(2);
+		Transform warning = Find<ShopWarning_JP>().transform;
+		Shows(50343, warning, "Background_memo/Title");
+		Shows(40001, warning, "mTextField/mEmptyText");
+		Shows(50954, warning, "dontShowme_text");
+		warning.Find("Background_memo/Button").GetComponent<BTButton>().Tap();
+
+		Product(page, "local_pearl_1").Tap();
+		Frames(2);
+		Transform question = Find<ShopQuestion_JP>().transform;
+		Shows(50969, question, "Base/Title");
+		Shows(40003, question, "Base/explanation");
+		question.Find("Base/CancelBtn").GetComponent<BTButton>().Tap();
+		Shows(50970, question, "Base/Title");
+		Shows(40004, question, "Base/explanation");
+		question.Find("Base/CancelBtn").GetComponent<BTButton>().Tap();
+		Frames(2);
+		Assert.Null(Find<ShopQuestion_JP>());
+
+		page.mScrolllist.GetItem(page.mScrolllist.Count - 1).transform.Find("Base").GetComponent<BTButton>().Tap();
+		Frames(2);
+		CommecialLaw law = Find<CommecialLaw>();
+		Assert.Equal(global::Account.Etc(50933), law.mTitle.Text);
+		Assert.StartsWith("販売事業者", law.mExplanation.transform.Find("Description").GetComponent<SpriteText>().Text);
+		law.exitButton.Tap();
+		CloseShop(page);
 	}
 
 	[Fact]
