@@ -1,4 +1,4 @@
-// Jobs of quests and attendance (issue 12). Each runs from the in-process start (server and player to the Main
+// Jobs of quests, their tutorials and attendance (issue 12). Each runs from the in-process start (server and player to the Main
 // scene, where the quest list arrives and the first quest starts), drives the taps the quest pages and the
 // attendance page offer, runs frames until the replies are handled, and checks the client's state and the server's.
 using System;
@@ -72,7 +72,8 @@ static class QuestPages
 
 public class QuestJobTests : IClassFixture<QuestStart>
 {
-	// Quest 1 (plant a crop, MakeBegin counted by the server on 4001) started by itself after the island was built;
+	// Quest 1 (plant a crop, MakeBegin counted by the server on 4001) started by itself after the island was built,
+	// with its planting tutorial (IndiName MakeWheat: Tutorials6, which watches the items the planting brings);
 	// planting counts it on both sides, and the info popup's reward button completes it (8002) with the table's reward.
 	[Fact]
 	public void FirstQuestCountsPlantingCompletesAndPays()
@@ -81,6 +82,8 @@ public class QuestJobTests : IClassFixture<QuestStart>
 		long[] row = me.Quests.Doing.Single(d => d[0] == 1);
 		Assert.Equal(0, row[1]);
 		Assert.False(EventSystem.instance.CompleteQuest(1));
+		EventWatcher tutorial = EventSystem.instance.curWatcher;
+		Assert.True(tutorial is Tutorials6 && tutorial.RefID == 1 && tutorial.state == 0 && tutorial.IsWatching(GameEventID.AddItem));
 
 		QuestPages.CloseAttendance();
 		StructureController farm = LandMgr.instance.structureList.First(s => s.farmInfo != null && !me.Crops.Any(c => c.Building == s.mBldgIdx));
@@ -111,6 +114,23 @@ public class QuestJobTests : IClassFixture<QuestStart>
 		Assert.Equal(gold + 50, account.gold);
 		Assert.Equal(exp + 10, account.exp);
 		Assert.Equal(me.Exp, account.exp);
+	}
+}
+
+public class BattleTutorialJobTests : IClassFixture<QuestStart>
+{
+	// A player who never fought: the HUD's battle button asks whether to learn fighting first, and its OK loads the
+	// first-battle quest (Quest.xml 3) with its tutorial (Tutorials3), which takes the player to the combat lobby.
+	[Fact]
+	public void FirstBattleStartsItsTutorial()
+	{
+		QuestPages.CloseAttendance();
+		Battle.TapHudBattle();
+		QuestPages.Frames(2);
+		QuestPages.Find<PopupTypeWarning>().button1.Tap();
+		EventWatcher tutorial = EventSystem.instance.curWatcher;
+		Assert.True(tutorial is Tutorials3 && tutorial.relatedQuest.questId == 3 && tutorial.state == 0);
+		Assert.True(Battle.Until(() => Battle.Scene == SceneType.CombatLobby));
 	}
 }
 
