@@ -1,12 +1,14 @@
 // Farm jobs (issue 8) from the in-process start (server + player to the Main scene as "farmer"): plant, speed up, harvest,
-// collect all, all-immediately, ranch and factory recipes, a work spot, smithy crafting, the heart box, an auto deco, and
-// the refusals the code makes (planting without the gold, harvesting before the finish time).
+// collect all, all-immediately, ranch and factory recipes, a work spot, smithy crafting (won or lost by its rate), the
+// heart box (with hearts or a key), an auto deco, and the refusals the code makes (planting without the gold,
+// harvesting before the finish time).
 // The island's pick of a farm is FarmInfo.ClickEvent (what FarmInfo's update calls for a picked building); other
 // buildings are picked through PickController (Pick); page buttons are tapped.
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using StandInPlayer;
 using StandInServer;
 using UnityEngine;
@@ -40,7 +42,7 @@ public class FarmStart : IDisposable
         Me.Crops.Add(new Crop { Building = 15, Type = 1, Finish = now - 5, Decay = now + 3600 });
         Me.Made.Add(new Made { Building = 14, Type = 0, Count = 20, Finish = now - 5, Decay = now + 86395 });
         Me.Inventory.Add(new[] { 303, 1 });
-        Me.Inventory.Add(new[] { 306, 2 });
+        Me.Inventory.Add(new[] { 306, 4 });
         Me.Inventory.Add(new[] { 400, 1 });
         Me.Inventory.Add(new[] { 305, 2 });
         Me.Heart = 150;
@@ -265,25 +267,44 @@ public class FarmJobTests : IClassFixture<FarmStart>
         Assert.Equal(serverCorn - 1, me.Inventory.Where(i => i[0] == 302).Sum(i => i[1]));
     }
 
-    // Picking the smithy opens its recipe list; "make" on the sword crafts it (5005): the bars race to the server's
-    // result (its SuccessRate is 100), the iron is used up and the sword is in the inventory.
+    // The server's dice fixed to one roll: 0 wins at any rate above 0, 99 loses at any rate under 100.
+    class Dice : System.Random
+    {
+        readonly int roll;
+        public Dice(int roll) { this.roll = roll; }
+        public override int Next(int max) { return Math.Min(roll, max - 1); }
+    }
+
+    // Picking the smithy or mill opens its recipe list; "make" on the first crafts it (5005) with the server's dice
+    // fixed: the bars race to the server's result, then its OK and the shop's X.
+    static PopupTypeMakeProgress Craft(StructureController building, string kind, int roll)
+    {
+        FieldInfo dice = typeof(Commands).GetField("random", BindingFlags.NonPublic | BindingFlags.Instance);
+        dice.SetValue(PlayerHost.Server.Commands, new Dice(roll));
+        try
+        {
+            LandMgr.instance.selectedFarmObj = building;
+            building.farmInfo.ClickEvent();
+            GameObject row = null;
+            Run(() => (row = GameObject.Find(kind + "ListItem(Clone)")) != null);
+            row.transform.Find("MakeBtn").GetComponent<BTButton>().Tap();
+            Run(() => Page<PopupTypeMakeProgress>() != null);
+            PopupTypeMakeProgress progress = Page<PopupTypeMakeProgress>();
+            Assert.True(PlayerHost.RunUntil(() => (progress.successbar.Value >= 1f || progress.failbar.Value >= 1f) && progress.button1.controlIsEnabled, 3000));
+            progress.button1.Tap();
+            GameObject.Find(kind + "Btns(Clone)").transform.Find("0").GetComponent<UIRadioBtn>().Tap();
+            Run(() => GUIControlMgr.instance.GetFullComponent<ShopPage>("UI_Prefab/Shop") == null);
+            return progress;
+        }
+        finally { dice.SetValue(PlayerHost.Server.Commands, new System.Random()); }
+    }
+
+    // The sword (SuccessRate 80) on a winning roll: the iron is used up and the sword is in the inventory.
     [Fact]
     public void CraftAtTheSmithy()
     {
-        StructureController smithy = Building(11);
         int iron = InventoryMgr.instance.GetItemCount(306), serverIron = me.Inventory.Where(i => i[0] == 306).Sum(i => i[1]);
-        LandMgr.instance.selectedFarmObj = smithy;
-        smithy.farmInfo.ClickEvent();
-        GameObject row = null;
-        Run(() => (row = GameObject.Find("SmithyListItem(Clone)")) != null);
-        row.transform.Find("MakeBtn").GetComponent<BTButton>().Tap();
-        Run(() => Page<PopupTypeMakeProgress>() != null);
-        PopupTypeMakeProgress progress = Page<PopupTypeMakeProgress>();
-        Assert.True(PlayerHost.RunUntil(() => (progress.successbar.Value >= 1f || progress.failbar.Value >= 1f) && progress.button1.controlIsEnabled, 3000));
-
-        progress.button1.Tap();
-        GameObject.Find("SmithyBtns(Clone)").transform.Find("0").GetComponent<UIRadioBtn>().Tap();   // the shop's X
-        Run(() => GUIControlMgr.instance.GetFullComponent<ShopPage>("UI_Prefab/Shop") == null);
+        PopupTypeMakeProgress progress = Craft(Building(11), "Smithy", 0);
 
         Assert.Equal(1f, progress.successbar.Value);
         Assert.Equal(1, InventoryMgr.instance.GetItemCount(113));
@@ -292,25 +313,28 @@ public class FarmJobTests : IClassFixture<FarmStart>
         Assert.Equal(serverIron - 2, me.Inventory.Where(i => i[0] == 306).Sum(i => i[1]));
     }
 
-    // Picking the lumber mill opens its list; "make" on the flower bed crafts it from two wood (5005): the flower bed (a
-    // building item) is in the inventory.
+    // The same sword on a roll above its rate fails: the fail bar wins, the iron is used up and no sword is made.
+    [Fact]
+    public void CraftFailsByItsRate()
+    {
+        int iron = InventoryMgr.instance.GetItemCount(306), swords = InventoryMgr.instance.GetItemCount(113);
+        PopupTypeMakeProgress progress = Craft(Building(11), "Smithy", 99);
+
+        Assert.Equal(1f, progress.failbar.Value);
+        Assert.True(progress.successbar.Value < 1f);
+        Assert.Equal(swords, InventoryMgr.instance.GetItemCount(113));
+        Assert.Equal(swords, me.Inventory.Where(i => i[0] == 113).Sum(i => i[1]));
+        Assert.Equal(iron - 2, InventoryMgr.instance.GetItemCount(306));
+        Assert.Equal(iron - 2, me.Inventory.Where(i => i[0] == 306).Sum(i => i[1]));
+    }
+
+    // The lumber mill's flower bed from two wood (a building item) is in the inventory.
     [Fact]
     public void CraftAtTheLumberMill()
     {
-        StructureController mill = Building(16);
         Func<int, int> held = item => me.Inventory.Where(i => i[0] == item).Sum(i => i[1]);
         int wood = InventoryMgr.instance.GetItemCount(305), serverWood = held(305), beds = held(204);
-        LandMgr.instance.selectedFarmObj = mill;
-        mill.farmInfo.ClickEvent();
-        GameObject row = null;
-        Run(() => (row = GameObject.Find("LumbermillListItem(Clone)")) != null);
-        row.transform.Find("MakeBtn").GetComponent<BTButton>().Tap();
-        Run(() => Page<PopupTypeMakeProgress>() != null);
-        PopupTypeMakeProgress progress = Page<PopupTypeMakeProgress>();
-        Assert.True(PlayerHost.RunUntil(() => (progress.successbar.Value >= 1f || progress.failbar.Value >= 1f) && progress.button1.controlIsEnabled, 3000));
-        progress.button1.Tap();
-        GameObject.Find("LumbermillBtns(Clone)").transform.Find("0").GetComponent<UIRadioBtn>().Tap();   // the shop's X
-        Run(() => GUIControlMgr.instance.GetFullComponent<ShopPage>("UI_Prefab/Shop") == null);
+        Craft(Building(16), "Lumbermill", 0);
 
         Assert.Equal(beds + 1, held(204));
         Assert.Equal(held(204), InventoryMgr.instance.GetItemCount(204));
