@@ -1,7 +1,8 @@
 // Jobs of the inventory and the shop (issue 11): sell, use on the land, open a box, more places, shop purchases with
 // pearls, real-money purchases (Google Play and T store; the store stand-ins pay only when a test lets them), the
-// merchant, coupons and invite codes. Each runs from the in-process start (server and player to the Main scene), taps
-// the page's controls, runs frames until the reply is handled, and checks the client's state and the server's.
+// merchant, coupons and invite codes, the Japanese shop pages. Each runs from the in-process start (server and player
+// to the Main scene), taps the page's controls, runs frames until the reply is handled, and checks the client's state
+// and the server's.
 using System;
 using System.IO;
 using System.Linq;
@@ -42,7 +43,7 @@ public class ShopJobTests : IClassFixture<ShopStart>
 
 	// A slot of the inventory reads its state as it was before the tap (InventoryPage.EquipBoxClickEvent), so the
 	// slot's registered input handler gets the tap.
-	static void Press(AutoSpriteControlBase control)
+	internal static void Press(AutoSpriteControlBase control)
 	{
 		EZInputDelegate handler = (EZInputDelegate)typeof(AutoSpriteControlBase).GetField("inputDelegate", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(control);
 		POINTER_INFO ptr = new POINTER_INFO();
@@ -52,7 +53,7 @@ public class ShopJobTests : IClassFixture<ShopStart>
 	}
 
 	// Opens the inventory on a category tab and returns the page and the slot holding the item.
-	static InventoryPage OpenInventory(int category, int item, out UIStateToggleBtn slot)
+	internal static InventoryPage OpenInventory(int category, int item, out UIStateToggleBtn slot)
 	{
 		Assert.True(PlayerHost.MainBuilt());
 		ManagerBase<UIFullController>.instance.CreateInvenPage();
@@ -311,6 +312,63 @@ public class ShopJobTests : IClassFixture<ShopStart>
 		Assert.Contains("WELCOME000000001", Me.UsedCoupons);
 		Find<PopupTypeCouponItem>().mOkBtn.Tap();
 		Frames(2);
+	}
+
+	// A coupon that pays pearls: the server adds them, the reward popup shows them as the pearl item
+	// (InventoryMgr.ItemGold.pearl) and its OK closes it.
+	[Fact]
+	public void UseAPearlCoupon()
+	{
+		int pearls = Me.Pearl;
+		GUIPopupController.instance.CreateCoupon();
+		PopupTypeCoupon popup = Find<PopupTypeCoupon>();
+		EnterCode(popup.mField, popup.mOkayButton, "PEARLS0000000010");
+		Assert.True(Until(() => Find<PopupTypeCouponItem>() != null));
+		Assert.Equal(pearls + 10, Me.Pearl);
+		Assert.Contains(Singleton<TableInfo>.instance.GetItemName(30001), Find<PopupTypeCouponItem>().mExplain.Text);
+		Find<PopupTypeCouponItem>().mOkBtn.Tap();
+		Frames(2);
+		Assert.Null(Find<PopupTypeCouponItem>());
+	}
+
+	static void Shows(int etc, Transform page, string path)
+	{
+		Assert.NotEmpty(global::Account.Etc(etc));
+		Assert.Equal(global::Account.Etc(etc), page.Find(path).GetComponent<SpriteText>().Text);
+	}
+
+	// In Japan the coin shop opens its purchase warning; a product asks first for the age, its cancel then for the
+	// parents' consent; the list's last entry opens the commercial-law page.
+	[Fact]
+	public void JapaneseShopPagesShowTheirTexts()
+	{
+		ShopPage page = OpenCoinShop();
+		Frames(2);
+		Transform warning = Find<ShopWarning_JP>().transform;
+		Shows(50343, warning, "Background_memo/Title");
+		Shows(40001, warning, "mTextField/mEmptyText");
+		Shows(50954, warning, "dontShowme_text");
+		warning.Find("Background_memo/Button").GetComponent<BTButton>().Tap();
+
+		Product(page, "local_pearl_1").Tap();
+		Frames(2);
+		Transform question = Find<ShopQuestion_JP>().transform;
+		Shows(50969, question, "Base/Title");
+		Shows(40003, question, "Base/explanation");
+		question.Find("Base/CancelBtn").GetComponent<BTButton>().Tap();
+		Shows(50970, question, "Base/Title");
+		Shows(40004, question, "Base/explanation");
+		question.Find("Base/CancelBtn").GetComponent<BTButton>().Tap();
+		Frames(2);
+		Assert.Null(Find<ShopQuestion_JP>());
+
+		page.mScrolllist.GetItem(page.mScrolllist.Count - 1).transform.Find("Base").GetComponent<BTButton>().Tap();
+		Frames(2);
+		CommecialLaw law = Find<CommecialLaw>();
+		Assert.Equal(global::Account.Etc(50933), law.mTitle.Text);
+		Assert.StartsWith("販売事業者", law.mExplanation.transform.Find("Description").GetComponent<SpriteText>().Text);
+		law.exitButton.Tap();
+		CloseShop(page);
 	}
 
 	[Fact]
