@@ -108,6 +108,20 @@ public class FarmMoreJobTests : IClassFixture<FarmMoreStart>
         Assert.True(me.Buildings.Single(b => b.Idx == 20).Finish > Commands.Now());
     }
 
+    // A ripe crop the server no longer holds (harvested elsewhere, its wheat already in the server's inventory): the
+    // harvest is refused (4005, nothing planted), the farm is cleared and its product's count is asked for (5007), so the
+    // client holds the wheat the server holds.
+    [Fact]
+    public void HarvestOfACropTheServerNoLongerHolds()
+    {
+        StructureController farm = Building(15);
+        Run(() => farm.farmInfo.plantsState == FarmBase.EPlantsState.COMPLETE);
+        me.Crops.RemoveAll(c => c.Building == 15);
+        me.Inventory.Single(i => i[0] == 301)[1]++;
+        farm.harverst.harvestButton.Tap();
+        Run(() => farm.farmInfo.plantsState == FarmBase.EPlantsState.SELECTPLANT && InventoryMgr.instance.GetItemCount(301) == me.Inventory.Single(i => i[0] == 301)[1]);
+    }
+
     // A gold statue kept in the inventory, placed on a free cell and confirmed, is built from the item (3008) and starts
     // what it makes (3007): the server makes its gold and the statue shows it growing.
     [Fact]

@@ -147,6 +147,28 @@ public class ShopJobTests : IClassFixture<ShopStart>
 		Assert.True(Me.ExpBoostEnd > StandInServer.Commands.Now());
 	}
 
+	// A statue of the inventory that the server no longer holds (the client still shows two): its Use builds it (the
+	// table's row is given the building items' use, UseType.Soul, that Items.xml does not carry yet), the placed statue
+	// is refused (3008) and goes, and once its stand-by gives up the item's count is asked for again (5008): the client
+	// holds none, as the server.
+	[Fact]
+	public void PlacingAnItemTheServerNoLongerHoldsIsRefused()
+	{
+		Singleton<TableInfo>.instance.GetItemInfo(208).useType = (int)UseType.Soul;
+		Singleton<InventoryMgr>.instance.AddItem(208, 2);
+		UIStateToggleBtn slot;
+		InventoryPage page = OpenInventory((int)InventoryMgr.ItemGroup.Deco, 208, out slot);
+		Press(slot);
+		page.mUseBtn.Tap();                         // the page closes and the statue is placed on a free cell
+		LandMgr.instance.makingObj.transform.position = new Vector3(-9, 0.04f, -9);
+		Frames(2);
+		UIButton ok = LandMgr.instance.bcPage.transform.FindChild("OkButton").GetComponent<UIButton>();
+		typeof(PickController).GetProperty("firstUI").GetSetMethod(true).Invoke(ManagerBase<PickController>.instance, new object[] { ok.gameObject });   // the finger on it
+		ok.Tap();
+		Assert.True(PlayerHost.RunUntil(() => Count(208) == 0, 1500));
+		Assert.DoesNotContain(Me.Inventory, i => i[0] == 208);
+	}
+
 	[Fact]
 	public void OpenABox()
 	{

@@ -1,7 +1,7 @@
-// Plain stand-in of the game's server: the inventory and the shop. Sell (5003), use on the land (5006), open a box
-// (5009), more places (1021), shop purchases by product id (5011, rows of Shop_Pearls/Shop_EventPacks.xml) and their
-// history (5012), the wandering merchant (1500), coupons (4014), invite codes (1062), and real
-// money: the Google Play allow-check (1321) and receipt check (1320), the T store id (1310) and payment (1311).
+// Plain stand-in of the game's server: the inventory and the shop. Sell (5003), use on the land (5006), an item's count
+// (5007/5008), open a box (5009), more places (1021), shop purchases by product id (5011, rows of
+// Shop_Pearls/Shop_EventPacks.xml) and their history (5012), the wandering merchant (1500), coupons (4014), invite codes
+// (1062), and real money: the Google Play allow-check (1321) and receipt check (1320), the T store id (1310) and payment (1311).
 // Prices come from the tables; money changes go back in "asset".
 using System.Collections.Generic;
 using System.Linq;
@@ -23,6 +23,9 @@ namespace StandInServer
             Handlers[5003] = ItemSale;
             Handlers[5006] = UseLandItem;
             Handlers[5009] = OpenItemBox;
+            // 5007 ReqItemInfo / 5008 ReqItemRefreshInfo: [uidx, item] -> [item, count held] (LandMgr.SendItemCheck and
+            // SendItemRefresh put the client's count right from it).
+            Handlers[5007] = Handlers[5008] = q => { if (q.Me != null) q.Reply["info"] = Arr((int)q.Long(1), Held(q.Me, (int)q.Long(1))); };
             Handlers[1021] = AddInven;
             Handlers[5011] = Purchase;
             Handlers[5012] = q => { if (q.Me != null) q.Reply["history"] = Rows(q.Me.Purchases, h => Arr(h.Key, h.Value)); };
