@@ -262,6 +262,38 @@ public class SocialMoreJobTests : IClassFixture<SocialStart>
 		}
 	}
 
+	// Frost on a friend's gold statue whose gold is made (the pick on it, 2022): the helper gets a heart, and on Mina's
+	// island the gold keeps from now as long as it kept after it was made; the next visit brings that later decay time.
+	[Fact]
+	public void FrostOnFriendIsland()
+	{
+		long now = StandInServer.Commands.Now();
+		StandInServer.Building statue = new StandInServer.Building { Idx = 4, Type = 10, X = 120, Z = 0 };
+		StandInServer.Made gold = new StandInServer.Made { Building = 4, Type = 0, Count = 20, Finish = now - 3000, Decay = now + 600 };
+		Srv(Mina).Buildings.Add(statue);
+		Srv(Mina).Made.Add(gold);
+		try
+		{
+			int hearts = Srv(Me).Heart;
+			SocialJobTests.VisitIsland(Mina);
+			StructureController s = LandMgr.instance.GetObjectFromIndex(4).GetComponent<StructureController>();
+			Assert.Equal(FarmBase.EPlantsState.COMPLETE, s.farmInfo.plantsState);
+			s.farmInfo.ClickEvent();
+			Assert.True(PlayerHost.RunUntil(() => Srv(Me).Heart == hearts + 1 && s.enabled, 200));
+			Assert.True(gold.Decay >= now + 3600);
+
+			Find<OtherLandHUD>().land.Tap();
+			Assert.True(PlayerHost.RunUntil(() => GlobalSceneController.instance.currentScene == SceneType.Main && PlayerHost.MainBuilt(), 600));
+			SocialJobTests.VisitIsland(Mina);
+			Assert.Equal(gold.Decay, ProtocolMgr.instance.friendProtocol.recievedFriendVisitResult.products[4].decayTime);
+		}
+		finally
+		{
+			Srv(Mina).Buildings.Remove(statue);
+			Srv(Mina).Made.Remove(gold);
+		}
+	}
+
 	// The device's SNS layer reports a friend who plays the game by his member id (AddAppFriendFacebookCallback, sent by
 	// name to the scene's callback object): 2006 follows the player with
 	// that SNS id.

@@ -15,6 +15,7 @@ namespace StandInServer
         public const int ErrFriendWrongUser = 252, ErrFriendAlready = 253, ErrFriendMax = 254, ErrFriendDelAlready = 263;
         public const int ErrNoUser = 1009, ErrBlockFriend = 1300, ErrBlockedUser = 1301;
         public const int FriendMax = 250;   // FriendProtocol.MaxFriendList
+        const int HeartStampPrice = 200;    // CloudController.ShowHeartStampPopup
 
         // Photos as NetworkBase fetches them: profile photos by "fidx / 5000 + 1/fidx[_n]", blog photos by
         // "blog/postIdx / 1000 + 1/postIdx_uidx"; BaseUrl is where they are served.
@@ -48,14 +49,15 @@ namespace StandInServer
             Handlers[2019] = q => Help(q, (f, b) => { foreach (Made m in f.Made.Where(m => m.Building == b.Idx)) m.Finish = Now(); });
             Handlers[2020] = q => Help(q, (f, b) => { foreach (Crop c in f.Crops.Where(c => c.Building == b.Idx)) { long keep = Math.Max(c.Decay - c.Finish, 3600); c.Finish = Now(); c.Decay = Now() + keep; } });
             Handlers[2021] = q => Help(q, (f, b) => { foreach (Made m in f.Made.Where(m => m.Building == b.Idx)) { long keep = Math.Max(m.Decay - m.Finish, 3600); m.Finish = Now(); m.Decay = Now() + keep; } });
-            Handlers[2022] = q => Help(q, (f, b) => { });
+            // frost (2022) on a finished product: it keeps from now as long as it kept after its finish
+            Handlers[2022] = q => Help(q, (f, b) => { foreach (Made m in f.Made.Where(m => m.Building == b.Idx && m.Finish <= Now())) m.Decay = Now() + Math.Max(m.Decay - m.Finish, 3600); });
             Handlers[2023] = q => Help(q, (f, b) => f.Stamps.Add(new[] { b.Idx, q.Me.Uidx }));   // the stamp on the sign, in the island's "stamp" rows
             Handlers[2034] = q => Help(q, (f, b) => { });
             Handlers[2024] = Lotto;
-            Handlers[2035] = q => { if (q.Me != null) q.Reply["info"] = Arr(q.Long(1)); };
+            Handlers[2035] = SelfStamp;
             Handlers[2032] = FriendBuilding;
             Handlers[2033] = q => { Player o = Data.Find(q.Long(1)); q.Reply["info"] = Arr(q.Long(2)); q.Reply["cloudstamp"] = o == null ? new JsonArray() : StampRows(o.Stamps.Where(t => t[0] == q.Long(2))); };
-            Handlers[2054] = q => { q.Reply["info"] = Arr(q.Long(2)); q.Reply["cloudstamp"] = new JsonArray(); };
+            Handlers[2054] = Handlers[2033];   // the candy's stamp list, as the cloud's
             // gifts
             Handlers[1007] = q => { if (q.Me != null) q.Reply["info"] = Arr(q.Me.WishTime, q.Me.Wish); };
             Handlers[1008] = SetWish;
@@ -404,6 +406,19 @@ namespace StandInServer
             q.Me.Heart += 1;
             q.Reply["info"] = Arr(b.Idx);
             AddAsset(q.Reply, q.Me);
+        }
+
+        // 2035 ReqSelfStamp: [uidx, building] -> [building]: the owner's heart stamp on their own sign, for the 200 hearts
+        // CloudController asks; kept as a stamp of no friend, numbered below -1 as CloudController.AddSelfSign numbers them.
+        void SelfStamp(Request q)
+        {
+            Player p = q.Me;
+            Building b = p == null ? null : FindBuilding(p, q.Long(1));
+            if (b == null || p.Heart < HeartStampPrice) { q.Refuse(ErrMiddle); return; }
+            p.Heart -= HeartStampPrice;
+            p.Stamps.Add(new[] { b.Idx, -2 - p.Stamps.Count(t => t[0] == b.Idx && t[1] < 0) });
+            q.Reply["info"] = Arr(b.Idx);
+            AddAsset(q.Reply, p);
         }
 
         // 2024 ReqLotto: [uidx, fidx, building] -> [building, gold won].
