@@ -1,5 +1,6 @@
 // The start (issue 7): the stand-in server and the player in one process, from scene 0 to the Main scene. The island
-// is built from the buildings the server holds for the account, and the quest list has been asked for (8000). The
+// is built from the buildings the server holds for the account, the quest list has been asked for (8000) and the
+// marketing page opens (the server's Marketing.txt names the platform). The
 // Korean ID/password login through the login page: a wrong password is refused by the server and shown by the code.
 using System;
 using System.IO;
@@ -39,6 +40,7 @@ public class StartTests
 			Assert.Equal(held, built);
 			Assert.True(PlayerHost.RunUntil(() => questListAsked, 300), "the quest list is asked for (8000)");
 			Assert.NotNull(MainHud.instance);
+			Assert.True(PlayerHost.RunUntil(() => UnityEngine.Object.FindObjectOfType(typeof(PopupTypeInlineWebView)) != null, 300), "the marketing page opens");
 		}
 		finally
 		{

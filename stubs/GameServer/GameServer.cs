@@ -1,6 +1,6 @@
 // Plain stand-in of the game's server: HTTP on 127.0.0.1 only. Serves xmlversion.php and the data zip (the tables
-// folder zipped with the files at the root), version.php, conf.php, the asset patch lists under /AssetBundles/AOS/
-// (plus any .unity3d in the bundles folder) and POST protocolz.php with the "enc" envelope.
+// folder zipped with the files at the root), version.php, conf.php, Marketing.txt, the asset patch lists under
+// /AssetBundles/AOS/ (plus any .unity3d in the bundles folder) and POST protocolz.php with the "enc" envelope.
 // Usable in-process: new GameServer(tables, players).Start(0); Port and Data give the port and the players' state.
 using System;
 using System.Collections.Generic;
@@ -118,6 +118,7 @@ namespace StandInServer
                 else if (path.EndsWith("/conf.php")) body = Json(Conf());
                 else if (path.EndsWith("/QUAREVANAsset.xml")) { body = Encoding.UTF8.GetBytes(AssetList()); type = "text/xml"; }
                 else if (path.EndsWith("/QUAREVANPatch.xml")) { body = Encoding.UTF8.GetBytes("<LorvoVio QUAREVANAssetPatchRev=\"0\"><QUAREVANAssetPatchs /></LorvoVio>"); type = "text/xml"; }
+                else if (path.EndsWith("/Marketing.txt")) { body = Encoding.UTF8.GetBytes(Data.Marketing); type = "text/plain"; }
                 else if (path.EndsWith(".unity3d") && File.Exists(Bundle(path))) { body = File.ReadAllBytes(Bundle(path)); type = "application/octet-stream"; }
                 else { ctx.Response.StatusCode = 404; body = new byte[0]; }
             }

@@ -100,6 +100,7 @@ namespace StandInServer
         public List<Player> Players = new List<Player>();
         public Dictionary<string, int> Conf = new Dictionary<string, int>();   // conf.php answer
         public Dictionary<string, int[]> Coupons = new Dictionary<string, int[]>();   // coupon code -> [type, item, count] (4014)
+        public string Marketing = "";   // Marketing.txt: the platforms shown the marketing page (URLMgr.GetPlatformName), comma-separated
 
         public static PlayerFile Load(string path)
         {
