@@ -17,7 +17,8 @@ using Xunit.Abstractions;
 using Xunit.Sdk;
 
 // One start for the class. The account as the server keeps it before the login: level 10 (3 workers allowed) with
-// 2 workers and a worker house, exp enough for level 11, 700 gold, no hero yet and an iron sword in the inventory.
+// 2 workers and a worker house, exp enough for level 11, 700 gold, no hero yet, an iron sword in the inventory and two
+// island monsters (one paying 50 gold, one a black pearl).
 // The tests run in the order they are written: the hero jobs need the hired hero, and the hero upgrades spend the
 // gold that is left after the worker hire.
 public class CrewStart : IDisposable
@@ -36,6 +37,7 @@ public class CrewStart : IDisposable
 		Me.Workers = new List<int[]> { new[] { 1, 2 } };
 		Me.Heroes.Clear();
 		Me.Inventory.Add(new[] { 113, 1 });
+		Me.LandMobs = new List<int> { 2, 3 };
 		Assert.True(PlayerHost.RunUntil(PlayerHost.MainBuilt, 3000), "the start reaches the island");
 		PlayerHost.RunUntil(() => false, 30);
 	}
@@ -250,23 +252,30 @@ public class CrewJobTests : IClassFixture<CrewStart>
 	}
 
 	// Tapping an island monster: each tap hits it for 15 and sends the hero at it; once it dies the kill is reported
-	// (9003), the 10 gold it drops is added and it is removed from the island.
+	// (9003) and it is removed from the island. Two monsters of different rows of the monster rewards: each pays its
+	// row's gold and black pearls on the server, and the client adds the same for the reward type the server names.
 	[Fact]
 	public void KillIslandMonster()
 	{
 		LandMonManager mgr = LandMonManager.Instance;
-		Assert.True(mgr.landMonList.Count > 0);
-		int count = mgr.landMonList.Count, alive = me.LandMobCount, gold = User.account.gold, serverGold = me.Gold;
-		GameObject mon = mgr.landMonList[0].monsterObj;
-		LandMonActor actor = mon.GetComponent<LandMonActor>();
-		Assert.True(Until(() =>
+		foreach (int type in new[] { 2, 3 })
 		{
-			if (!actor.IsDie()) Pick(mon, mgr, "CheckPick");
-			return mgr.landMonList.Count == count - 1;
-		}, 1200));
-		Assert.Equal(gold + 10, User.account.gold);
-		Assert.Equal(alive - 1, me.LandMobCount);
-		Assert.Equal(serverGold + 10, me.Gold);
+			int[] row = PlayerHost.Server.Data.LandMobRewards.Single(r => r[0] == type);
+			Assert.True(mgr.landMonList.Count > 0);
+			int count = mgr.landMonList.Count, alive = me.LandMobs.Count, gold = User.account.gold, serverGold = me.Gold;
+			int black = User.account.blackcash, serverBlack = me.BlackPearl;
+			LandMonActor actor = mgr.landMonList[0].monsterObj.GetComponent<LandMonActor>();
+			Assert.True(Until(() =>
+			{
+				if (!actor.IsDie()) Pick(actor.gameObject, mgr, "CheckPick");
+				return mgr.landMonList.Count == count - 1;
+			}, 1200));
+			Assert.Equal(gold + row[1], User.account.gold);
+			Assert.Equal(serverGold + row[1], me.Gold);
+			Assert.Equal(black + row[2], User.account.blackcash);
+			Assert.Equal(serverBlack + row[2], me.BlackPearl);
+			Assert.Equal(alive - 1, me.LandMobs.Count);
+		}
 	}
 
 	// The level-up report (1014): the server moves the account to the next level and the client takes the level, the

@@ -8,28 +8,30 @@ using UnityEngine;
 using Xunit;
 
 // Besides FarmStart's account: two signboards (17 written "Welcome" before, 18 blank), a cow ranch (19) making milk and
-// the old drum (20) with eight friends' stamps, the cloud (21) with sixteen, a fishing hole (22) and an artifact (23), and
-// a beaver (fishes) and a dragon (digs) among the workers.
+// two old drums with eight friends' stamps each (20 holding drum reward row 1, 24 row 4), the cloud (21) with sixteen, a
+// fishing hole (22) and an artifact (23), and a beaver (fishes) and a dragon (digs) among the workers.
 public class FarmMoreStart : FarmStart
 {
     protected override void Seed(long now)
     {
-        foreach (int[] b in new[] { new[] { 17, 15, 0, 120 }, new[] { 18, 15, 0, 160 }, new[] { 19, 3, 0, 200 }, new[] { 20, 16, 0, 240 }, new[] { 21, 17, 0, 280 }, new[] { 22, 18, 40, 280 }, new[] { 23, 19, 80, 280 } })
+        foreach (int[] b in new[] { new[] { 17, 15, 0, 120 }, new[] { 18, 15, 0, 160 }, new[] { 19, 3, 0, 200 }, new[] { 20, 16, 0, 240 }, new[] { 21, 17, 0, 280 }, new[] { 22, 18, 40, 280 }, new[] { 23, 19, 80, 280 }, new[] { 24, 16, 40, 240 } })
             Me.Buildings.Add(new Building { Idx = b[0], Type = b[1], X = b[2], Z = b[3] });
         Me.Buildings.Single(b => b.Idx == 17).Board = "Welcome";
-        Me.NextBuildingIdx = 24;
+        Me.Buildings.Single(b => b.Idx == 20).Reward = 1;
+        Me.Buildings.Single(b => b.Idx == 24).Reward = 4;
+        Me.NextBuildingIdx = 25;
         Me.Workers.Add(new[] { 2, 1 });
         Me.Workers.Add(new[] { 3, 1 });
-        for (long f = 10002; f < 10010; f++) Me.Stamps.Add(new[] { 20, f });
+        for (long f = 10002; f < 10010; f++) { Me.Stamps.Add(new[] { 20, f }); Me.Stamps.Add(new[] { 24, f }); }
         for (long f = 10002; f < 10018; f++) Me.Stamps.Add(new[] { 21, f });
         Me.Made.Add(new Made { Building = 19, Type = 1, Count = 1, Finish = now + 100, Decay = now + 3700 });
     }
 
-    // The old drum is a sign, not a structure (LoadMgr): the island is built when every other building is.
+    // The old drums are signs, not structures (LoadMgr): the island is built when every other building is.
     protected override bool Built()
     {
         return Application.loadedLevel == (int)SceneType.Main && LandMgr.instance.isSceneLoaded
-            && LandMgr.instance.structureList.Count >= Singleton<UserInfo>.instance.building.Count - 1;
+            && LandMgr.instance.structureList.Count >= Singleton<UserInfo>.instance.building.Count - 2;
     }
 }
 
@@ -88,24 +90,31 @@ public class FarmMoreJobTests : IClassFixture<FarmMoreStart>
         Assert.Equal(me.Pearl + me.BlackPearl, Singleton<UserInfo>.instance.account.cash + Singleton<UserInfo>.instance.account.blackcash);
     }
 
-    // Picking the old drum with eight stamps opens its page; "open" opens it (4009): two corn are in the inventory, the
-    // stamps are used up and the drum waits for its next day.
+    // Picking an old drum with eight stamps opens its page; "open" opens it (4009): the drum rewards row it holds is in
+    // both inventories (drum 20's two corn, drum 24's two black pearls), its stamps are used up and it waits for its next
+    // day.
     [Fact]
-    public void OpenTheOldDrum()
+    public void OpenTheOldDrums()
     {
-        DrumController drum = LandMgr.instance.GetSignObjFromIndex(20).GetComponent<DrumController>();
-        Func<int> corn = () => me.Inventory.Where(i => i[0] == 302).Sum(i => i[1]);
-        int held = InventoryMgr.instance.GetItemCount(302), serverCorn = corn();
-        Assert.Equal(8, drum.GetSignCount());
-        FarmJobTests.Pick(drum.gameObject);
-        Run(() => Page<OldDrumControllPage>() != null);
-        Page<OldDrumControllPage>().OpenBut.Tap();
-        Run(() => drum.toggleMode == DrumController.ToggleMode.Immediately);
+        foreach (long idx in new long[] { 20, 24 })
+        {
+            DrumController drum = LandMgr.instance.GetSignObjFromIndex(idx).GetComponent<DrumController>();
+            Building b = me.Buildings.Single(x => x.Idx == idx);
+            int[] row = PlayerHost.Server.Data.DrumRewards.Single(r => r[0] == b.Reward);   // [row, item (0: black pearls), count, rate]
+            Func<int> server = () => row[1] == 0 ? me.BlackPearl : me.Inventory.Where(i => i[0] == row[1]).Sum(i => i[1]);
+            Func<int> client = () => row[1] == 0 ? Singleton<UserInfo>.instance.account.blackcash : InventoryMgr.instance.GetItemCount(row[1]);
+            int held = client(), serverHeld = server();
+            Assert.Equal(8, drum.GetSignCount());
+            FarmJobTests.Pick(drum.gameObject);
+            Run(() => Page<OldDrumControllPage>() != null);
+            Page<OldDrumControllPage>().OpenBut.Tap();
+            Run(() => drum.toggleMode == DrumController.ToggleMode.Immediately);
 
-        Assert.Equal(held + 2, InventoryMgr.instance.GetItemCount(302));
-        Assert.Equal(serverCorn + 2, corn());
-        Assert.DoesNotContain(me.Stamps, t => t[0] == 20);
-        Assert.True(me.Buildings.Single(b => b.Idx == 20).Finish > Commands.Now());
+            Assert.Equal(held + row[2], client());
+            Assert.Equal(serverHeld + row[2], server());
+            Assert.DoesNotContain(me.Stamps, t => t[0] == idx);
+            Assert.True(b.Finish > Commands.Now());
+        }
     }
 
     // A ripe crop the server no longer holds (harvested elsewhere, its wheat already in the server's inventory): the

@@ -127,9 +127,10 @@ public class AttendanceJobTests : IClassFixture<QuestStart>
 		CheckAttendance page = QuestPages.Find<CheckAttendance>();
 		Assert.Equal(1, me.AttendDays);
 		Assert.Equal("1", page.dayCountText.Text);
-		int held = me.Inventory.Where(i => i[0] == StandInServer.Commands.AttendanceItem).Sum(i => i[1]);
+		int item = PlayerHost.Server.Data.Attendance[0][1];   // day 1's row: one speed-up
+		int held = me.Inventory.Where(i => i[0] == item).Sum(i => i[1]);
 		Assert.Equal(3, held);   // the seed's 2 and today's 1
-		Assert.Equal(held, Singleton<InventoryMgr>.instance.GetItemCount(StandInServer.Commands.AttendanceItem));
+		Assert.Equal(held, Singleton<InventoryMgr>.instance.GetItemCount(item));
 		Assert.Equal(0, Singleton<UserInfo>.instance.account.checkAttendance);
 
 		page.okButton.Tap();
@@ -140,7 +141,37 @@ public class AttendanceJobTests : IClassFixture<QuestStart>
 		Assert.Null(QuestPages.Find<CheckAttendance>());
 		Assert.Equal(1, me.AttendDays);
 		Assert.Equal(0, StandInServer.Commands.AttendanceOpen(me));
-		Assert.Equal(held, Singleton<InventoryMgr>.instance.GetItemCount(StandInServer.Commands.AttendanceItem));
+		Assert.Equal(held, Singleton<InventoryMgr>.instance.GetItemCount(item));
+	}
+}
+
+public class AttendanceDaysJobTests
+{
+	// Two days' attendance: two starts on one server, the second a day later for its attendance. Each day's first 1066
+	// gives that day's row of the server's attendance table, into the server's inventory and the client's.
+	[Fact]
+	public void EachDayGivesItsRow()
+	{
+		StandInServer.GameServer server = new StandInServer.GameServer();
+		server.Start(0);
+		StandInServer.Player me = server.Data.Players[0];
+		try
+		{
+			for (int day = 1; day <= 2; day++)
+			{
+				int[] row = server.Data.Attendance[day - 1];   // [day, item, count]
+				int held = me.Inventory.Where(i => i[0] == row[1]).Sum(i => i[1]);
+				PlayerHost.Start(new PlayerOptions { GameServer = server.BaseUrl, Fresh = true, DataRoot = Path.Combine(Path.GetTempPath(), "attend-" + Guid.NewGuid().ToString("N")) });
+				Assert.True(PlayerHost.RunUntil(() => PlayerHost.MainBuilt() && QuestPages.Find<CheckAttendance>() != null && QuestPages.Find<CheckAttendance>().info != null, 3000));
+				Assert.Equal(day, me.AttendDays);
+				Assert.Equal(held + row[2], me.Inventory.Where(i => i[0] == row[1]).Sum(i => i[1]));
+				Assert.Equal(held + row[2], Singleton<InventoryMgr>.instance.GetItemCount(row[1]));
+				PlayerHost.Stop();
+				me.AttendDay--;
+			}
+			Assert.NotEqual(server.Data.Attendance[0][1], server.Data.Attendance[1][1]);
+		}
+		finally { PlayerHost.Stop(); server.Stop(); }
 	}
 }
 

@@ -213,16 +213,25 @@ namespace StandInServer
             AddAsset(q.Reply, p);
         }
 
-        // 4009 old drum: [uidx, building index] -> [index, reward item]; the full drum gives two of a product
-        // (LandMgr.SendOpenOldDrum adds item x2) and it waits a day (LoadMgr: finish time). 4011 cloud / 4013 candy:
-        // [uidx, building index] -> [index, 0] with the asset (the client reads asset[1]). The sign's stamps are used up.
+        // 4009 old drum: [uidx, building index] -> [index, reward item]; the full drum gives the drum rewards row it holds
+        // (players.json drumRewards): count of the item, or with item 0 black pearls (LandMgr.SendOpenOldDrum drops what
+        // asset_ext gained, else item x2); it waits a day (LoadMgr: finish time) and holds its next row, drawn by rate.
+        // 4011 cloud / 4013 candy: [uidx, building index] -> [index, 0] with the asset (the client reads asset[1]). The
+        // sign's stamps are used up.
         void OpenBox(Request q)
         {
             Player p = q.Me;
             Building b = p == null ? null : FindBuilding(p, q.Long(1));
             if (b == null) { q.Refuse(ErrMiddle); return; }
-            int item = q.Cmd == 4009 ? 302 : 0;
-            if (item > 0) { AddItem(p, item, 2); b.Finish = Now() + 86400; }
+            int[] row = q.Cmd == 4009 ? Data.DrumRewards.FirstOrDefault(r => r[0] == b.Reward) ?? Draw(Data.DrumRewards) : null;
+            int item = row == null ? 0 : row[1];
+            if (row != null)
+            {
+                if (item > 0) AddItem(p, item, row[2]);
+                else p.BlackPearl += row[2];
+                b.Finish = Now() + 86400;
+                b.Reward = Draw(Data.DrumRewards)[0];
+            }
             p.Stamps.RemoveAll(t => t[0] == b.Idx);
             // The cloud's rain (CloudController.ApplyEffect): a growing crop is 30% of its grow time nearer, or 3 s from ripe.
             foreach (Crop c in q.Cmd == 4011 ? p.Crops.Where(c => c.Finish > Now()) : new Crop[0])

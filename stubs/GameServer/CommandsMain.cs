@@ -153,25 +153,38 @@ namespace StandInServer
         {
             Player p = Data.Find(q.Long(1)) ?? q.Me;
             if (p == null) return;
-            q.Reply["info"] = Arr(p.LandMobCount, p.LandMobTime);
+            q.Reply["info"] = Arr(p.LandMobs.Count, p.LandMobTime);
         }
 
-        // 9002 ReqLandMobAdd: [uidx, added] -> [monsters alive].
+        // 9002 ReqLandMobAdd: [uidx, added] -> [monsters alive]; each new monster's reward type is a row of the monster
+        // rewards (players.json landMobRewards), drawn by its rate.
         void LandMobAdd(Request q)
         {
             if (q.Me == null) return;
-            q.Me.LandMobCount = Math.Min(LandMobMax, q.Me.LandMobCount + (int)q.Long(1));
+            for (long i = q.Long(1); i > 0 && q.Me.LandMobs.Count < LandMobMax; i--) q.Me.LandMobs.Add(Draw(Data.LandMobRewards)[0]);
             q.Me.LandMobTime = Now();
-            q.Reply["info"] = Arr(q.Me.LandMobCount);
+            q.Reply["info"] = Arr(q.Me.LandMobs.Count);
         }
 
-        // 9003 ReqLandMobKill: [uidx] -> [reward type]; type 1 is the 10 gold LandMonActor.DoDestroyMe adds on its side.
+        // 9003 ReqLandMobKill: [uidx] -> [reward type]; the first monster alive pays its row's gold and black pearls (what
+        // LandMonActor.DoDestroyMe adds on its side for that type). One the server does not hold draws a row.
         void LandMobKill(Request q)
         {
-            if (q.Me == null) return;
-            q.Me.LandMobCount = Math.Max(0, q.Me.LandMobCount - 1);
-            q.Me.Gold += 10;
-            q.Reply["info"] = Arr(1);
+            Player p = q.Me;
+            if (p == null) return;
+            int type = p.LandMobs.Count > 0 ? p.LandMobs[0] : Draw(Data.LandMobRewards)[0];
+            if (p.LandMobs.Count > 0) p.LandMobs.RemoveAt(0);
+            int[] row = Data.LandMobRewards.First(r => r[0] == type);
+            p.Gold += row[1];
+            p.BlackPearl += row[2];
+            q.Reply["info"] = Arr(type);
+        }
+
+        // A row of a reward table drawn by its rate (the last column).
+        int[] Draw(List<int[]> rows)
+        {
+            int roll = random.Next(rows.Sum(r => r[r.Length - 1]));
+            return rows.First(r => (roll -= r[r.Length - 1]) < 0);
         }
     }
 }

@@ -10,8 +10,6 @@ namespace StandInServer
 {
     public partial class Commands
     {
-        public const int AttendanceItem = 401, AttendanceCount = 1;   // today's attendance reward: speedup01 x1
-
         void RegisterQuest()
         {
             Handlers[8003] = QuestPearlComplete;
@@ -74,8 +72,9 @@ namespace StandInServer
         // attendance is not taken yet.
         public static int AttendanceOpen(Player p) { return p.AttendDay < Today() ? 1 : 0; }
 
-        // 1066: daycnt, reward_list [[day, item, count]] and, on the first call of a day, reward [[item, count, type]]
-        // (the client adds it to its inventory); the server adds it to the player's inventory at the same time.
+        // 1066: daycnt, reward_list [[day, item, count]] (the attendance table, players.json) and, on the first call of a
+        // day, reward [[item, count, type]] of that day's row (the client adds it to its inventory; the days go round the
+        // table); the server adds it to the player's inventory at the same time.
         void AttendanceList(Request q)
         {
             Player p = q.Me;
@@ -84,11 +83,12 @@ namespace StandInServer
             {
                 p.AttendDay = Today();
                 p.AttendDays++;
-                AddItem(p, AttendanceItem, AttendanceCount);
-                q.Reply["reward"] = Arr(Arr(AttendanceItem, AttendanceCount, 0));
+                int[] day = Data.Attendance[(p.AttendDays - 1) % Data.Attendance.Count];
+                AddItem(p, day[1], day[2]);
+                q.Reply["reward"] = Arr(Arr(day[1], day[2], 0));
             }
             q.Reply["daycnt"] = p.AttendDays;
-            q.Reply["reward_list"] = Rows(Enumerable.Range(1, 7), d => Arr(d, AttendanceItem, AttendanceCount));
+            q.Reply["reward_list"] = Rows(Data.Attendance, d => Arr(d[0], d[1], d[2]));
         }
 
         // 1067: the page's OK; the attendance was taken by 1066.

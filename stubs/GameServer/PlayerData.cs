@@ -7,7 +7,7 @@ using System.Text.Json;
 
 namespace StandInServer
 {
-    public class Building { public long Idx; public int Type; public int Tech = 1; public int X; public int Z; public long Finish; public long Fidx; public string FriendName = ""; public string Board = ""; }
+    public class Building { public long Idx; public int Type; public int Tech = 1; public int X; public int Z; public long Finish; public long Fidx; public string FriendName = ""; public string Board = ""; public int Reward; }   // Reward: an old drum's next drum rewards row (CommandsFarm.cs)
     public class Crop { public long Building; public int Type; public long Finish; public long Decay; }
     public class Made { public long Building; public int Type; public long Finish; public int Count; public long Decay; }
     public class Hero { public long Idx; public int Type; public int Atk; public int Def; public int Helmet; public int Armor; public int Weapon; }
@@ -63,7 +63,7 @@ namespace StandInServer
         public string PaymentAllowed = "";          // product the last real-money allow-check (1321) let through
         public List<string> Orders = new List<string>();                        // paid store order ids / T store tids
         public Dictionary<string, string> Tids = new Dictionary<string, string>(); // issued T store tid -> product id
-        public int LandMobCount;
+        public List<int> LandMobs = new List<int>();   // the island's monsters alive: the reward type of each (CommandsMain.cs)
         public long LandMobTime;
         public int[] Push = new int[] { 1, 1, 1, 1, 1, 1, 1, 1 };
         public string PushToken = "";
@@ -100,6 +100,11 @@ namespace StandInServer
         public List<Player> Players = new List<Player>();
         public Dictionary<string, int> Conf = new Dictionary<string, int>();   // conf.php answer
         public Dictionary<string, int[]> Coupons = new Dictionary<string, int[]>();   // coupon code -> [type, item, count] (4014)
+        // The server's own tables (no shipped table names these rewards): attendance [day, item, count] (1066), old drum
+        // [row, item (0: black pearls), count, rate] (4009), island monsters [reward type, gold, black pearls, rate] (9003).
+        public List<int[]> Attendance = new List<int[]>();
+        public List<int[]> DrumRewards = new List<int[]>();
+        public List<int[]> LandMobRewards = new List<int[]>();
         public string Marketing = "";   // Marketing.txt: the platforms shown the marketing page (URLMgr.GetPlatformName), comma-separated
 
         public static PlayerFile Load(string path)
