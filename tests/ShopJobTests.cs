@@ -148,8 +148,7 @@ public class ShopJobTests : IClassFixture<ShopStart>
 		Assert.True(Me.ExpBoostEnd > StandInServer.Commands.Now());
 	}
 
-	// A statue of the inventory that the server no longer holds (the client still shows two): its Use builds it (the
-	// table's row is given the building items' use, UseType.Soul, that Items.xml does not carry yet), the placed statue
+	// A statue of the inventory that the server no longer holds (the client still shows two): its Use builds it, the placed statue
 	// is refused (3008) and goes, and once its stand-by gives up the item's count is asked for again (5008): the client
 	// holds none, as the server.
 	[Fact]
