@@ -55,10 +55,11 @@ public class BuildJobTests : IClassFixture<BuildStart>
 		return Land.bcPage;
 	}
 
-	// The HUD's redesign button: redesign mode on or off.
+	// The HUD's redesign button turns redesign mode on; the HUD is hidden then, and the cancel page's button turns it off.
 	static void ToggleRedesign()
 	{
-		Tap(MainHud.instance.navi.redesignButton);
+		if (Land.state == LandMgr.EBuildState.BuildState_Redesign) Tap(Find<RedesignCancelPage>().closeButton);
+		else Tap(MainHud.instance.navi.redesignButton);
 		Frames(2);
 	}
 
@@ -228,9 +229,9 @@ public class BuildJobTests : IClassFixture<BuildStart>
 		Me.Gold = Account.gold = 6000;
 		StructureController hall = Land.MainCastleStrCon;
 		long idx = hall.mBldgIdx;
-		// The hall's pick opens the upgrade popup (LandMgr.OpenUpgradeUI); its upgrade button calls UpgradeButtonClick.
-		Land.OpenUpgradeUI(hall);
-		Land.UpgradeButtonClick();
+		// The hall's pick opens the upgrade popup (StructureController.ClickObj); its upgrade button upgrades it.
+		FarmJobTests.Pick(hall.gameObject);
+		Tap(Find<PopupTypeUpgrade>().button);
 		Assert.True(Until(() => Account.tech == 2 && Account.gold == 1000));
 		Assert.Equal(2, Me.Tech);
 		Assert.Equal(1000, Me.Gold);
@@ -276,6 +277,18 @@ public class BuildJobTests : IClassFixture<BuildStart>
 		Assert.Equal(new Vector3(10, 0.04f, 8), farm.transform.position);
 		ToggleRedesign();
 		Assert.True(Land.IsNoneState());
+	}
+
+	[Fact]
+	public void RedesignCancelPageLeavesRedesignMode()
+	{
+		ToggleRedesign();
+		Assert.NotNull(Find<RedesignCancelPage>());
+		Assert.False(MainHud.instance.navi.gameObject.activeSelf);
+		ToggleRedesign();
+		Assert.True(Land.IsNoneState());
+		Assert.Null(Find<RedesignCancelPage>());
+		Assert.True(MainHud.instance.navi.gameObject.activeSelf);
 	}
 
 	[Fact]

@@ -62,6 +62,7 @@ namespace UnityEngine
 						t.LoadImage(File.ReadAllBytes(basePath + ext));
 						return t;
 					}
+			if (type == typeof(TextAsset) || typeof(Component).IsAssignableFrom(type) || type == typeof(Object) || type == typeof(GameObject)) Debug.LogWarning("Resources.Load: no file for " + path);
 			if (type == typeof(TextAsset)) return null;
 			if (typeof(Texture).IsAssignableFrom(type)) return new Texture2D(2, 2) { name = name };
 			if (type == typeof(Material)) return new Material((Shader)null) { name = name };
