@@ -60,8 +60,11 @@ public class FarmStart : IDisposable
     public void Dispose() { PlayerHost.Stop(); }
 }
 
-// Collect-all and all-immediately act on every farm at once, so they run on a start of their own.
-public class FarmWideStart : FarmStart { }
+// Collect-all and all-immediately act on every farm at once, so they run on a start of their own; it holds no milk.
+public class FarmWideStart : FarmStart
+{
+    protected override void Seed(long now) { Me.Inventory.RemoveAll(i => i[0] == 303); }
+}
 
 public class FarmWideJobTests : IClassFixture<FarmWideStart>
 {
@@ -106,6 +109,19 @@ public class FarmWideJobTests : IClassFixture<FarmWideStart>
         Assert.All(me.Crops.Where(c => c.Building == 3 || c.Building == 7), c => Assert.True(c.Finish <= Commands.Now()));
         Assert.Equal(pearls - 2, me.Pearl + me.BlackPearl);
         Assert.Equal(me.Pearl + me.BlackPearl, Singleton<UserInfo>.instance.account.cash + Singleton<UserInfo>.instance.account.blackcash);
+    }
+
+    // Picking the idle bakery without milk shows the shortage popup with the wheat and milk held and needed; nothing starts.
+    [Fact]
+    public void FactoryWithoutIngredientsShowsTheShortage()
+    {
+        FarmJobTests.Pick(Farm(9).gameObject);
+        Popup_FactoryIngredient popup = FarmJobTests.Page<Popup_FactoryIngredient>();
+        Assert.Equal(InventoryMgr.instance.GetItemCount(301).ToString(), popup.itemNowCount[0].Text);
+        Assert.Equal(new[] { "/2", "0", "/1" }, new[] { popup.itemReqCount[0].Text, popup.itemNowCount[1].Text, popup.itemReqCount[1].Text });
+        Assert.DoesNotContain(me.Made, m => m.Building == 9);
+        popup.exitButton.Tap();
+        Assert.True(PlayerHost.RunUntil(() => FarmJobTests.Page<Popup_FactoryIngredient>() == null, 5));
     }
 
     static StructureController Farm(long idx) { return LandMgr.instance.GetObjectFromIndex(idx).GetComponent<StructureController>(); }
