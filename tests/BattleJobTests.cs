@@ -68,25 +68,26 @@ static class Battle
 		return page;
 	}
 
-	// Boss Pig on Easy (MonsterInfo row 1), the friend Jun's warrior as helper, then the page's battle button (7001).
-	public static GameControllerAlvevik Fight()
+	// The lobby's boss (0: Boss Pig, MonsterInfo row 1) on Easy, a friend's hero as helper (Jun's warrior), then the
+	// page's battle button (7001).
+	public static GameControllerAlvevik Fight(int boss = 0, string helper = "Jun")
 	{
 		GameControllerAlvevik game = Find<GameControllerAlvevik>();
 		if (game != null && !game.isBattleEnd) return game;
 		MonsterSelectPanel bosses = Lobby();
-		bosses.monsterBtns[0].Tap();
+		bosses.monsterBtns[boss].Tap();
 		bosses.easyBtn.Tap();
 		bosses.battleBtn.Tap();
 		FriendSelectPanel helpers = null;
 		Assert.True(Until(() => (helpers = Find<FriendSelectPanel>()) != null, 100), "the helper pick page is open");
 		Frames(30);
 		UIListItemContainer jun = UnityEngine.Object.FindObjectsOfType(typeof(UIListItemContainer)).Cast<UIListItemContainer>()
-			.First(b => ((UserInfo.FriendInfo)b.data).name == "Jun");
+			.First(b => ((UserInfo.FriendInfo)b.data).name == helper);
 		HelperLocked = ((UserInfo.FriendInfo)jun.data).didBattleTime + 86400 > Battle.User.timestamp;
 		jun.transform.Find("BaseBTN").GetComponent<UIButton>().Tap();
 		Frames(1);
 		helpers.battleBtn.Tap();
-		Assert.True(Until(() => Scene == SceneType.Battle_Pig && (game = Find<GameControllerAlvevik>()) != null, 600), "the Battle_Pig scene is loaded");
+		Assert.True(Until(() => Scene == SceneType.Battle_Pig + boss && (game = Find<GameControllerAlvevik>()) != null, 600), "the boss's scene is loaded");
 		return game;
 	}
 }

@@ -97,7 +97,7 @@ namespace StandInPlayer
 		}
 
 		// A battle field: the camera's controller, the StartLocation markers (boss at the centre, five melee and five
-		// ranged places in front of it, the walk-off places, the junior spawn points) and two GuideRect move zones.
+		// ranged places in front of it, the walk-off places, the junior spawn points) and three GuideRect move zones.
 		static void BattleGround()
 		{
 			GameObject.Find("Main Camera").AddComponent<CameraController>();
@@ -111,11 +111,13 @@ namespace StandInPlayer
 				Mark(StartLocation.VikingType.Other, i + 1, new Vector3(-4 + 2 * i, 0, -20));
 			}
 			for (int i = 0; i < 10; i++) Mark(StartLocation.VikingType.Enemy, i, new Vector3(-9 + 2 * i, 0, 8));
-			for (int i = 1; i <= 2; i++)
+			// Three zones: a ranged hero that steps away (BattleAreaManager.GetAdjustPosition) picks a zone other than
+			// its own and the one it flees from.
+			for (int i = 1; i <= 3; i++)
 			{
 				GameObject zone = new GameObject("GuideRect" + i);
-				zone.transform.position = new Vector3(0, 0, i == 1 ? -8 : 12);
-				zone.transform.localScale = new Vector3(30, 1, 20);
+				zone.transform.position = i == 3 ? new Vector3(-25, 0, 2) : new Vector3(0, 0, i == 1 ? -8 : 12);
+				zone.transform.localScale = i == 3 ? new Vector3(20, 1, 40) : new Vector3(30, 1, 20);
 			}
 		}
 

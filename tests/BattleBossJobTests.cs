@@ -1,0 +1,68 @@
+// Boss battles with the other hero classes and bosses (issue 18): the player's own Wizard with the friend Mina's Archer
+// as helper, and the lobby's second boss once a first win has unlocked it. One start (BattleJobTests.cs's Battle
+// helpers); the seed makes the account's hero a Wizard and unlocks the Bear King (usable battle index 10).
+using System;
+using System.IO;
+using System.Linq;
+using StandInPlayer;
+using UnityEngine;
+using Xunit;
+
+public class BattleBossStart : IDisposable
+{
+	public StandInServer.Player Me;
+
+	public BattleBossStart()
+	{
+		PlayerHost.Start(new PlayerOptions { WithServer = true, GameServer = "http://127.0.0.1:0", Fresh = true,
+			DataRoot = Path.Combine(Path.GetTempPath(), "battle-boss-" + Guid.NewGuid().ToString("N")) });
+		Me = PlayerHost.Server.Data.Find(10001);
+		Me.BattleRecords["1"] = 120;
+		Me.Heroes[0].Type = (int)CharClass.Wizard;
+		Me.Battle[0] = 10;
+		Assert.True(PlayerHost.RunUntil(PlayerHost.MainBuilt, 3000), "the start reaches the island");
+		StartTests.CloseAttendance();
+		PlayerHost.RunUntil(() => false, 30);
+	}
+
+	public void Dispose() { PlayerHost.Stop(); }
+}
+
+public class BattleBossJobTests : IClassFixture<BattleBossStart>
+{
+	readonly StandInServer.Player me;
+
+	public BattleBossJobTests(BattleBossStart start) { me = start.Me; }
+
+	// The fight to its result page (7002, 7007), then the page's lobby button.
+	void RunToResult(GameControllerAlvevik game)
+	{
+		Assert.True(Battle.Until(() => game.isBattleEnd, 9000), "the fight ends");
+		BattleResultPanel result = null;
+		Assert.True(Battle.Until(() => (result = Battle.Find<BattleResultPanel>()) != null, 900), "the result page opens");
+		Assert.Equal(me.Fight.Heroes.Length, Battle.User.battles.resultInfoList.herolist.Count);
+		Battle.Frames(5);
+		result.transform.Find("BattleBtnGroup/BattleMapBtn").GetComponent<UIButton>().Tap();
+	}
+
+	// The own Wizard and Mina's Archer (hero 7) fight Boss Pig, hit it, and reach the result page.
+	[Fact]
+	public void WizardAndArcherHelperFightToTheResult()
+	{
+		GameControllerAlvevik game = Battle.Fight(0, "Mina");
+		Assert.Equal(new[] { CharClass.Wizard, CharClass.Archer }, MessageDispatcher.Instance.vikingList.Select(v => v.pawnBaseData.charClass).ToArray());
+		Assert.Equal(new long[] { 1, 7 }, me.Fight.Heroes);
+		RunToResult(game);
+		Assert.True(game.bossActors[0].pawnBaseData.hp < game.bossActors[0].pawnBaseData.maxHp, "the heroes hit the boss");
+	}
+
+	// The lobby's second boss (the Bear King, MonsterInfo row 10) is fought in its scene to the result page.
+	[Fact]
+	public void SecondBossIsFoughtToTheResult()
+	{
+		GameControllerAlvevik game = Battle.Fight(1, "Jun");
+		Assert.Equal("BossBearActor", game.bossActors[0].GetType().Name);
+		Assert.Equal(10, me.Fight.Monster);
+		RunToResult(game);
+	}
+}
