@@ -65,4 +65,27 @@ public class BattleBossJobTests : IClassFixture<BattleBossStart>
 		Assert.Equal(10, me.Fight.Monster);
 		RunToResult(game);
 	}
+
+	// The pause button of a fight under way opens the pause page (the game stops); its help opens the battle help,
+	// whose hero tab lists the five hero pages, and closes; give up ends the fight as lost and the result page opens.
+	[Fact]
+	public void PauseHelpAndGiveUp()
+	{
+		GameControllerAlvevik game = Battle.Fight(0, "Jun");
+		Assert.True(Battle.Until(() => game.currentState == GameControllerAlvevik.GameState.Update, 600));
+		game.battlePanel.pauseBtn.Tap();
+		BattlePausePagePanel pause = Battle.Find<BattlePausePagePanel>();
+		Assert.Equal(0f, Time.timeScale);
+		pause.mHelpBtn.Tap();
+		Battle.Frames(2);
+		BattleHelpPage help = Battle.Find<BattleHelpPage>();
+		Assert.True(help.mHelpScroll.Count > 0);
+		help.mCategoryBtn[1].Tap();
+		Assert.Equal(5, help.mHelpScroll.Count);
+		help.mExtiButton.Tap();
+		pause.mGiveupBtn.Tap();
+		Assert.True(game.isBattleEnd);
+		RunToResult(game);
+		Assert.False(Battle.User.battles.resultInfoList.herolist[0].isWin);
+	}
 }
