@@ -303,6 +303,27 @@ public class SocialJobTests : IClassFixture<SocialStart>
 		}
 	}
 
+	// The HUD's letter button opens the letter box on its conversations (1035): Mina's row with her name and last letter.
+	[Fact]
+	public void LetterBoxListsTheConversations()
+	{
+		StandInServer.BoardEntry hers = new StandInServer.BoardEntry { Idx = 2, From = Mina, Text = "See you at the market", Time = StandInServer.Commands.Now() - 60 };
+		Srv(Me).Letters.Add(hers);
+		try
+		{
+			ManagerBase<UIFullController>.instance.DestoryQuestPopups();   // the first quest's story, open since the start
+			Frames(1);
+			MainHud.instance.navi.Letter.Tap();
+			LatterBox box = null;
+			Assert.True(PlayerHost.RunUntil(() => (box = Find<LatterBox>()) != null && box.mScroll.Count > 0, 200));
+			Transform row = box.mScroll.GetItem(0).transform.FindChild("LeftObj");
+			Assert.Equal("Mina", row.FindChild("Name").GetComponent<SpriteText>().Text);
+			Assert.Equal("See you at the market", row.FindChild("talkText").GetComponent<SpriteText>().Text);
+			UnityEngine.Object.Destroy(box.gameObject);
+		}
+		finally { Srv(Me).Letters.Remove(hers); }
+	}
+
 	static byte[] Picture(Color c)
 	{
 		Texture2D t = new Texture2D(4, 4, TextureFormat.RGBA32, false);
