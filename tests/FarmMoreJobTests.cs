@@ -178,4 +178,31 @@ public class FarmMoreJobTests : IClassFixture<FarmMoreStart>
         Assert.True(made.Finish > Commands.Now());
         Assert.Same(worker, ManagerBase<LandWorkerMgr>.instance.FindWorkingWorker(spot.gameObject));
     }
+
+    // The smithy's "make at once" on the sword asks to pay the recipe's pearls (PopupTypeMakeWarning); OK crafts it
+    // (5005 paid in pearls): the pearls are paid, the sword is in the inventory and the iron is untouched.
+    [Fact]
+    public void CraftAtOnceWithPearls()
+    {
+        Func<int, int> held = item => me.Inventory.Where(i => i[0] == item).Sum(i => i[1]);
+        int pearls = me.Pearl + me.BlackPearl, iron = held(306), swords = held(113);
+        int cash = Tables.Int(PlayerHost.Server.Commands.Tables.Row("RecipeData.xml", "BlackSmith_Product", 1), "cash");
+        FarmJobTests.Pick(Building(11).gameObject);
+        GameObject row = null;
+        Run(() => (row = GameObject.Find("SmithyListItem(Clone)")) != null);
+        row.transform.Find("MakeImmediateBtn").GetComponent<BTButton>().Tap();
+        Run(() => Page<PopupTypeMakeWarning>() != null);
+        PlayerHost.Step();   // its Start wires the buttons
+        Page<PopupTypeMakeWarning>().button1.Tap();
+        Run(() => Page<PopupTypeMakeProgress>() != null);
+        PopupTypeMakeProgress progress = Page<PopupTypeMakeProgress>();
+        Assert.True(PlayerHost.RunUntil(() => progress.successbar.Value >= 1f && progress.button1.controlIsEnabled, 3000));
+        progress.button1.Tap();
+        GameObject.Find("SmithyBtns(Clone)").transform.Find("0").GetComponent<UIRadioBtn>().Tap();   // the shop's X
+
+        Assert.Equal(pearls - cash, me.Pearl + me.BlackPearl);
+        Assert.Equal(swords + 1, held(113));
+        Assert.Equal(held(113), InventoryMgr.instance.GetItemCount(113));
+        Assert.Equal(iron, held(306));
+    }
 }
