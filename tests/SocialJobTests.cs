@@ -358,6 +358,23 @@ public class SocialJobTests : IClassFixture<SocialStart>
 		Assert.Equal(Color.blue, ((Texture2D)Singleton<PictureManager>.instance.GetPhotoTex(Mina, 0).mainTexture).GetPixel(1, 1));
 	}
 
+	// The friend list's sort button: the lowest level first (choice 3) and OK put Jun (level 8) before Mina (level 12).
+	[Fact]
+	public void FriendListSortedByLevel()
+	{
+		ManagerBase<UIFullController>.instance.CreateFriendList();
+		Frames(3);
+		Find<FriendListPage>().mRangeBtn.Tap();
+		Frames(2);
+		PopUpTypeRange range = Find<PopUpTypeRange>();
+		range.mRangeBtn[3].Tap();
+		range.mOKbtn.Tap();
+		Frames(1);
+		Assert.Null(Find<PopUpTypeRange>());
+		Assert.Equal(new[] { Jun, Mina }, Singleton<UserInfo>.instance.followingList.Select(f => f.fIdx).Where(f => f == Mina || f == Jun).ToArray());
+		TempUtil.SetInt("SortType", 0);
+	}
+
 	// The friend list's search button: a name typed into the search page (2008), then the found player's add button
 	// (2005); the suggestions tab lists players not yet followed (2013).
 	[Fact]
