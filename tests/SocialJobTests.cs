@@ -358,6 +358,19 @@ public class SocialJobTests : IClassFixture<SocialStart>
 		Assert.Equal(Color.blue, ((Texture2D)Singleton<PictureManager>.instance.GetPhotoTex(Mina, 0).mainTexture).GetPixel(1, 1));
 	}
 
+	// A friend's profile photo, tapped, opens enlarged with the same picture; its exit closes it.
+	[Fact]
+	public void FriendPhotoEnlarged()
+	{
+		SimpleSprite photo = OpenProfile(Mina).mPhoto[0];
+		photo.GetComponentInChildren<UIButton>().Tap();
+		PopupTypeDetailPhoto big = null;
+		Assert.True(PlayerHost.RunUntil(() => (big = Find<PopupTypeDetailPhoto>()) != null, 20));
+		Assert.Same(photo.renderer.material, big.mPhoto.material);
+		big.mExitBtn.Tap();
+		Assert.True(PlayerHost.RunUntil(() => Find<PopupTypeDetailPhoto>() == null, 5));
+	}
+
 	// The friend list's sort button: the lowest level first (choice 3) and OK put Jun (level 8) before Mina (level 12).
 	[Fact]
 	public void FriendListSortedByLevel()
