@@ -361,4 +361,23 @@ public class CrewAlbaTests : IClassFixture<CrewAlbaStart>
 		Assert.Equal(2, start.Mina.AlbaMasters.Single(m => m[2] == start.Bakery)[1]);
 		Assert.Equal(start.Mina.Uidx, start.Me.Buildings.Single(b => b.Idx == start.Bakery).Fidx);
 	}
+
+	// Mina taken on (the test before): a tap on her badge shows her help under way (PopupTypeProgressSocial) with her
+	// name and the loaf's time on its bar; OK closes it.
+	[Fact]
+	public void AlbaAtWork_ShowsItsProgress()
+	{
+		StructureController bakery = ManagerBase<LandMgr>.instance.GetObjectFromIndex(start.Bakery).GetComponent<StructureController>();
+		Assert.Equal(2, Singleton<UserInfo>.instance.Alba_SlaveList[start.Bakery]);
+		PlayerTooltipPage badge = bakery.playerTooltip;
+		typeof(PickController).GetField("<firstUI>k__BackingField", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(ManagerBase<PickController>.instance, badge.mimageButton.gameObject);
+		badge.mimageButton.Tap();
+		PopupTypeProgressSocial work = null;
+		Assert.True(PlayerHost.RunUntil(() => (work = UnityEngine.Object.FindObjectOfType(typeof(PopupTypeProgressSocial)) as PopupTypeProgressSocial) != null, 10));
+		PlayerHost.RunUntil(() => false, 2);
+		Assert.Equal(start.Mina.Nickname, work.mName.Text);
+		Assert.InRange(work.progressBar.Value, 0.01f, 0.99f);
+		work.button1.Tap();
+		Assert.True(PlayerHost.RunUntil(() => UnityEngine.Object.FindObjectOfType(typeof(PopupTypeProgressSocial)) == null, 5));
+	}
 }
