@@ -86,6 +86,30 @@ public class SocialMoreJobTests : IClassFixture<SocialStart>
 		finally { Srv(Me).Profile = before; }
 	}
 
+	// My profile's edit: the birthday row opens the year, month and day lists, the area row the list of every
+	// location; OK leads back to the summary each time.
+	[Fact]
+	public void EditProfileListsBirthdayAndArea()
+	{
+		ProfilePage page = OpenMyProfile();
+		page.mProfileModifyBtn.Tap();
+		Assert.True(PlayerHost.RunUntil(() => Find<PopupTypeModify>() != null, 50));
+		Frames(2);
+		PopupTypeModify modify = Find<PopupTypeModify>();
+		Transform summary = modify.mModifyObjs[(int)PopupTypeModify.ModifyState.ProfileInfo].transform;
+		summary.FindChild("InfoToggle").GetComponent<UIStateToggleBtn>().Tap();
+		summary.FindChild("Age").GetComponent<BTButton>().Tap();
+		Frames(2);
+		Assert.Equal(new[] { DateTime.Now.Year - 1899, 12, 31 }, modify.mCurrentObj.GetComponentsInChildren<ModifyProfileScroll>().Select(l => l.Count).ToArray());
+		modify.mOrangeBtn.Tap();
+		Assert.True(modify.mCurrentObj == summary.gameObject);
+		summary.FindChild("Area").GetComponent<BTButton>().Tap();
+		Frames(2);
+		Assert.Equal(Singleton<LanguageMgr>.instance.GetLocationCount(), modify.mCurrentObj.GetComponentInChildren<ModifyProfileScroll>().Count);
+		modify.mOrangeBtn.Tap();
+		Assert.True(modify.mCurrentObj == summary.gameObject);
+	}
+
 	// My profile's mini-profile button lists the backgrounds (1060); one not owned shows its price, its buy popup buys it
 	// (1059); owned, its tap puts it on (1061). The data has one background (Index 1, price 0): it is taken away first.
 	[Fact]
