@@ -249,24 +249,51 @@ public class SocialJobTests : IClassFixture<SocialStart>
 		Assert.Empty(ProtocolMgr.instance.friendProtocol.recievedFriendGiftListResult);
 	}
 
-	// The guest board's blog button (own board): 1051 makes the post, the writer page's write button fills it (1043).
-	[Fact]
-	public void BlogPostFromGuestBoard()
+	// The guest board's blog button (own board): 1051 makes the post and opens the writer page.
+	static BlogWritePage OpenBlogWriter(out BoardPage board)
 	{
 		VisitIsland(Jun).board.Tap();
 		Assert.True(PlayerHost.RunUntil(() => Find<BoardPage>() != null, 50));
 		Frames(5);
-		BoardPage board = Find<BoardPage>();
+		board = Find<BoardPage>();
 		board.mWriteBlogBtn.Tap();
 		Assert.True(PlayerHost.RunUntil(() => Find<BlogWritePage>() != null, 200));
 		Frames(2);
-		BlogWritePage writer = Find<BlogWritePage>();
+		return Find<BlogWritePage>();
+	}
+
+	// The writer page's write button fills the post (1043).
+	[Fact]
+	public void BlogPostFromGuestBoard()
+	{
+		BoardPage board;
+		BlogWritePage writer = OpenBlogWriter(out board);
 		writer.mFiled.Text = "Harvest day";
 		writer.transform.FindChild("RightObjs/WriteBtn").GetComponent<UIButton>().Tap();
 		Assert.True(PlayerHost.RunUntil(() => board.mBlogScrollList.Count > 0 && ((UserInfo.BlogInfo)board.mBlogScrollList.GetItem(0).Data).contents == "Harvest day", 200));
 		StandInServer.BlogPost post = Srv(Me).Blog.Last();
 		Assert.Equal("Harvest day", post.Text);
 		Assert.Equal(post.Idx, ((UserInfo.BlogInfo)board.mBlogScrollList.GetItem(0).Data).blogIndex);
+	}
+
+	// The writer's "chosen friends" button opens the friend picker; Mina's box ticked and "select" make the post
+	// readable by her only (1043 with read type 2 and her index).
+	[Fact]
+	public void BlogPostToAChosenFriend()
+	{
+		BoardPage board;
+		BlogWritePage writer = OpenBlogWriter(out board);
+		writer.mSpecialBtn.Tap();
+		SelectFriendPage picker = null;
+		Assert.True(PlayerHost.RunUntil(() => (picker = Find<SelectFriendPage>()) != null, 20));
+		Frames(2);
+		picker.GetComponentsInChildren<BTButton>().First(b => b.data is long && (long)b.data == Mina).Tap();
+		picker.mSelectBtn.Tap();
+		writer.mFiled.Text = "For Mina";
+		writer.transform.FindChild("RightObjs/WriteBtn").GetComponent<UIButton>().Tap();
+		Assert.True(PlayerHost.RunUntil(() => Srv(Me).Blog.Last().Text == "For Mina", 200));
+		Assert.Equal(2, Srv(Me).Blog.Last().ReadType);
+		Assert.Equal(Mina.ToString(), Srv(Me).Blog.Last().Allow);
 	}
 
 	// The texts of the talk page's balloons.
