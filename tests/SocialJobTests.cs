@@ -277,7 +277,8 @@ public class SocialJobTests : IClassFixture<SocialStart>
 	}
 
 	// The writer's "chosen friends" button opens the friend picker; Mina's box ticked and "select" make the post
-	// readable by her only (1043 with read type 2 and her index).
+	// readable by her only (1043 with read type 2 and her index). The post's page then shows whom it is shared with
+	// (2053): Mina.
 	[Fact]
 	public void BlogPostToAChosenFriend()
 	{
@@ -294,6 +295,16 @@ public class SocialJobTests : IClassFixture<SocialStart>
 		Assert.True(PlayerHost.RunUntil(() => Srv(Me).Blog.Last().Text == "For Mina", 200));
 		Assert.Equal(2, Srv(Me).Blog.Last().ReadType);
 		Assert.Equal(Mina.ToString(), Srv(Me).Blog.Last().Allow);
+
+		Assert.True(PlayerHost.RunUntil(() => board.mBlogScrollList.Count > 0 && ((UserInfo.BlogInfo)board.mBlogScrollList.GetItem(0).Data).contents == "For Mina", 200));
+		board.mBlogScrollList.GetItem(0).transform.FindChild("Base").GetComponent<UIButton>().Tap();
+		Assert.True(PlayerHost.RunUntil(() => Find<NewBoardPage>() != null, 200));
+		Frames(5);
+		Find<NewBoardPage>().transform.FindChild("LeftObjs/PostButton6").GetComponent<UIButton>().Tap();
+		Func<string> shown = () => Find<showSelectedFriend>() == null || Find<showSelectedFriend>().m_itemCon[0] == null ? null : Find<showSelectedFriend>().m_itemCon[0].buttons[0].transform.FindChild("Name").GetComponent<SpriteText>().Text;
+		Assert.True(PlayerHost.RunUntil(() => shown() == "Mina", 200));
+		UnityEngine.Object.Destroy(Find<showSelectedFriend>().gameObject);
+		UnityEngine.Object.Destroy(Find<NewBoardPage>().gameObject);
 	}
 
 	// The texts of the talk page's balloons.

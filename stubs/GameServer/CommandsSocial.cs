@@ -28,6 +28,13 @@ namespace StandInServer
             Handlers[2005] = FriendAdd;
             Handlers[2007] = FriendDel;
             Handlers[2008] = FriendSearch;
+            // 2053 ReqFriendFindByIdx: [uidx, owner, post] -> the players the post is shared with, in 2008's rows.
+            Handlers[2053] = q =>
+            {
+                Player o = Data.Find(q.Long(1));
+                BlogPost b = o == null ? null : o.Blog.FirstOrDefault(x => x.Idx == q.Long(2));
+                if (b != null && q.Me != null) q.Reply["info"] = Rows(Players(b.Allow.Split(':').Where(u => u != "").Select(long.Parse)), f => FoundRow(q.Me, f));
+            };
             Handlers[2009] = FriendLink;
             Handlers[2010] = FriendVisit;
             Handlers[2011] = q => { if (q.Me != null) q.Reply["info"] = Rows(Page(q, Data.Players.Where(f => f.Following.Contains(q.Me.Uidx))), f => ShortRow(q.Me, f)); };
@@ -296,11 +303,13 @@ namespace StandInServer
             string key = q.Str(1).ToLowerInvariant();
             IEnumerable<Player> found = Data.Players.Where(f => f != q.Me && !f.Npc && (f.Nickname.ToLowerInvariant().Contains(key) || f.Uidx.ToString() == key));
             long last = q.Long(2);
-            q.Reply["info"] = Rows(found.Where(f => f.Uidx > last).OrderBy(f => f.Uidx).Take(Count(q, 3)), f =>
-            {
-                Hero h = FirstHero(f);
-                return Arr(f.Uidx, B64(f.Nickname), f.Level, Both(q.Me, f), B64(f.Memo), h.Idx, h.Type, h.Atk, h.Def, h.Helmet, h.Armor, h.Weapon, f.LoginTime);
-            });
+            q.Reply["info"] = Rows(found.Where(f => f.Uidx > last).OrderBy(f => f.Uidx).Take(Count(q, 3)), f => FoundRow(q.Me, f));
+        }
+
+        JsonArray FoundRow(Player me, Player f)
+        {
+            Hero h = FirstHero(f);
+            return Arr(f.Uidx, B64(f.Nickname), f.Level, Both(me, f), B64(f.Memo), h.Idx, h.Type, h.Atk, h.Def, h.Helmet, h.Armor, h.Weapon, f.LoginTime);
         }
 
         // 2009 ReqFriendLink: [uidx, fidx, lastFidx, count] -> that friend's following: [fidx, name, level, both, memo, type,
