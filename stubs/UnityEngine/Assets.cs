@@ -62,7 +62,9 @@ namespace UnityEngine
 						t.LoadImage(File.ReadAllBytes(basePath + ext));
 						return t;
 					}
-			if (type == typeof(TextAsset) || typeof(Component).IsAssignableFrom(type) || type == typeof(Object) || type == typeof(GameObject)) Debug.LogWarning("Resources.Load: no file for " + path);
+			// A missing prefab or text is named in the output; a missing texture, material or sound is a silent blank.
+			bool art = typeof(Texture).IsAssignableFrom(type) || type == typeof(Material) || type == typeof(AudioClip);
+			if (!art) Debug.LogWarning("Resources.Load: no file for " + path);
 			if (type == typeof(TextAsset)) return null;
 			if (typeof(Texture).IsAssignableFrom(type)) return new Texture2D(2, 2) { name = name };
 			if (type == typeof(Material)) return new Material((Shader)null) { name = name };
