@@ -1,31 +1,18 @@
 // Boss battles with the other hero classes and bosses (issue 18): the player's own Wizard with the friend Mina's Archer
-// as helper, and the lobby's second boss once a first win has unlocked it. One start (BattleJobTests.cs's Battle
-// helpers); the seed makes the account's hero a Wizard and unlocks the Bear King (usable battle index 10).
-using System;
-using System.IO;
+// as helper, the lobby's second boss once a first win has unlocked it, and a fight paused and given up. One start
+// (BattleJobTests.cs's start and Battle helpers); the seed makes the account's hero a Wizard and unlocks the Bear King
+// (usable battle index 10).
 using System.Linq;
-using StandInPlayer;
 using UnityEngine;
 using Xunit;
 
-public class BattleBossStart : IDisposable
+public class BattleBossStart : BattleStart
 {
-	public StandInServer.Player Me;
-
-	public BattleBossStart()
+	protected override void Seed()
 	{
-		PlayerHost.Start(new PlayerOptions { WithServer = true, GameServer = "http://127.0.0.1:0", Fresh = true,
-			DataRoot = Path.Combine(Path.GetTempPath(), "battle-boss-" + Guid.NewGuid().ToString("N")) });
-		Me = PlayerHost.Server.Data.Find(10001);
-		Me.BattleRecords["1"] = 120;
 		Me.Heroes[0].Type = (int)CharClass.Wizard;
 		Me.Battle[0] = 10;
-		Assert.True(PlayerHost.RunUntil(PlayerHost.MainBuilt, 3000), "the start reaches the island");
-		StartTests.CloseAttendance();
-		PlayerHost.RunUntil(() => false, 30);
 	}
-
-	public void Dispose() { PlayerHost.Stop(); }
 }
 
 public class BattleBossJobTests : IClassFixture<BattleBossStart>

@@ -25,10 +25,14 @@ public class BattleStart : IDisposable
 		Me = PlayerHost.Server.Data.Find(10001);
 		Me.BattleRecords["1"] = 120;
 		if (!hero) Me.Heroes.Clear();
+		Seed();
 		Assert.True(PlayerHost.RunUntil(PlayerHost.MainBuilt, 3000), "the start reaches the island");
 		StartTests.CloseAttendance();
 		PlayerHost.RunUntil(() => false, 30);
 	}
+
+	// What a start of its own changes in the account before the login (BattleBossJobTests.cs).
+	protected virtual void Seed() { }
 
 	public void Dispose() { PlayerHost.Stop(); }
 }

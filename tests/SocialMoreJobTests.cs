@@ -58,8 +58,19 @@ public class SocialMoreJobTests : IClassFixture<SocialStart>
 		finally { Srv(Me).PearlGifts.Clear(); }
 	}
 
-	// My profile's edit button: the summary step; the show toggle, the gender row, a gender, OK, save (1057); the
-	// profile page shows the new gender.
+	// My profile's edit button: the summary step, with its show toggle on.
+	static PopupTypeModify OpenProfileEdit(ProfilePage page, out Transform summary)
+	{
+		page.mProfileModifyBtn.Tap();
+		Assert.True(PlayerHost.RunUntil(() => Find<PopupTypeModify>() != null, 50));
+		Frames(2);
+		PopupTypeModify modify = Find<PopupTypeModify>();
+		summary = modify.mModifyObjs[(int)PopupTypeModify.ModifyState.ProfileInfo].transform;
+		summary.FindChild("InfoToggle").GetComponent<UIStateToggleBtn>().Tap();
+		return modify;
+	}
+
+	// The profile edit: the gender row, a gender, OK, save (1057); the profile page shows the new gender.
 	[Fact]
 	public void EditProfileGender()
 	{
@@ -67,12 +78,8 @@ public class SocialMoreJobTests : IClassFixture<SocialStart>
 		try
 		{
 			ProfilePage page = OpenMyProfile();
-			page.mProfileModifyBtn.Tap();
-			Assert.True(PlayerHost.RunUntil(() => Find<PopupTypeModify>() != null, 50));
-			Frames(2);
-			PopupTypeModify modify = Find<PopupTypeModify>();
-			Transform summary = modify.mModifyObjs[(int)PopupTypeModify.ModifyState.ProfileInfo].transform;
-			summary.FindChild("InfoToggle").GetComponent<UIStateToggleBtn>().Tap();
+			Transform summary;
+			PopupTypeModify modify = OpenProfileEdit(page, out summary);
 			summary.FindChild("Sex").GetComponent<BTButton>().Tap();
 			modify.mCurrentObj.transform.FindChild("2").GetComponent<UIRadioBtn>().Tap();   // female
 			modify.mOrangeBtn.Tap();                          // OK: back to the summary
@@ -86,18 +93,13 @@ public class SocialMoreJobTests : IClassFixture<SocialStart>
 		finally { Srv(Me).Profile = before; }
 	}
 
-	// My profile's edit: the birthday row opens the year, month and day lists, the area row the list of every
+	// The profile edit: the birthday row opens the year, month and day lists, the area row the list of every
 	// location; OK leads back to the summary each time.
 	[Fact]
 	public void EditProfileListsBirthdayAndArea()
 	{
-		ProfilePage page = OpenMyProfile();
-		page.mProfileModifyBtn.Tap();
-		Assert.True(PlayerHost.RunUntil(() => Find<PopupTypeModify>() != null, 50));
-		Frames(2);
-		PopupTypeModify modify = Find<PopupTypeModify>();
-		Transform summary = modify.mModifyObjs[(int)PopupTypeModify.ModifyState.ProfileInfo].transform;
-		summary.FindChild("InfoToggle").GetComponent<UIStateToggleBtn>().Tap();
+		Transform summary;
+		PopupTypeModify modify = OpenProfileEdit(OpenMyProfile(), out summary);
 		summary.FindChild("Age").GetComponent<BTButton>().Tap();
 		Frames(2);
 		Assert.Equal(new[] { DateTime.Now.Year - 1899, 12, 31 }, modify.mCurrentObj.GetComponentsInChildren<ModifyProfileScroll>().Select(l => l.Count).ToArray());
