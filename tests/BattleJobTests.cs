@@ -27,10 +27,14 @@ public class BattleStart : IDisposable
 		Me.BattleRecords["1"] = 120;
 		Me.Battle[0] = usable;
 		if (!hero) Me.Heroes.Clear();
+		Seed();
 		Assert.True(PlayerHost.RunUntil(PlayerHost.MainBuilt, 3000), "the start reaches the island");
 		StartTests.CloseAttendance();
 		PlayerHost.RunUntil(() => false, 30);
 	}
+
+	// What a start of its own changes in the account before the login (BattleBossJobTests.cs).
+	protected virtual void Seed() { }
 
 	public void Dispose() { PlayerHost.Stop(); }
 }
@@ -75,14 +79,14 @@ static class Battle
 		return page;
 	}
 
-	// Boss Pig on Easy (MonsterInfo row 1; mode 1 Normal, row 2), the friend Jun's warrior as helper, then the page's
-	// battle button (7001).
-	public static GameControllerAlvevik Fight(int mode = 0)
+	// The lobby's boss (0: Boss Pig, MonsterInfo row 1) on Easy (mode 1: Normal, its row 2), a friend's hero as helper
+	// (Jun's warrior), then the page's battle button (7001).
+	public static GameControllerAlvevik Fight(int boss = 0, string helper = "Jun", int mode = 0)
 	{
 		GameControllerAlvevik game = Find<GameControllerAlvevik>();
 		if (game != null && !game.isBattleEnd) return game;
 		MonsterSelectPanel bosses = Lobby();
-		bosses.monsterBtns[0].Tap();
+		bosses.monsterBtns[boss].Tap();
 		new[] { bosses.easyBtn, bosses.normalBtn }[mode].Tap();
 		Frames(1);
 		bosses.battleBtn.Tap();
@@ -90,12 +94,12 @@ static class Battle
 		Assert.True(Until(() => (helpers = Find<FriendSelectPanel>()) != null, 100), "the helper pick page is open");
 		Frames(30);
 		UIListItemContainer jun = UnityEngine.Object.FindObjectsOfType(typeof(UIListItemContainer)).Cast<UIListItemContainer>()
-			.First(b => ((UserInfo.FriendInfo)b.data).name == "Jun");
+			.First(b => ((UserInfo.FriendInfo)b.data).name == helper);
 		HelperLocked = ((UserInfo.FriendInfo)jun.data).didBattleTime + 86400 > Battle.User.timestamp;
 		jun.transform.Find("BaseBTN").GetComponent<UIButton>().Tap();
 		Frames(1);
 		helpers.battleBtn.Tap();
-		Assert.True(Until(() => Scene == SceneType.Battle_Pig && (game = Find<GameControllerAlvevik>()) != null, 600), "the Battle_Pig scene is loaded");
+		Assert.True(Until(() => Scene == SceneType.Battle_Pig + boss && (game = Find<GameControllerAlvevik>()) != null, 600), "the boss's scene is loaded");
 		return game;
 	}
 }
@@ -228,7 +232,7 @@ public class BattleModeTests : IClassFixture<NormalOpenStart>
 	[Fact]
 	public void NormalStartsTheNormalRow()
 	{
-		GameControllerAlvevik game = Battle.Fight(1);
+		GameControllerAlvevik game = Battle.Fight(mode: 1);
 		Assert.Equal(2, me.Fight.Monster);
 		Assert.Equal(StandInServer.Tables.Int(PlayerHost.Server.Commands.Tables.Row("MonsterInfo.xml", "Monster", 2), "Hp"), game.bossActors[0].pawnBaseData.maxHp);
 	}

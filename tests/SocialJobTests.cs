@@ -249,24 +249,62 @@ public class SocialJobTests : IClassFixture<SocialStart>
 		Assert.Empty(ProtocolMgr.instance.friendProtocol.recievedFriendGiftListResult);
 	}
 
-	// The guest board's blog button (own board): 1051 makes the post, the writer page's write button fills it (1043).
-	[Fact]
-	public void BlogPostFromGuestBoard()
+	// The guest board's blog button (own board): 1051 makes the post and opens the writer page.
+	static BlogWritePage OpenBlogWriter(out BoardPage board)
 	{
 		VisitIsland(Jun).board.Tap();
 		Assert.True(PlayerHost.RunUntil(() => Find<BoardPage>() != null, 50));
 		Frames(5);
-		BoardPage board = Find<BoardPage>();
+		board = Find<BoardPage>();
 		board.mWriteBlogBtn.Tap();
 		Assert.True(PlayerHost.RunUntil(() => Find<BlogWritePage>() != null, 200));
 		Frames(2);
-		BlogWritePage writer = Find<BlogWritePage>();
+		return Find<BlogWritePage>();
+	}
+
+	// The writer page's write button fills the post (1043).
+	[Fact]
+	public void BlogPostFromGuestBoard()
+	{
+		BoardPage board;
+		BlogWritePage writer = OpenBlogWriter(out board);
 		writer.mFiled.Text = "Harvest day";
 		writer.transform.FindChild("RightObjs/WriteBtn").GetComponent<UIButton>().Tap();
 		Assert.True(PlayerHost.RunUntil(() => board.mBlogScrollList.Count > 0 && ((UserInfo.BlogInfo)board.mBlogScrollList.GetItem(0).Data).contents == "Harvest day", 200));
 		StandInServer.BlogPost post = Srv(Me).Blog.Last();
 		Assert.Equal("Harvest day", post.Text);
 		Assert.Equal(post.Idx, ((UserInfo.BlogInfo)board.mBlogScrollList.GetItem(0).Data).blogIndex);
+	}
+
+	// The writer's "chosen friends" button opens the friend picker; Mina's box ticked and "select" make the post
+	// readable by her only (1043 with read type 2 and her index). The post's page then shows whom it is shared with
+	// (2053): Mina.
+	[Fact]
+	public void BlogPostToAChosenFriend()
+	{
+		BoardPage board;
+		BlogWritePage writer = OpenBlogWriter(out board);
+		writer.mSpecialBtn.Tap();
+		SelectFriendPage picker = null;
+		Assert.True(PlayerHost.RunUntil(() => (picker = Find<SelectFriendPage>()) != null, 20));
+		Frames(2);
+		picker.GetComponentsInChildren<BTButton>().First(b => b.data is long && (long)b.data == Mina).Tap();
+		picker.mSelectBtn.Tap();
+		writer.mFiled.Text = "For Mina";
+		writer.transform.FindChild("RightObjs/WriteBtn").GetComponent<UIButton>().Tap();
+		Assert.True(PlayerHost.RunUntil(() => Srv(Me).Blog.Last().Text == "For Mina", 200));
+		Assert.Equal(2, Srv(Me).Blog.Last().ReadType);
+		Assert.Equal(Mina.ToString(), Srv(Me).Blog.Last().Allow);
+
+		Assert.True(PlayerHost.RunUntil(() => board.mBlogScrollList.Count > 0 && ((UserInfo.BlogInfo)board.mBlogScrollList.GetItem(0).Data).contents == "For Mina", 200));
+		board.mBlogScrollList.GetItem(0).transform.FindChild("Base").GetComponent<UIButton>().Tap();
+		Assert.True(PlayerHost.RunUntil(() => Find<NewBoardPage>() != null, 200));
+		Frames(5);
+		Find<NewBoardPage>().transform.FindChild("LeftObjs/PostButton6").GetComponent<UIButton>().Tap();
+		Func<string> shown = () => Find<showSelectedFriend>() == null || Find<showSelectedFriend>().m_itemCon[0] == null ? null : Find<showSelectedFriend>().m_itemCon[0].buttons[0].transform.FindChild("Name").GetComponent<SpriteText>().Text;
+		Assert.True(PlayerHost.RunUntil(() => shown() == "Mina", 200));
+		UnityEngine.Object.Destroy(Find<showSelectedFriend>().gameObject);
+		UnityEngine.Object.Destroy(Find<NewBoardPage>().gameObject);
 	}
 
 	// The texts of the talk page's balloons.
@@ -303,6 +341,27 @@ public class SocialJobTests : IClassFixture<SocialStart>
 		}
 	}
 
+	// The HUD's letter button opens the letter box on its conversations (1035): Mina's row with her name and last letter.
+	[Fact]
+	public void LetterBoxListsTheConversations()
+	{
+		StandInServer.BoardEntry hers = new StandInServer.BoardEntry { Idx = 2, From = Mina, Text = "See you at the market", Time = StandInServer.Commands.Now() - 60 };
+		Srv(Me).Letters.Add(hers);
+		try
+		{
+			ManagerBase<UIFullController>.instance.DestoryQuestPopups();   // the first quest's story, open since the start
+			Frames(1);
+			MainHud.instance.navi.Letter.Tap();
+			LatterBox box = null;
+			Assert.True(PlayerHost.RunUntil(() => (box = Find<LatterBox>()) != null && box.mScroll.Count > 0, 200));
+			Transform row = box.mScroll.GetItem(0).transform.FindChild("LeftObj");
+			Assert.Equal("Mina", row.FindChild("Name").GetComponent<SpriteText>().Text);
+			Assert.Equal("See you at the market", row.FindChild("talkText").GetComponent<SpriteText>().Text);
+			UnityEngine.Object.Destroy(box.gameObject);
+		}
+		finally { Srv(Me).Letters.Remove(hers); }
+	}
+
 	static byte[] Picture(Color c)
 	{
 		Texture2D t = new Texture2D(4, 4, TextureFormat.RGBA32, false);
@@ -335,6 +394,36 @@ public class SocialJobTests : IClassFixture<SocialStart>
 		ManagerBase<UIFullController>.instance.CreateFriendList();
 		Assert.True(PlayerHost.RunUntil(() => Singleton<PictureManager>.instance.HasPhoto(Mina, 0) && Singleton<PictureManager>.instance.GetPhotoTex(Mina, 0).mainTexture.width == 4, 200));
 		Assert.Equal(Color.blue, ((Texture2D)Singleton<PictureManager>.instance.GetPhotoTex(Mina, 0).mainTexture).GetPixel(1, 1));
+	}
+
+	// A friend's profile photo, tapped, opens enlarged with the same picture; its exit closes it.
+	[Fact]
+	public void FriendPhotoEnlarged()
+	{
+		SimpleSprite photo = OpenProfile(Mina).mPhoto[0];
+		photo.GetComponentInChildren<UIButton>().Tap();
+		PopupTypeDetailPhoto big = null;
+		Assert.True(PlayerHost.RunUntil(() => (big = Find<PopupTypeDetailPhoto>()) != null, 20));
+		Assert.Same(photo.renderer.material, big.mPhoto.material);
+		big.mExitBtn.Tap();
+		Assert.True(PlayerHost.RunUntil(() => Find<PopupTypeDetailPhoto>() == null, 5));
+	}
+
+	// The friend list's sort button: the lowest level first (choice 3) and OK put Jun (level 8) before Mina (level 12).
+	[Fact]
+	public void FriendListSortedByLevel()
+	{
+		ManagerBase<UIFullController>.instance.CreateFriendList();
+		Frames(3);
+		Find<FriendListPage>().mRangeBtn.Tap();
+		Frames(2);
+		PopUpTypeRange range = Find<PopUpTypeRange>();
+		range.mRangeBtn[3].Tap();
+		range.mOKbtn.Tap();
+		Frames(1);
+		Assert.Null(Find<PopUpTypeRange>());
+		Assert.Equal(new[] { Jun, Mina }, Singleton<UserInfo>.instance.followingList.Select(f => f.fIdx).Where(f => f == Mina || f == Jun).ToArray());
+		TempUtil.SetInt("SortType", 0);
 	}
 
 	// The friend list's search button: a name typed into the search page (2008), then the found player's add button
