@@ -61,6 +61,7 @@ public class BattleBossJobTests : IClassFixture<BattleBossStart>
 		GameControllerAlvevik game = Battle.Fight(0, "Jun");
 		Assert.True(Battle.Until(() => game.currentState == GameControllerAlvevik.GameState.Update, 600));
 		game.battlePanel.pauseBtn.Tap();
+		Battle.Frames(1);   // the kit invokes the button's method later in the frame
 		BattlePausePagePanel pause = Battle.Find<BattlePausePagePanel>();
 		Assert.Equal(0f, Time.timeScale);
 		pause.mHelpBtn.Tap();
