@@ -9,17 +9,18 @@ using Xunit;
 
 // Besides FarmStart's account: two signboards (17 written "Welcome" before, 18 blank), a cow ranch (19) making milk and
 // two old drums with eight friends' stamps each (20 holding drum reward row 1, 24 row 4), the cloud (21) with sixteen, a
-// fishing hole (22) and an artifact (23), and a beaver (fishes) and a dragon (digs) among the workers.
+// fishing hole (22) and an artifact (23), a second cloud (25) without stamps and 450 hearts, and a beaver (fishes) and a dragon (digs) among the workers.
 public class FarmMoreStart : FarmStart
 {
     protected override void Seed(long now)
     {
-        foreach (int[] b in new[] { new[] { 17, 15, 0, 120 }, new[] { 18, 15, 0, 160 }, new[] { 19, 3, 0, 200 }, new[] { 20, 16, 0, 240 }, new[] { 21, 17, 0, 280 }, new[] { 22, 18, 40, 280 }, new[] { 23, 19, 80, 280 }, new[] { 24, 16, 40, 240 } })
+        foreach (int[] b in new[] { new[] { 17, 15, 0, 120 }, new[] { 18, 15, 0, 160 }, new[] { 19, 3, 0, 200 }, new[] { 20, 16, 0, 240 }, new[] { 21, 17, 0, 280 }, new[] { 22, 18, 40, 280 }, new[] { 23, 19, 80, 280 }, new[] { 24, 16, 40, 240 }, new[] { 25, 17, 80, 240 } })
             Me.Buildings.Add(new Building { Idx = b[0], Type = b[1], X = b[2], Z = b[3] });
         Me.Buildings.Single(b => b.Idx == 17).Board = "Welcome";
         Me.Buildings.Single(b => b.Idx == 20).Reward = 1;
         Me.Buildings.Single(b => b.Idx == 24).Reward = 4;
-        Me.NextBuildingIdx = 25;
+        Me.NextBuildingIdx = 26;
+        Me.Heart = 450;
         Me.Workers.Add(new[] { 2, 1 });
         Me.Workers.Add(new[] { 3, 1 });
         for (long f = 10002; f < 10010; f++) { Me.Stamps.Add(new[] { 20, f }); Me.Stamps.Add(new[] { 24, f }); }
@@ -175,6 +176,33 @@ public class FarmMoreJobTests : IClassFixture<FarmMoreStart>
         Assert.Equal(finish - 36, crop.Finish);
         Assert.DoesNotContain(me.Stamps, t => t[0] == 21);
         Assert.Equal(0, cloud.GetSignCount());
+    }
+
+    // An empty slot of the own cloud's page offers the owner's heart stamp for 200 hearts; OK stamps it (2035): the hearts
+    // are paid on both sides, and the stamp is in the cloud's list (2033) when its page opens again.
+    [Fact]
+    public void HeartStampOnTheOwnCloud()
+    {
+        CloudController cloud = LandMgr.instance.GetSignObjFromIndex(25).GetComponent<CloudController>();
+        FarmJobTests.Pick(cloud.gameObject);
+        Run(() => Page<CloudFactoryPage>() != null);
+        Page<CloudFactoryPage>().transform.FindChild("Button1").GetComponent<UIButton>().Tap();
+        PopupTypeWarning ask = null;
+        Run(() => (ask = Page<PopupTypeWarning>()) != null);
+        PlayerHost.Step();   // its Start wires the buttons
+        ask.button1.Tap();
+        Run(() => cloud.GetSignCount() == 1 && Singleton<UserInfo>.instance.account.heart == 250);
+        Assert.Equal(250, me.Heart);
+        Assert.Single(me.Stamps, t => t[0] == 25);
+
+        Page<CloudFactoryPage>().Close();
+        PlayerHost.Step();
+        FarmJobTests.Pick(cloud.gameObject);
+        Run(() => Page<CloudFactoryPage>() != null);
+        PlayerHost.RunUntil(() => false, 30);
+        Assert.Equal(1, cloud.GetSignCount());
+        Page<CloudFactoryPage>().Close();
+        PlayerHost.Step();
     }
 
     // Picking the fishing hole opens its work-spot page; tapping it sends the beaver there (LandMgr.SendFishing, 4006):
