@@ -284,7 +284,7 @@ public class FarmJobTests : IClassFixture<FarmStart>
     }
 
     // The server's dice fixed to one roll: 0 wins at any rate above 0, 99 loses at any rate under 100.
-    class Dice : System.Random
+    internal class Dice : System.Random
     {
         readonly int roll;
         public Dice(int roll) { this.roll = roll; }
