@@ -77,7 +77,7 @@ static class QuestPages
 public class QuestJobTests : IClassFixture<QuestStart>
 {
 	// Quest 1 (plant a crop, MakeBegin counted by the server on 4001) started by itself after the island was built,
-	// with its planting tutorial (IndiName MakeWheat: Tutorials6, which watches the items the planting brings);
+	// with its planting tutorial (IndiName MakeWheat: Tutorials6, which marks a field and watches the items the planting brings);
 	// planting counts it on both sides, and the info popup's reward button completes it (8002) with the table's reward.
 	[Fact]
 	public void FirstQuestCountsPlantingCompletesAndPays()
@@ -88,6 +88,7 @@ public class QuestJobTests : IClassFixture<QuestStart>
 		Assert.False(EventSystem.instance.CompleteQuest(1));
 		EventWatcher tutorial = EventSystem.instance.curWatcher;
 		Assert.True(tutorial is Tutorials6 && tutorial.RefID == 1 && tutorial.state == 0 && tutorial.IsWatching(GameEventID.AddItem));
+		Assert.Contains(GUIControlMgr.instance.mUIAttachList, m => m is UITargetChaser && m.mAttachMono == TutorialBase.GetStructureOne(400));   // its mark on a field
 
 		QuestPages.CloseAttendance();
 		StructureController farm = LandMgr.instance.structureList.First(s => s.farmInfo != null && !me.Crops.Any(c => c.Building == s.mBldgIdx));
@@ -124,7 +125,8 @@ public class QuestJobTests : IClassFixture<QuestStart>
 public class BattleTutorialJobTests : IClassFixture<QuestStart>
 {
 	// A player who never fought: the HUD's battle button asks whether to learn fighting first, and its OK loads the
-	// first-battle quest (Quest.xml 3) with its tutorial (Tutorials3), which takes the player to the combat lobby.
+	// first-battle quest (Quest.xml 3) with its tutorial (Tutorials3), which takes the player to the combat lobby and
+	// shows its first help page there.
 	[Fact]
 	public void FirstBattleStartsItsTutorial()
 	{
@@ -134,7 +136,9 @@ public class BattleTutorialJobTests : IClassFixture<QuestStart>
 		QuestPages.Find<PopupTypeWarning>().button1.Tap();
 		EventWatcher tutorial = EventSystem.instance.curWatcher;
 		Assert.True(tutorial is Tutorials3 && tutorial.relatedQuest.questId == 3 && tutorial.state == 0);
-		Assert.True(Battle.Until(() => Battle.Scene == SceneType.CombatLobby));
+		PopupTypeQuestBattleStory story = null;
+		Assert.True(Battle.Until(() => Battle.Scene == SceneType.CombatLobby && (story = Battle.Find<PopupTypeQuestBattleStory>()) != null));
+		Assert.Equal("Pick the boss to fight.", story.descText.Text);
 	}
 }
 
