@@ -126,7 +126,7 @@ public class BattleTutorialJobTests : IClassFixture<QuestStart>
 {
 	// A player who never fought: the HUD's battle button asks whether to learn fighting first, and its OK loads the
 	// first-battle quest (Quest.xml 3) with its tutorial (Tutorials3), which takes the player to the combat lobby and
-	// shows its first help page there.
+	// shows its first help page there; closing it puts the tutorial's mark on the boss to pick.
 	[Fact]
 	public void FirstBattleStartsItsTutorial()
 	{
@@ -139,6 +139,9 @@ public class BattleTutorialJobTests : IClassFixture<QuestStart>
 		PopupTypeQuestBattleStory story = null;
 		Assert.True(Battle.Until(() => Battle.Scene == SceneType.CombatLobby && (story = Battle.Find<PopupTypeQuestBattleStory>()) != null));
 		Assert.Equal("Pick the boss to fight.", story.descText.Text);
+		story.NextButton.Tap();
+		story.NextButton.Tap();   // its last page: the tutorial marks the first boss
+		Assert.True(Battle.Until(() => GUIControlMgr.instance.mUIEffectList.Any(m => m.transform.parent == Battle.Find<MonsterSelectPanel>().monsterBtns[0].transform)));
 	}
 }
 

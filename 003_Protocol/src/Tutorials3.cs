@@ -65,8 +65,9 @@ public class Tutorials3 : TutorialBase
 				
 				EZGUIController.instance.LoadingPageSwitch(false);
 				
-				// Loading the combat lobby makes ChangedScene fire, and that handler captures the
-				// MonsterSelectPanel.
+				// Loading the combat lobby makes ChangedScene fire, and that handler shows help
+				// message 0; the MonsterSelectPanel is made after it, so the close of that message
+				// looks it up.
 				GlobalSceneController.instance.LoadLevel(SceneType.CombatLobby, true, false);
 				
 				// An update interval of zero makes the event system poll every update while the
@@ -575,9 +576,10 @@ public class Tutorials3 : TutorialBase
 	
 	IEnumerator DelayedState0_ClosePanel()
 	{
-		// This polls every 0.3 s until ChangedScene has captured the panel. If the panel never
+		// This polls every 0.3 s until the boss panel is there: it is made after ChangedScene
+		// (CombatLobbySceneState.CompleteLoading), so it is looked up here. If the panel never
 		// appears, the loop runs forever.
-		while( savedMonPanel == null)
+		while( (savedMonPanel = UnityEngine.Object.FindObjectOfType(typeof(MonsterSelectPanel)) as MonsterSelectPanel) == null)
 		{
 			yield return new WaitForSeconds(0.3f);
 		}
