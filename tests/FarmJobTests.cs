@@ -284,19 +284,25 @@ public class FarmJobTests : IClassFixture<FarmStart>
     }
 
     // The server's dice fixed to one roll: 0 wins at any rate above 0, 99 loses at any rate under 100.
-    internal class Dice : System.Random
+    class Dice : System.Random
     {
         readonly int roll;
         public Dice(int roll) { this.roll = roll; }
         public override int Next(int max) { return Math.Min(roll, max - 1); }
     }
 
+    // Sets the server's dice: one fixed roll, or (null) random again.
+    internal static void SetDice(int? roll)
+    {
+        typeof(Commands).GetField("random", BindingFlags.NonPublic | BindingFlags.Instance)
+            .SetValue(PlayerHost.Server.Commands, roll == null ? new System.Random() : new Dice(roll.Value));
+    }
+
     // Picking the smithy or mill opens its recipe list; "make" on the first crafts it (5005) with the server's dice
     // fixed: the bars race to the server's result, then its OK and the shop's X.
     static PopupTypeMakeProgress Craft(StructureController building, string kind, int roll)
     {
-        FieldInfo dice = typeof(Commands).GetField("random", BindingFlags.NonPublic | BindingFlags.Instance);
-        dice.SetValue(PlayerHost.Server.Commands, new Dice(roll));
+        SetDice(roll);
         try
         {
             LandMgr.instance.selectedFarmObj = building;
@@ -312,7 +318,7 @@ public class FarmJobTests : IClassFixture<FarmStart>
             Run(() => GUIControlMgr.instance.GetFullComponent<ShopPage>("UI_Prefab/Shop") == null);
             return progress;
         }
-        finally { dice.SetValue(PlayerHost.Server.Commands, new System.Random()); }
+        finally { SetDice(null); }
     }
 
     // The sword (SuccessRate 80) on a winning roll: the iron is used up and the sword is in the inventory.

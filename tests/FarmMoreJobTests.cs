@@ -238,7 +238,7 @@ public class FarmMoreJobTests : IClassFixture<FarmMoreStart>
         Func<int, int> held = item => me.Inventory.Where(i => i[0] == item).Sum(i => i[1]);
         int pearls = me.Pearl + me.BlackPearl, iron = held(306), swords = held(113);
         int cash = Tables.Int(PlayerHost.Server.Commands.Tables.Row("RecipeData.xml", "BlackSmith_Product", 1), "cash");
-        typeof(Commands).GetField("random", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(PlayerHost.Server.Commands, new FarmJobTests.Dice(0));   // a winning roll
+        FarmJobTests.SetDice(0);   // a winning roll
         FarmJobTests.Pick(Building(11).gameObject);
         GameObject row = null;
         Run(() => (row = GameObject.Find("SmithyListItem(Clone)")) != null);
@@ -256,6 +256,6 @@ public class FarmMoreJobTests : IClassFixture<FarmMoreStart>
         Assert.Equal(swords + 1, held(113));
         Assert.Equal(held(113), InventoryMgr.instance.GetItemCount(113));
         Assert.Equal(iron, held(306));
-        typeof(Commands).GetField("random", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(PlayerHost.Server.Commands, new System.Random());
+        FarmJobTests.SetDice(null);
     }
 }

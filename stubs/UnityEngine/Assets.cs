@@ -63,7 +63,7 @@ namespace UnityEngine
 						return t;
 					}
 			// A material placeholder (art: an empty .mat file) is a blank material.
-			if ((any || type == typeof(Material)) && File.Exists(basePath + ".mat")) return new Material((Shader)null) { name = name };
+			if (any && File.Exists(basePath + ".mat")) return new Material((Shader)null) { name = name };
 			// A missing prefab or text is named in the output; a missing texture, material or sound is a silent blank.
 			bool art = typeof(Texture).IsAssignableFrom(type) || type == typeof(Material) || type == typeof(AudioClip);
 			if (!art) Debug.LogWarning("Resources.Load: no file for " + path);
