@@ -104,6 +104,17 @@ namespace StandInPlayer
 			new GameObject("Ground").transform.parent = new GameObject("Collider").transform;
 			Mark(StartLocation.VikingType.NPCBoss, 0, new Vector3(0, 0, 0));
 			Mark(StartLocation.VikingType.NPCBoss, 1, new Vector3(8, 0, 0));
+			// The dragon's flight path around the boss's place (BossDragonActor's skill 0): 1 to 4, landing at 4.
+			Mark(StartLocation.VikingType.NPCBoss, 2, new Vector3(0, 0, 10));
+			Mark(StartLocation.VikingType.NPCBoss, 3, new Vector3(-8, 0, 0));
+			Mark(StartLocation.VikingType.NPCBoss, 4, new Vector3(0, 0, 2));
+			// The walk-off places of the juniors at the fight's end: each even exit leads on to the odd one after it.
+			for (int i = 0; i < 8; i += 2)
+			{
+				float side = i % 4 == 0 ? -1 : 1;
+				Mark(StartLocation.VikingType.Exit, i, new Vector3(side * 15, 0, i < 4 ? 4 : 16));
+				Mark(StartLocation.VikingType.Exit, i + 1, new Vector3(side * 30, 0, i < 4 ? 4 : 28));
+			}
 			for (int i = 0; i < 5; i++)
 			{
 				Mark(StartLocation.VikingType.MeleeViking, i, new Vector3(-4 + 2 * i, 0, -6));
