@@ -43,10 +43,12 @@ public class AccountGuestTests
 			GuestButton row = page.GetComponentInChildren<GuestButton>();
 			Assert.NotNull(row);
 			Account.Frames(2);
+			Assert.All(new[] { row.joinButton.Text, row.logoutButton.Text }, Assert.NotEmpty);
 			row.logoutButton.Tap();
 			LogoutPage logout = null;
 			Assert.True(Account.Until(() => Account.Find<SettingPage>() == null && (logout = Account.Find<LogoutPage>()) != null, 10));
 			Account.Frames(2);
+			Assert.All(new[] { logout.joinButton.Text, logout.deleteButton.Text, logout.ment.Text, logout.Ment2Text.Text, logout.Ment3Text.Text }, Assert.NotEmpty);
 			typeof(PickController).GetProperty("firstUI").GetSetMethod(true).Invoke(ManagerBase<PickController>.instance, new object[] { logout.deleteButton.gameObject });
 			logout.deleteButton.Tap();
 			Assert.True(PlayerHost.RunUntil(() => (login = Account.Find<LoginPanel>()) != null, 3000), "the login page comes back");

@@ -165,6 +165,8 @@ public class AttendanceJobTests : IClassFixture<QuestStart>
 		string reply = Assert.Single(start.Attendance);
 		System.Text.Json.Nodes.JsonNode reward = System.Text.Json.Nodes.JsonNode.Parse(reply.Substring(reply.IndexOf("=> ") + 3))["reward"][0];
 		Assert.StartsWith(Singleton<TableInfo>.instance.GetItemName((int)reward[0]) + " ", page.rewardText.Text);
+		// The page names whichever item the day gives: every reward of the server's table has its name.
+		Assert.All(PlayerHost.Server.Data.Attendance, day => Assert.NotEmpty(Singleton<TableInfo>.instance.GetItemName(day[1])));
 		Assert.EndsWith(reward[1].ToString(), page.rewardText.Text);
 		int item = PlayerHost.Server.Data.Attendance[0][1];   // day 1's row: one speed-up
 		int held = me.Inventory.Where(i => i[0] == item).Sum(i => i[1]);
