@@ -21,17 +21,6 @@ public class BattleBossJobTests : IClassFixture<BattleBossStart>
 
 	public BattleBossJobTests(BattleBossStart start) { me = start.Me; }
 
-	// The fight to its result page (7002, 7007), then the page's lobby button.
-	void RunToResult(GameControllerAlvevik game)
-	{
-		Assert.True(Battle.Until(() => game.isBattleEnd, 9000), "the fight ends");
-		BattleResultPanel result = null;
-		Assert.True(Battle.Until(() => (result = Battle.Find<BattleResultPanel>()) != null, 900), "the result page opens");
-		Assert.Equal(me.Fight.Heroes.Length, Battle.User.battles.resultInfoList.herolist.Count);
-		Battle.Frames(5);
-		result.transform.Find("BattleBtnGroup/BattleMapBtn").GetComponent<UIButton>().Tap();
-	}
-
 	// The own Wizard and Mina's Archer (hero 7) fight Boss Pig, hit it, and reach the result page.
 	[Fact]
 	public void WizardAndArcherHelperFightToTheResult()
@@ -39,7 +28,7 @@ public class BattleBossJobTests : IClassFixture<BattleBossStart>
 		GameControllerAlvevik game = Battle.Fight(0, "Mina");
 		Assert.Equal(new[] { CharClass.Wizard, CharClass.Archer }, MessageDispatcher.Instance.vikingList.Select(v => v.pawnBaseData.charClass).ToArray());
 		Assert.Equal(new long[] { 1, 7 }, me.Fight.Heroes);
-		RunToResult(game);
+		Battle.RunToResult(game, me);
 		Assert.True(game.bossActors[0].pawnBaseData.hp < game.bossActors[0].pawnBaseData.maxHp, "the heroes hit the boss");
 	}
 
@@ -50,7 +39,7 @@ public class BattleBossJobTests : IClassFixture<BattleBossStart>
 		GameControllerAlvevik game = Battle.Fight(1, "Jun");
 		Assert.Equal("BossBearActor", game.bossActors[0].GetType().Name);
 		Assert.Equal(10, me.Fight.Monster);
-		RunToResult(game);
+		Battle.RunToResult(game, me);
 	}
 
 	// The pause button of a fight under way opens the pause page (the game stops); its help opens the battle help,
@@ -73,7 +62,7 @@ public class BattleBossJobTests : IClassFixture<BattleBossStart>
 		help.mExtiButton.Tap();
 		pause.mGiveupBtn.Tap();
 		Assert.True(game.isBattleEnd);
-		RunToResult(game);
+		Battle.RunToResult(game, me);
 		Assert.False(Battle.User.battles.resultInfoList.herolist[0].isWin);
 	}
 }

@@ -102,6 +102,24 @@ static class Battle
 		Assert.True(Until(() => Scene == SceneType.Battle_Pig + boss && (game = Find<GameControllerAlvevik>()) != null, 600), "the boss's scene is loaded");
 		return game;
 	}
+
+	// The fight to its result page (7002, 7007), a few frames on it.
+	public static BattleResultPanel Result(GameControllerAlvevik game)
+	{
+		Assert.True(Until(() => game.isBattleEnd, 9000), "the fight ends");
+		BattleResultPanel result = null;
+		Assert.True(Until(() => (result = Find<BattleResultPanel>()) != null, 900), "the result page opens");
+		Frames(5);
+		return result;
+	}
+
+	// The fight to its result page, a result for each hero of the fight, then the page's lobby button.
+	public static void RunToResult(GameControllerAlvevik game, StandInServer.Player me)
+	{
+		BattleResultPanel result = Result(game);
+		Assert.Equal(me.Fight.Heroes.Length, User.battles.resultInfoList.herolist.Count);
+		result.transform.Find("BattleBtnGroup/BattleMapBtn").GetComponent<UIButton>().Tap();
+	}
 }
 
 public class BattleEntryTests : IClassFixture<BattleStart>

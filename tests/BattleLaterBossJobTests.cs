@@ -13,7 +13,9 @@ public class BattleLaterBossStart : BattleStart
 
 public class BattleLaterBossJobTests : IClassFixture<BattleLaterBossStart>
 {
-	public BattleLaterBossJobTests(BattleLaterBossStart start) { }
+	readonly StandInServer.Player me;
+
+	public BattleLaterBossJobTests(BattleLaterBossStart start) { me = start.Me; }
 
 	// The Bear King's fight, given up from the pause page while a junior lives: the junior walks off and the result
 	// page opens.
@@ -27,10 +29,7 @@ public class BattleLaterBossJobTests : IClassFixture<BattleLaterBossStart>
 		Battle.Find<BattlePausePagePanel>().mGiveupBtn.Tap();
 		BearJuniorActor junior = (BearJuniorActor)Object.FindObjectsOfType(typeof(BearJuniorActor)).First();
 		Assert.Equal(3, junior.nodeList.Length);
-		BattleResultPanel result = null;
-		Assert.True(Battle.Until(() => (result = Battle.Find<BattleResultPanel>()) != null, 900), "the result page opens");
-		Battle.Frames(5);
-		result.transform.Find("BattleBtnGroup/BattleMapBtn").GetComponent<UIButton>().Tap();
+		Battle.RunToResult(game, me);
 	}
 
 	// The Dragon King (slot 4) uses its flight (skill 0) once hit, flies the path, lands, breathes fire, flies back and

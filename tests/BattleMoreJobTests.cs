@@ -112,10 +112,7 @@ public class BattleMoreJobTests : IClassFixture<BattleItemsStart>
 	public void ResultPageReBattleAndHome()
 	{
 		GameControllerAlvevik game = Battle.Fight();
-		Assert.True(Battle.Until(() => game.isBattleEnd, 9000), "the fight ends");
-		BattleResultPanel result = null;
-		Assert.True(Battle.Until(() => (result = Battle.Find<BattleResultPanel>()) != null, 900), "the result page opens");
-		Battle.Frames(5);
+		BattleResultPanel result = Battle.Result(game);
 		result.transform.Find("BattleBtnGroup/ReBattleBtn").GetComponent<UIButton>().Tap();
 		FriendSelectPanel helpers = null;
 		Assert.True(Battle.Until(() => Battle.Scene == SceneType.CombatLobby && (helpers = Battle.Find<FriendSelectPanel>()) != null, 900), "the helper pick opens");
@@ -131,10 +128,7 @@ public class BattleMoreJobTests : IClassFixture<BattleItemsStart>
 		helpers.battleBtn.Tap();
 		Assert.True(Battle.Until(() => Battle.Scene == SceneType.Battle_Pig && (game = Battle.Find<GameControllerAlvevik>()) != null && !game.isBattleEnd, 600), "the rematch starts");
 		Assert.Equal(1, me.Fight.Monster);
-		Assert.True(Battle.Until(() => game.isBattleEnd, 9000), "the fight ends");
-		Assert.True(Battle.Until(() => (result = Battle.Find<BattleResultPanel>()) != null, 900), "the result page opens");
-		Battle.Frames(5);
-		result.transform.Find("BattleBtnGroup/MyHomeBtn").GetComponent<UIButton>().Tap();
+		Battle.Result(game).transform.Find("BattleBtnGroup/MyHomeBtn").GetComponent<UIButton>().Tap();
 		Assert.True(Battle.Until(() => Battle.Scene == SceneType.Main && PlayerHost.MainBuilt(), 900), "the island comes back");
 	}
 }
