@@ -95,6 +95,8 @@ namespace ClientFrameWork.Asset
 					}
 					AssetBundle bundle = AssetBundle.CreateFromFile (PathUtil.GetAssetFilePath (name));
 					mMaterialList.Add (name, bundle);
+				} else {
+					mMaterialList.Add (name, AssetBundle.CreateFromFile (name));
 				}
 			}
 			return mMaterialList [name].mainAsset as Material;
@@ -153,6 +155,7 @@ namespace ClientFrameWork.Asset
 
 			assetDownPos = 0;
 			IsStart = true;
+			bool downloadFailed = false;
 
 			for (int i = 0; i < downList.Count; i++) {
 				_CurrentAsset = downList [i];
@@ -164,6 +167,11 @@ namespace ClientFrameWork.Asset
 				WWW assets = new WWW (string.Format ("{0}/{1}.unity3d", mDomain, downList [i].AssetName));
 				UnityEngine.Debug.Log ("downloadUrl = " + string.Format ("{0}/{1}.unity3d", mDomain, downList [i].AssetName));
 				yield return assets;
+				if (!string.IsNullOrEmpty (assets.error) || assets.bytes == null || assets.bytes.Length == 0) {
+					UnityEngine.Debug.Log ("download failed = " + downList [i].AssetName);
+					downloadFailed = true;
+					continue;
+				}
 			
 				string AssetFilePath = PathUtil.GetAssetFilePath (downList [i].AssetName);
 
@@ -177,7 +185,9 @@ namespace ClientFrameWork.Asset
 
 			assetDownPos = downList.Count;
 
-			XMLUtil.ExportTextAssetText<LorvoVioXml>(PathUtil.GetAssetFilePath("QUAREVANAsset.xml"), AssetList);
+			if (!downloadFailed) {
+				XMLUtil.ExportTextAssetText<LorvoVioXml>(PathUtil.GetAssetFilePath("QUAREVANAsset.xml"), AssetList);
+			}
 
 			yield return new WaitForEndOfFrame ();
 
