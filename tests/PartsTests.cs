@@ -22,7 +22,7 @@ public class PartsTests
 		SkinnedMeshRenderer skin = part.AddComponent<SkinnedMeshRenderer>();
 		part.AddComponent<AutoWear>().BoneNames = new[] { "Spine", "Head", "Tail" };
 		EngineHost.Step();
-		Assert.Equal(new[] { "Spine", "Head" }, skin.bones.Select(b => b.name));
+		Assert.Equal(new[] { "Spine", "Head", null }, skin.bones.Select(b => b == null ? null : b.name));
 	}
 
 	[Fact]

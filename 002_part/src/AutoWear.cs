@@ -23,12 +23,13 @@ public class AutoWear : MonoBehaviour {
 				for (int i = 0; i < BoneNames.Length;i++)
 				{
 					Transform bone = FindBone(transform.parent , BoneNames[i]);
-					// Unmatched names are skipped, so the bone array can be shorter than
-					// BoneNames.
-					if (bone != null)
+					// Unmatched names keep the bone already assigned at that index, so the bone
+					// array stays aligned with BoneNames.
+					if (bone == null && i < SSM.bones.Length)
 					{
-						newBones.Add(bone);
-					}						
+						bone = SSM.bones[i];
+					}
+					newBones.Add(bone);
 				}
 				SSM.bones = newBones.ToArray();				
 			}

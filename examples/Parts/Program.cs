@@ -37,7 +37,7 @@ public static class Program
 
 		for (int f = 0; f < 3; f++) EngineHost.Step();
 
-		Console.WriteLine("[AutoWear] " + helmet.name + " bound to: " + string.Join(", ", skin.bones.Select(b => b.name)));
+		Console.WriteLine("[AutoWear] " + helmet.name + " bound to: " + string.Join(", ", skin.bones.Select(b => b == null ? "none" : b.name)));
 		Console.WriteLine("[ScrollListItem] item scales: " + string.Join(", ", list.items.Select(it => it.gameObject.name + " " + it.transform.localScale.x)));
 		Console.WriteLine("[ScrollListItem] picked: " + list.ObjData + " (isUpdate " + list.isUpdate + ")");
 	}
