@@ -44,11 +44,11 @@ public class ScrollListItem : UIScrollList
 			itemScale.x = hSize;
 			itemScale.y = hSize;
 
-			if ( visibleItems[i].gameObject.transform.localScale != itemScale )
+			if ( visibleItems[i].gameObject.transform.localScale != itemScale || this.objData == null )
 			{
 				visibleItems[i].gameObject.transform.localScale = itemScale;
 				// The picked item only changes on a frame where an item's scale changes and lands
-				// exactly on 1.
+				// exactly on 1, or while nothing is picked yet and an item sits exactly on 1.
 				if ( visibleItems[i].gameObject.transform.localScale.x == 1.0f )
 				{
 					if ( visibleItems[i].gameObject.transform.localScale.y == 1.0f )
