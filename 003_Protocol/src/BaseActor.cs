@@ -410,14 +410,16 @@ public class BaseActor : MonoBehaviour
             return;
         }
 
-        // Keys are distances, so two nodes at the exact same distance throw on Add.
+        // Keys are distances, so of two nodes at the exact same distance only the first is kept.
         var distanceNodeList = new Dictionary<float, int>();
 
         Vector3 pos = myTrans.position;
 
         for (int i = 0; i < nodeList.Length; i++)
         {
-            distanceNodeList.Add(Vector3.Distance(nodeList[i], pos), i);
+            float nodeDistance = Vector3.Distance(nodeList[i], pos);
+            if (!distanceNodeList.ContainsKey(nodeDistance))
+                distanceNodeList.Add(nodeDistance, i);
         }
 		
 		List<KeyValuePair<float, int>> sortedList = new List<KeyValuePair<float, int>>();
@@ -492,7 +494,7 @@ public class BaseActor : MonoBehaviour
             {
                 Vector3 tempPos = this.transform.position;
                 tempPos.x += i;
-                tempPos.y += i;
+                tempPos.z += j;
 
                 if(!LandMgr.instance.IsCollide(tempPos, false) && LandMgr.instance.IsBuildArea(tempPos))
                 {
