@@ -155,7 +155,7 @@ public class BattleAreaManager : MonoBehaviour
 		}
 		
 		// Except Index가 존재하며
-		if(exceptIndex != -1)
+		if(exceptIndex != -1 && boundsCount > 2)
 		{
 			// Rerolls until the picked zone is not the zone nearest exceptPos.
 			while(guideBounds[curBound].adjacencyBoundIndex[otherBoundDirsIndex] == exceptIndex)
