@@ -442,12 +442,12 @@ public class BattlePagePanel : GUIControllerBase
     void SetSpecialSkillStatus(int skillPoint)
     {
         int maxCnt = specialProgressLV.Length;
-        // Integer division happens before the value becomes a float. For example, a maximum of 100
-        // over 3 bars gives a cost of 33, not 33.3.
+        // The division is done in floating point. For example, a maximum of 100 over 3 bars gives a
+        // cost of 33.3.
         float skillCost = 
-            Singleton<UserInfo>.instance.battles.maxSkillPoint / maxCnt;
+            Singleton<UserInfo>.instance.battles.maxSkillPoint / (float)maxCnt;
         
-        // With a cost of 33 and 70 points, the level is 2 and the third bar shows 4/33.
+        // With a cost of 33.3 and 70 points, the level is 2 and the third bar shows 3.4/33.3.
         int curLv = (int)((float)skillPoint / skillCost);
         float curCost = skillPoint%skillCost;
         
