@@ -166,7 +166,7 @@ public class BoardInform : GUIControllerBase
         }
 
 		// Input is locked and a coroutine unlocks it after 0.5 s. This blocks repeated taps, and
-		// the error branches also unlock it at once.
+		// the error branches and the closing branch also unlock it at once.
 		UIManager.instance.LockInput();
 		StartCoroutine (this.Unlock());
 
@@ -186,6 +186,7 @@ public class BoardInform : GUIControllerBase
             ManagerBase<LandMgr>.instance.SendBoardText(obj, contentText.text);
 			ManagerBase<PickController>.instance.enabled = true;
 			Camera.main.GetComponent<CameraController>().isFreezed = false;
+			UIManager.instance.UnlockInput();
             Destroy(gameObject);
         }
         else
