@@ -576,6 +576,7 @@ public class BoardPage : GUIControllerBase
                     ProtocolMgr.instance.userProtocol.ReqDelBoard(mUidx , info.idx , delegate ()
                     {
                         mBoardScrollList.RemoveItem(index, true);
+                        mBoardCount --;
                         EZGUIController.instance.IsIndiCator(false);
                     });
                     } 
@@ -600,6 +601,7 @@ public class BoardPage : GUIControllerBase
                 ProtocolMgr.instance.userProtocol.ReqDelBoard(info.idx , delegate()
                 {
                     mBoardScrollList.RemoveItem(index, true);
+                    mBoardCount --;
                     EZGUIController.instance.IsIndiCator(false);
                 });
             }
@@ -608,6 +610,7 @@ public class BoardPage : GUIControllerBase
                 ProtocolMgr.instance.userProtocol.ReqDelBoard(mUidx , info.idx , delegate()
                 {
                     mBoardScrollList.RemoveItem(index, true);
+                    mBoardCount --;
                     EZGUIController.instance.IsIndiCator(false);
                 });
             }
@@ -750,6 +753,7 @@ public class BoardPage : GUIControllerBase
     {
         // New posts go to the top, as the list is newest first.
         mBlogScrollList.InsertItem(SetBlogDataIn(info) , 0);
+        mBlogCount ++;
         EZGUIController.instance.IsIndiCator(false);
     }
     private void BoardAdd()
@@ -825,6 +829,7 @@ public class BoardPage : GUIControllerBase
                 if (blogindex == index)
                 {
                     mBlogScrollList.RemoveItem(i, true);
+                    mBlogCount --;
                     return;
                 }
             }
