@@ -148,19 +148,20 @@ public class BossCrabActor : BossBaseActor
 				{
 					// The stun is applied when the projectile explodes, not when it is fired, so
 					// the target is checked again at that moment.
+					var stunTarget = this.curTarget;
 					projectileBaseNew.explodeFunc = delegate()
 					{
-						if (null != this.curTarget)
+						if (null != stunTarget && !(stunTarget.StateMachine.currentState is BaseActor.StunState) && !(stunTarget.StateMachine.currentState is BattleActor.BattleDieState))
 						{
 							// The stun effect is spawned 3.5 units above the target's position.
-							GameObject gameObject2 = this.owner.SpawnEffectEx("Prefab/fx_boss_crab_range_002", this.curTarget.transform.position + new Vector3(0f, 3.5f, 0f), Quaternion.identity);
-							BaseActor.StunState stunState = this.curTarget.GetNewState(EActorState.Stun) as BaseActor.StunState;
+							GameObject gameObject2 = this.owner.SpawnEffectEx("Prefab/fx_boss_crab_range_002", stunTarget.transform.position + new Vector3(0f, 3.5f, 0f), Quaternion.identity);
+							BaseActor.StunState stunState = stunTarget.GetNewState(EActorState.Stun) as BaseActor.StunState;
 							// The stun state is anchored to a child of the spawned effect, so that
 							// effect must contain a child with this name.
 							stunState.parentTrans = gameObject2.transform.FindChild("fx_boss_crab_range_003");
 							// Stun lasts 3.5, the same figure as the effect's height offset.
 							stunState.endTime = 3.5f;
-							this.curTarget.StateMachine.ChangeState(stunState);
+							stunTarget.StateMachine.ChangeState(stunState);
 						}
 					};
 				}
