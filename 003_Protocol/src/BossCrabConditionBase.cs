@@ -49,9 +49,9 @@ public class BossCrabConditionBase : ISectionCondition
 
             List<BaseActor> list = MessageDispatcher.Instance.GetVikings();
 
-            // list[0] seeds the minimum even when dead, so it remains the target unless a living
-            // hero has strictly lower defense; an empty list throws.
-            int min = list[0].pawnBaseData.GetDefense();
+            // Only living heroes are considered; index 0 remains the target when none is alive,
+            // and an empty list throws.
+            int min = int.MaxValue;
             int minIndex = 0;
             for (int i = 0; i < list.Count; i++)
             {
@@ -72,9 +72,8 @@ public class BossCrabConditionBase : ISectionCondition
     {
         List<BaseActor> list = MessageDispatcher.Instance.GetVikings();
 
-        // The search starts from the first hero's max HP, so a hero is picked only when its HP is
-        // below that value; otherwise index 0 is attacked.
-        int far = list[0].pawnBaseData.maxHp;
+        // Only living, non-stunned heroes are considered; if none qualifies, index 0 is attacked.
+        int far = int.MaxValue;
         int index = 0;
         for (int i = 0; i < list.Count; i++)
         {
