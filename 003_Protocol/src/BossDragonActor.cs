@@ -103,6 +103,8 @@ public class BossDragonActor : BossBaseActor
 
     override public EReactType TakeDamage( BaseActor attacker, int damage, EDamageType damageType, bool canKnockBack1, float knockbackForce )
     {
+        if (isGod)
+            return EReactType.Immune;
         return base.TakeDamage(attacker, damage, damageType, canKnockBack1, knockbackForce );
     }
 
@@ -491,6 +493,7 @@ public class BossDragonActor : BossBaseActor
 
             owner.isGod = false;
             owner.patternManager.UpdateFunc = owner.patternManager.OnUpdate;
+            owner.rigidbody.detectCollisions = true;
         }
 
     }
