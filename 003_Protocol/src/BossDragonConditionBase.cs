@@ -41,13 +41,13 @@ public class BossDragonConditionBase : ISectionCondition
 		this.actor.aggroSys.ClearList();
 		BossDragonActor.RangeAttackState rangeAttackState = this.actor.GetNewState(EActorState.RangeAttack) as BossDragonActor.RangeAttackState;
 		List<BaseActor> vikings = MessageDispatcher.Instance.GetVikings();
-		// The search starts from viking 0's defense even when viking 0 is dead, and the list must
+		// The search considers only living vikings, and the list must
 		// not be empty.
-		int defense = vikings[0].pawnBaseData.GetDefense();
+		int defense = int.MaxValue;
 		int num = 0;
 		for (int i = 0; i < vikings.Count; i++)
 		{
-			// Only strictly lower defense wins, so ties keep the earlier viking; if none is lower,
+			// Only strictly lower defense wins, so ties keep the earlier viking; if none is alive,
 			// index 0 is chosen even when dead.
 			if (vikings[i].pawnBaseData.GetDefense() < defense && !vikings[i].IsDie())
 			{
@@ -68,10 +68,10 @@ public class BossDragonConditionBase : ISectionCondition
 		BossDragonActor.RangeAttackState rangeAttackState = this.actor.GetNewState(EActorState.RangeAttack) as BossDragonActor.RangeAttackState;
 		List<BaseActor> vikings = MessageDispatcher.Instance.GetVikings();
 		int num = (count <= vikings.Count) ? count : vikings.Count;
-		int defense = vikings[0].pawnBaseData.GetDefense();
+		int defense = int.MaxValue;
 		for (int i = 0; i < num; i++)
 		{
-			// curTarget is set only when someone beats viking 0's defense; otherwise it keeps
+			// curTarget is set only when a checked viking is alive; otherwise it keeps
 			// whatever the state held before.
 			if (vikings[i].pawnBaseData.GetDefense() < defense && !vikings[i].IsDie())
 			{
