@@ -88,21 +88,17 @@ public class BossPigConditionBase : ISectionCondition
         // 비교 분류하기    
         List<BaseActor> vikingActor = MessageDispatcher.Instance.GetVikings();
 
-        // This clamps count to the number of vikings. With count 3 and 2 vikings, only 2 are
-        // scanned.
-        int index = count > vikingActor.Count ? vikingActor.Count : count;
+        List<BaseActor> aliveActor = vikingActor.FindAll(v => !v.IsDie());
+        aliveActor.Sort((a, b) => a.pawnBaseData.GetDefense().CompareTo(b.pawnBaseData.GetDefense()));
 
-        // This starts from viking 0's defense with a strict less-than, so viking 0 is never added.
-        // Only vikings with defense falling below every earlier one are appended. For defenses 10,
-        // 8, 9, 5, only the viking with 8 is added. An empty list throws here.
-        int defense = vikingActor[0].pawnBaseData.GetDefense();
+        // This clamps count to the number of living vikings. With count 3 and 2 living vikings,
+        // only 2 are targeted.
+        int index = count > aliveActor.Count ? aliveActor.Count : count;
+
+        // Living vikings are added in order of lowest defense first.
         for (int i = 0; i < index; ++i)
         {
-            if ((vikingActor[i].pawnBaseData.GetDefense() < defense) && (!vikingActor[i].IsDie()))
-            {
-                defense = vikingActor[i].pawnBaseData.GetDefense();
-                newState.targetActorList.Add(vikingActor[i]);
-            }
+            newState.targetActorList.Add(aliveActor[i]);
         }
 
         actor.StateMachine.ChangeState(newState);
