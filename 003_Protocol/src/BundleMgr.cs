@@ -62,6 +62,8 @@ public class BundleMgr
 
 		yield return www;
 
+		_bundle.state = HandleDownload(_bundle, www) ? BundleDownloadState.Success : BundleDownloadState.Failure;
+
 		// Cache lookup uses the url and the version stored on the bundle; url-only bundles keep
 		// the default version -1.
 		if (Caching.IsVersionCached(_bundle.url, _bundle.version))
