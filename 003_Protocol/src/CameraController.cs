@@ -28,6 +28,7 @@ public class CameraController : MonoBehaviour
     private Transform _transform;
 
     protected bool isSwitching = false;
+    private int switchId = 0;
 
     public int currentCameraIndex = -1;
     protected int targetCameraIndex = -1;
@@ -449,12 +450,13 @@ public class CameraController : MonoBehaviour
 
     /// <summary>
     /// The first frame offsets by the full strength, later frames by random amounts. The range
-    /// shrinks linearly and reaches zero at one second, whatever the duration. Offsets add up and
-    /// are never undone.
+    /// shrinks linearly and reaches zero at the end of the duration. Each frame's offset replaces
+    /// the previous one, and the last offset is undone at the end.
     /// </summary>
     protected IEnumerator tweenShake(float duration, float strength)
     {
         Vector3 shakeMagnitude = Vector3.one * strength;
+        Vector3 appliedOffset = Vector3.zero;
         float curTime = 0f;
 
         while (curTime < duration)
@@ -470,12 +472,14 @@ public class CameraController : MonoBehaviour
             {
                 newVector = shakeMagnitude;
             }
-            _transform.position += newVector;
+            _transform.position += newVector - appliedOffset;
+            appliedOffset = newVector;
             yield return 0;
 
             curTime += Time.deltaTime;
-            shakeMagnitude = Vector3.one * (strength - curTime * strength);
+            shakeMagnitude = Vector3.one * (strength * (1f - curTime / duration));
         }
+        _transform.position -= appliedOffset;
     }
 
     public void ShakeCameraAlvevik(float startingShakeDistance, float decreasePercentage, float shakeSpeed, int numberOfShakes)
@@ -597,10 +601,11 @@ public class CameraController : MonoBehaviour
     /// </summary>
     protected IEnumerator tweenSwitch(CameraInfo target, float duration, bool _viewMode = false)
     {
+        int id = ++switchId;
         CameraInfo orgCamInfo = new CameraInfo(transform.position, transform.rotation.eulerAngles, camera.fov, null, isFreezed, isMoveInput, isZoomInput);
 
-        // Indexes by currentCameraIndex, which is -1 when cameraMode was empty at start.
-        if (cameraMode[currentCameraIndex].OnLeave != null)
+        // Skipped when currentCameraIndex is -1, as when cameraMode was empty at start.
+        if (currentCameraIndex >= 0 && cameraMode[currentCameraIndex].OnLeave != null)
             cameraMode[currentCameraIndex].OnLeave();
 
         if (target.OnEnter != null)
@@ -614,6 +619,8 @@ public class CameraController : MonoBehaviour
             _transform.rotation = Quaternion.Euler(Vector3.Lerp(orgCamInfo.rotation, target.rotation, rate / duration));
             camera.fov = Mathf.Lerp(orgCamInfo.fov, target.fov, rate / duration);
             yield return 0;
+            if (id != switchId)
+                yield break;
             rate += Time.deltaTime;
         }
 
