@@ -141,7 +141,7 @@ public partial class CropsUIPage : GUIControllerBase
                     PlantFarmInfo plantFarmInfo = ManagerBase<FarmMgr, FarmBase>.instance.list[i] as PlantFarmInfo;
                     if ((int)plantFarmInfo.plantsState < 2)
                     {
-                        ManagerBase<LandMgr>.instance.SendCollectStart(selEntityFarm, this.plantStruct.typeIndex);
+                        ManagerBase<LandMgr>.instance.SendCollectStart(plantFarmInfo.gameObject.GetComponent<StructureController>(), this.plantStruct.typeIndex);
                     }
                     else if ((int)plantFarmInfo.plantsState < 4)
                     {
