@@ -56,9 +56,8 @@ public class Customize : MonoBehaviour {
 			Destroy(changeHead);
 		}
 		
-		// Assumes Start found this part; if the name matched nothing, defaultHead is null here and
-		// this throws.
-		if(defaultHead.GetComponent<Renderer>().enabled == true)
+		// If Start matched no renderer to this slot's name, defaultHead is null and nothing is hidden.
+		if(defaultHead != null && defaultHead.GetComponent<Renderer>().enabled == true)
 		{
 			defaultHead.GetComponent<Renderer>().enabled = false;
 		}
@@ -71,7 +70,7 @@ public class Customize : MonoBehaviour {
 			Destroy(changeChest);
 		}
 		
-		if(defaultChest.GetComponent<Renderer>().enabled == true)
+		if(defaultChest != null && defaultChest.GetComponent<Renderer>().enabled == true)
 		{
 			defaultChest.GetComponent<Renderer>().enabled = false;
 		}
@@ -84,7 +83,7 @@ public class Customize : MonoBehaviour {
 			Destroy(changeFoot);
 		}
 		
-		if(defaultFoot.GetComponent<Renderer>().enabled == true)
+		if(defaultFoot != null && defaultFoot.GetComponent<Renderer>().enabled == true)
 		{
 			defaultFoot.GetComponent<Renderer>().enabled = false;
 		}
