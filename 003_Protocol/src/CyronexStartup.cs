@@ -151,5 +151,8 @@ public class CyronexStartup :  MonoBehaviour {
 	private void CyronexSDKStartFailedCallBack( string jsonResult )
 	{
 		Debug.Log (" CyronexSDK StartFailed : " + jsonResult);
+		// fallback to use old check version process
+		NetworkBase.getInstance ().CheckGameServerText ();
+		NetworkBase.getInstance ().CheckConnection ();
 	}
 }
