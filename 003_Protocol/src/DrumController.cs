@@ -248,9 +248,10 @@ public class DrumController : SignBase
             SoundMgr.instance.StopClip();
             SoundMgr.instance.PlayClip(structureInfo.soundPath);
         }            
-        // On a friend's land, a visitor who has not stamped and finds fewer than eight stamps
-        // stamps directly instead of opening the page.
+        // On a friend's land in Open mode, a visitor who has not stamped and finds fewer than
+        // eight stamps stamps directly instead of opening the page.
         if(!HasSign( Singleton<UserInfo>.instance.account.uidx)&& GetSignCount() != 8
+            && toggleMode == ToggleMode.Open
             && GlobalSceneController.instance.currentScene == SceneType.AnotherLand)
         {
             ManagerBase<LandMgr>.instance.SendStamp( this );
