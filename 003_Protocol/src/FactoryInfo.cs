@@ -48,8 +48,8 @@ public class FactoryInfo : RanchFarmInfo
 
                     if (makeFinish.item3Index != -1)
                     {
-                        takeItem = Singleton<TableInfo>.instance.GetItemInfo(makeFinish.item2Index);
-                        itemCost += takeItem.sellPrice * makeFinish.item2Count;
+                        takeItem = Singleton<TableInfo>.instance.GetItemInfo(makeFinish.item3Index);
+                        itemCost += takeItem.sellPrice * makeFinish.item3Count;
                     }
 
                     // The building preview is placed under the popup child named "BuildingPos"; a
@@ -472,8 +472,8 @@ public class FactoryInfo : RanchFarmInfo
 
                             if (productInfo.item3Index != -1)
                             {
-                                take = Singleton<TableInfo>.instance.GetItemInfo(productInfo.item2Index);
-                                itemCost += take.sellPrice * productInfo.item2Count;
+                                take = Singleton<TableInfo>.instance.GetItemInfo(productInfo.item3Index);
+                                itemCost += take.sellPrice * productInfo.item3Count;
                             }
 
                             popupNum_fValue = (int)((gain.sellPrice - itemCost) * 0.1);
