@@ -1057,7 +1057,7 @@ public class FriendProtocol : ProtocolBase
         jsonObject.AddField(lastFidx); 
         SendJsonDataObject((int)Cmd.lately_visited_friend_list, jsonObject);
         if (FriendListEvent != null)
-            ProcessFriendListAfterEvent = FriendListEvent;
+            ProcessLatelyVisitListAfterEvent = FriendListEvent;
     }
 
     //최근 접속 친구 리스트 요청
@@ -1067,7 +1067,7 @@ public class FriendProtocol : ProtocolBase
         jsonObject.AddField(lastFidx); 
         SendJsonDataObject((int)Cmd.lately_accessed_friend_list, jsonObject);
         if (FriendListEvent != null)
-            ProcessFriendListAfterEvent = FriendListEvent;
+            ProcessLatelyAccessListAfterEvent = FriendListEvent;
     }
 
     public void ReqFriendListByRandom(int friendCount, Action FriendListEvent)
