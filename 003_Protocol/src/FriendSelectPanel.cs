@@ -500,6 +500,7 @@ public class FriendSelectPanel : GUIControllerBase
         }
         // Blocks further pull detection in Update until a Follower reply fills a whole page; no
         // path shown here sets it back to true otherwise.
+        bool wasRefreshEnabled = canRefreshFriend;
         canRefreshFriend = false;
         StopAllCoroutines();
         switch (currentHeroCategory)
@@ -524,9 +525,9 @@ public class FriendSelectPanel : GUIControllerBase
             case HeroListCategory.Follower:
                 {
                     EZGUIController.instance.IsIndiCator(true);
-                    // canRefreshFriend was set to false just above, so this branch always returns
-                    // and the follower request below is never reached.
-                    if (!canRefreshFriend)
+                    // Skips the follower request when pull refreshing was already disabled
+                    // before this call.
+                    if (!wasRefreshEnabled)
                     {
                         EZGUIController.instance.IsIndiCator(false);
                         return;
