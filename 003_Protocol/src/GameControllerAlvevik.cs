@@ -806,10 +806,10 @@ public class GameControllerAlvevik : MonoBehaviour
 		if ( IsTimeOver () || IsPlayerAllDied () )
 		{
 			EndGame ( false );
+			return;
 		}
 
-		// This check also runs after a loss in the same frame; if the bosses die as the time runs
-		// out, EndGame runs twice and the win call runs last.
+		// This check is skipped after a loss in the same frame, so EndGame runs only once.
 		if ( IsBossDied () )
 		{
 			EndGame ( true );
