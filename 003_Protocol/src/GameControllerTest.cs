@@ -696,13 +696,13 @@ public class GameControllerTest : MonoBehaviour {
 		if(isBattleEnd)
 			return;
 		
-		// This is not an else-if. When the time runs out or all heroes die in the same frame the
-		// boss dies, EndGame runs twice and the second call, a win, is sent last.
+		// This is an else-if. When the time runs out or all heroes die in the same frame the
+		// boss dies, EndGame runs once, as a loss.
 		if(IsTimeOver() || IsPlayerAllDied())
 		{
 			EndGame(false);
 		}
-		if(IsBossDied())
+		else if(IsBossDied())
 		{
 			EndGame(true);
 		}
