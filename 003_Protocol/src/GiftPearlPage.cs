@@ -109,8 +109,8 @@ public class GiftPearlPage : GUIControllerBase
         
 		if( Camera.main != null && Camera.main.GetComponent< CameraController >( ) != null )
         {
-            // The camera stays frozen after this page closes.
-            Camera.main.GetComponent< CameraController >( ).isFreezed = true;
+            // The camera is released when this page closes.
+            Camera.main.GetComponent< CameraController >( ).isFreezed = false;
         }
         
 		Destroy( gameObject );
