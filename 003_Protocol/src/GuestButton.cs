@@ -8,6 +8,7 @@ public class GuestButton : GUIControllerBase
     public BTButton joinButton;
     public BTButton logoutButton;
     string url=string.Empty;
+    SettingPage dismissPage;
     // Use this for initialization
     private void Start()
     {
@@ -46,25 +47,30 @@ public class GuestButton : GUIControllerBase
 			SoundMgr.instance.PlayClip( SoundMgr.instance.soundName.select );
             SettingPage cpage= FindObjectOfType(typeof(SettingPage)) as SettingPage;
             SetJoin();
-            // A new handler is added on every tap, so repeated taps run ReqInit several times when
-            // the view closes.
-            EtceteraManager.dismissingViewControllerEvent += () =>
-            {
-                ProtocolMgr.instance.userProtocol.ReqInit(() =>
-                {
-                    // After a new session is set up, the platform code is sent, and input, camera
-                    // and the settings page are restored.
-                    ProtocolMgr.instance.userProtocol.ReqSetPlatformCode(Singleton<UserInfo>.instance.certificationCode);
-                    ManagerBase<PickController>.instance.enabled = true;
-                    Camera.main.GetComponent<CameraController>().isFreezed = false;
-                    if (cpage != null)
-                    {
-                        Destroy(cpage.gameObject);
-                    }
-                });
-            };
+            // A single handler is kept registered, and it removes itself when the view closes.
+            dismissPage = cpage;
+            EtceteraManager.dismissingViewControllerEvent -= OnDismissingViewController;
+            EtceteraManager.dismissingViewControllerEvent += OnDismissingViewController;
             Debug.Log(url);
         }
+    }
+
+    private void OnDismissingViewController()
+    {
+        EtceteraManager.dismissingViewControllerEvent -= OnDismissingViewController;
+        SettingPage cpage = dismissPage;
+        ProtocolMgr.instance.userProtocol.ReqInit(() =>
+        {
+            // After a new session is set up, the platform code is sent, and input, camera
+            // and the settings page are restored.
+            ProtocolMgr.instance.userProtocol.ReqSetPlatformCode(Singleton<UserInfo>.instance.certificationCode);
+            ManagerBase<PickController>.instance.enabled = true;
+            Camera.main.GetComponent<CameraController>().isFreezed = false;
+            if (cpage != null)
+            {
+                Destroy(cpage.gameObject);
+            }
+        });
     }
 
     private void LogoutButtonClick(ref POINTER_INFO ptr)
