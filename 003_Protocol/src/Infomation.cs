@@ -6,8 +6,8 @@ public class Infomation : MonoBehaviour {
 	[HideInInspector]
 	public string[] itemName = new string[7];
 	/// <summary>
-	/// Only index 0 and 1 get fixed values in Init; the loop writes index 2 every time and finishes
-	/// with 16 + 14 = 30.
+	/// Index 0 and 1 get fixed values in Init; the loop fills index 2 to 16 with i + 14,
+	/// finishing with 16 + 14 = 30.
 	/// </summary>
 	public int[] itemIdx = new int[17];
 	
@@ -60,8 +60,8 @@ public class Infomation : MonoBehaviour {
 		itemIdx[1] = 13;
 		for(i = 2; i < 17; i++)
 		{
-			// Each pass overwrites the same element, so only the last value stays.
-			itemIdx[2] = i + 14;
+			// Each pass writes its own element.
+			itemIdx[i] = i + 14;
 		}
 	}
 }
