@@ -200,10 +200,11 @@ public class InventoryMgr : Singleton<InventoryMgr>
             // 추가해야 하는 아이템의 개수 만큼, 위에서 확보한 아이템을 인벤토리에 추가.
             for (int j = 0; j < itemCount; j++)
             {
-                // The same itemBase instance is added itemCount times, so every entry in the list
-                // refers to one object with count 1.
-                itemBase.count = 1;
-				itemContainer[(int)itemGroup].Add(itemBase);
+                // Each entry is a fresh instance from the table with count 1, so entries never
+                // share a count.
+                ItemBase singleItem = GetItemBaseByType(itemGroup, itemType);
+                singleItem.count = 1;
+				itemContainer[(int)itemGroup].Add(singleItem);
             }
         }
 
@@ -870,6 +871,7 @@ public class InventoryMgr : Singleton<InventoryMgr>
 			if (!backupItemContainer.ContainsKey(item.keyString) && !isMatch)
 			{
 				ItemBase.BackupData tempA    = item.Backup();
+				tempA.Count                  = InventoryMgr.instance.GetItemCount(item.type);
 				a.Add(tempA);
 			}
 		}
