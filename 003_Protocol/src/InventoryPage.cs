@@ -173,6 +173,7 @@ public class InventoryPage : GUIControllerBase
         else if (mStateBoxList[num].StateNum == (int)UIStateToggleBtn.State.add) /// Popup Visible
         {
             mStateBoxList[num].SetToggleState((int)(UIStateToggleBtn.State.OnTap));
+            ExplainClear();
             if (!Singleton<UserInfo>.instance.canBuyItemByCash((int)CashType.rubby)) GUIPopupController.instance.CreatePopup_LackOfMoney(Popup_LackOfMoney.LackState.cash);
             else GUIPopupController.instance.CreateInvenExpand(BuyClickAction);
         }
