@@ -31,6 +31,7 @@ public class ItemIndicator : MonoBehaviour {
 
 	public void End()
 	{
+		StopCoroutine("SmallLoadingTimer");
 		UIManager.instance.UnlockInput();
 		mbStart	= false;
 	}
