@@ -146,6 +146,7 @@ public class JukeBox : MonoBehaviour
 			return;
 		}
 		mBGMName = name;
+		currentBGM = name;
 		mBGM.clip = sound as AudioClip;
 		mBGM.volume = globalBGMVolume;
 		mBGM.loop = true;
@@ -240,6 +241,7 @@ public class JukeBox : MonoBehaviour
 		if(mBGM.clip != null)
 		{
 			mBGM.Stop();
+			currentBGM = null;
 		}
 	}
 	
