@@ -285,6 +285,7 @@ public partial class LandMgr: ManagerBase<LandMgr>
                         else
                         {
                             PopupController.CreateWokerLimitPopup();
+                            GameObject.Destroy(newBuildingObj.gameObject);
                             GameObject.Destroy(makingObj.gameObject);
                         }
                     }
