@@ -73,11 +73,15 @@ public partial class LandMgr : ManagerBase<LandMgr>
                 ManagerBase<SpotMgr>.instance.Remove(ESpotType.Frost, obj.gameObject);
 
                 // The Frost request is sent only when StandByMgr accepts the entry. Otherwise no
-                // request goes out, but the count, the spot removal and the disabled components
-                // stay as they are.
+                // request goes out, and failFunc undoes the count, the spot removal and the
+                // disabled components.
                 if (ManagerBase<StandByMgr>.instance.Add(new StandByBase(StandByType.Frost, strCon, 2022, strCon.mBldgIdx, completeFunc, failFunc)))
                 {
                     ProtocolMgr.instance.friendProtocol.ReqFrost(strCon.mBldgIdx);
+                }
+                else
+                {
+                    failFunc();
                 }
             }
         }
@@ -159,6 +163,10 @@ public partial class LandMgr : ManagerBase<LandMgr>
                     {
                         ProtocolMgr.instance.friendProtocol.ReqRevivalCrop(strCon.mBldgIdx);
                     }
+                    else
+                    {
+                        failFunc();
+                    }
                 }
                 else
                 {
@@ -210,6 +218,10 @@ public partial class LandMgr : ManagerBase<LandMgr>
                     if (ManagerBase<StandByMgr>.instance.Add(new StandByBase(StandByType.Revival, strCon, 2021, strCon.mBldgIdx, completeFunc, failFunc)))
                     {
                         ProtocolMgr.instance.friendProtocol.ReqRevivalMake(strCon.mBldgIdx);
+                    }
+                    else
+                    {
+                        failFunc();
                     }
                 }
             }
@@ -607,6 +619,11 @@ public partial class LandMgr : ManagerBase<LandMgr>
                     {
                         ManagerBase<SpotMgr>.instance.Add(ESpotType.CloudStamp, obj);
                     }
+                }
+
+                if (completeFunc != null)
+                {
+                    completeFunc();
                 }
             };
 
