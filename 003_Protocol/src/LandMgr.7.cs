@@ -486,22 +486,23 @@ public partial class LandMgr : ManagerBase<LandMgr>
     }
 
     /// <summary>
-    /// Replaces the local count with the server count. The old local count is removed first; the
-    /// new count is added only if it is higher than the old one, so a lower server count leaves no
-    /// item locally.
+    /// Replaces the local count with the server count: every local stack is removed, then the
+    /// server count is added when above zero.
     /// </summary>
     public void SendItemRefresh( int itemIndex, bool isItemInit )
     {
-        int itemCount = 0;
         if ( itemIndex > 0 )
         {
-            itemCount = Singleton<InventoryMgr>.instance.GetItemCount( itemIndex );
-
             System.Action<int> actSuccess = ( count ) =>
             {
-                Singleton<InventoryMgr>.instance.RemoveItem(itemIndex, itemCount);
+                // Every local stack of the item is taken out, whichever inventory slot is selected.
+                ItemBase localItem = Singleton<InventoryMgr>.instance.FindItem( itemIndex );
+                while ( localItem != null && Singleton<InventoryMgr>.instance.RemoveItem( localItem ) )
+                {
+                    localItem = Singleton<InventoryMgr>.instance.FindItem( itemIndex );
+                }
 
-                if (count > itemCount)
+                if (count > 0)
                 {
                     if ( isItemInit )
                     {
