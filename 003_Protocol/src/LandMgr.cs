@@ -588,10 +588,12 @@ public partial class LandMgr : ManagerBase<LandMgr>
 								
 								
 								TableInfo.StructureInfo cInfo = destRedesignObj.GetComponent<StructureController>().structureInfo;
-								// These keyStrings are never movable; destRedesignObj is cleared
-								// but the ignore-list entry added above is left in place.
+								// These keyStrings are never movable; the ignore-list entry added
+								// above is removed and destRedesignObj is cleared.
 								if(cInfo.keyString == "fishinghole" || cInfo.keyString == "artifact")
 								{
+									ManagerBase<CollideMgr>.instance.RemoveIgnoreList( destRedesignObj.gameObject );
+									RefreshCollider();
 									destRedesignObj = null;
 									return;
 								}
