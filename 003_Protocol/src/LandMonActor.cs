@@ -26,6 +26,7 @@ public class LandMonActor : BaseActor
 		States[(int)EActorState.MoveToAttack] = new LandMonMoveState(this);
 		States[(int)EActorState.Attack] = new LandMonAttackState(this);
 		States[(int)EActorState.Die] = new LandMonDieState(this);
+		States[(int)EActorState.Patrol] = new LandMonPatrolState(this);
 		
 		this.StateMachine.ChangeState(GetNewState(EActorState.Idle));
 		this.StateMachine.globalState = new LandMonActorGlobalState(this);
