@@ -54,9 +54,9 @@ public class LandMonManager : MonoBehaviour
 	#region Singleton
 
 	/// <summary>
-	/// Runs Init for every new component, including the one AddComponent creates in Instance.
+	/// Init runs from Awake for every new component, including the one AddComponent creates in Instance.
 	/// </summary>
-	public LandMonManager()	{ Init (); }
+	public LandMonManager()	{ }
 
 	/// <summary>
 	/// Creates a host GameObject on first access when none exists. Nothing in this class assigns
@@ -195,6 +195,8 @@ public class LandMonManager : MonoBehaviour
 	/// </summary>
 	void Awake()
 	{
+		Init ();
+
 		// Find 'LandMonSpawnPoint' In Hierarchy
 		spawnLocList				= new List<GameObject>();
 		GameObject [] objects		= FindObjectsOfType(typeof (GameObject)) as GameObject[];
