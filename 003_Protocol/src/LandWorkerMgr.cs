@@ -311,6 +311,7 @@ public class LandWorkerMgr : ManagerBase<LandWorkerMgr> {
     {
         if (workerList.Contains(actor))
             workerList.Remove(actor);
+        waitingList.RemoveAll(p => p.Value == actor);
         ManagerBase<LandWorkerMgr>.instance.RefreshWorkerCount();
     }
 
