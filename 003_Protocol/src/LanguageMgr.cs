@@ -296,7 +296,7 @@ public class LanguageMgr : Singleton<LanguageMgr>
                 return true;
         }
 
-        return true;
+        return false;
     }
 
     /// <summary>
