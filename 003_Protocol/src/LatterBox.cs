@@ -357,11 +357,10 @@ public class LatterBox : GUIControllerBase
             }
         }
 
-        // Sorts newest first. Equal times return 1 both ways, so the comparison is not consistent
-        // for ties, and the order of same-second messages is not fixed.
+        // Sorts newest first. Equal times compare as equal, so the order of same-second messages
+        // is not fixed.
         mMessageList.Sort(delegate(MessageNameData x, MessageNameData y) {
-            if (x.time <= y.time) return 1;
-            return -1;
+            return y.time.CompareTo(x.time);
         });
     }
 
