@@ -69,9 +69,9 @@ public class LimitBuildMgr : Singleton<LimitBuildMgr>{
 	/// <param name="count">Count.</param>
 	public bool CheckBuild(string keyString, int count)
 	{
-		if(mBuildCountList.ContainsKey(keyString))
+		if(!mBuildCountList.ContainsKey(keyString))
 		{
-			return true;
+			return false;
 		}
         if(count > mBuildCountList[keyString])
         {
