@@ -71,20 +71,24 @@ public class LoadTest : MonoBehaviour
 	{
 		float __startT = Time.time;
 		Debug.Log("LoadBundle Start : " + __startT + " : " + path);
-		www = new WWW(path);
-		yield return www;
-		if (www.error != null)
+		WWW request = new WWW(path);
+		www = request;
+		yield return request;
+		if (request.error != null)
 		{
-			Debug.Log(www.error);
+			Debug.Log(request.error);
 		}
 		else
 		{
-			bundle = www.assetBundle;
+			bundle = request.assetBundle;
 		}
 		// The WWW is disposed once the bundle is taken out; the AssetBundle stays loaded until
 		// unloaded.
-		www.Dispose();
-		www = null;
+		request.Dispose();
+		if (www == request)
+		{
+			www = null;
+		}
 		
 		Debug.Log("LoadBundle End : " + (Time.time - __startT));
 	}
