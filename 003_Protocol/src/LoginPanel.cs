@@ -83,6 +83,12 @@ public class LoginPanel : GUIControllerBase
 		GlobalSceneController.instance.childrenAuthPlatform = TargetAuthPlatform.NewWesocial;
 	}
 	
+	protected override void OnDestroy ()
+	{
+		base.OnDestroy();
+		EtceteraManager.dismissingViewControllerEvent -= DismissingWejoinView;
+	}
+	
 	protected void LateUpdate ()
 	{
 		
@@ -224,8 +230,9 @@ public class LoginPanel : GUIControllerBase
 				EtceteraBindingAndroid.InitZalraniaPlugin();
 			}
 			
-		// Subscribed on every tap, so after several taps the dismiss handler runs once per
-		// subscription.
+		// Removed before adding, so only one dismiss handler stays subscribed however often this
+		// is tapped.
+		EtceteraManager.dismissingViewControllerEvent -= DismissingWejoinView;
 		EtceteraManager.dismissingViewControllerEvent += DismissingWejoinView;
 		}
 	}
@@ -236,6 +243,8 @@ public class LoginPanel : GUIControllerBase
 	/// </summary>
 	void DismissingWejoinView ()
 	{
+		EtceteraManager.dismissingViewControllerEvent -= DismissingWejoinView;
+		
 		// 인앱브라우저(웹뷰)에서 나가기버튼으로 나간 이벤트처리
 		ProtocolMgr.instance.userProtocol.ReqInit(delegate()
 		{
