@@ -20,6 +20,8 @@ public class LoginProcess : MonoBehaviour
 	/// </summary>
 	bool hasTempNick = false;
 
+	bool isKakaoLoginShown = false;
+
 	// Use this for initialization
 	void Start ()
 	{
@@ -69,7 +71,7 @@ public class LoginProcess : MonoBehaviour
 		if(PlatformMgr.instance.isCyronex())
 			return;
 		
-		// While the Kakao status is not "0" this starts a new coroutine every frame.
+		// While the Kakao status is not "0" this shows the Kakao login page once.
 		if(GlobalSceneController.instance.targetAuthPlatform == TargetAuthPlatform.Kakao)
 		{
 			if (isSetCertCode == false && ManagerBase<AuthMgr>.instance.GetPlatformLoginStatus() == "0")
@@ -78,8 +80,9 @@ public class LoginProcess : MonoBehaviour
 				isSetCertCode = true;
 				ProcessLogin();
 			}
-			else
+			else if (!isKakaoLoginShown)
 			{
+				isKakaoLoginShown = true;
 				StartCoroutine(ShowKakaoLogin());
 			}
 		}
