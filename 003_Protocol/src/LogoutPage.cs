@@ -85,22 +85,26 @@ public class LogoutPage : GUIControllerBase
 
 			SetJoin();
 
-			// The handler is attached on every tap and never removed, so later web view dismissals
-			// run it again, each time re-initialising and calling Destroy on this page.
-			EtceteraManager.dismissingViewControllerEvent += () =>
-			{
-				// Picking and the camera are unlocked only after init returns, so the player
-				// cannot touch the world while the link result is applied.
-				ProtocolMgr.instance.userProtocol.ReqInit(()=>{
-					ProtocolMgr.instance.userProtocol.ReqSetPlatformCode(Singleton<UserInfo>.instance.certificationCode);
-					
-					ManagerBase<PickController>.instance.enabled = true;
-					Camera.main.GetComponent<CameraController>().isFreezed = false;
-					Destroy(gameObject);
-				});
-			};
+			// The handler is attached once per tap after any earlier attachment is removed, and it
+			// removes itself when the web view is dismissed.
+			EtceteraManager.dismissingViewControllerEvent -= OnWebViewDismissed;
+			EtceteraManager.dismissingViewControllerEvent += OnWebViewDismissed;
 			print (url);
 		}
+	}
+
+	private void OnWebViewDismissed()
+	{
+		EtceteraManager.dismissingViewControllerEvent -= OnWebViewDismissed;
+		// Picking and the camera are unlocked only after init returns, so the player
+		// cannot touch the world while the link result is applied.
+		ProtocolMgr.instance.userProtocol.ReqInit(()=>{
+			ProtocolMgr.instance.userProtocol.ReqSetPlatformCode(Singleton<UserInfo>.instance.certificationCode);
+			
+			ManagerBase<PickController>.instance.enabled = true;
+			Camera.main.GetComponent<CameraController>().isFreezed = false;
+			Destroy(gameObject);
+		});
 	}
 	void DeleteButtonClick(ref POINTER_INFO ptr)
 	{
