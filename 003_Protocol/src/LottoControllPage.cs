@@ -136,7 +136,7 @@ public class LottoControllPage : GUIControllerBase {
 	void SendLotto()
 	{
 		// Only draw when both sides are friends and action slot 5 has not been used yet; otherwise
-		// nothing is sent and the wheel keeps spinning.
+		// nothing is sent and the wheel stops.
 		if (ProtocolMgr.instance.friendProtocol.recievedFriendVisitResult.info.both > 0 && ProtocolMgr.instance.friendProtocol.recievedFriendVisitResult.actionCountList[5] < 1)
 		{
 			// 뽑기 성공
@@ -184,6 +184,11 @@ public class LottoControllPage : GUIControllerBase {
 							}
 						};
 					}
+					else if(UpdateDelegate == LottoAnimProcess)
+					{
+						SoundMgr.instance.StopClip();
+						UpdateDelegate = null;
+					}
 					ManagerBase<SpotMgr>.instance.AddCount(ESpotType.Treasure);
 					ManagerBase<SpotMgr>.instance.Remove(ESpotType.Treasure, actor);
 					if(ManagerBase<SpotMgr>.instance.CheckLimitAction(ESpotType.Treasure)){
@@ -210,6 +215,14 @@ public class LottoControllPage : GUIControllerBase {
 			{
 				ProtocolMgr.instance.friendProtocol.ReqLotto(bldgIdx);
 			}
+			else
+			{
+				UpdateDelegate = null;
+			}
+		}
+		else
+		{
+			UpdateDelegate = null;
 		}
 	}
 	
