@@ -828,7 +828,9 @@ public class NetworkBase
             }
             else
             {
-                m_game.StartCoroutine(SendTo(msg));
+                DoFail(msg);
+                if (m_nFailCnt > 0)
+                    m_game.StartCoroutine(SendTo(msg));
               
             }
         }
@@ -1333,6 +1335,7 @@ public class NetworkBase
         {
             ManagerBase<AuthMgr>.instance.Auth();
             Auth();
+            yield return null;
         } while (ManagerBase<AuthMgr>.instance.AuthStatus != AGENT_SEQ.kSEQ_AGENT_ERROR);
         yield return null;
     }
