@@ -322,6 +322,7 @@ public class NewBoardPage : GUIControllerBase
 		ResultReplyList( bShowTitle );
 
 		mScrollAddable = true;
+		m_requestScroll = false;
 		
 		// A short page means the server has no more replies. For example, 7 replies when 10 were
 		// asked for turns paging off.
@@ -484,7 +485,7 @@ public class NewBoardPage : GUIControllerBase
             // The reply record and its row position come from the list item that holds the tapped
             // delete button. The row index is kept so the same row can be removed once the server
             // confirms.
-            UserInfo.ReplyInfo list = (UserInfo.ReplyInfo)ptr.targetObj.transform.parent.GetComponent<UIListItemContainer>().data;
+            UserInfo.ReplyInfo list = (UserInfo.ReplyInfo)ptr.targetObj.transform.GetComponent<BTButton>().userDatas;
             int screenIndex = ptr.targetObj.transform.parent.GetComponent<UIListItemContainer>().Index;
 			
 			DeleteReplayProcess( screenIndex, list.Index );
@@ -688,6 +689,7 @@ public class NewBoardPage : GUIControllerBase
 		// p.replyCount is set from the label plus one, while the list itself is reloaded from the
 		// start.
 		p.replyCount = System.Convert.ToInt32( transform.FindChild("LeftObjs/Reply").gameObject.GetComponent<SpriteText>().Text ) + 1;
+		transform.FindChild("LeftObjs/Reply").gameObject.GetComponent<SpriteText>().Text = p.replyCount.ToString();
 	}
 
 	protected void DelBlogResult()
