@@ -87,9 +87,9 @@ public class NickNameCheck : GUIControllerBase
 		SoundMgr.instance.StopClip();
 		SoundMgr.instance.PlayClip(SoundMgr.instance.soundName.select);
 
-        // Commit from the keyboard skips the request for text that fails the character check, but,
-        // unlike the search button, it does not check the length.
-        if(!Singleton<GameInfo>.instance.IdCharacterCheck(searchTextField.GetComponent<UITextField>().spriteText.Text))
+        // Commit from the keyboard skips the request for text that fails the character or length check.
+        string commitText = searchTextField.GetComponent<UITextField>().spriteText.Text;
+        if(commitText.Length < 3 || commitText.Length > MaxLength || !Singleton<GameInfo>.instance.IdCharacterCheck(commitText))
         {
             return;
         }
