@@ -20,6 +20,6 @@ public class NickNameFilterTables
 	}
 	~NickNameFilterTables()
 	{
-		this.m_List.Clear();
+		if (this.m_List != null) this.m_List.Clear();
 	}
 }
