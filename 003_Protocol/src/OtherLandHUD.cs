@@ -589,7 +589,7 @@ public class OtherLandHUD : GUIControllerBase
             }
             else
             {
-                if (cloverCount == i && friendGrade > 0)
+                if (cloverCount == i && leftCloverCount > 0)
                 {
                     m_Clovers[i].SetToggleState(1);
                 }
