@@ -219,9 +219,11 @@ public class PickController : ManagerBase<PickController> {
                     }
                 }
 
-                // Later hits overwrite earlier ones, so the farthest hit without a control sets
-                // firstUI, which may be null.
-                firstUI = obj;
+                // Later hits overwrite earlier ones, but a hit that climbs to the root without a
+                // page or control leaves firstUI as an earlier hit set it.
+                if (obj != null) {
+                    firstUI = obj;
+                }
             }
         } else {
             firstUI = null;
