@@ -315,13 +315,19 @@ public class PlantFarmInfo : FarmInfo
         {
             plantInfo = (TableInfo.PlantInfo)TableInfo.instance.plantTable[index];
 
-            decayTime = plantInfo.decayTime;
+            this.decayTime = plantInfo.decayTime;
             mProductTime = plantInfo.productTime;
             mProductIndex = plantInfo.productIndex;
 
             if (harvest != null)
             {
                 MonoBehaviour.Destroy(harvest.gameObject);
+                harvest = null;
+            }
+
+            if (plantObj != null)
+            {
+                MonoBehaviour.DestroyImmediate(plantObj);
             }
 
             plantObj = GameObject.Instantiate(ResourceMgr.instance.LoadFromTable(plantInfo.keyString)) as GameObject;
