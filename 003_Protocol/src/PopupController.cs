@@ -427,6 +427,8 @@ public class PopupController : MonoBehaviour
 
 		PopupTypeHero popup = popUpObject.GetComponent<PopupTypeHero>();
 		popup.SetState(state);
+		popup.button1Click = button1Action;
+		popup.button2Click = button2Action;
 		popup.exitClick = exitAction;
 
 		return popup;
