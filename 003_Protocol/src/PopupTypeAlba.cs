@@ -690,7 +690,7 @@ public class PopupTypeAlba : GUIControllerBase {
 
 	/// <summary>
 	/// The null checks let this run after a status has destroyed some reward rows. TimeReward is
-	/// still used before its check, though, when _time exceeds 86400.
+	/// also checked before it is widened when _time exceeds 86400.
 	/// </summary>
 	public void SetReward(double _coin, double _exp, double _time, double _heart = 0)
 	{
@@ -705,7 +705,7 @@ public class PopupTypeAlba : GUIControllerBase {
 
 		// Durations longer than one day (86400 s) get a wider row, a shifted label and smaller
 		// text, to fit the longer string.
-		if (_time > 86400)
+		if (_time > 86400 && TimeReward != null)
         {
 			TimeReward.width =270;
 			TimeReward.transform.FindChild("text").transform.localPosition = new Vector3(123f,-9f,-5f);
@@ -748,7 +748,7 @@ public class PopupTypeAlba : GUIControllerBase {
 			timestr = CustomTimer.GetStringTime((int)_time);
 		}
 
-		if (_time > 86400)
+		if (_time > 86400 && TimeReward != null)
         {
 			TimeReward.width =270;
 			TimeReward.transform.FindChild("text").transform.localPosition = new Vector3(123f,-9f,-5f);
