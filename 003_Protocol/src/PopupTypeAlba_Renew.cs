@@ -162,7 +162,7 @@ public class PopupTypeAlba_Renew : GUIControllerBase
 	void SetExplanation(string explanation)
 	{
 		SpriteText text = obj.transform.FindChild("explanation").gameObject.GetComponent<SpriteText>();
-		text.text = explanation;
+		text.Text = explanation;
 	}
 
 	void SetExplanation1(string explanation)
