@@ -364,7 +364,8 @@ public class PopupTypeProgressSocial : GUIControllerBase
 
 		// Written every frame while updating, so it overwrites the text InitUI sets for the
 		// in-progress states.
-		mTimeText1.Text = CustomTimer.GetStringTime((int)_curTime) + " " + Singleton<LanguageMgr>.instance.GetEtc(50645).explanation;
+		if(IsUpdate)
+			mTimeText1.Text = CustomTimer.GetStringTime((int)_curTime) + " " + Singleton<LanguageMgr>.instance.GetEtc(50645).explanation;
 	}
 
 	public void SetType(Popup_Type iStatus)
