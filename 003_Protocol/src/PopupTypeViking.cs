@@ -71,9 +71,9 @@ public class PopupTypeViking : GUIControllerBase
 
 		GetHeroText( _HeroType );
 
-		// A negative hero type disables the class toggle; otherwise the toggle state is the type
+		// A hero type of zero or less disables the class toggle; otherwise the toggle state is the type
 		// minus one, so type 1 selects state 0.
-		if(_HeroType < 0)
+		if(_HeroType <= 0)
 		{
 			obj_HeroType.controlIsEnabled = false;
 		}
