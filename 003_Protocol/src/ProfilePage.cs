@@ -721,7 +721,14 @@ public class ProfilePage : GUIControllerBase
 
 		if( Singleton<UserInfo>.instance.IsBlockUser( midx ) )
 		{
-			mBlockBtn.ToggleState();
+			if( mBlockBtn.StateNum == 1 )
+			{
+				CheckMarkClick( mBlockBtn );
+			}
+			else
+			{
+				mBlockBtn.ToggleState();
+			}
 		}
 	}
 
