@@ -53,7 +53,7 @@ public class ProfilerInfoBase : MonoBehaviour
         thisTrans.position = thisTrans.parent.position + AddedPos;
                 
         // always look at camera
-        thisTrans.LookAt( -Camera.main.transform.position );
+        thisTrans.LookAt( 2 * thisTrans.position - Camera.main.transform.position );
         
         UpdateInfo();
         ChangeInfo();        
