@@ -3,7 +3,7 @@ using System.Collections;
 
 /// <summary>
 /// Scrollable list of the player's quests; picking one opens a summary panel and this panel
-/// deactivates itself while the summary exists.
+/// hides its contents while the summary exists.
 /// </summary>
 public class QuestViewerPanel : GUIControllerBase
 {
@@ -144,7 +144,9 @@ public class QuestViewerPanel : GUIControllerBase
 		// Runs every frame; once the summary is destroyed the reference becomes null and this
 		// panel reactivates.
 		if(questPanelObj != null){
-			gameObject.SetActiveRecursively(false);	
+			foreach (Transform child in transform) {
+				child.gameObject.SetActiveRecursively(false);
+			}
 		}else{
 			gameObject.SetActiveRecursively(true);
 		}
