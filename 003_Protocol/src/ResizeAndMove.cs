@@ -39,30 +39,35 @@ public class ResizeAndMove : MonoBehaviour {
 		/*사이즈 변경  가운데 정렬된 오브젝트당 2로 나누면 좌우합으로 값나옴*/
 		foreach(GameObject obj in mReSizeObjs)
 		{
+			if (obj == null) continue;
 			Debug.Log("objName : " + obj.name);
 			SetResolutionSize(obj, differWidth);
 		}
 
 		foreach(GameObject obj in mReSizeObjs_RightAnchor)
 		{
+			if (obj == null) continue;
 			Debug.Log("objName : " + obj.name);
 			Resize_RightAnchor(obj, differWidth);
 		}
 		
 		foreach(GameObject obj in mReSizeObjs_LeftAnchor)
 		{
+			if (obj == null) continue;
 			Debug.Log("objName : " + obj.name);
 			Resize_LeftAnchor(obj, differWidth);
 		}
 		
 		foreach(GameObject obj in mRightMoveObjs)
 		{
+			if (obj == null) continue;
 			Debug.Log("objName : " + obj.name);
 			SetRightMove(obj, differWidth);
 		}
 		
 		foreach(GameObject obj in mLeftMoveObjs)
 		{
+			if (obj == null) continue;
 			Debug.Log("objName : " + obj.name);
 			SetLeftMove(obj, differWidth);
 		}
@@ -70,6 +75,7 @@ public class ResizeAndMove : MonoBehaviour {
 		// Labels get a wider maxWidth and then move left by the full difference, not by half as
 		// the anchored lists do.
 		foreach(SpriteText stj in mResizeText_LeftMove) {
+			if (stj == null) continue;
 			Debug.Log("stjName : " + stj.name);
 
 			SetResolutionSize(stj.gameObject, differWidth);
