@@ -43,6 +43,8 @@ public class SNSInvitePage : GUIControllerBase
 
     private bool mIsSetting = false;
 
+    private int mNextFriendIndex = 0;
+
     private List<Friend> mFriendList;
     private List<GameObject> mModelObj;
 
@@ -271,9 +273,9 @@ public class SNSInvitePage : GUIControllerBase
     private void ReqFriendInfo()
     {
 
-        // The next page starts where the scroll list ends, so each call appends at most ShowMax
-        // (30) friends; with 75 friends and 60 items shown it asks for indices 60..74.
-        int startCount = mScroll.Count;
+        // The next page starts at the first friend index not yet requested, so each call asks for
+        // at most ShowMax (30) friends; with 75 friends and 60 already requested it asks for 60..74.
+        int startCount = mNextFriendIndex;
 
         // Cleared before the request so Update does not fire a second page request while this one
         // is in flight; SetScrolldata sets it again only when friends remain.
@@ -292,6 +294,7 @@ public class SNSInvitePage : GUIControllerBase
             endCount = startCount + ShowMax;
         }
 
+        mNextFriendIndex = endCount;
         List<string> idxList = CheckList(startCount, endCount);
 
         EZGUIController.instance.IsIndiCator(true);
@@ -355,12 +358,12 @@ public class SNSInvitePage : GUIControllerBase
         ShowFriendEmptyExplanation(false);
 
         // An empty friend list shows the explanation text; otherwise paging stays on only while
-        // the list holds more friends than the scroll shows.
+        // the list holds friends that have not been requested yet.
         if (mFriendList.Count == 0)
         {
             ShowFriendEmptyExplanation(true);
         }
-        else if (mFriendList.Count > mScroll.Count)
+        else if (mFriendList.Count > mNextFriendIndex)
         {
             mIsSetting = true;
         }
