@@ -35,8 +35,8 @@ public class S_FireWall : SkillBaseNew {
 			if( col_actor == null || (col_actor.pawnBaseData.actorType != ActorType.Enemy && col_actor.pawnBaseData.actorType != ActorType.Boss) ) {
 				return;
 			}		
-			// Damage goes to the originally targeted actor, not to col_actor.
-			MessageDispatcher.Instance.Discharge( target, 
+			// Damage goes to the actor the wall touched.
+			MessageDispatcher.Instance.Discharge( col_actor, 
 				actorOwner, 
 				new AttackEvent((int)(actorOwner.pawnBaseData.GetDamage()*actorOwner.pawnBaseData.skill1), EDamageType.Magical)
 			);
