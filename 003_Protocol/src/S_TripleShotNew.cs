@@ -16,7 +16,11 @@ public class S_TripleShotNew : SkillBaseNew {
 	private int attackCount;
 	public override void DoSkillAction () {
 		BaseActor target = (actorOwner as BattleActor).targetActor;
-		// Target is used without a null check.
+		// Without a target there is nothing to hit.
+		if (target == null) {
+			base.DoSkillAction();
+			return;
+		}
 		Vector3 tarDir = (target.transform.position - actorOwner.transform.position).normalized;
 		// Zeroing y after normalizing keeps the facing level but leaves the vector shorter when
 		// heights differ.
