@@ -454,18 +454,22 @@ public class SceneController : MonoBehaviour
 	            currentState.SceneLoaded();
 	            currentState.OnEnter();
 	            currentState.CompleteLoading();
+	            // DestoryAllStructure stops this coroutine at the next yield, so Noah is reconnected here.
+	            NoahUnity.Noah.Instance.Connect(NoahHandler.consumer_key,
+	                                            NoahHandler.secret_key,
+	                                            NoahHandler.action_id);
 	            yield return null;
             }
 			#region 노아- Main씬으로 복귀시 수행하는 로직
-            // Each move to Main reconnects Noah, whether or not the land was swapped in place.
+            // A move to Main that was not swapped in place reconnects Noah here.
             NoahUnity.Noah.Instance.Connect(NoahHandler.consumer_key,
                                             NoahHandler.secret_key,
                                             NoahHandler.action_id);
 			#endregion
         }
 
-        // This also runs after an in-place swap for Main or AnotherLand, so those switches still
-        // go through the empty scene and a full load.
+        // An in-place swap for Main or AnotherLand never gets here (its coroutine ends at the yield
+        // above); every other scene change goes through the empty scene and a full load.
         if(currentScene != levelToLoad || currentScene == SceneType.AnotherLand || currentScene == SceneType.Main) {
             SoundMgr.instance.SweepMemory();
 
