@@ -271,9 +271,9 @@ public class SelectFriendPage : GUIControllerBase
 
     void SetShowListData()
     {
-        // This is the shared following list, not a copy, so removing the npc below also removes it
-        // from the user's list.
-        mCurrentList = Singleton<UserInfo>.instance.followingList;
+        // This is a copy of the shared following list, so removing the npc below leaves the
+        // user's list as it is.
+        mCurrentList = new List<UserInfo.FriendInfo>(Singleton<UserInfo>.instance.followingList);
 
         if(mCurrentList.Contains(Singleton<UserInfo>.instance.npc))
             mCurrentList.Remove(Singleton<UserInfo>.instance.npc);
