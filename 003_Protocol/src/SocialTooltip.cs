@@ -5,10 +5,13 @@ public class SocialTooltip : GUIZoomControll
 	public long uidx;
 	private GameObject tooltip;
 
+	protected override void Awake() {
+		awake();
+		base.Awake();
+	}
+
 	/// <summary>
-	/// Lower-case awake does not match Unity's Awake message, so Unity does not call it for that
-	/// reason alone. If nothing else calls it, tooltip stays null and SetData fails on its first
-	/// line.
+	/// Called from Awake before the base zoom setup; SetData needs the tooltip it finds.
 	/// </summary>
 	protected void awake() {
 		MinZoomFactor = 0.2f;
