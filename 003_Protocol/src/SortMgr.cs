@@ -36,9 +36,8 @@ public class SortMgr : Singleton<SortMgr>
 
         friendList.Sort(delegate(UserInfo.FriendInfo x, UserInfo.FriendInfo y)
         {
-            // An entry whose fIdx is 0 as the first argument compares equal to anything, so its
-            // position in the sorted list is not fixed.
-            if(x.fIdx == 0L)
+            // Two entries whose fIdx is 0 compare equal to each other.
+            if(x.fIdx == 0L && y.fIdx == 0L)
                 return 0;
             if(x.u_grade < y.u_grade)
                 return 1;
@@ -172,11 +171,12 @@ public class SortMgr : Singleton<SortMgr>
             }
             else
             {
-                // Otherwise the earlier didBattleTime goes first. Equal times return 1 either way,
-                // so the order of such pairs is not consistent.
+                // Otherwise the earlier didBattleTime goes first. Equal times compare equal.
                 if (x.didBattleTime < y.didBattleTime)
                     return -1;
-                return 1;
+                if (x.didBattleTime > y.didBattleTime)
+                    return 1;
+                return 0;
             }
         });
             
