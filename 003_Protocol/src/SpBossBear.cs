@@ -66,7 +66,7 @@ public class BossBearConditionBase : ISectionCondition
 		{
 			// A tie keeps the earlier hero, because only a strictly lower defense replaces the
 			// pick.
-			if ( vikings[i].pawnBaseData.GetDefense() < iHp && vikings[i].IsDie() == false)
+			if ( vikings[i].IsDie() == false && ( vikings[iIndex].IsDie() || vikings[i].pawnBaseData.GetDefense() < iHp ) )
 			{
 				iHp 	= vikings[i].pawnBaseData.GetDefense();
 				iIndex 	= i;
