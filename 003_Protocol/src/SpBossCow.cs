@@ -44,9 +44,9 @@ public class BossCowConditionBase : ISectionCondition
     {
         List<BaseActor> vikings = MessageDispatcher.Instance.GetVikings();
 
-        // The search starts from the first hero's max HP, so only a hero strictly below that value
-        // replaces index 0.
-        int iHp = vikings[0].pawnBaseData.maxHp;
+        // The search starts above any possible HP, so the first living hero always replaces the
+        // starting value.
+        int iHp = int.MaxValue;
         int iIndex = 0;
 
         for (int i = 0; i < vikings.Count; ++i)
@@ -80,7 +80,7 @@ public class BossCowConditionBase : ISectionCondition
         List<BaseActor> vikings = MessageDispatcher.Instance.GetVikings();
 
         // The list of heroes must be non-empty.
-        int iHp = vikings[0].pawnBaseData.GetDefense();
+        int iHp = int.MaxValue;
         int iIndex = 0;
 
         for (int i = 0; i < vikings.Count; ++i)
