@@ -41,9 +41,9 @@ public class TableStructure
         public QuestDataList(){ }
         /// <summary>
         /// This runs on the finalizer thread at an undefined time after the object becomes
-        /// unreachable. It calls Clear on m_List, which is null unless List was assigned.
+        /// unreachable. It calls Clear on m_List only when List was assigned.
         /// </summary>
-        ~QuestDataList(){ m_List.Clear(); }
+        ~QuestDataList(){ if (m_List != null) m_List.Clear(); }
 
     }
 	/// <summary>
@@ -241,7 +241,7 @@ public class TableStructure
         [XmlArrayItem("UpgradeData"), XmlArrayAttribute("UpgradeDatas")] 
         public HeroUpgradeData[] List { get { return m_List.ToArray(); } set { m_List = new List<HeroUpgradeData>(value); } }
         public HeroUpgradeDataList(){ }
-        ~HeroUpgradeDataList(){ m_List.Clear(); }
+        ~HeroUpgradeDataList(){ if (m_List != null) m_List.Clear(); }
 
     }
 	[Serializable] 
@@ -272,7 +272,7 @@ public class TableStructure
         [XmlArrayItem("HeroData"), XmlArrayAttribute("HeroDatas")] 
         public HeroData[] List { get { return m_List.ToArray(); } set { m_List = new List<HeroData>(value); } }
         public HeroDataList(){ }
-        ~HeroDataList(){ m_List.Clear(); }
+        ~HeroDataList(){ if (m_List != null) m_List.Clear(); }
 
     }
 	[Serializable] 
@@ -333,7 +333,7 @@ public class TableStructure
         [XmlArrayItem("Equipment"), XmlArrayAttribute("Equipments")] 
         public EquipmentData[] List { get { return m_List.ToArray(); } set { m_List = new List<EquipmentData>(value); } }
         public EquipmentDataList(){ }
-        ~EquipmentDataList(){ m_List.Clear(); }
+        ~EquipmentDataList(){ if (m_List != null) m_List.Clear(); }
 
     }
 	[Serializable] 
@@ -401,7 +401,7 @@ public class TableStructure
         [XmlArrayItem("Item")]
         public ItemData[] List { get { return m_List.ToArray(); } set { m_List = new List<ItemData>(value); } }
         public ItemDataList(){ }
-        ~ItemDataList(){ m_List.Clear(); }
+        ~ItemDataList(){ if (m_List != null) m_List.Clear(); }
 
     }
 	[Serializable] 
@@ -483,7 +483,7 @@ public class TableStructure
         [XmlArrayItem("present")]
         public PresentData[] List { get { return m_List.ToArray(); } set { m_List = new List<PresentData>(value); } }
         public PresentDataList(){ }
-        ~PresentDataList(){ m_List.Clear(); }
+        ~PresentDataList(){ if (m_List != null) m_List.Clear(); }
 
     }
 	[Serializable] 
@@ -516,7 +516,7 @@ public class TableStructure
         [XmlArrayItem("BuildInfomation")]
         public BuildInfomation[] List { get { return m_List.ToArray(); } set { m_List = new List<BuildInfomation>(value); } }
         public BuildInfomations(){ }
-        ~BuildInfomations(){ m_List.Clear(); }
+        ~BuildInfomations(){ if (m_List != null) m_List.Clear(); }
 
     }
 	[Serializable] 
@@ -539,7 +539,7 @@ public class TableStructure
         [XmlArrayItem("EtcKeyString"), XmlArrayAttribute("EtcKeyStrings")] 
         public EtcKeyString[] List { get { return m_List.ToArray(); } set { m_List = new List<EtcKeyString>(value); } }
         public EtcKeyStrings(){ }
-        ~EtcKeyStrings(){ m_List.Clear(); }
+        ~EtcKeyStrings(){ if (m_List != null) m_List.Clear(); }
 
     }
 	[Serializable] 
@@ -560,7 +560,7 @@ public class TableStructure
         [XmlArrayItem("Etc")]
         public Etc[] List { get { return m_List.ToArray(); } set { m_List = new List<Etc>(value); } }
         public Etcs(){ }
-        ~Etcs(){ m_List.Clear(); }
+        ~Etcs(){ if (m_List != null) m_List.Clear(); }
 
     }
 	[Serializable] 
@@ -585,7 +585,7 @@ public class TableStructure
         [XmlArrayItem("Item")]
         public Item[] List { get { return m_List.ToArray(); } set { m_List = new List<Item>(value); } }
         public Items(){ }
-        ~Items(){ m_List.Clear(); }
+        ~Items(){ if (m_List != null) m_List.Clear(); }
 
     }
 	[Serializable] 
@@ -612,7 +612,7 @@ public class TableStructure
         [XmlArrayItem("KeyStringTable"), XmlArrayAttribute("KeyStringTables")] 
         public KeyStringTable[] List { get { return m_List.ToArray(); } set { m_List = new List<KeyStringTable>(value); } }
         public KeyStringTables(){ }
-        ~KeyStringTables(){ m_List.Clear(); }
+        ~KeyStringTables(){ if (m_List != null) m_List.Clear(); }
 
     }
 	[Serializable] 
@@ -647,7 +647,7 @@ public class TableStructure
         [XmlArrayItem("Making")]
         public Making[] List { get { return m_List.ToArray(); } set { m_List = new List<Making>(value); } }
         public Makings(){ }
-        ~Makings(){ m_List.Clear(); }
+        ~Makings(){ if (m_List != null) m_List.Clear(); }
 
     }
 	[Serializable] 
@@ -672,7 +672,7 @@ public class TableStructure
         [XmlArrayItem("PushDesc")]
         public PushDesc[] List { get { return m_List.ToArray(); } set { m_List = new List<PushDesc>(value); } }
         public PushDescs(){ }
-        ~PushDescs(){ m_List.Clear(); }
+        ~PushDescs(){ if (m_List != null) m_List.Clear(); }
 
     }
 	[Serializable] 
@@ -705,7 +705,7 @@ public class TableStructure
         [XmlArrayItem("ShipText"), XmlArrayAttribute("ShipTexts")] 
         public ShipText[] List { get { return m_List.ToArray(); } set { m_List = new List<ShipText>(value); } }
         public ShipTexts(){ }
-        ~ShipTexts(){ m_List.Clear(); }
+        ~ShipTexts(){ if (m_List != null) m_List.Clear(); }
 
     }
 	[Serializable] 
@@ -731,7 +731,7 @@ public class TableStructure
         [XmlArrayItem("StructureInfo"), XmlArrayAttribute("StructureInfos")] 
         public StructureInfo[] List { get { return m_List.ToArray(); } set { m_List = new List<StructureInfo>(value); } }
         public StructureInfos(){ }
-        ~StructureInfos(){ m_List.Clear(); }
+        ~StructureInfos(){ if (m_List != null) m_List.Clear(); }
 
     }
 	[Serializable] 
@@ -801,7 +801,7 @@ public class TableStructure
         [XmlArrayItem("Temple"), XmlArrayAttribute("Temples")] 
         public Temple[] List { get { return m_List.ToArray(); } set { m_List = new List<Temple>(value); } }
         public Temples(){ }
-        ~Temples(){ m_List.Clear(); }
+        ~Temples(){ if (m_List != null) m_List.Clear(); }
 
     }
 	[Serializable] 
@@ -825,7 +825,7 @@ public class TableStructure
         [XmlArrayItem("TipData"), XmlArrayAttribute("TipDatas")] 
         public TipData[] List { get { return m_List.ToArray(); } set { m_List = new List<TipData>(value); } }
         public TipDatas(){ }
-        ~TipDatas(){ m_List.Clear(); }
+        ~TipDatas(){ if (m_List != null) m_List.Clear(); }
 
     }
 	[Serializable] 
@@ -849,7 +849,7 @@ public class TableStructure
         [XmlArrayItem("Junior"), XmlArrayAttribute("Juniors")] 
         public Junior[] List { get { return m_List.ToArray(); } set { m_List = new List<Junior>(value); } }
         public Juniors(){ }
-        ~Juniors(){ m_List.Clear(); }
+        ~Juniors(){ if (m_List != null) m_List.Clear(); }
 
     }
 	[Serializable] 
@@ -884,7 +884,7 @@ public class TableStructure
         [XmlArrayItem("Monster")]
         public Monster[] List { get { return m_List.ToArray(); } set { m_List = new List<Monster>(value); } }
         public Monsters(){ }
-        ~Monsters(){ m_List.Clear(); }
+        ~Monsters(){ if (m_List != null) m_List.Clear(); }
 
     }
 	[Serializable] 
@@ -965,7 +965,7 @@ public class TableStructure
         [XmlArrayItem("Resource")]
         public Resource[] List { get { return m_List.ToArray(); } set { m_List = new List<Resource>(value); } }
         public Resources(){ }
-        ~Resources(){ m_List.Clear(); }
+        ~Resources(){ if (m_List != null) m_List.Clear(); }
 
     }
 	[Serializable] 
@@ -990,7 +990,7 @@ public class TableStructure
         [XmlArrayItem("StructureAnimInfo")]
         public StructureAnimInfo[] List { get { return m_List.ToArray(); } set { m_List = new List<StructureAnimInfo>(value); } }
         public StructureAnimInfos(){ }
-        ~StructureAnimInfos(){ m_List.Clear(); }
+        ~StructureAnimInfos(){ if (m_List != null) m_List.Clear(); }
 
     }
 	[Serializable] 
@@ -1019,7 +1019,7 @@ public class TableStructure
         [XmlArrayItem("StructureInfo")]
         public StructureInfoData[] List { get { return m_List.ToArray(); } set { m_List = new List<StructureInfoData>(value); } }
         public StructureInfoDataList(){ }
-        ~StructureInfoDataList(){ m_List.Clear(); }
+        ~StructureInfoDataList(){ if (m_List != null) m_List.Clear(); }
 
     }
 	[Serializable] 
@@ -1085,7 +1085,7 @@ public class TableStructure
         [XmlArrayItem("ExperiencePoints")]
         public ExperiencePoints[] List { get { return m_List.ToArray(); } set { m_List = new List<ExperiencePoints>(value); } }
         public ExperiencePointsList(){ }
-        ~ExperiencePointsList(){ m_List.Clear(); }
+        ~ExperiencePointsList(){ if (m_List != null) m_List.Clear(); }
 
     }
 	[Serializable] 
@@ -1112,7 +1112,7 @@ public class TableStructure
         [XmlArrayItem("FarmInfo")]
         public FarmInfo[] List { get { return m_List.ToArray(); } set { m_List = new List<FarmInfo>(value); } }
         public FarmInfos(){ }
-        ~FarmInfos(){ m_List.Clear(); }
+        ~FarmInfos(){ if (m_List != null) m_List.Clear(); }
 
     }
 	[Serializable] 
@@ -1144,7 +1144,7 @@ public class TableStructure
         [XmlArrayItem("FarmInfo")]
         public StoreInfo[] List { get { return m_List.ToArray(); } set { m_List = new List<StoreInfo>(value); } }
         public StoreInfos(){ }
-        ~StoreInfos(){ m_List.Clear(); }
+        ~StoreInfos(){ if (m_List != null) m_List.Clear(); }
 
     }
 	[Serializable] 
@@ -1208,7 +1208,7 @@ public class TableStructure
         [XmlArrayItem("SuccessRate")]
         public SuccessRate[] List { get { return m_List.ToArray(); } set { m_List = new List<SuccessRate>(value); } }
         public SuccessRates(){ }
-        ~SuccessRates(){ m_List.Clear(); }
+        ~SuccessRates(){ if (m_List != null) m_List.Clear(); }
 
     }
 	[Serializable] 
@@ -1248,7 +1248,7 @@ public class TableStructure
         [XmlArrayItem("Worker")]
         public Worker[] List { get { return m_List.ToArray(); } set { m_List = new List<Worker>(value); } }
         public Workers(){ }
-        ~Workers(){ m_List.Clear(); }
+        ~Workers(){ if (m_List != null) m_List.Clear(); }
 
     }
 	[Serializable] 
@@ -1288,7 +1288,7 @@ public class TableStructure
         [XmlArrayItem("MiniProfile")]
         public MiniProfile[] List { get { return m_List.ToArray(); } set { m_List = new List<MiniProfile>(value); } }
         public MiniProfiles(){ }
-        ~MiniProfiles(){ m_List.Clear(); }
+        ~MiniProfiles(){ if (m_List != null) m_List.Clear(); }
 
     }
 	[Serializable] 
@@ -1341,7 +1341,7 @@ public class TableStructure
         [XmlArrayAttribute, XmlArrayItem] 
         public Shop_Structure[] List { get { return m_List.ToArray(); } set { m_List = new List<Shop_Structure>(value); } }
         public Shop_Structures(){ }
-        ~Shop_Structures(){ m_List.Clear(); }
+        ~Shop_Structures(){ if (m_List != null) m_List.Clear(); }
 
     }
 	[Serializable] 
@@ -1400,7 +1400,7 @@ public class TableStructure
         [XmlArrayItem("Shop_Ranch"), XmlArrayAttribute("Shop_Ranchs")] 
         public Shop_Ranch[] List { get { return m_List.ToArray(); } set { m_List = new List<Shop_Ranch>(value); } }
         public Shop_Ranchs(){ }
-        ~Shop_Ranchs(){ m_List.Clear(); }
+        ~Shop_Ranchs(){ if (m_List != null) m_List.Clear(); }
 
     }
 	[Serializable] 
@@ -1435,7 +1435,7 @@ public class TableStructure
         [XmlArrayItem("Shop_Factory"), XmlArrayAttribute("Shop_Factorys")] 
         public Shop_Factory[] List { get { return m_List.ToArray(); } set { m_List = new List<Shop_Factory>(value); } }
         public Shop_Factorys(){ }
-        ~Shop_Factorys(){ m_List.Clear(); }
+        ~Shop_Factorys(){ if (m_List != null) m_List.Clear(); }
 
     }
 	[Serializable] 
@@ -1468,7 +1468,7 @@ public class TableStructure
         [XmlArrayItem("Shop_Industry_G")]
         public Shop_Industry_G[] List { get { return m_List.ToArray(); } set { m_List = new List<Shop_Industry_G>(value); } }
         public Shop_Industry_Gs(){ }
-        ~Shop_Industry_Gs(){ m_List.Clear(); }
+        ~Shop_Industry_Gs(){ if (m_List != null) m_List.Clear(); }
 
     }
 	[Serializable] 
@@ -1503,7 +1503,7 @@ public class TableStructure
         [XmlArrayItem("Shop_Industry_P"), XmlArrayAttribute("Shop_Industry_Ps")] 
         public Shop_Industry_P[] List { get { return m_List.ToArray(); } set { m_List = new List<Shop_Industry_P>(value); } }
         public Shop_Industry_Ps(){ }
-        ~Shop_Industry_Ps(){ m_List.Clear(); }
+        ~Shop_Industry_Ps(){ if (m_List != null) m_List.Clear(); }
 
     }
 	[Serializable] 
@@ -1536,7 +1536,7 @@ public class TableStructure
         [XmlArrayItem("Shop_Deco1")]
         public Shop_Deco1[] List { get { return m_List.ToArray(); } set { m_List = new List<Shop_Deco1>(value); } }
         public Shop_Deco1s(){ }
-        ~Shop_Deco1s(){ m_List.Clear(); }
+        ~Shop_Deco1s(){ if (m_List != null) m_List.Clear(); }
 
     }
 	[Serializable] 
@@ -1569,7 +1569,7 @@ public class TableStructure
         [XmlArrayItem("Shop_Deco2")]
         public Shop_Deco2[] List { get { return m_List.ToArray(); } set { m_List = new List<Shop_Deco2>(value); } }
         public Shop_Deco2s(){ }
-        ~Shop_Deco2s(){ m_List.Clear(); }
+        ~Shop_Deco2s(){ if (m_List != null) m_List.Clear(); }
 
     }
 	[Serializable] 
@@ -1662,7 +1662,7 @@ public class TableStructure
         [XmlArrayItem("Shop_EventPack")]
         public Shop_EventPack[] List { get { return m_List.ToArray(); } set { m_List = new List<Shop_EventPack>(value); } }
         public Shop_EventPacks(){ }
-        ~Shop_EventPacks(){ m_List.Clear(); }
+        ~Shop_EventPacks(){ if (m_List != null) m_List.Clear(); }
 
     }
 	[Serializable] 
@@ -1728,7 +1728,7 @@ public class TableStructure
         [XmlArrayItem("Shop_Pearl")]
         public Shop_Pearl[] List { get { return m_List.ToArray(); } set { m_List = new List<Shop_Pearl>(value); } }
         public Shop_Pearls(){ }
-        ~Shop_Pearls(){ m_List.Clear(); }
+        ~Shop_Pearls(){ if (m_List != null) m_List.Clear(); }
 
     }
 	[Serializable] 
@@ -1794,7 +1794,7 @@ public class TableStructure
         [XmlArrayItem("XMLURL"), XmlArrayAttribute("XMLURLs")] 
         public XMLURL[] List { get { return m_List.ToArray(); } set { m_List = new List<XMLURL>(value); } }
         public XMLURLs(){ }
-        ~XMLURLs(){ m_List.Clear(); }
+        ~XMLURLs(){ if (m_List != null) m_List.Clear(); }
 
     }
 	[Serializable] 
@@ -1821,7 +1821,7 @@ public class TableStructure
         [XmlArrayItem("GameServer"), XmlArrayAttribute("GameServers")] 
         public GameServerURL[] List { get { return m_List.ToArray(); } set { m_List = new List<GameServerURL>(value); } }
         public GameServerURLs(){ }
-        ~GameServerURLs(){ m_List.Clear(); }
+        ~GameServerURLs(){ if (m_List != null) m_List.Clear(); }
 
     }
 	[Serializable] 
@@ -1859,7 +1859,7 @@ public class TableStructure
         [XmlArrayItem("CyronexAuth"), XmlArrayAttribute("CyronexAuths")] 
         public CyronexAuthInfo[] List { get { return m_List.ToArray(); } set { m_List = new List<CyronexAuthInfo>(value); } }
         public CyronexAuthInfos(){ }
-        ~CyronexAuthInfos(){ m_List.Clear(); }
+        ~CyronexAuthInfos(){ if (m_List != null) m_List.Clear(); }
 
     }
 	[Serializable] 
@@ -1911,7 +1911,7 @@ public class TableStructure
         [XmlArrayItem("MarketInfo"), XmlArrayAttribute("MarketInfos")] 
         public MarketInfo[] List { get { return m_List.ToArray(); } set { m_List = new List<MarketInfo>(value); } }
         public MarketInfos(){ }
-        ~MarketInfos(){ m_List.Clear(); }
+        ~MarketInfos(){ if (m_List != null) m_List.Clear(); }
 
     }
 	[Serializable] 
