@@ -111,7 +111,7 @@ public class TestController : MonoBehaviour
 		while(runThread)
 		{
 			if(++x > 480) x = 0;
-			Thread.Sleep(100);
+			try { Thread.Sleep(100); } catch(ThreadInterruptedException) { return; }
 		}
 	}
 
@@ -120,7 +120,7 @@ public class TestController : MonoBehaviour
 		while(runThread)
 		{
 			if(++y > 320) y = 0;
-			Thread.Sleep(200);
+			try { Thread.Sleep(200); } catch(ThreadInterruptedException) { return; }
 		}
 	}	
 	
@@ -129,7 +129,7 @@ public class TestController : MonoBehaviour
 		while(runThread)
 		{
 			if(++w > 300) w = 0;
-			Thread.Sleep(300);
+			try { Thread.Sleep(300); } catch(ThreadInterruptedException) { return; }
 		}
 	}	
 	
@@ -138,7 +138,7 @@ public class TestController : MonoBehaviour
 		while(runThread)
 		{
 			if(++h > 300) h = 0;
-			Thread.Sleep(400);
+			try { Thread.Sleep(400); } catch(ThreadInterruptedException) { return; }
 		}
 	}		
 }
