@@ -84,7 +84,11 @@ public class TestSerialize : MonoBehaviour
 	{		
 		ReadyForStream();		
 		
-		// An empty or new file has no count to read, so ReadInt32 throws.
+		// An empty or new file has no count to read, so it yields an empty list.
+		if (stream.Length == 0)
+		{
+			return;
+		}
 		int listCount = reader.ReadInt32();
 
 		for (int i = 0 ; i < listCount ; ++i)
@@ -100,7 +104,7 @@ public class TestSerialize : MonoBehaviour
 
 	public void WriteVersionFile()
 	{
-		ReadyForStream ();
+		stream.Seek (0, SeekOrigin.Begin);
 
 		int listCount = bundleFileList.Count;
 
@@ -116,8 +120,7 @@ public class TestSerialize : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Goes back to the start and clears the list before each read or write. Before a write this
-	/// empties the list, so only the count 0 is written.
+	/// Goes back to the start and clears the list before each read.
 	/// </summary>
 	void ReadyForStream()
 	{
