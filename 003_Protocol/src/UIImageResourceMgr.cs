@@ -183,9 +183,10 @@ public class UIImageResourceMgr : Singleton<UIImageResourceMgr>
             {
                 // Only images whose width and height both differ from 8 are cached and shown; the
                 // UV step below still runs for them.
-                if (www.texture.width != 8 && www.texture.height != 8 && trans != null)
+                Texture2D downloaded = www.texture;
+                if (downloaded.width != 8 && downloaded.height != 8 && trans != null)
                 {
-                    AddUIResourceName(name, www.texture, trans);
+                    AddUIResourceName(name, downloaded, trans);
                 }
                 if (trans.GetComponent<SpriteRoot>() != null && trans != null)
                 {
