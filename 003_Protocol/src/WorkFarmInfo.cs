@@ -251,12 +251,13 @@ public class WorkFarmInfo : FarmInfo {
 		if(index != plantInfo.typeIndex)
 		{
 			plantInfo = (TableInfo.PlantInfo)Singleton<TableInfo>.instance.plantTable[index];
-			decayTime = plantInfo.decayTime;
+			this.decayTime = plantInfo.decayTime;
 			mProductTime = plantInfo.productTime;
 			mProductIndex = plantInfo.productIndex;
 			if(harvest != null)
 			{
 				Destroy(harvest.gameObject);
+				harvest = null;
 			}
 			
 			plantObj = (GameObject)Instantiate(Singleton<ResourceMgr>.instance.LoadFromTable(plantInfo.keyString));
