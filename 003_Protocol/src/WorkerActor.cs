@@ -824,6 +824,7 @@ public class WorkerActor : BaseActor
 		/// patrol before any component is read.
 		/// </summary>
 		public override void Enter (){
+			trs = null;
 			if(owner.workList[0].obj == null)
 			{
 				owner.workList.Remove(owner.workList[0]);
@@ -864,10 +865,9 @@ public class WorkerActor : BaseActor
 					//filter out animal
 					if(farmInfo.isAnimal)
 					{
-						// Animal farms are dropped from the list, but the state does not change
-						// here. On the next frame Update overwrites workList[0] with the cached
-						// workInfo, or throws if the list is now empty.
+						// Animal farms are dropped from the list and the worker returns to patrol.
 						owner.workList.Remove(owner.workList[0]);
+						owner.StateMachine.ChangeState(owner.GetNewState(EActorState.Patrol));
 						return;
 					}
 					
@@ -1277,6 +1277,10 @@ public class WorkerActor : BaseActor
 					
 					owner.StateMachine.ChangeState(owner.GetNewState(EActorState.MoveToTarget));
 					return;	//자신의 배치 영역에서 해당 물체까지 이동 후 작업
+				}
+				else
+				{
+					owner.workList.RemoveAt(0);
 				}
 			}
 
