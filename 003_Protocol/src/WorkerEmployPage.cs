@@ -31,7 +31,10 @@ public class WorkerEmployPage : GUIControllerBase
 		{
 			tempObj = ManagerBase<LandMgr>.instance.CheckWorkerEmployPage( );
 			if( tempObj == null )
+			{
 				Destroy( gameObject );
+				return;
+			}
 		}
 		
 		List<WorkerInfo> workConditionRankedList = new List<WorkerInfo>( );
