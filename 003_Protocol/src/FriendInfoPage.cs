@@ -126,7 +126,7 @@ public class FriendInfoPage : GUIControllerBase
 		// state. A grade of 10 or more sets none.
 		for(int i = myClover; i < 5; i++)
 		{
-			if(myClover == i && myGrade > 0 )
+			if(myClover == i && myGrade % 2 > 0 )
 				m_MyClovers[i].SetToggleState(1);
 			else
 				m_MyClovers[i].SetToggleState(2);
@@ -134,7 +134,7 @@ public class FriendInfoPage : GUIControllerBase
 
 		for(int i = friendClover; i < 5; i++)
 		{
-			if(friendClover == i && friendGrade > 0)
+			if(friendClover == i && friendGrade % 2 > 0)
 				m_FriendClovers[i].SetToggleState(1);
 			else
 				m_FriendClovers[i].SetToggleState(2);

@@ -505,7 +505,7 @@ public class PopupTypeAlba_Renew : GUIControllerBase
 		// A grade of 10 or more gives an index of 5 or more, so the loop body never runs. A
 		// negative odd grade gives index 0.
 		for( int count = myGrade_; count < 5; count ++ ) {
-			if( myGrade_ == count && myGrade > 0 ) {
+			if( myGrade_ == count && myGrade % 2 > 0 ) {
 				mMyClovers[count].SetToggleState( 1 );
 			}
 			else {
@@ -514,7 +514,7 @@ public class PopupTypeAlba_Renew : GUIControllerBase
 		}
 
 		for( int count = friendGrade_; count < 5; count ++ ) {
-			if( friendGrade_ == count && friendGrade > 0 ) {
+			if( friendGrade_ == count && friendGrade % 2 > 0 ) {
 				mFriendClovers[count].SetToggleState( 1 );
 			}
 			else {

@@ -470,7 +470,7 @@ public class PopupTypeProgressSocial : GUIControllerBase
 
 		for(int i = _iCalculateMyGrade; i < 5; ++i)
 		{
-			if(_iCalculateMyGrade == i && myGrade > 0)
+			if(_iCalculateMyGrade == i && myGrade % 2 > 0)
 			{
 				mMyClovers[i].SetToggleState(1);
 			}
@@ -482,7 +482,7 @@ public class PopupTypeProgressSocial : GUIControllerBase
 
 		for(int i = _iCalcualteFriendGrade; i < 5; ++i)
 		{
-			if(_iCalcualteFriendGrade == i && friendGrade > 0)
+			if(_iCalcualteFriendGrade == i && friendGrade % 2 > 0)
 			{
 				mFriendClovers[i].SetToggleState(1);
 			}

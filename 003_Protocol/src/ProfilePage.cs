@@ -975,11 +975,11 @@ public class ProfilePage : GUIControllerBase
 		int friendCount = friendGrade / 2;
 
 		// Clovers are filled from grade / 2 upward. For grade 5, count is 2: clover 2 gets state 1
-		// and clovers 3 and 4 get state 2. Clovers 0 and 1 are not touched here. A grade of 0 sets
-		// all five to state 2.
+		// and clovers 3 and 4 get state 2 (for grade 4 clover 2 gets state 2 too). Clovers 0 and 1
+		// are not touched here. A grade of 0 sets all five to state 2.
 		for( int i = myCount; i < 5; i++ )
 		{
-			if( myCount == i && myGrade > 0 )
+			if( myCount == i && myGrade % 2 > 0 )
 				mMyClovers[i].SetToggleState( 1 );
 			else
 				mMyClovers[i].SetToggleState( 2 );
@@ -988,7 +988,7 @@ public class ProfilePage : GUIControllerBase
 
 		for( int i = friendCount; i < 5; i++ )
 		{
-			if( friendCount == i && friendGrade > 0 )
+			if( friendCount == i && friendGrade % 2 > 0 )
 				mFriendClovers[i].SetToggleState( 1 );
 			else
 				mFriendClovers[i].SetToggleState( 2 );
