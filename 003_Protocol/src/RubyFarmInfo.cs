@@ -40,8 +40,8 @@ public class RubyFarmInfo : FactoryInfo
 				}
 				if (productInfo.item3Index != -1)
 				{
-					itemInfo = Singleton<TableInfo>.instance.GetItemInfo(productInfo.item2Index);
-					price += itemInfo.sellPrice * productInfo.item2Count;
+					itemInfo = Singleton<TableInfo>.instance.GetItemInfo(productInfo.item3Index);
+					price += itemInfo.sellPrice * productInfo.item3Count;
 				}
 				string name = Singleton<LanguageMgr>.instance.GetItem(strCon.structureInfo.keyString).name;
 				popup.AlbaName.Text = name;
@@ -512,8 +512,8 @@ public class RubyFarmInfo : FactoryInfo
 							}
 							if (productInfo.item3Index != -1)
 							{
-								item = Singleton<TableInfo>.instance.GetItemInfo(productInfo.item2Index);
-								price += (item.sellPrice * productInfo.item2Count);
+								item = Singleton<TableInfo>.instance.GetItemInfo(productInfo.item3Index);
+								price += (item.sellPrice * productInfo.item3Count);
 							}
 
 							// The helper bonus is 10% of the margin between the product's sell
