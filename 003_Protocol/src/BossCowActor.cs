@@ -98,12 +98,12 @@ public class BossCowActor : BossBaseActor
 
         List<BaseActor> list = MessageDispatcher.Instance.GetVikings();
 
-        // The search starts from the first hero even if that hero is dead, so list[0] is kept when
-        // no living hero is farther; an empty list throws here.
+        // The search starts from the first hero, or below any distance when that hero is dead, so a
+        // living hero replaces a dead list[0]; an empty list throws here.
         Vector3 attackVec = list[0].gameObject.transform.position - gameObject.transform.position;
         // Squared distances keep the ordering without a square root, e.g. 3 and 4 compare as 9 and
         // 16.
-        float far = attackVec.sqrMagnitude;
+        float far = list[0].IsDie() ? -1f : attackVec.sqrMagnitude;
         int farIndex = 0;
         for (int i = 0; i < list.Count; i++)
         {
