@@ -1665,13 +1665,15 @@ public class UserProtocol : ProtocolBase
 
 				EtceteraBindingAndroid.showWebView(fileName2);
 
-				EtceteraManager.dismissingViewControllerEvent+= delegate()
+				System.Action onDismiss = null;
+				onDismiss = delegate()
 				{
+					EtceteraManager.dismissingViewControllerEvent -= onDismiss;
 					Debug.Log("EtceteraManager.dismissingViewControllerEvent");
 					Debug.Log(GlobalSceneController.instance.currentScene);
 					ReqLoginWithUUID(string.Empty, string.Empty, 8);	// 우리계정 패스워드 의미 없음
 				};
-				
+				EtceteraManager.dismissingViewControllerEvent += onDismiss;
 			}
 			else
 			{
