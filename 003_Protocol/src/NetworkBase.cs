@@ -608,7 +608,8 @@ public class NetworkBase
         {
             if (www2.isDone && www2.error == null && trans != null && trans.renderer != null)
             {
-                if (www2.texture.width == 8 && www2.texture.height == 8)
+                Texture2D photoTexture = www2.texture;
+                if (photoTexture.width == 8 && photoTexture.height == 8)
                 {
                     if (trans != null)
                     {
@@ -620,7 +621,7 @@ public class NetworkBase
                 {
                     if (trans != null)
                     {
-                        trans.renderer.material.mainTexture = www2.texture;
+                        trans.renderer.material.mainTexture = photoTexture;
                     }
                 }
 
@@ -653,7 +654,8 @@ public class NetworkBase
         {
             if (www2.isDone && www2.error == null && trans != null && trans.renderer != null)
             {
-                if (www2.texture.width == 8 && www2.texture.height == 8)
+                Texture2D photoTexture = www2.texture;
+                if (photoTexture.width == 8 && photoTexture.height == 8)
                 {
                     if (trans != null && trans.renderer != null)
                     {
@@ -663,7 +665,7 @@ public class NetworkBase
                 }
                 else
                 {
-                    trans.renderer.material.mainTexture = www2.texture;
+                    trans.renderer.material.mainTexture = photoTexture;
                 }
 
                 if (trans.GetComponent<SpriteRoot>() != null)
@@ -691,13 +693,14 @@ public class NetworkBase
         {
             if (www2.isDone && www2.error == null)
             {
-                if (www2.texture.width == 8 && www2.texture.height == 8)
+                Texture2D photoTexture = www2.texture;
+                if (photoTexture.width == 8 && photoTexture.height == 8)
                 {
                     trans.renderer.material = Singleton<PictureManager>.instance.GetPhotoTex(0, 2) as Material;
                 }
                 else
                 {
-                    trans.renderer.material.mainTexture = www2.texture;
+                    trans.renderer.material.mainTexture = photoTexture;
                     string[] spritPath = name.Split('_');
                     double bidx = double.Parse(spritPath[0]);
                     double idx = double.Parse(spritPath[1]);
@@ -707,7 +710,7 @@ public class NetworkBase
                         bidx,
                         idx,
                         version,
-                        www2.texture));
+                        photoTexture));
                 }
                 if (trans != null && trans.GetComponent<SpriteRoot>() != null)
                 {
