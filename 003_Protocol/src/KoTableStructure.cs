@@ -36,7 +36,7 @@ public class KoTableStructure
 
 		~ResourceDataList()
 		{
-			m_List.Clear();
+			if (m_List != null) m_List.Clear();
 		}
 	}
 [System.Serializable]
@@ -73,7 +73,7 @@ public string Name;
 
 		~StructureAnimInfoDataList()
 		{
-			m_List.Clear();
+			if (m_List != null) m_List.Clear();
 		}
 	}
 [System.Serializable]
@@ -110,7 +110,7 @@ public string Make;
 
 		~StructureInfosDataList()
 		{
-			m_List.Clear();
+			if (m_List != null) m_List.Clear();
 		}
 	}
 /// <summary>
