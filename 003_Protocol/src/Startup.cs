@@ -83,6 +83,9 @@ public class Startup : MonoBehaviour {
     void CyronexSDKStartFailedCallBack(string jsonResult)
     {
         Debug.Log ( " CyronexSDK StartFailed : " + jsonResult );
+        // fallback to the version server from Resources/XMLURLs, as without a platform gate
+        GlobalSceneController.instance.mGameServer = PlatformMgr.GetXMLURL( mTargetServer, mCountryType );
+        StartCoroutine( DoCheckXmlVersion( ) );
     }
 	
     void OnGUI()
