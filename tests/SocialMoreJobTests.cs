@@ -176,7 +176,7 @@ public class SocialMoreJobTests : IClassFixture<SocialStart>
 	}
 
 	// My own blog post from the guest board opens its page (1045: the post and its replies); the reply button, a text
-	// and OK add a reply (1046) that the reloaded page shows.
+	// and OK add a reply (1046) that the reloaded page shows; the reply's delete button removes it again.
 	[Fact]
 	public void BlogReplyOnOwnPost()
 	{
@@ -202,6 +202,10 @@ public class SocialMoreJobTests : IClassFixture<SocialStart>
 			Assert.Equal(Me, post.Replies.Single().From);
 			Assert.Equal("Looks great", Singleton<UserInfo>.instance.replyInfo.Single().Text);
 			Assert.Equal("Looks great", page.boardScrollList.GetItem(1).transform.FindChild("Description/Description").GetComponent<SpriteText>().Text);
+
+			page.boardScrollList.GetItem(1).transform.FindChild("Delete").GetComponent<BTButton>().Tap();   // the reply's delete (1047)
+			Assert.True(PlayerHost.RunUntil(() => page.boardScrollList.Count == 1, 300));
+			Assert.Empty(post.Replies);
 		}
 		finally
 		{
