@@ -542,6 +542,36 @@ public class SocialJobTests : IClassFixture<SocialStart>
 		}
 	}
 
+	// A blocked friend deleted from his profile: the page redraws as a follower's with the block toggle still on, and
+	// closing it sends no unblock (2061).
+	[Fact]
+	public void BlockKeptAfterFriendDeleteOnProfile()
+	{
+		Srv(Me).Blocked.Add(Jun);
+		Singleton<UserInfo>.instance.AddBlockUser(Singleton<UserInfo>.instance.GetFollowingByIdx(Jun));
+		try
+		{
+			ProfilePage page = OpenProfile(Jun);
+			ProfileButton(page, "FriendDeleteClick").Tap();
+			Frames(2);
+			Popups().Single().button1.Tap();
+			Assert.True(PlayerHost.RunUntil(() => !Following(Jun), 200));
+			CloseMessages();
+			Assert.Equal(1, page.mBlockBtn.StateNum);
+			page.mExitBtn.Tap();
+			Frames(30);
+			Assert.True(Singleton<UserInfo>.instance.IsBlockUser(Jun));
+			Assert.Contains(Jun, Srv(Me).Blocked);
+		}
+		finally
+		{
+			Srv(Me).Blocked.Remove(Jun);
+			Singleton<UserInfo>.instance.RemoveBlockUser(Jun);
+			if (!Following(Jun)) ProtocolMgr.instance.friendProtocol.ReqSetFriendAdd(Jun, () => { });
+			Assert.True(PlayerHost.RunUntil(() => Following(Jun) && Srv(Me).Following.Contains(Jun), 200));
+		}
+	}
+
 	// The blue ship's tap: the wish page lists the presents; the chosen one is wished for (1008) and shows up in the gift
 	// list of each friend who follows this player.
 	[Fact]
