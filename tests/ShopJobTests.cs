@@ -249,6 +249,34 @@ public class ShopJobTests : IClassFixture<ShopStart>
 		CloseShop(page);
 	}
 
+	// The speed-up looked at in the inventory, then a speed-up purchase the server refuses (its pearls were spent
+	// elsewhere): once the purchase's stand-by gives up, the item's count is asked for again (5008) and the client
+	// still holds the speed-ups the server holds.
+	[Fact]
+	public void RefusedPurchaseKeepsTheItemsHeld()
+	{
+		int pearls = Me.Pearl, black = Me.BlackPearl, refreshed = 0;
+		UIStateToggleBtn slot;
+		InventoryPage inven = OpenInventory((int)InventoryMgr.ItemGroup.Consumable, 401, out slot);
+		Press(slot);
+		UnityEngine.Object.Destroy(inven.gameObject);
+		Frames(2);
+		Me.Pearl = Me.BlackPearl = 0;
+		PlayerHost.Server.Log = l => { if (l.Contains("\"cmd\":5008")) refreshed++; };
+		try
+		{
+			ShopPage page = OpenCoinShop();
+			Choose(page, "shop_speedup01");
+			Popup().button1.Tap();                  // "buy it?" yes: refused
+			Assert.True(PlayerHost.RunUntil(() => refreshed > 0, 1500));
+			Frames(5);
+			Assert.True(Held(Me, 401) > 0);
+			Assert.Equal(Held(Me, 401), Count(401));
+			CloseShop(page);
+		}
+		finally { Me.Pearl = pearls; Me.BlackPearl = black; PlayerHost.Server.Log = delegate { }; }
+	}
+
 	[Fact]
 	public void BuyingWithoutEnoughPearlsIsRefused()
 	{
