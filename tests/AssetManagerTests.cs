@@ -78,6 +78,20 @@ public class AssetManagerTests
 			Assert.Equal(new[] { "ui_main", "sound_bgm" }, Array.ConvertAll(saved.List, a => a.AssetName));
 			Assert.Equal(1f, AssetManager.instance.GetProgress());
 			Assert.Contains("/patch/QUAREVANPatch.xml", requested);
+
+			// A patch to rev 4 whose ui_main is not on the server yet (404): the next start, once it is there, downloads it.
+			files["/patch/QUAREVANPatch.xml"] = Encoding.UTF8.GetBytes(Encoding.UTF8.GetString(files["/patch/QUAREVANPatch.xml"]).Replace("Rev=\"3\"", "Rev=\"4\""));
+			files["/patch/QUAREVANAsset.xml"] = Encoding.UTF8.GetBytes(Encoding.UTF8.GetString(files["/patch/QUAREVANAsset.xml"]).Replace("Rev=\"3\"", "Rev=\"4\""));
+			byte[] patched = { 0x55, 0x6E, 0x69, 0x74, 0x79, 0x57, 0x65, 0x62, 4, 4 };
+			files.Remove("/patch/ui_main.unity3d");
+			completed = false;
+			AssetManager.instance.Init(game, "http://127.0.0.1:" + port + "/patch", () => completed = true);
+			Assert.True(EngineHost.RunUntil(() => completed, 3000));
+			files["/patch/ui_main.unity3d"] = patched;
+			completed = false;
+			AssetManager.instance.Init(game, "http://127.0.0.1:" + port + "/patch", () => completed = true);
+			Assert.True(EngineHost.RunUntil(() => completed, 3000));
+			Assert.Equal(patched, File.ReadAllBytes(Path.Combine(cache, "ui_main")));
 		}
 		finally
 		{
