@@ -33,7 +33,7 @@ public class BattleLaterBossJobTests : IClassFixture<BattleLaterBossStart>
 	}
 
 	// The Dragon King (slot 4) uses its flight (skill 0) once hit, flies the path, lands, breathes fire, flies back and
-	// leaves the skill's state.
+	// leaves the skill's state: it takes no damage meanwhile, and its collisions are back on afterwards.
 	[Fact]
 	public void DragonKingFliesAndLands()
 	{
@@ -41,8 +41,11 @@ public class BattleLaterBossJobTests : IClassFixture<BattleLaterBossStart>
 		BattleActor dragon = game.bossActors[0];
 		BattleActor.BattleSkillActionState Flight() { return dragon.StateMachine.currentState as BattleActor.BattleSkillActionState; }
 		Assert.True(Battle.Until(() => Flight() != null && Flight().skillIndex == 0, 6000), "the dragon takes off");
+		var hp = dragon.pawnBaseData.hp;
 		Assert.True(Battle.Until(() => dragon.transform.position.y > 0, 900), "the dragon flies its path off the ground");
 		Assert.True(Battle.Until(() => Flight() == null, 3000), "the dragon lands and leaves its flight");
 		Assert.True(dragon.pawnBaseData.hp > 0 && !game.isBattleEnd, "alive, before the fight's end");
+		Assert.Equal(hp, dragon.pawnBaseData.hp);                 // no damage taken during the skill
+		Assert.True(dragon.rigidbody.detectCollisions, "collisions back on after the flight");
 	}
 }
