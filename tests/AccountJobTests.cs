@@ -1,4 +1,4 @@
-// Jobs of the account, settings, push and maintenance (issue 15). Each class starts the server and the player
+// Jobs of the account, settings, push and maintenance. Each class starts the server and the player
 // in-process (the seed sets the account's server state before the login), drives the tap the job's entry reaches,
 // runs frames until the reply is handled, and checks the client's and the server's state.
 using System;

@@ -1,4 +1,4 @@
-// More account jobs of issue 15: the guest of the Korean Wesocial start joining a member account (1997), and the
+// More account jobs: the guest of the Korean Wesocial start joining a member account (1997), and the
 // Kakao start deleting its account (1996). Each starts the server and the player in-process, drives the taps, runs
 // frames until the reply is handled, and checks the client's and the server's state.
 using System;

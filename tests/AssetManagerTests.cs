@@ -12,7 +12,7 @@ using Xunit;
 // The engine stand-in is one static frame loop: tests that drive it must not run at the same time.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// Issue 2, first job: the asset download of AssetManager.Init through the engine stand-in's frame loop.
+// The asset download of AssetManager.Init through the engine stand-in's frame loop.
 public class AssetManagerTests
 {
 	class AssetHost : MonoBehaviour { }

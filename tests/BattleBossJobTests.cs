@@ -1,4 +1,4 @@
-// Boss battles with the other hero classes and bosses (issue 18): the player's own Wizard with the friend Mina's Archer
+// Boss battles with the other hero classes and bosses: the player's own Wizard with the friend Mina's Archer
 // as helper, the lobby's second boss once a first win has unlocked it, and a fight paused and given up. One start
 // (BattleJobTests.cs's start and Battle helpers); the seed makes the account's hero a Wizard and unlocks the Bear King
 // (usable battle index 10).

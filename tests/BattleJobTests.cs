@@ -1,4 +1,4 @@
-// Jobs of the boss battles (issue 14): the combat lobby from the HUD, the boss and helper pick that starts a fight
+// Jobs of the boss battles: the combat lobby from the HUD, the boss and helper pick that starts a fight
 // (7001), the fight simulated on the frame loop to its result (7002 -> 7007, rewards) and back to the lobby, and the
 // refusals the code makes (no hero, no potion left). Each class starts the server and the player in-process to the
 // Main scene (the seed may change the account's server state before the login), drives the taps the jobs' entries

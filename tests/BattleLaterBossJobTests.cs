@@ -1,4 +1,4 @@
-// The later bosses on the battle field's other places (issue 26): a junior that lives when the fight ends walks off
+// The later bosses on the battle field's other places: a junior that lives when the fight ends walks off
 // along the Exit places, and the Dragon King's flight follows the NPCBoss places 1 to 4. The seed unlocks the later
 // bosses (usable battle index 37) and makes the own hero strong enough to bring the dragon below 95% of its HP, where
 // it takes off; BattleJobTests.cs has the start and Battle helpers.

@@ -1,4 +1,4 @@
-// More boss-battle jobs (issue 14): a potion used in the fight (7003 with 107), the special skill once the points fill
+// More boss-battle jobs: a potion used in the fight (7003 with 107), the special skill once the points fill
 // its three grades (7004), a resurrection (7003 with 108), and the result page's re-battle and home buttons. One start
 // for the class, from the in-process start (BattleJobTests.cs's Battle helpers); the seed gives the account one potion,
 // one resurrection and a full skill gauge. The tests run in the order they are written, in one fight until the last.

@@ -1,4 +1,4 @@
-// Jobs of the buildings (issue 9): place a building from the shop, let it finish or finish it with pearls, move,
+// Jobs of the buildings: place a building from the shop, let it finish or finish it with pearls, move,
 // sell, upgrade, store it and build it from the item. Each runs from the in-process start (server and player to the
 // Main scene), drives the handler a tap reaches, runs frames until the reply is handled, and checks the client's
 // state and the server's. The engine stand-in has no touch input and no physics, so PickController never sees a

@@ -1,4 +1,4 @@
-// Part-time help (issue 10, the alba request 2036) from the start: Mina's stone oven (factory02, seed players.json)
+// Part-time help (the alba request 2036) from the start: Mina's stone oven (factory02, seed players.json)
 // bakes bread for 4 hours (FactoryProductInfo 3), 3 hours of it left, so by the game's own rule (more than an hour of
 // work left, FarmInfo.SetPlayerTooltipAlbaImageState) her island shows the alba marker on it. The visit goes by the
 // page taps (SocialJobTests.VisitIsland); the pick on the oven is given the way PickController reports one

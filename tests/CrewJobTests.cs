@@ -1,4 +1,4 @@
-// Jobs of the island's crew (issue 10): workers, heroes, island monsters, level-up, part-time help (alba). Each class
+// Jobs of the island's crew: workers, heroes, island monsters, level-up, part-time help (alba). Each class
 // starts the server and the player in-process to the Main scene once (its seed sets the account's server state before
 // the login); each test drives the tap the job's entry reaches, runs frames until the reply is handled, and checks the
 // client's and the server's state.

@@ -1,4 +1,4 @@
-// More crew jobs (issue 10): asking to help (alba) at a friend's building. The start is the in-process one; the seed
+// More crew jobs: asking to help (alba) at a friend's building. The start is the in-process one; the seed
 // gives the friend Mina a bakery with a half-baked loaf, and the farmer the day's three uses (alba_able).
 // The offer needs more than an hour of work left on the building (FarmInfo.SetPlayerTooltipAlbaImageState); the loaf
 // (bread 120 s) has less, so the help is refused, which the test checks. The offer and 2036 on a longer product

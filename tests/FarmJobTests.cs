@@ -1,4 +1,4 @@
-// Farm jobs (issue 8) from the in-process start (server + player to the Main scene as "farmer"): plant, speed up, harvest,
+// Farm jobs from the in-process start (server + player to the Main scene as "farmer"): plant, speed up, harvest,
 // collect all, all-immediately, ranch and factory recipes, a work spot, smithy crafting (won or lost by its rate), the
 // heart box (with hearts or a key), an auto deco, and the refusals the code makes (planting without the gold,
 // harvesting before the finish time).

@@ -1,4 +1,4 @@
-// More farm jobs (issue 8) from the in-process start as "farmer", on a start of their own (FarmStart with more seed):
+// More farm jobs from the in-process start as "farmer", on a start of their own (FarmStart with more seed):
 // writing on a signboard and finishing a product at once with pearls.
 using System;
 using System.Linq;

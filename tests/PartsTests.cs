@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Issue 22: the two 002_part controls that only prefabs use, set up as a prefab would and run on the frame loop.
+// The two 002_part controls that only prefabs use, set up as a prefab would and run on the frame loop.
 public class PartsTests
 {
 	static Transform Child(string name, Transform parent)

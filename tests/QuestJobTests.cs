@@ -1,4 +1,4 @@
-// Jobs of quests, their tutorials and attendance (issue 12). Each runs from the in-process start (server and player to the Main
+// Jobs of quests, their tutorials and attendance. Each runs from the in-process start (server and player to the Main
 // scene, where the quest list arrives and the first quest starts), drives the taps the quest pages and the
 // attendance page offer, runs frames until the replies are handled, and checks the client's state and the server's.
 using System;

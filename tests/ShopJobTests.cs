@@ -1,4 +1,4 @@
-// Jobs of the inventory and the shop (issue 11): sell, use on the land, open a box, more places, shop purchases with
+// Jobs of the inventory and the shop: sell, use on the land, open a box, more places, shop purchases with
 // pearls, real-money purchases (Google Play and T store; the store stand-ins pay only when a test lets them), the
 // merchant, coupons and invite codes, the Japanese shop pages. Each runs from the in-process start (server and player
 // to the Main scene), taps the page's controls, runs frames until the reply is handled, and checks the client's state

@@ -1,4 +1,4 @@
-// Blog likes (issue 13): only a visitor to someone else's blog gets the like button. A friend's board opens through
+// Blog likes: only a visitor to someone else's blog gets the like button. A friend's board opens through
 // the guest book of the friend's island (the scene object building_base_guest_001, PopCon's pick). Same start and the
 // same reset as SocialJobTests (one start per class; its helpers are shared).
 using System;

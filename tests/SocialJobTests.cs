@@ -1,4 +1,4 @@
-// Social jobs (issue 13): friends, visiting a friend's island, guest board, gifts. One in-process start (server and
+// Social jobs: friends, visiting a friend's island, guest board, gifts. One in-process start (server and
 // player to the Main scene) per class; each test begins at home with no page open, taps the control the job's page
 // binds, runs frames until the reply is handled, and checks the client's state and the server's. A test that
 // changes the seed state (who follows or blocks whom) puts it back.

@@ -1,4 +1,4 @@
-// The Kakao invite of issue 13: on the Korean Kakao start of the App Store build the friend list keeps only the Kakao
+// The Kakao invite: on the Korean Kakao start of the App Store build the friend list keeps only the Kakao
 // button. Its list comes from the platform (the bridge's two friend lists), the game state of those friends from the
 // server (2057 window, 2058 states); a friend's invite button counts the invite (2059) and has the platform send the
 // message, whose sent callback shows the reward popup.

@@ -1,4 +1,4 @@
-// More social jobs (issue 13): reading a pearl gift, profile editing, mini-profiles, the lottery and the old drum on a
+// More social jobs: reading a pearl gift, profile editing, mini-profiles, the lottery and the old drum on a
 // friend's island, a blog reply, the followers and friend-of-friends lists, a friend added by SNS id. Same start and
 // the same reset as SocialJobTests (one start per class; its helpers are shared).
 using System;

@@ -1,4 +1,4 @@
-// SNS invites beyond Facebook (issue 13): the friend list's Twitter and LINE buttons, from the same in-process start
+// SNS invites beyond Facebook: the friend list's Twitter and LINE buttons, from the same in-process start
 // as SocialJobTests (its fixture and helpers). The game server stands in for api.twitter.com; LINE is the device's.
 using System.Linq;
 using StandInPlayer;

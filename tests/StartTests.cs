@@ -1,4 +1,4 @@
-// The start (issue 7): the stand-in server and the player in one process, from scene 0 to the Main scene. The island
+// The start: the stand-in server and the player in one process, from scene 0 to the Main scene. The island
 // is built from the buildings the server holds for the account, the quest list has been asked for (8000) and the
 // marketing page opens (the server's Marketing.txt names the platform). The
 // Korean ID/password login through the login page: a wrong password is refused by the server and shown by the code.
