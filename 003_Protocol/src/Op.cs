@@ -5,6 +5,6 @@
 public enum Op
 {
 	CROP_HARVEST_REQ		= (int)Protocol.Collect.s_collect,		// 수확 (LandMgr.SendCollect: 4005)
-	BLDG_RESURRECTION		= (int)Protocol.Friend.crop_revival,		// 되살리기 (LandMgr.6 Revival: 2020)
-	DELAYED_RESOURCES_REQ	= (int)Protocol.Friend.frost,			// 냉동 (LandMgr.6 Frost: 2022)
+	BLDG_RESURRECTION		= (int)Protocol.Friend.crop_revival,		// 되살리기 (LandMgr.SendRevival: 2020)
+	DELAYED_RESOURCES_REQ	= (int)Protocol.Friend.frost,			// 냉동 (LandMgr.SendFrost: 2022)
 }
