@@ -49,7 +49,7 @@ public class JsonTests
 		Assert.Equal("http://127.0.0.1:18777", GlobalSceneController.instance.mGameServer);
 		Assert.True(PlatformMgr.instance.IsAuthorized);
 		Assert.Equal("{\"authorized\":true}", started);
-		// The auth data went through EvriZa.JSON into the Cyronex session.
+		// The auth data went through Boomlagoon.JSON into the Cyronex session.
 		Assert.Equal(StandInSettings.PlatformUserId, PlatformMgr.instance.CyronexAuth.userID);
 		Assert.Equal("cyronex", PlayerPrefs.GetString("authProvider"));
 	}

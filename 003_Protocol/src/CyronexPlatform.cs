@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Security.Cryptography;
 
-using EvriZa;
+using Boomlagoon;
 
 /// <summary>
 /// Adds nothing to Platform.

@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections;
-using EvriZa.JSON;
+using Boomlagoon.JSON;
 using System.Collections.Generic;
 
 public class FriendListPage : GUIControllerBase

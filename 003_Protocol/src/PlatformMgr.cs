@@ -3,8 +3,8 @@ using System;
 using System.Text;
 using System.Security.Cryptography;
 using System.Collections.Generic;
-using EvriZa;
-using EvriZa.JSON;
+using Boomlagoon;
+using Boomlagoon.JSON;
 using System.Xml.Serialization;
 
 /// <summary>

@@ -162,8 +162,8 @@ public class SNSInvitePage : GUIControllerBase
         }
         else if (www.isDone)
         {
-            EvriZa.JSON.JSONObject jsonObj = EvriZa.JSON.JSONObject.Parse(www.text);
-            EvriZa.JSON.JSONArray list = jsonObj.GetArray("data");
+            Boomlagoon.JSON.JSONObject jsonObj = Boomlagoon.JSON.JSONObject.Parse(www.text);
+            Boomlagoon.JSON.JSONArray list = jsonObj.GetArray("data");
             for (int i = 0; i < list.Length; i++)
             {
                 Friend friendinfo = new Friend();
@@ -174,7 +174,7 @@ public class SNSInvitePage : GUIControllerBase
 
                 if (list[i].Obj.ContainsKey("devices"))
                 {
-                    EvriZa.JSON.JSONArray deviceList = list[i].Obj.GetArray("devices");
+                    Boomlagoon.JSON.JSONArray deviceList = list[i].Obj.GetArray("devices");
                     // Only the first device's OS is kept.
                     friendinfo.devices = deviceList[0].Obj.GetString("os");
                 }
@@ -1043,10 +1043,10 @@ public class SNSInvitePage : GUIControllerBase
         {
             Debug.Log(string.Format("twitter friend request[cursor:{0}] - success. {1}", cursor, www.text));
 
-            EvriZa.JSON.JSONObject jsonObj = EvriZa.JSON.JSONObject.Parse(www.text);
+            Boomlagoon.JSON.JSONObject jsonObj = Boomlagoon.JSON.JSONObject.Parse(www.text);
             string strNextPageCursor = jsonObj.GetString("next_cursor_str");
 
-            EvriZa.JSON.JSONArray list = jsonObj.GetArray("users");
+            Boomlagoon.JSON.JSONArray list = jsonObj.GetArray("users");
 
             for (int i = 0; i < list.Length; i++)
             {

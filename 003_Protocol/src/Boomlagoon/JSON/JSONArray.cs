@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 
-namespace EvriZa.JSON
+namespace Boomlagoon.JSON
 {
     /// <summary>
     /// An ordered list of JSONValues.

@@ -2,7 +2,7 @@ using System;
 using System.Globalization;
 using System.Text;
 
-namespace EvriZa.JSON
+namespace Boomlagoon.JSON
 {
     /// <summary>
     /// One value of a JSONObject or JSONArray: a string, number, object, array, boolean or null,

@@ -1,6 +1,6 @@
 using System;
 
-namespace EvriZa.JSON
+namespace Boomlagoon.JSON
 {
     /// <summary>
     /// Value type for the JSONObject class. Specifies the type of the value stored in a JSONObject.

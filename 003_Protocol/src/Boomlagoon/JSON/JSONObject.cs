@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Text;
 
-namespace EvriZa.JSON
+namespace Boomlagoon.JSON
 {
     /// <summary>
     /// A JSON object: named JSONValues in the order they were read. Parse returns null when the text
