@@ -1317,14 +1317,14 @@ public class Condition {
 public class MakeBeginCondition : Condition {
 	public override bool IsLinkPacked(uint command)
 	{
-		return (command == 4001 || command == 4006);
+		return (command == (uint) Protocol.Collect.s_start || command == (uint) Protocol.Collect.s_union);
 	}
 }
 
 public class MakeItemCondition : Condition {
 	public override bool IsLinkPacked(uint command)
 	{
-		return (command == 4005 || command == 4010 || command == 5005);
+		return (command == (uint) Protocol.Collect.s_collect || command == (uint) Protocol.Collect.s_collectall || command == (uint) Protocol.Item.s_combine);
 	}
 }
 
@@ -1333,7 +1333,7 @@ public class HaveBldgCondition : Condition {
 	
 	public override bool IsLinkPacked(uint command)
 	{
-		return (command == 3002 || command == 3008);
+		return (command == (uint) Protocol.Building.s_end || command == (uint) Protocol.Building.itembuild);
 	}
 	
 	/// <summary>
@@ -1371,13 +1371,13 @@ public class HaveBldgCondition : Condition {
 public class SellItemCondition : Condition {
 	public override bool IsLinkPacked(uint command)
 	{
-		return (command == 5003);
+		return (command == (uint) Protocol.Item.s_sale);
 	}
 }
 
 public class SellBldgCondition : Condition {
 	public override bool IsLinkPacked(uint command)
 	{
-		return (command == 3004);
+		return (command == (uint) Protocol.Building.s_sale);
 	}
 }

@@ -511,8 +511,8 @@ public class KillDragonCondition : Condition
 	public KillDragonCondition() {}
 	
 	public override bool IsLinkPacked(uint command) {
-		// Matched by raw command number, not a named SmartFox command.
-		return command == 9003u;
+		// Matched by the land packet number, not a named SmartFox command.
+		return command == (uint) Protocol.Land.s_landmob_kill;
 	}
 }
 
@@ -521,7 +521,7 @@ public class OpenCloudFactoryCondition : Condition
 	public OpenCloudFactoryCondition() {}
 	
 	public override bool IsLinkPacked(uint command) {
-		return command == 4011u;
+		return command == (uint) Protocol.Collect.s_cloud;
 	}
 }
 
