@@ -514,9 +514,9 @@ public class SceneController : MonoBehaviour
     private IEnumerator SceneLoadingProcess(SceneType levelToLoad, bool loadEmpty = false)
 	{
         if(loadEmpty) {
-            // Scene 13 is loaded first when loadEmpty is set, so the old scene's objects are freed
+            // The empty scene is loaded first when loadEmpty is set, so the old scene's objects are freed
             // before the target loads.
-            Application.LoadLevel(13);
+            Application.LoadLevel((int)SceneType.Empty);
         }
 		
         Resources.UnloadUnusedAssets();

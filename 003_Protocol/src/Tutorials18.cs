@@ -51,22 +51,22 @@ public class Tutorials18 : TutorialBase
 			}					
 			break;		
 		case GameEventID.ChangedScene:			
-			// Scene id 4 is treated as the main scene, where the menu button marker is added if
+			// In the main scene the menu button marker is added if
 			// absent.
-			if( (int)evt.param0 == 4 )
+			if( (int)evt.param0 == (int)SceneType.Main )
 			{
 				navi = MainHud.instance.navi;
 				if(navi != null && null == FindHelpUI(navi.MenuBtn.gameObject))
 					CreateHelpUI(navi.MenuBtn);		
 			}						
 			
-			// Guest-book writing is only watched while in scene 11. Any other scene clears markers
+			// Guest-book writing is only watched while in AnotherLand. Any other scene clears markers
 			// and stops that watch, so a write elsewhere cannot finish the step.
-			if((int)evt.param0 == 11)
+			if((int)evt.param0 == (int)SceneType.AnotherLand)
 			{
 				Watch( GameEventID.WriteGuestBook, true );
 			}
-			else if((int)evt.param0 != 11)
+			else if((int)evt.param0 != (int)SceneType.AnotherLand)
 			{
 				ClearUI();				
 				Watch( GameEventID.WriteGuestBook, false );
@@ -158,9 +158,9 @@ public class Tutorials18 : TutorialBase
 			break;
 		
 		case GameEventID.ChangedScene:
-			// Returning to scene 4 completes the quest. Any other scene in AnotherLand re-marks
+			// Returning to Main completes the quest. Any other scene in AnotherLand re-marks
 			// the menu button.
-			if( (int)evt.param0 == 4 )
+			if( (int)evt.param0 == (int)SceneType.Main )
 			{
 				EnterState(240);
 			}

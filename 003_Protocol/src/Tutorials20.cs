@@ -71,7 +71,7 @@ public class Tutorials20 : TutorialBase
 		case GameEventID.ChangedScene:
 			
 			//main
-			if( (int)evt.param0 == 4 )
+			if( (int)evt.param0 == (int)SceneType.Main )
 			{
 				EnterState(240);
 			}

@@ -80,7 +80,7 @@ public class Tutorials22 : TutorialBase
 		case GameEventID.ChangedScene:
 			
 			//main
-			if( (int)evt.param0 == 4 )
+			if( (int)evt.param0 == (int)SceneType.Main )
 			{
 				EnterState(240);
 			}

@@ -82,9 +82,9 @@ public class Tutorials3 : TutorialBase
 				
 				int changedScene = (int)evt.param0;
 				
-				// Scene value 5 is the one this step treats as the boss-select scene. The
+				// The combat lobby is the one this step treats as the boss-select scene. The
 				// didBattle check stops help message 0 from appearing again after the battle.
-				if( changedScene == 5 && didBattle == false)
+				if( changedScene == (int)SceneType.CombatLobby && didBattle == false)
 				{
 					EventSystem.AddQuestHelpMessage(relatedQuest, 0, false);
 					
