@@ -753,7 +753,7 @@ public partial class LandMgr : ManagerBase<LandMgr>
         //일꾼 부르기.
         if (IsMainScene() &&  IsNoneState()   &&
             PickController.instance.clickObj != null &&
-            PickController.instance.GetFirstGameObject().layer == 9 &&
+            PickController.instance.GetFirstGameObject().layer == (int)eLayer.StructureCollider &&
             !IsCollide(PickController.instance.GetFirstPoint()))            
         {
             // Calls are throttled to one every 5 seconds of scaled game time. A CallWaitTime of 0
