@@ -179,7 +179,7 @@ public partial class LandMgr : ManagerBase<LandMgr>
     }
 
     /// <summary>
-    /// Opens a land item box. Only items with useType 4 are accepted, and only one box may be in
+    /// Opens a land item box. Only hero coupons (useType 4) are accepted, and only one box may be in
     /// flight at a time, guarded by useLandBoxItem.
     /// </summary>
     public void SendUseLandItem( ItemBase item, Vector3 pos, System.Action afterevent = null )
@@ -189,7 +189,7 @@ public partial class LandMgr : ManagerBase<LandMgr>
         if( useLandBoxItem )
             return;
 
-        if ( item.useType != 4 )
+        if ( item.useType != (int)UseType.HeroCoupon )
             return;
 
         int itemIndex = item.type;
