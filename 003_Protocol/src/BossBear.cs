@@ -518,7 +518,7 @@ public class BossBearActor : BossBaseActor
 		// the level 0 set.
 		switch ( Singleton<UserInfo>.instance.battles.curBattleLevel )
 		{
-		case 1:
+		case BattleLevel.Lv1:
 			// The order follows falling HP thresholds. Each level still ends with Lv0_7.
 			patternManager.AddCondition( new ISectionCondition[] {
 				new BossBearConditionLv1_1( this ),
@@ -529,7 +529,7 @@ public class BossBearActor : BossBaseActor
 				new BossBearConditionLv1_6( this ),
 				new BossBearConditionLv0_7( this ) } );
 			break;
-		case 2:
+		case BattleLevel.Lv2:
 			patternManager.AddCondition( new ISectionCondition[] {
 				new BossBearConditionLv2_1( this ),
 				new BossBearConditionLv2_2( this ),

@@ -26,7 +26,7 @@ public class BossCrabActor : BossBaseActor
 		// Lv0 list of seven entries.
 		switch (Singleton<UserInfo>.instance.battles.curBattleLevel)
 		{
-		case 0:
+		case BattleLevel.Lv0:
 			// Conditions are handed over in this order, so the order of the array is the order the
 			// pattern manager sees them.
 			this.patternManager.AddCondition(new ISectionCondition[]
@@ -44,7 +44,7 @@ public class BossCrabActor : BossBaseActor
 				new BossCrabConditionLv0_11(this)
 			});
 			break;
-		case 1:
+		case BattleLevel.Lv1:
 			this.patternManager.AddCondition(new ISectionCondition[]
 			{
 				new BossCrabConditionLv1_1(this),
@@ -60,7 +60,7 @@ public class BossCrabActor : BossBaseActor
 				new BossCrabConditionLv0_11(this)
 			});
 			break;
-		case 2:
+		case BattleLevel.Lv2:
 			this.patternManager.AddCondition(new ISectionCondition[]
 			{
 				new BossCrabConditionLv2_1(this),
