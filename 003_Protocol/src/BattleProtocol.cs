@@ -297,8 +297,8 @@ public class BattleProtocol : Protocol.ProtocolBase
                 UserInfo.BattleResultInfo result = new UserInfo.BattleResultInfo();
                 result.heroIdx = jsonObject["info"][i][0].ln;
                 result.monsterType = (int)jsonObject["info"][i][1].ln;
-                // A win is only the value 2 in field [2]. Every other value counts as a loss.
-                result.isWin = jsonObject["info"][i][2].ln == 2 ? true : false;
+                // A win is only GameEndSuccess (2) in field [2]. Every other value counts as a loss.
+                result.isWin = jsonObject["info"][i][2].ln == CommonTypes.Result.GameEndSuccess;
                 result.gold = (int)jsonObject["info"][i][3].ln;
                 result.exp = (int)jsonObject["info"][i][4].ln;
                 result.heart = (int)jsonObject["info"][i][5].ln;
