@@ -405,7 +405,7 @@ public class FriendSearchPage : GUIControllerBase {
 		SpriteText mText = obj.transform.FindChild("Memo").GetComponent<SpriteText>();
 		mText.Text = info.memo;
 		
-		Singleton<GameInfo>.instance.CheckString(2, mText);
+		Singleton<GameInfo>.instance.CheckString(StringStatus.FriendsMemo, mText);
 
 		SimpleSprite mJob = obj.transform.FindChild("JobIcon").GetComponent<SimpleSprite>();
 		// info.type indexes the six class sprite offsets; a value outside 0..5 throws.
