@@ -68,7 +68,7 @@ public class MtrlMgr : Singleton<MtrlMgr>
 	{
 		// Values above 64000 are package ids whose resource is fetched over the network and not
 		// from the local array.
-		if (itemPage > 64000)
+		if (itemPage > (int)TilePixelPosType.ITEM)
 		{
 			NetworkBase.getInstance().LoadUIResource(itemPage.ToString(), "Package", mt);
 		}

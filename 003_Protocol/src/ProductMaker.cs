@@ -96,7 +96,7 @@ public class ProductMaker
 		Singleton<MtrlMgr>.instance.ItemSetTexture(photo.transform, storeInfo.imageIndex);
 		// Image indices below 64000 pick a cell in a shared atlas by pixel offset. Higher indices
 		// use a texture of their own, so the UVs are reset to the full rect.
-		if(storeInfo.imageIndex < 64000)
+		if(storeInfo.imageIndex < (int)TilePixelPosType.ITEM)
 		{
 			photo.SetLowerLeftPixel(storeInfo.imagePos);
 		}
