@@ -423,7 +423,7 @@ public class AutoFarmInfo : FarmInfo
             {
                 // Zero or less means a coin run, so a fixed texture and tile stand in for the coin
                 // image.
-                Singleton<MtrlMgr>.instance.ItemSetTexture(completePageObj.image64.transform, 3);
+                Singleton<MtrlMgr>.instance.ItemSetTexture(completePageObj.image64.transform, (int)ItemSubType.Gold);
                 completePageObj.SetImageLowleftSize(new Vector2(2, 0) * 64);
                 completePageObj.SetImagePixelSize(new Vector2(64, 64));
             }
