@@ -42,7 +42,7 @@ public class AuthMgr : ManagerBase<AuthMgr>
 
     public Dictionary<string, KakaoUserInfo> kakaoDic = new Dictionary<string, KakaoUserInfo>();
 
-    int iAuth = -1;
+    int iAuth = AGENT_SEQ.kSEQ_AGENT_ERROR;
 
     public int AuthStatus { get { return this.iAuth; } set { this.iAuth = value; } }
 
@@ -52,7 +52,7 @@ public class AuthMgr : ManagerBase<AuthMgr>
 
 	/// <summary>
 	/// "-100" means the platform has not reported this status yet. SetPlatfromStatusClear restores
-	/// it and resets iAuth to -1.
+	/// it and resets iAuth to kSEQ_AGENT_ERROR.
 	/// </summary>
 	private string platformLoginStatus = "-100";
     private string platformInfoStatus = "-100";
@@ -63,7 +63,7 @@ public class AuthMgr : ManagerBase<AuthMgr>
         platformLoginStatus = "-100";
         platformInfoStatus = "-100";
         platformFriendListStatus = "-100";
-        iAuth = -1;
+        iAuth = AGENT_SEQ.kSEQ_AGENT_ERROR;
     }
 
     public void SetPlatformLoginStatus(string val)
