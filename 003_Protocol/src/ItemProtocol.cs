@@ -209,7 +209,7 @@ public class ItemProtocol : Protocol.ProtocolBase
             {
                 if (inv_type == 401)
                 {
-                    Singleton<UserInfo>.instance.account.expMultiple = 2;
+                    Singleton<UserInfo>.instance.account.expMultiple = (int)MultipleType.double_exp;
                 }
                 else
                 {

@@ -791,7 +791,7 @@ public class OtherLandHUD : GUIControllerBase
 
             SimpleSprite icon = ExpBase.transform.FindChild("Pic").GetComponent<SimpleSprite>();
 
-            if (Singleton<UserInfo>.instance.account.expMultiple == 2)
+            if (Singleton<UserInfo>.instance.account.expMultiple == (int)MultipleType.double_exp)
             {
                 icon.SetLowerLeftPixel(new Vector3(384, 384));
             }
