@@ -614,9 +614,9 @@ public partial class LandMgr : ManagerBase<LandMgr>
 
             switch (workerType)
             {
-                // Types 0 and 1 never return a worker, even when one matches; those cases just
+                // Wuka and Beaver (types 0 and 1) never return a worker, even when one matches; those cases just
                 // break, and the loop goes on.
-                case 0: //주카
+                case (int)LandWorkerMgr.WorkerType.Wuka: //주카
                     {
                         if (workerActorList[i].GetComponent<WukaData>() != null)
                         {
@@ -624,7 +624,7 @@ public partial class LandMgr : ManagerBase<LandMgr>
                         }
                         break;
                     }
-                case 1: // 비버 
+                case (int)LandWorkerMgr.WorkerType.Beaver: // 비버 
                     {
                         if (workerActorList[i].GetComponent<BeaverData>() != null)
                         {
@@ -632,7 +632,7 @@ public partial class LandMgr : ManagerBase<LandMgr>
                         }
                         break;
                     }
-                case 2: //해츨링드래곤 
+                case (int)LandWorkerMgr.WorkerType.WorkerDragon: //해츨링드래곤 
                     {
                         if (workerActorList[i].GetComponent<WorkerDragonData>() != null)
                         {
@@ -646,7 +646,7 @@ public partial class LandMgr : ManagerBase<LandMgr>
                         }
                         break;
                     }
-                case 3:
+                case (int)LandWorkerMgr.WorkerType.Huka:
                     {
                         if (workerActorList[i].GetComponent<HukaData>() != null)
                         {
@@ -658,7 +658,7 @@ public partial class LandMgr : ManagerBase<LandMgr>
                         }
                         break;
                     }
-                case 4:
+                case (int)LandWorkerMgr.WorkerType.Winder:
                     {
                         if (workerActorList[i].GetComponent<HukaData2>() != null)
                         {
@@ -670,7 +670,7 @@ public partial class LandMgr : ManagerBase<LandMgr>
                         }
                         break;
                     }
-                case 5:
+                case (int)LandWorkerMgr.WorkerType.Cat:
                     {
                         if (workerActorList[i].GetComponent<HukaData3>() != null)
                         {
