@@ -709,8 +709,8 @@ public class BattleActor : BaseActor
 			// The Battle_DieViking event is sent once the die clip ends, whatever the actor type.
 			EventSystem.instance.Notify(GameEventID.Battle_DieViking, 
 			                            qt.pawnBaseData.actorType, 
-			                            (int)0, 
-			                            (int)0);
+			                            0, 
+			                            0);
 		}
     }
 	public class BattleResurrectionState : State<BaseActor>

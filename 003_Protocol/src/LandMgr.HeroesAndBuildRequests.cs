@@ -166,7 +166,7 @@ public partial class LandMgr : ManagerBase<LandMgr>{
 							ManagerBase<UIFullController>.instance.SetStatus();
 						}
 
-						EventSystem.instance.Notify(GameEventID.UpgradeHero, (int)1, hero.atk, (int)0);
+						EventSystem.instance.Notify(GameEventID.UpgradeHero, 1, hero.atk, 0);
 
 
 					}
@@ -200,7 +200,7 @@ public partial class LandMgr : ManagerBase<LandMgr>{
 							ManagerBase<UIFullController>.instance.SetStatus();
 						}
 
-						EventSystem.instance.Notify(GameEventID.UpgradeHero, (int)0, hero.def, (int)0);
+						EventSystem.instance.Notify(GameEventID.UpgradeHero, 0, hero.def, 0);
 
 					}
 				}
@@ -356,7 +356,7 @@ public partial class LandMgr : ManagerBase<LandMgr>{
 		}
 		
 		// This notification is sent even when StandByMgr turns the request down.
-		EventSystem.instance.Notify(GameEventID.StartedBuilding, (int)0, 0, info.buildingType);
+		EventSystem.instance.Notify(GameEventID.StartedBuilding, 0, 0, info.buildingType);
 		
 	}
 
@@ -521,13 +521,13 @@ public partial class LandMgr : ManagerBase<LandMgr>{
 				
 			Vector3 vPos = obj.transform.position;
 			Action donFunc = () => {
-				EventSystem.instance.Notify(GameEventID.SellStructure, (int)info.buildingType, strBase.mBldgIdx, (int)0);
+				EventSystem.instance.Notify(GameEventID.SellStructure, info.buildingType, strBase.mBldgIdx, 0);
 				Singleton<LimitBuildMgr>.instance.SubBuildCount(info.keyString);
 			
 				if(obj != null) {
 					// If the object is gone by the time the reply arrives, the coins drop at the
 					// position saved before the request.
-					DropItemControllPage.DropCoin(obj, info.sellCost, (int)0);
+					DropItemControllPage.DropCoin(obj, info.sellCost, 0);
 				} else {
 					DropItemControllPage.DropCoin(vPos, info.sellCost, 0);
 				}
@@ -576,7 +576,7 @@ public partial class LandMgr : ManagerBase<LandMgr>{
 				}
 			};
 			
-			EventSystem.instance.Notify(GameEventID.ImmediatelyBuilding, dummyInfo.mBldgIdx, dummyInfo.structureInfo.buildingType, (int)0);
+			EventSystem.instance.Notify(GameEventID.ImmediatelyBuilding, dummyInfo.mBldgIdx, dummyInfo.structureInfo.buildingType, 0);
 			
 			WorkerActor workerActor = ManagerBase<LandWorkerMgr>.instance.FindWorkingWorker(obj);
 			if(workerActor != null) {

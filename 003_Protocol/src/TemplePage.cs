@@ -693,7 +693,7 @@ public class TemplePage : GUIControllerBase
         UserInfo.instance.heros.RemoveAt(1);
 
         // The event carries the item that was taken off, not the one just worn.
-        EventSystem.instance.Notify(GameEventID.EquipChange, oldItem.equipPart, oldItem.type, (int)0);
+        EventSystem.instance.Notify(GameEventID.EquipChange, oldItem.equipPart, oldItem.type, 0);
         // The equipment list is reloaded after the remove and add above, and the selection is
         // reset to -1 so no box stays toggled against stale data.
         ResetEquipBox();
