@@ -48,19 +48,19 @@ public class BattleMgr : Singleton<BattleMgr>
 			switch (Singleton<UserInfo>.instance.battles.BattleIndex)
 			{
 				case 0:
-					pic.SetLowerLeftPixel(new Vector2((float)(168 * Singleton<UserInfo>.instance.battles.BattleLevel), -325f));
+					pic.SetLowerLeftPixel(new Vector2(168 * Singleton<UserInfo>.instance.battles.BattleLevel, -325f));
 					break;
 				case 1:
-					pic.SetLowerLeftPixel(new Vector2((float)(168 * Singleton<UserInfo>.instance.battles.BattleLevel), -1f));
+					pic.SetLowerLeftPixel(new Vector2(168 * Singleton<UserInfo>.instance.battles.BattleLevel, -1f));
 					break;
 				case 2:
-					pic.SetLowerLeftPixel(new Vector2((float)(168 * Singleton<UserInfo>.instance.battles.BattleLevel), -217f));
+					pic.SetLowerLeftPixel(new Vector2(168 * Singleton<UserInfo>.instance.battles.BattleLevel, -217f));
 					break;
 				case 3:
-					pic.SetLowerLeftPixel(new Vector2((float)(168 * Singleton<UserInfo>.instance.battles.BattleLevel), -1f));
+					pic.SetLowerLeftPixel(new Vector2(168 * Singleton<UserInfo>.instance.battles.BattleLevel, -1f));
                     break;
                 case 4:
-                    pic.SetLowerLeftPixel(new Vector2((float)(168 * Singleton<UserInfo>.instance.battles.BattleLevel), -109f));
+                    pic.SetLowerLeftPixel(new Vector2(168 * Singleton<UserInfo>.instance.battles.BattleLevel, -109f));
                     break;
             }
 		}

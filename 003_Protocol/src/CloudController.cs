@@ -465,10 +465,10 @@ public class CloudController : SignBase
 	{
 		base._Update();
 		double num = this.reuseTime - ManagerBase<LandMgr>.instance.dMainTime;
-		this.reuseTime -= (double)Time.deltaTime;
+		this.reuseTime -= Time.deltaTime;
 		if (this.remainTimePopup != null)
 		{
-			this.timer.CalcTime((double)Time.deltaTime);
+			this.timer.CalcTime(Time.deltaTime);
 			double num2 = 28800.0;
 			this.remainTimePopup.progressBar.Value = (float)(1.0 - num / num2);
 			this.remainTimePopup.SetTimeText(this.timer.GetStringTime());

@@ -16,7 +16,7 @@ public class GUIControlMgr : ManagerBase<GUIControlMgr>
         ratio = (float)Screen.width / (float)Screen.height; 
         // Each unit of aspect ratio above 4:3 adds 384; at 16:9 (about 1.778) differWidth is about
         // (1.778 - 1.333) * 384 = 171, and at exactly 4:3 it is 0.
-        differWidth = (ratio-(float)4/(float)3) * (float)384;
+        differWidth = (ratio-(float)4/3) * 384;
     }
     UIManager uiManager;
     public UIManager mUIManager

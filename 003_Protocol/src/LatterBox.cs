@@ -409,7 +409,7 @@ public class LatterBox : GUIControllerBase
 
     void CreateDataBar()
     {
-        GameObject obj = (GameObject)(Instantiate(Singleton<ResourceMgr>.instance.Load( "UI_Prefab/MessageDayBox" ) ) as GameObject);
+        GameObject obj = Instantiate(Singleton<ResourceMgr>.instance.Load( "UI_Prefab/MessageDayBox" ) ) as GameObject;
         obj.GetComponent<GUIControllerBase>().Obj_Init();
         obj.GetComponentInChildren<SpriteText>().Text = mBoxCurrentTime;
         mScroll.AddItem( obj );
@@ -419,9 +419,9 @@ public class LatterBox : GUIControllerBase
     {
         GameObject itemObj = null;
         if( bMyMessage ) {
-            itemObj = (GameObject)(Instantiate(Singleton<ResourceMgr>.instance.Load( "UI_Prefab/MessageMyBox" ) ) as GameObject);
+            itemObj = Instantiate(Singleton<ResourceMgr>.instance.Load( "UI_Prefab/MessageMyBox" ) ) as GameObject;
         }else{
-            itemObj = (GameObject)(Instantiate(Singleton<ResourceMgr>.instance.Load( "UI_Prefab/MessageBox" ) ) as GameObject);
+            itemObj = Instantiate(Singleton<ResourceMgr>.instance.Load( "UI_Prefab/MessageBox" ) ) as GameObject;
         }
 
         itemObj.GetComponent<GUIControllerBase>().Obj_Init();
@@ -567,7 +567,7 @@ public class LatterBox : GUIControllerBase
         {
             if( i >= 30 ) break;
             
-            GameObject itemObj = (GameObject)(Instantiate(Singleton<ResourceMgr>.instance.Load( "UI_Prefab/LatterItem" ) ) as GameObject);
+            GameObject itemObj = Instantiate(Singleton<ResourceMgr>.instance.Load( "UI_Prefab/LatterItem" ) ) as GameObject;
             itemObj.GetComponent<GUIControllerBase>().Obj_Init();
 
             SetData( itemObj, info );

@@ -9,7 +9,7 @@ public class launch : MonoBehaviour
     void Start()
     {
         // Partytrack Initialize
-        Partytrack.start(1, (string)"sample");
+        Partytrack.start(1, "sample");
     }
 
     void Update()
