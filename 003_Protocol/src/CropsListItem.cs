@@ -138,7 +138,7 @@ public class CropsListItem : UIScrollList
         m = i / 60;
         f = m / 60;
         m = m % 60;
-        sb.AppendFormat(Singleton<LanguageMgr>.instance.GetEtc(50932).explanation, int.Parse(f.ToString()), int.Parse(m.ToString()), int.Parse(s.ToString()));
+        sb.AppendFormat(Singleton<LanguageMgr>.instance.GetEtc(50932).explanation, f, m, (int)s);
         return sb.ToString();
     }
 

@@ -146,7 +146,7 @@ public class Popup_FactoryIngredient : GUIControllerBase {
         hour = temptime / 60;
         temptime %= 60;
         min = temptime;
-        stb.AppendFormat(Singleton<LanguageMgr>.instance.GetEtc(EtcData.EtcIdx.timeSetting_00).explanation, int.Parse(hour.ToString()), int.Parse(min.ToString()), int.Parse(second.ToString()));
+        stb.AppendFormat(Singleton<LanguageMgr>.instance.GetEtc(EtcData.EtcIdx.timeSetting_00).explanation, hour, min, (int)second);
         return stb.ToString();
     }
 	void Exit(ref POINTER_INFO ptr) {
