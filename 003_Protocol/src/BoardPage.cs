@@ -495,8 +495,7 @@ public class BoardPage : GUIControllerBase
        
         delbtn.data = board;
         NewScroll.GetComponent<UIListItemContainer>().data = board;
-        IUIListObject NewGuestBook = NewScroll.GetComponent(typeof(IUIListObject)) as IUIListObject;
-        return NewGuestBook;
+        return NewScroll.GetComponent(typeof(IUIListObject)) as IUIListObject;
     }
     private void LateUpdate()
     {

@@ -112,8 +112,7 @@ public class CropsListItem : UIScrollList
         float r = _r / 255.0f;
         float g = _g / 255.0f;
         float b = _b / 255.0f;
-        Color _color = new Color(r, g, b, 1.0f);
-        return _color;
+        return new Color(r, g, b, 1.0f);
     }
 
     Color GetColor(float _r, float _g, float _b, float _a)
@@ -121,8 +120,7 @@ public class CropsListItem : UIScrollList
         float r = _r / 255.0f;
         float g = _g / 255.0f;
         float b = _b / 255.0f;
-        Color _color = new Color(r, g, b, _a);
-        return _color;
+        return new Color(r, g, b, _a);
     }
 
     /// <summary>

@@ -146,15 +146,13 @@ public class InventoryMgr : Singleton<InventoryMgr>
             // class and part.
             TableInfo.EquipItemInfo info = (TableInfo.EquipItemInfo)TableInfo.instance.itemDataTable[(int)itemGroup][itemType];
 
-			EquipItemBase item = new EquipItemBase(itemGroup, info);
-            return item;
+            return new EquipItemBase(itemGroup, info);
         }
 
 
         TableInfo.ItemInfo itemInfo = (TableInfo.ItemInfo)TableInfo.instance.itemDataTable[(int)itemGroup][itemType];
 
-		ItemBase itemBase = new ItemBase(itemGroup, itemInfo);
-        return itemBase;
+        return new ItemBase(itemGroup, itemInfo);
     }
 
 

@@ -671,8 +671,7 @@ public class LanguageMgr : Singleton<LanguageMgr>
     {
         if (pushDesc.ContainsKey(keystring))
         {
-            PushDesc str = (PushDesc)pushDesc[keystring];
-            return str;
+            return (PushDesc)pushDesc[keystring];
         }
         else
         {

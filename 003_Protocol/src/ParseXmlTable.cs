@@ -142,8 +142,7 @@ public class ParseXmlTable
 		if(tableNode!= null)
 		{
 			XmlNode tableNode2	= GetChild( tableNode , "Table");
-			int rows			= int.Parse( tableNode2.Attributes[1].Value );
-			return rows;
+			return int.Parse( tableNode2.Attributes[1].Value );
 		}
 		return -1;
 	}
@@ -154,8 +153,7 @@ public class ParseXmlTable
 		if(tableNode!= null)
 		{
 			XmlNode tableNode2	= GetChild( tableNode , "Table");
-			int columns			= int.Parse( tableNode2.Attributes[0].Value );
-			return columns;
+			return int.Parse( tableNode2.Attributes[0].Value );
 		}
 
 		return -1;

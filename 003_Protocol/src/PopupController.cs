@@ -91,8 +91,7 @@ public class PopupController : MonoBehaviour
 	{
 		Setting();
 		GameObject popUpObject = ManagerBase<GUIControlMgr>.instance.AddPopUpObj("UI_Prefab/PopupObject_Range");
-		PopUpTypeRange popup = popUpObject.GetComponent<PopUpTypeRange>();
-		return popup;
+		return popUpObject.GetComponent<PopUpTypeRange>();
 	}
 
 	public Popup_FactoryIngredient CreatePopup_FactoryIngredient(string title, string explanation, List<REQUIRE_COUNTINFO> reqCountList, int _facToryGainItemIndex)
@@ -324,8 +323,7 @@ public class PopupController : MonoBehaviour
     {
         Setting();
         GameObject popUpObject = ManagerBase<GUIControlMgr>.instance.AddPopUpObj("UI_Prefab/PopupObject_HeartBox1");
-        HeartBoxControllPage popup = popUpObject.GetComponent<HeartBoxControllPage>();
-        return popup;
+        return popUpObject.GetComponent<HeartBoxControllPage>();
     }
 
 	public PopupTypeMakeProgress CreateMakeProgress(TableInfo.ProductRecipeInfo info, bool IsCash, bool IsBuild, 

@@ -265,8 +265,7 @@ public class ResourceMgr : Singleton<ResourceMgr>
         if (keyString != string.Empty && ResourceMap.Count > 0 && ResourceMap.Contains(keyString))
         {
             ResourceInfo tempResourceInfo = (ResourceInfo)ResourceMap[keyString];
-            string newPath = tempResourceInfo.path + tempResourceInfo.name;
-            return newPath;
+            return tempResourceInfo.path + tempResourceInfo.name;
         }
         Debug.Log("ResourceMgr LoadFromTable() : KeyString is null " + keyString);
         // A miss returns the literal string "null", not a null reference.

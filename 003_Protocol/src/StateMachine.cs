@@ -16,8 +16,7 @@ public class StateMachine<EntityType> where EntityType : class
     /// </summary>
     public string GetNameOfCurrentState()
     {
-        string cname = currentState.GetType().ToString();
-        return cname;
+        return currentState.GetType().ToString();
     }
 
     public void SetNextState(State<EntityType> nextState)

@@ -321,8 +321,7 @@ public class UIFullController : ManagerBase<UIFullController>
 			EZGUIController.instance.mainCam.GetComponent<CameraController>().isFreezed = true;
 		}
 		obj = (GameObject)GUIControlMgr.instance.SetFullObj("UI_Prefab/WorkerEmployPage");
-		WorkerEmployPage comp = obj.GetComponent<WorkerEmployPage>();
-        return comp;
+        return obj.GetComponent<WorkerEmployPage>();
 	}
 	
 	/// <summary>

@@ -2569,8 +2569,7 @@ public class UserProtocol : ProtocolBase
 			return null;
 		}
 
-		string str = Singleton<UserInfo>.instance.UTFDecode(jsonObject["info"][0][0].str).ToString();
-		return str;
+		return Singleton<UserInfo>.instance.UTFDecode(jsonObject["info"][0][0].str).ToString();
 	}
 
 	private long SetBlogCreate(JSONObject jsonObject)

@@ -252,8 +252,7 @@ public class WorkerListItem : UIScrollList
 		float r = _r / 255.0f;
 		float g = _g / 255.0f;
 		float b = _b / 255.0f;
-		Color	_color	=	new Color(r, g, b, 1.0f);
-		return _color;
+		return new Color(r, g, b, 1.0f);
 	}
 	
 	
@@ -318,8 +317,7 @@ public class WorkerListItem : UIScrollList
 		float r = _r / 255.0f;
 		float g = _g / 255.0f;
 		float b = _b / 255.0f;
-		Color	_color	=	new Color(r, g, b, _a);
-		return _color;
+		return new Color(r, g, b, _a);
 	}
 	
 	private int leftCount, rightCount;
