@@ -12,14 +12,14 @@ public class XMLUtil {
 		StreamReader reader = new StreamReader(new MemoryStream(byteArray));
 		StringReader tr = new StringReader(reader.ReadToEnd());
 		XmlSerializer xs = new XmlSerializer(typeof(T));
-		object result = (T)xs.Deserialize(tr);
+		T result = (T)xs.Deserialize(tr);
 		reader.Close();
 		reader.Dispose();
 		reader = null;
 		tr.Close();
 		tr.Dispose();
 		tr = null;
-		return (T)result;
+		return result;
 	}
 
 

@@ -37,7 +37,7 @@ public class XMLImporter : MonoBehaviour
         XmlReader reader_0 = XmlReader.Create(stream_1, settings_0);
 
         XmlSerializer serializer_0 = new XmlSerializer(typeof(T));
-        object result = (T)serializer_0.Deserialize(reader_0);
+        T result = (T)serializer_0.Deserialize(reader_0);
 
         reader_0.Close();
 
@@ -49,6 +49,6 @@ public class XMLImporter : MonoBehaviour
         stream_1.Dispose();
         stream_1 = null;
 
-        return (T)result;
+        return result;
     }
 }
