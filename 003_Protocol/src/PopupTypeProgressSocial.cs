@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Id = ProtocolEnum.RequestId;
 
 public class PopupTypeProgressSocial : GUIControllerBase
 {
