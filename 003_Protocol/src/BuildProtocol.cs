@@ -63,21 +63,21 @@ public class BuildProtocol : Protocol.ProtocolBase
         int cmd = (int)jsonObject["cmd"].ln;
         switch (cmd)
         {
-            case 3012: ProcessSaveInvenStructure(jsonObject); break;
-            case 3001: ProcessBuildStart(jsonObject); break;
-            case 3005: 
+            case (int)Protocol.Building.s_save_inven_structure: ProcessSaveInvenStructure(jsonObject); break;
+            case (int)Protocol.Building.s_start: ProcessBuildStart(jsonObject); break;
+            case (int)Protocol.Building.s_move: 
             Debug.Log("BuildProcess Process() : Protocol.Building.s_move\n" + jsonObject.print());
             ProcessMove(jsonObject); break;
             
-            case 3002: CompleteBuild(jsonObject); break;
-            case 3003: ProtocolMgr.instance.userProtocol.ReqInfo(UserProtocol.UserInfoOption.Account); break;
-            case 3004: Singleton<UserInfo>.instance.userInfoRequestOption |= UserProtocol.UserInfoOption.Asset; ProcessStructureSale(jsonObject); break;
-            case 3006: ProtocolMgr.instance.userProtocol.ReqInfo(UserProtocol.UserInfoOption.Asset); ProcessBuildUseCash(jsonObject); break;
-            case 3007: ProcessAutoMade(jsonObject); break;
+            case (int)Protocol.Building.s_end: CompleteBuild(jsonObject); break;
+            case (int)Protocol.Building.s_techup: ProtocolMgr.instance.userProtocol.ReqInfo(UserProtocol.UserInfoOption.Account); break;
+            case (int)Protocol.Building.s_sale: Singleton<UserInfo>.instance.userInfoRequestOption |= UserProtocol.UserInfoOption.Asset; ProcessStructureSale(jsonObject); break;
+            case (int)Protocol.Building.s_usecash: ProtocolMgr.instance.userProtocol.ReqInfo(UserProtocol.UserInfoOption.Asset); ProcessBuildUseCash(jsonObject); break;
+            case (int)Protocol.Building.automade: ProcessAutoMade(jsonObject); break;
                 // 아이템 빌드
-            case 3008: ProcessItemBuild(jsonObject); break;
-            case 3009: ProcessCollectHelp(jsonObject); break;
-            case 3010:
+            case (int)Protocol.Building.itembuild: ProcessItemBuild(jsonObject); break;
+            case (int)Protocol.Building.s_collecthelp: ProcessCollectHelp(jsonObject); break;
+            case (int)Protocol.Building.eachinfo:
                 ProcessEachBuildingInfo(jsonObject);
                 if (ProcessEachBuildingInfoAfterEvent != null)
                 {
@@ -85,7 +85,7 @@ public class BuildProtocol : Protocol.ProtocolBase
                     ProcessEachBuildingInfoAfterEvent = null;
                 }
                 break;
-            case 3011: 
+            case (int)Protocol.Building.s_boardText: 
                 if (ProcessBoardTextInfoInfoAfterEvent != null)
                 {
                     ProcessBoardTextInfoInfoAfterEvent();
@@ -104,7 +104,7 @@ public class BuildProtocol : Protocol.ProtocolBase
 		{
             // Replies are matched to pending actions by command code and the id echoed in info[0].
             // If no pending action is found, the reply is dropped.
-            StandByBase standby = ManagerBase<StandByMgr>.instance.Find(3012, (int)jsonObject["info"][0].ln);
+            StandByBase standby = ManagerBase<StandByMgr>.instance.Find((int)Protocol.Building.s_save_inven_structure, (int)jsonObject["info"][0].ln);
             if (standby == null)
 			{
 				return;
@@ -154,7 +154,7 @@ public class BuildProtocol : Protocol.ProtocolBase
 	{
 		if ( !VK.JSONObject.IsNull( jsonObject["info"] ) )
 		{
-            StandByBase standby = ManagerBase<StandByMgr>.instance.Find(3001, (int)jsonObject["info"][0].ln);
+            StandByBase standby = ManagerBase<StandByMgr>.instance.Find((int)Protocol.Building.s_start, (int)jsonObject["info"][0].ln);
             if (standby == null)
 			{
 				return;
@@ -174,7 +174,7 @@ public class BuildProtocol : Protocol.ProtocolBase
 	{
 		if( !VK.JSONObject.IsNull( jsonObject["info"] ) )
 		{
-            StandByBase standby = ManagerBase<StandByMgr>.instance.Find(3005, jsonObject["info"][0].ln);
+            StandByBase standby = ManagerBase<StandByMgr>.instance.Find((int)Protocol.Building.s_move, jsonObject["info"][0].ln);
             if (standby == null)
 			{
 				return;
@@ -191,7 +191,7 @@ public class BuildProtocol : Protocol.ProtocolBase
 	{
         if (!VK.JSONObject.IsNull(jsonObject["info"]))
 		{
-            StandByBase standby = ManagerBase<StandByMgr>.instance.Find(3004, jsonObject["info"][0].ln);
+            StandByBase standby = ManagerBase<StandByMgr>.instance.Find((int)Protocol.Building.s_sale, jsonObject["info"][0].ln);
             
             if (standby == null)
 			{
@@ -209,7 +209,7 @@ public class BuildProtocol : Protocol.ProtocolBase
 	{
         if (!VK.JSONObject.IsNull(jsonObject["info"]))
 		{
-            StandByBase standby = ManagerBase<StandByMgr>.instance.Find(3006, jsonObject["info"][0].ln);
+            StandByBase standby = ManagerBase<StandByMgr>.instance.Find((int)Protocol.Building.s_usecash, jsonObject["info"][0].ln);
             
             if (standby == null)
 			{
@@ -231,7 +231,7 @@ public class BuildProtocol : Protocol.ProtocolBase
             var itemIndex = jsonObject["info"][1].ln;
             // info[2] is skipped. The item count comes from info[3].
             var itemCount = (int)jsonObject["info"][3].ln;
-            StandByBase standby = ManagerBase<StandByMgr>.instance.Find(3007, widx);
+            StandByBase standby = ManagerBase<StandByMgr>.instance.Find((int)Protocol.Building.automade, widx);
 
             if (standby == null)
             {
@@ -250,7 +250,7 @@ public class BuildProtocol : Protocol.ProtocolBase
         if (!VK.JSONObject.IsNull(jsonObject["info"]))
         {
             var structureIdx = jsonObject["info"][0].ln;
-            StandByBase standby = ManagerBase<StandByMgr>.instance.Find(3009, structureIdx);
+            StandByBase standby = ManagerBase<StandByMgr>.instance.Find((int)Protocol.Building.s_collecthelp, structureIdx);
 
             if (standby == null)
             {
@@ -268,7 +268,7 @@ public class BuildProtocol : Protocol.ProtocolBase
 	{
 		if( !VK.JSONObject.IsNull( jsonObject["info"] ) )
 		{
-            StandByBase standby = ManagerBase<StandByMgr>.instance.Find(3002, jsonObject["info"][0].ln);
+            StandByBase standby = ManagerBase<StandByMgr>.instance.Find((int)Protocol.Building.s_end, jsonObject["info"][0].ln);
             
             if (standby == null)
             {
@@ -287,7 +287,7 @@ public class BuildProtocol : Protocol.ProtocolBase
         if (!VK.JSONObject.IsNull(jsonObject["info"]))
         {
             var widx = (int)jsonObject["info"][0].ln;
-            StandByBase standby = ManagerBase<StandByMgr>.instance.Find(3008, widx);
+            StandByBase standby = ManagerBase<StandByMgr>.instance.Find((int)Protocol.Building.itembuild, widx);
             if (standby == null)
             {
                 return;
@@ -343,7 +343,7 @@ public class BuildProtocol : Protocol.ProtocolBase
 	{
 		VK.JSONObject sendData = CreateUidxJson();
 		sendData.AddField(structureIndex);
-        SendJsonDataObject(3012, sendData);
+        SendJsonDataObject((int)Protocol.Building.s_save_inven_structure, sendData);
 	}
     /// <summary>
     /// The order on the wire is index, tech, x, y, instanceID, which is not the order of the
@@ -357,7 +357,7 @@ public class BuildProtocol : Protocol.ProtocolBase
         sendData.AddField(x);
         sendData.AddField(y);
         sendData.AddField(instanceID);
-        SendJsonDataObject(3001, sendData);
+        SendJsonDataObject((int)Protocol.Building.s_start, sendData);
     }
 
     public void ReqMove(long structureIndex, int x, int y)
@@ -366,21 +366,21 @@ public class BuildProtocol : Protocol.ProtocolBase
         sendData.AddField(structureIndex);
         sendData.AddField(x);
         sendData.AddField(y);
-        SendJsonDataObject(3005, sendData);
+        SendJsonDataObject((int)Protocol.Building.s_move, sendData);
     }
 
 	public void ReqSale(long structureIndex)
 	{
 		VK.JSONObject sendData = CreateUidxJson();
 		sendData.AddField(structureIndex);
-        SendJsonDataObject(3004, sendData);
+        SendJsonDataObject((int)Protocol.Building.s_sale, sendData);
 	}
 
     public void ReqUpgrade(long structureIndex)
     {
         VK.JSONObject sendData = CreateUidxJson();
 		sendData.AddField(structureIndex);
-        SendJsonDataObject(3003, sendData);
+        SendJsonDataObject((int)Protocol.Building.s_techup, sendData);
     }
 	
 	public void ReqBuildEnd(long structureIndex)
@@ -390,7 +390,7 @@ public class BuildProtocol : Protocol.ProtocolBase
 		{
 			VK.JSONObject sendData = CreateUidxJson();
 			sendData.AddField(structureIndex);
-            SendJsonDataObject(3002, sendData);
+            SendJsonDataObject((int)Protocol.Building.s_end, sendData);
 		}
 		else
 		{
@@ -403,14 +403,14 @@ public class BuildProtocol : Protocol.ProtocolBase
         VK.JSONObject sendData = CreateUidxJson();
         sendData.AddField(structureIndex);
         sendData.AddField(flag);
-        SendJsonDataObject(3006, sendData);
+        SendJsonDataObject((int)Protocol.Building.s_usecash, sendData);
     }
 
 	public void ReqAutoMade( long structureIndex )
 	{
 		VK.JSONObject sendData = CreateUidxJson();
 		sendData.AddField(structureIndex);
-        SendJsonDataObject(3007, sendData);
+        SendJsonDataObject((int)Protocol.Building.automade, sendData);
 	}
 
     public void ReqItemBuild(int type, int posX, int posY, int instanceID)
@@ -424,28 +424,28 @@ public class BuildProtocol : Protocol.ProtocolBase
         sendData.AddField(posX);
         sendData.AddField(posY);
         sendData.AddField(instanceID);
-        SendJsonDataObject(3008, sendData);
+        SendJsonDataObject((int)Protocol.Building.itembuild, sendData);
     }
 
     public void ReqCollectHelp(long bldgIdx)
     {
         VK.JSONObject sendData = CreateUidxJson();
         sendData.AddField(bldgIdx);
-        SendJsonDataObject(3009, sendData);
+        SendJsonDataObject((int)Protocol.Building.s_collecthelp, sendData);
     }
 
     public void ReqEachBuildingInfo(long bldgIdx)
     {
         VK.JSONObject sendData = CreateUidxJson();
         sendData.AddField(bldgIdx);
-        SendJsonDataObject(3010, sendData);
+        SendJsonDataObject((int)Protocol.Building.eachinfo, sendData);
     }
 
     public void ReqEachBuildingInfo(long bldgIdx, System.Action AfterEvent)
     {
         VK.JSONObject sendData = CreateUidxJson();
         sendData.AddField(bldgIdx);
-        SendJsonDataObject(3010, sendData);
+        SendJsonDataObject((int)Protocol.Building.eachinfo, sendData);
 
         ProcessEachBuildingInfoAfterEvent = AfterEvent;
     }
@@ -458,7 +458,7 @@ public class BuildProtocol : Protocol.ProtocolBase
         // Board text is sent as Base64 of its UTF-8 bytes.
         sendData.AddField(false, Convert.ToBase64String(encodedText));
 
-        SendJsonDataObject(3011, sendData);
+        SendJsonDataObject((int)Protocol.Building.s_boardText, sendData);
         // The callback replaces any earlier one and runs once when the 3011 reply arrives.
         ProcessBoardTextInfoInfoAfterEvent = AfterEvent;
     }
