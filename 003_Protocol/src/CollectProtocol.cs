@@ -13,21 +13,21 @@ public class CollectProtocol : Protocol.ProtocolBase
 		// the client reacts to them.
 		switch ((int)jsonObject["cmd"].ln)
 		{
-			case 4001: ProcessSetStart(jsonObject); break;
-			case 4002: ProcessFastProduct(jsonObject); break;
-			case 4003: break;
-			case 4004: break;
-			case 4005: ProcessSetCollect(jsonObject); break;
-			case 4006: ProcessUnion(jsonObject); break;
-			case 4007: ProcessHeartBox(jsonObject); break;
-			case 4008: ProcessFastUnion(jsonObject); break;
-			case 4009: ProcessOldDrum(jsonObject); break;
-			case 4010: ProcessCollectAll(jsonObject); break; 
-			case 4011: ProcessCloud(jsonObject); break;
-			case 4012: ProcessAllimmediate(jsonObject); break;
+			case (int)Protocol.Collect.s_start: ProcessSetStart(jsonObject); break;
+			case (int)Protocol.Collect.s_usecash: ProcessFastProduct(jsonObject); break;
+			case (int)Protocol.Collect.s_end: break;
+			case (int)Protocol.Collect.s_gobad: break;
+			case (int)Protocol.Collect.s_collect: ProcessSetCollect(jsonObject); break;
+			case (int)Protocol.Collect.s_union: ProcessUnion(jsonObject); break;
+			case (int)Protocol.Collect.s_heartbox: ProcessHeartBox(jsonObject); break;
+			case (int)Protocol.Collect.s_fastunion: ProcessFastUnion(jsonObject); break;
+			case (int)Protocol.Collect.s_olddrum: ProcessOldDrum(jsonObject); break;
+			case (int)Protocol.Collect.s_collectall: ProcessCollectAll(jsonObject); break; 
+			case (int)Protocol.Collect.s_cloud: ProcessCloud(jsonObject); break;
+			case (int)Protocol.Collect.s_Allimmediate: ProcessAllimmediate(jsonObject); break;
 			// 4013 (candy) replies go through the same handler as 4011 (cloud).
-			case 4013: ProcessCloud(jsonObject); break;
-			case 4014: ProcessCoupon(jsonObject); break;
+			case (int)Protocol.Collect.s_candy: ProcessCloud(jsonObject); break;
+			case (int)Protocol.Collect.s_coupon: ProcessCoupon(jsonObject); break;
 		}
 	}
 
@@ -75,7 +75,7 @@ public class CollectProtocol : Protocol.ProtocolBase
 
 		mCouponEvent = CouponAction;
 
-		SendJsonDataObject(4014, jsonObject);
+		SendJsonDataObject((int)Protocol.Collect.s_coupon, jsonObject);
 	}
 
 	public void ReqStart(long structureIndex, int typeIndex)
@@ -83,14 +83,14 @@ public class CollectProtocol : Protocol.ProtocolBase
 		VK.JSONObject jsonObject = CreateUidxJson();
 		jsonObject.AddField(structureIndex);
 		jsonObject.AddField(typeIndex);
-		SendJsonDataObject(4001, jsonObject);
+		SendJsonDataObject((int)Protocol.Collect.s_start, jsonObject);
 	}
 
 	public void ReqUseCash(long structureIndex)
 	{
 		VK.JSONObject jsonObject = CreateUidxJson();
 		jsonObject.AddField(structureIndex);
-		SendJsonDataObject(4002, jsonObject);
+		SendJsonDataObject((int)Protocol.Collect.s_usecash, jsonObject);
 	}
 
 	public void ReqEnd(int typeIndex, long structureIndex)
@@ -98,7 +98,7 @@ public class CollectProtocol : Protocol.ProtocolBase
 		VK.JSONObject jsonObject = CreateUidxJson();
 		jsonObject.AddField(typeIndex);
 		jsonObject.AddField(structureIndex);
-		SendJsonDataObject(4003, jsonObject);
+		SendJsonDataObject((int)Protocol.Collect.s_end, jsonObject);
 	}
 
 	public void ReqGobad(int typeIndex, long structureIndex)
@@ -106,7 +106,7 @@ public class CollectProtocol : Protocol.ProtocolBase
 		VK.JSONObject jsonObject = CreateUidxJson();
 		jsonObject.AddField(typeIndex);
 		jsonObject.AddField(structureIndex);
-		SendJsonDataObject(4004, jsonObject);
+		SendJsonDataObject((int)Protocol.Collect.s_gobad, jsonObject);
 	}
 
 	public void ReqUnion(long buildingIndex, int unionIndex)
@@ -114,7 +114,7 @@ public class CollectProtocol : Protocol.ProtocolBase
 		VK.JSONObject jsonObject = CreateUidxJson();
 		jsonObject.AddField(buildingIndex);
 		jsonObject.AddField(unionIndex);
-		SendJsonDataObject(4006, jsonObject);
+		SendJsonDataObject((int)Protocol.Collect.s_union, jsonObject);
 	}
 
 	public void ReqCollect(long structureIndex, int collectType)
@@ -122,14 +122,14 @@ public class CollectProtocol : Protocol.ProtocolBase
 		VK.JSONObject jsonObject = CreateUidxJson();
 		jsonObject.AddField(structureIndex);
 		jsonObject.AddField(collectType);
-		SendJsonDataObject(4005, jsonObject);
+		SendJsonDataObject((int)Protocol.Collect.s_collect, jsonObject);
 	}
 
 	public void ReqHeartBox(int _buyType)
 	{
 		VK.JSONObject jsonObject = CreateUidxJson();
 		jsonObject.AddField(_buyType);
-		SendJsonDataObject(4007, jsonObject);
+		SendJsonDataObject((int)Protocol.Collect.s_heartbox, jsonObject);
 	}
 
 	/// <summary>
@@ -190,7 +190,7 @@ public class CollectProtocol : Protocol.ProtocolBase
 									}
 								};
 
-								StandByBase standby = new StandByBase(StandByType.RanchImmediately, strCon, 4012, strCon.mBldgIdx, recieve, fail);
+								StandByBase standby = new StandByBase(StandByType.RanchImmediately, strCon, (int)Protocol.Collect.s_Allimmediate, strCon.mBldgIdx, recieve, fail);
 								// The index is sent only if the StandBy entry was registered. An
 								// index whose Add fails stays disabled until something else
 								// enables it.
@@ -250,7 +250,7 @@ public class CollectProtocol : Protocol.ProtocolBase
 									}
 								};
 
-								StandByBase standby = new StandByBase(StandByType.FarmImmediately, strCon, 4012, strCon.mBldgIdx, recieve, fail);
+								StandByBase standby = new StandByBase(StandByType.FarmImmediately, strCon, (int)Protocol.Collect.s_Allimmediate, strCon.mBldgIdx, recieve, fail);
 								if (ManagerBase<StandByMgr>.instance.Add(standby))
 								{
 									jsonObject.AddField(strCon.mBldgIdx);
@@ -278,7 +278,7 @@ public class CollectProtocol : Protocol.ProtocolBase
 		mainJson.Add(jsonObject);
 		mainJson.Add(jsonRanch);
 
-		SendJsonDataObject(4012, mainJson);
+		SendJsonDataObject((int)Protocol.Collect.s_Allimmediate, mainJson);
 	}
 
 	/// <summary>
@@ -425,35 +425,35 @@ public class CollectProtocol : Protocol.ProtocolBase
 		mainJson.Add(jsonAutoFarm);
 		mainJson.Add(new VK.JSONObject(buildingIdx));
 
-		SendJsonDataObject(4010, mainJson);
+		SendJsonDataObject((int)Protocol.Collect.s_collectall, mainJson);
 	}
 
 	public void ReqFastUnion(long structureIndex)
 	{
 		VK.JSONObject jsonObject = CreateUidxJson();
 		jsonObject.AddField(structureIndex);
-		SendJsonDataObject(4008, jsonObject);
+		SendJsonDataObject((int)Protocol.Collect.s_fastunion, jsonObject);
 	}
 
 	public void ReqOpenOldDrum(long structureIndex)
 	{
 		VK.JSONObject jsonObject = CreateUidxJson();
 		jsonObject.AddField(structureIndex);
-		SendJsonDataObject(4009, jsonObject);
+		SendJsonDataObject((int)Protocol.Collect.s_olddrum, jsonObject);
 	}
 
 	public void ReqOpenCloud(long structureIndex)
 	{
 		VK.JSONObject jsonObject = CreateUidxJson();
 		jsonObject.AddField(structureIndex);
-		SendJsonDataObject(4011, jsonObject);
+		SendJsonDataObject((int)Protocol.Collect.s_cloud, jsonObject);
 	}
 
 	public void ReqOpenCandy(long structureIndex)
 	{
 		VK.JSONObject jsonObject = CreateUidxJson();
 		jsonObject.AddField(structureIndex);
-		SendJsonDataObject(4013, jsonObject);
+		SendJsonDataObject((int)Protocol.Collect.s_candy, jsonObject);
 	}
 	#endregion
 
@@ -464,7 +464,7 @@ public class CollectProtocol : Protocol.ProtocolBase
 		if(!VK.JSONObject.IsNull(jsonObject["info"]))
 		{
 			// The collect-all StandBy entry is keyed by -1, not by a building index.
-			StandByBase standBy = ManagerBase<StandByMgr>.instance.Find(4010, -1);
+			StandByBase standBy = ManagerBase<StandByMgr>.instance.Find((int)Protocol.Collect.s_collectall, -1);
 			if(standBy != null)
 			{
 				// Blocks a new collect-all until ClearFarm finishes its staggered clears and sets
@@ -504,7 +504,7 @@ public class CollectProtocol : Protocol.ProtocolBase
 				GameObject parent = ManagerBase<LandMgr>.instance.GetObjectFromIndex(jsonObject["infos"][i].ln);
 				if (parent != null)
 				{
-					StandByBase standBy = ManagerBase<StandByMgr>.instance.Find(4012, jsonObject["infos"][i].ln);
+					StandByBase standBy = ManagerBase<StandByMgr>.instance.Find((int)Protocol.Collect.s_Allimmediate, jsonObject["infos"][i].ln);
 					if (standBy != null)
 					{
 						standBy.bIsRecieve = true;
@@ -529,7 +529,7 @@ public class CollectProtocol : Protocol.ProtocolBase
 		if (!VK.JSONObject.IsNull(jsonObject["info"]))
 		{
 			//현재 작물이 심어졌습니다
-			StandByBase standBy = ManagerBase<StandByMgr>.instance.Find(4001, jsonObject["info"][0].ln);
+			StandByBase standBy = ManagerBase<StandByMgr>.instance.Find((int)Protocol.Collect.s_start, jsonObject["info"][0].ln);
 			if (standBy != null)
 			{
 				standBy.bIsRecieve = true;
@@ -546,7 +546,7 @@ public class CollectProtocol : Protocol.ProtocolBase
 		if (!VK.JSONObject.IsNull(jsonObject["info"]))
 		{
 			//현재 슈퍼베리즙가 만들어졌습니다 (재료x)
-			StandByBase standBy = ManagerBase<StandByMgr>.instance.Find(4002, jsonObject["info"][0].ln);
+			StandByBase standBy = ManagerBase<StandByMgr>.instance.Find((int)Protocol.Collect.s_usecash, jsonObject["info"][0].ln);
 			if (standBy != null)
 			{
 				standBy.bIsRecieve = true;
@@ -566,7 +566,7 @@ public class CollectProtocol : Protocol.ProtocolBase
 			// entries passes [4] and [5] to the StandBy entry instead.
 			if(jsonObject["info"].list.Count < 5)
 			{
-				StandByBase standBy = ManagerBase<StandByMgr>.instance.Find(4005, jsonObject["info"][0].ln);
+				StandByBase standBy = ManagerBase<StandByMgr>.instance.Find((int)Protocol.Collect.s_collect, jsonObject["info"][0].ln);
 								
 				if (standBy == null)
 					return;
@@ -591,7 +591,7 @@ public class CollectProtocol : Protocol.ProtocolBase
 			}
 			else if(jsonObject["info"].list.Count > 5)
 			{
-				StandByBase standBy = ManagerBase<StandByMgr>.instance.Find(4005, jsonObject["info"][0].ln);
+				StandByBase standBy = ManagerBase<StandByMgr>.instance.Find((int)Protocol.Collect.s_collect, jsonObject["info"][0].ln);
 				
 				if (standBy == null)
 					return;
@@ -609,7 +609,7 @@ public class CollectProtocol : Protocol.ProtocolBase
 		if (!VK.JSONObject.IsNull(jsonObject["info"]))
 		{
 			//현재 유니온이 제작되었습니다 (건물idx)
-			StandByBase standBy = ManagerBase<StandByMgr>.instance.Find(4006, jsonObject["info"][0].ln);
+			StandByBase standBy = ManagerBase<StandByMgr>.instance.Find((int)Protocol.Collect.s_union, jsonObject["info"][0].ln);
 			if (standBy != null)
 			{
 				standBy.bIsRecieve = true;
@@ -626,7 +626,7 @@ public class CollectProtocol : Protocol.ProtocolBase
 		if (!VK.JSONObject.IsNull(jsonObject["info"]))
 		{
 			//요기사업즉시완료(station_idx)
-			StandByBase standBy = ManagerBase<StandByMgr>.instance.Find(4008, jsonObject["info"][0].ln);
+			StandByBase standBy = ManagerBase<StandByMgr>.instance.Find((int)Protocol.Collect.s_fastunion, jsonObject["info"][0].ln);
 			if (standBy != null)
 			{
 				standBy.bIsRecieve = true;
@@ -643,7 +643,7 @@ public class CollectProtocol : Protocol.ProtocolBase
 		if (!VK.JSONObject.IsNull(jsonObject["info"]))
 		{
 			//오래된통 (건물idx)
-			StandByBase standBy = ManagerBase<StandByMgr>.instance.Find(4009, jsonObject["info"][0].ln);
+			StandByBase standBy = ManagerBase<StandByMgr>.instance.Find((int)Protocol.Collect.s_olddrum, jsonObject["info"][0].ln);
 			if (standBy != null)
 			{
 				standBy.bIsRecieve = true;
@@ -661,7 +661,7 @@ public class CollectProtocol : Protocol.ProtocolBase
 		if (!VK.JSONObject.IsNull(jsonObject["info"]))
 		{
 			//구름제거해제 (건물Idx)
-			StandByBase standBy = ManagerBase<StandByMgr>.instance.Find(4011, jsonObject["info"][0].ln);
+			StandByBase standBy = ManagerBase<StandByMgr>.instance.Find((int)Protocol.Collect.s_cloud, jsonObject["info"][0].ln);
 			if (standBy != null)
 			{
 				standBy.bIsRecieve = true;
@@ -684,7 +684,7 @@ public class CollectProtocol : Protocol.ProtocolBase
 			int itemindex = (int)jsonObject["info"][3].ln;
 			int itemcount = (int)jsonObject["info"][4].ln;
 
-			StandByBase standBy = ManagerBase<StandByMgr>.instance.Find(4007, bldgIdx);
+			StandByBase standBy = ManagerBase<StandByMgr>.instance.Find((int)Protocol.Collect.s_heartbox, bldgIdx);
 			if (standBy != null)
 			{
 				standBy.bIsRecieve = true;
@@ -718,7 +718,7 @@ public class CollectProtocol : Protocol.ProtocolBase
 		if (!VK.JSONObject.IsNull(jsonObject["info"]))
 		{
 			long structureIdx = jsonObject["info"][0].ln;
-			StandByBase standBy = ManagerBase<StandByMgr>.instance.Find(4005, structureIdx);
+			StandByBase standBy = ManagerBase<StandByMgr>.instance.Find((int)Protocol.Collect.s_collect, structureIdx);
 			if (standBy != null)
 			{
 				// The pending collect is failed first, then the plot is re-checked so the client
