@@ -22,14 +22,14 @@ public class BattleProtocol : Protocol.ProtocolBase
             int cmd = (int)jsonObject["cmd"].ln;
             switch (cmd)
             {
-                case 7001: ProcessBattleStart(jsonObject); break;
-                case 7002: ProcessBattleEnd(jsonObject); break;
-                case 7003: ProcessUseItem(jsonObject); break;
-                case 7004: ProsessSpecialSKill(jsonObject); break;
-                case 7005: ProcessGetBattleInfo(jsonObject); break;
-                case 7006: ProcessSkillPoint(jsonObject); break;
-                case 7007: ProcessEndResult(jsonObject); break;
-                case 7008:
+                case (int)Protocol.Battle.s_start: ProcessBattleStart(jsonObject); break;
+                case (int)Protocol.Battle.s_end: ProcessBattleEnd(jsonObject); break;
+                case (int)Protocol.Battle.s_useitem: ProcessUseItem(jsonObject); break;
+                case (int)Protocol.Battle.s_specialskill: ProsessSpecialSKill(jsonObject); break;
+                case (int)Protocol.Battle.battleInfo: ProcessGetBattleInfo(jsonObject); break;
+                case (int)Protocol.Battle.s_skillpoint: ProcessSkillPoint(jsonObject); break;
+                case (int)Protocol.Battle.end_result: ProcessEndResult(jsonObject); break;
+                case (int)Protocol.Battle.record:
                     ProcessRecord(jsonObject);
                     // The after-event runs once and is then cleared, so each ReqBattleRecord
                     // callback fires for one record reply only.
@@ -98,7 +98,7 @@ public class BattleProtocol : Protocol.ProtocolBase
                 sendData.AddField(0);
             }
         }
-        SendJsonDataObject(7001, sendData);
+        SendJsonDataObject((int)Protocol.Battle.s_start, sendData);
     }
     public void ReqBattleEnd(int bWin, int time)
     {
@@ -111,7 +111,7 @@ public class BattleProtocol : Protocol.ProtocolBase
         sendData.AddField(Singleton<UserInfo>.instance.battles.curIndex);
         sendData.AddField(time);
         sendData.AddField(bWin);
-        SendJsonDataObject(7002, sendData);
+        SendJsonDataObject((int)Protocol.Battle.s_end, sendData);
 
         // A null callback keeps any end-result callback that was set earlier, and does not clear
         // it.
@@ -125,7 +125,7 @@ public class BattleProtocol : Protocol.ProtocolBase
         JSONObject sendData = CreateUidxJson();
         sendData.AddField(Singleton<UserInfo>.instance.battles.curIndex);
         sendData.AddField(107);
-        SendJsonDataObject(7003, sendData);
+        SendJsonDataObject((int)Protocol.Battle.s_useitem, sendData);
     }
     public void ReqUseResurrection(GameObject obj)
     {
@@ -134,17 +134,17 @@ public class BattleProtocol : Protocol.ProtocolBase
         JSONObject sendData = CreateUidxJson();
         sendData.AddField(Singleton<UserInfo>.instance.battles.curIndex);
         sendData.AddField(108);
-        SendJsonDataObject(7003, sendData);
+        SendJsonDataObject((int)Protocol.Battle.s_useitem, sendData);
     }
     public void ReqUseSpecialSkill()
     {
         JSONObject sendData = CreateUidxJson();
-        SendJsonDataObject(7004, sendData);
+        SendJsonDataObject((int)Protocol.Battle.s_specialskill, sendData);
     }
     public void ReqGetBattleInfo()
     {
         JSONObject sendData = CreateUidxJson();
-        SendJsonDataObject(7005, sendData);
+        SendJsonDataObject((int)Protocol.Battle.battleInfo, sendData);
     }
     public void ReqSkillPoint(int addPoint)
     {
@@ -162,21 +162,21 @@ public class BattleProtocol : Protocol.ProtocolBase
         }
         JSONObject sendData = CreateUidxJson();
         sendData.AddField(addPoint);
-        SendJsonDataObject(7006, sendData);
+        SendJsonDataObject((int)Protocol.Battle.s_skillpoint, sendData);
     }
 
     public void ReqEndResult()
     {
         JSONObject sendData = CreateUidxJson();
         sendData.AddField(Singleton<UserInfo>.instance.battles.curIndex);
-        SendJsonDataObject(7007, sendData);
+        SendJsonDataObject((int)Protocol.Battle.end_result, sendData);
     }
 
     public void ReqBattleRecord(System.Action recordListEvent, int MonsterIndex)
     {
         JSONObject sendData = CreateUidxJson();
         sendData.AddField(MonsterIndex);
-        SendJsonDataObject(7008, sendData);
+        SendJsonDataObject((int)Protocol.Battle.record, sendData);
 
         // This is set after sending. It overwrites any pending record callback, so only the latest
         // request's callback runs.
