@@ -440,7 +440,7 @@ public class CloudController : SignBase
 			}
 			// A page already open or a pending standby entry for this building stops a second page
 			// or duplicate request.
-			if (ManagerBase<GUIControlMgr>.instance.cloudFactoryPage != null || ManagerBase<StandByMgr>.instance.Find(3001, (double)base.gameObject.GetInstanceID()) != null)
+			if (ManagerBase<GUIControlMgr>.instance.cloudFactoryPage != null || ManagerBase<StandByMgr>.instance.Find((int)Protocol.Building.s_start, (double)base.gameObject.GetInstanceID()) != null)
 			{
 				return;
 			}

@@ -201,7 +201,7 @@ public partial class LandMgr : ManagerBase<LandMgr>
                             }
                         };
 
-                        if (ManagerBase<StandByMgr>.instance.Add(new StandByBase(StandByType.FarmImmediately, strCon, 4002, strCon.mBldgIdx, closeFarm, failFarm2)))
+                        if (ManagerBase<StandByMgr>.instance.Add(new StandByBase(StandByType.FarmImmediately, strCon, (int)Protocol.Collect.s_usecash, strCon.mBldgIdx, closeFarm, failFarm2)))
                         {
                             // 서버로 즉시 수확 신청 
                             ProtocolMgr.instance.collectProtocol.ReqUseCash(strCon.mBldgIdx);
@@ -219,7 +219,7 @@ public partial class LandMgr : ManagerBase<LandMgr>
                             }
                         };
 
-                        if (ManagerBase<StandByMgr>.instance.Add(new StandByBase(StandByType.FarmImmediately, strCon, 4002, strCon.mBldgIdx, closeFarm, failFarm2)))
+                        if (ManagerBase<StandByMgr>.instance.Add(new StandByBase(StandByType.FarmImmediately, strCon, (int)Protocol.Collect.s_usecash, strCon.mBldgIdx, closeFarm, failFarm2)))
                         {
                             // 서버로 즉시 수확 신청 
                             ProtocolMgr.instance.collectProtocol.ReqUseCash(strCon.mBldgIdx);
@@ -238,7 +238,7 @@ public partial class LandMgr : ManagerBase<LandMgr>
                         }
                     };
 
-                    if (ManagerBase<StandByMgr>.instance.Add(new StandByBase(StandByType.RanchImmediately, strCon, 4008, strCon.mBldgIdx, closeFarm, failFarm2)))
+                    if (ManagerBase<StandByMgr>.instance.Add(new StandByBase(StandByType.RanchImmediately, strCon, (int)Protocol.Collect.s_fastunion, strCon.mBldgIdx, closeFarm, failFarm2)))
                     {
                         // 서버로 즉시 가공 신청 
                         ProtocolMgr.instance.collectProtocol.ReqFastUnion(strCon.mBldgIdx);
@@ -492,7 +492,7 @@ public partial class LandMgr : ManagerBase<LandMgr>
                 }
             };
 
-            if (ManagerBase<StandByMgr>.instance.Add(new StandByBase(StandByType.FactoryMake, strCon, 4006, strCon.mBldgIdx, closeFarm, failFarm)))
+            if (ManagerBase<StandByMgr>.instance.Add(new StandByBase(StandByType.FactoryMake, strCon, (int)Protocol.Collect.s_union, strCon.mBldgIdx, closeFarm, failFarm)))
             {
                 ProtocolMgr.instance.collectProtocol.ReqUnion(strCon.mBldgIdx,renchFarmInfo.productInfo.index);
             }
@@ -517,7 +517,7 @@ public partial class LandMgr : ManagerBase<LandMgr>
 
             // A null failure action is passed, so nothing is restored on failure; this method
             // never disabled anything.
-            if (ManagerBase<StandByMgr>.instance.Add(new StandByBase(StandByType.AutoMade, strCon, 3007, strCon.mBldgIdx, closeFarm, null)))
+            if (ManagerBase<StandByMgr>.instance.Add(new StandByBase(StandByType.AutoMade, strCon, (int)Protocol.Building.automade, strCon.mBldgIdx, closeFarm, null)))
             {
                 ProtocolMgr.instance.buildProtocol.ReqAutoMade(strCon.mBldgIdx);
             }

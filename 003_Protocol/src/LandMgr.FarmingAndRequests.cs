@@ -269,9 +269,9 @@ public partial class LandMgr : ManagerBase<LandMgr>
 
         // The request is sent only if the standby entry was added, so a duplicate 5006 request for
         // the same item index sends nothing.
-        if( ManagerBase<StandByMgr>.instance.Add( new StandByBase( StandByType.BoxItemOpen, 5006, itemIndex, actSuccess, actFail ) ) )
+        if( ManagerBase<StandByMgr>.instance.Add( new StandByBase( StandByType.BoxItemOpen, (int)Protocol.Item.s_uselanditem, itemIndex, actSuccess, actFail ) ) )
         {
-            StandByBase standByBase = ManagerBase<StandByMgr>.instance.Find(5006, itemIndex);
+            StandByBase standByBase = ManagerBase<StandByMgr>.instance.Find((int)Protocol.Item.s_uselanditem, itemIndex);
             // An inventory-full error from the server runs this entry's fail path, which unlocks
             // input and clears useLandBoxItem.
             Singleton<GameInfo>.instance.innvenFullErrorEvent = () =>

@@ -344,7 +344,7 @@ public partial class LandMgr : ManagerBase<LandMgr>{
 		// The build request is sent only when StandByMgr accepts the entry; the first two
 		// constructor values are the response code and this object's instance id, so the server
 		// reply is matched to this object before the building has a server index.
-		if(ManagerBase<StandByMgr>.instance.Add(new StandByBase(StandByType.Build, obj, 3001, obj.gameObject.GetInstanceID(), donFunc, dragFunc))) {
+		if(ManagerBase<StandByMgr>.instance.Add(new StandByBase(StandByType.Build, obj, (int)Protocol.Building.s_start, obj.gameObject.GetInstanceID(), donFunc, dragFunc))) {
 			if(info.buildTime > 0) {
 				ManagerBase<LandWorkerMgr>.instance.AddWaitingList(obj);
 			}
@@ -449,7 +449,7 @@ public partial class LandMgr : ManagerBase<LandMgr>{
 		};//에러
 		// The move is sent only when StandByMgr accepts it. The object goes to destPos when the
 		// server accepts and back to prePos on an error; the z axis is sent in the y slot.
-		if(ManagerBase<StandByMgr>.instance.Add(new StandByBase(StandByType.Build, obj, 3005, obj.mBldgIdx, donFunc, revFunc))) {
+		if(ManagerBase<StandByMgr>.instance.Add(new StandByBase(StandByType.Build, obj, (int)Protocol.Building.s_move, obj.mBldgIdx, donFunc, revFunc))) {
 			// Coordinates are scaled by 10 before truncation, so 3.57 becomes 35.
 			ProtocolMgr.instance.buildProtocol.ReqMove(obj.mBldgIdx, (int)(destPos.x*10f), (int)(destPos.z*10f));
 		}
@@ -503,7 +503,7 @@ public partial class LandMgr : ManagerBase<LandMgr>{
 			}
 		};//에러
 		
-		if(ManagerBase<StandByMgr>.instance.Add(new StandByBase(StandByType.StructureInvenMove, destStrBase, 3012, destStrBase.mBldgIdx, donFunc, revFunc))) {
+		if(ManagerBase<StandByMgr>.instance.Add(new StandByBase(StandByType.StructureInvenMove, destStrBase, (int)Protocol.Building.s_save_inven_structure, destStrBase.mBldgIdx, donFunc, revFunc))) {
 			ProtocolMgr.instance.buildProtocol.ReqSaveInven(destStrBase.mBldgIdx);
 		}
 	}
@@ -547,7 +547,7 @@ public partial class LandMgr : ManagerBase<LandMgr>{
 				ChangeColor(obj.gameObject , defaultColor);
 			};//에러
 			
-			if(ManagerBase<StandByMgr>.instance.Add(new StandByBase(StandByType.StructureSell, strBase, 3004, strBase.mBldgIdx, donFunc, revFunc))) {
+			if(ManagerBase<StandByMgr>.instance.Add(new StandByBase(StandByType.StructureSell, strBase, (int)Protocol.Building.s_sale, strBase.mBldgIdx, donFunc, revFunc))) {
 				ProtocolMgr.instance.buildProtocol.ReqSale(strBase.mBldgIdx);
 			}
 		  } else {

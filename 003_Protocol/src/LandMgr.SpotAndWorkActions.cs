@@ -400,7 +400,7 @@ public partial class LandMgr : ManagerBase<LandMgr>
                 ProtocolMgr.instance.userProtocol.ReqInfo(UserProtocol.UserInfoOption.Inventory);
             };
 
-            if (ManagerBase<StandByMgr>.instance.Add(new StandByBase(StandByType.Collect, dCon, 4009, dCon.mBldgIdx, completeFunc, failFunc)))
+            if (ManagerBase<StandByMgr>.instance.Add(new StandByBase(StandByType.Collect, dCon, (int)Protocol.Collect.s_olddrum, dCon.mBldgIdx, completeFunc, failFunc)))
             {
                 ProtocolMgr.instance.collectProtocol.ReqOpenOldDrum(dCon.mBldgIdx);
             }
@@ -713,7 +713,7 @@ public partial class LandMgr : ManagerBase<LandMgr>
                     // A second entry with id -1 is registered only after the worker's 4006 entry
                     // is accepted, and it has no callbacks. The working count and waiting list
                     // change only when that entry is accepted.
-                    if (ManagerBase<StandByMgr>.instance.Add(new StandByBase(StandByType.FactoryMake, obj, 4006, strCon.mBldgIdx, completeFunc, failFunc)))
+                    if (ManagerBase<StandByMgr>.instance.Add(new StandByBase(StandByType.FactoryMake, obj, (int)Protocol.Collect.s_union, strCon.mBldgIdx, completeFunc, failFunc)))
                     {
                         System.Action workerFunc = null;
                         System.Action workerFailFunc = null;
@@ -750,7 +750,7 @@ public partial class LandMgr : ManagerBase<LandMgr>
                     StructureController strCon = workFarmInfo.GetComponent<StructureController>();
                     if (strCon != null && strCon.mBldgIdx > 0)
                     {
-                        if (ManagerBase<StandByMgr>.instance.Find(4006, strCon.mBldgIdx) == null)
+                        if (ManagerBase<StandByMgr>.instance.Find((int)Protocol.Collect.s_union, strCon.mBldgIdx) == null)
                         {
 
                             // A key matches on equality or prefix, so "tree" also selects
@@ -902,7 +902,7 @@ public partial class LandMgr : ManagerBase<LandMgr>
                         #endregion
                     };
 
-                    if (ManagerBase<StandByMgr>.instance.Add(new StandByBase(StandByType.FactoryMake, mono, 4006, strCon.mBldgIdx, completeFunc, failFunc)))
+                    if (ManagerBase<StandByMgr>.instance.Add(new StandByBase(StandByType.FactoryMake, mono, (int)Protocol.Collect.s_union, strCon.mBldgIdx, completeFunc, failFunc)))
                     {
                         System.Action workerFunc = null;
                         System.Action workerFailFunc = null;
@@ -970,7 +970,7 @@ public partial class LandMgr : ManagerBase<LandMgr>
                         #endregion
                     };
 
-                    if (ManagerBase<StandByMgr>.instance.Add(new StandByBase(StandByType.FactoryMake, mono, 4006, strCon.mBldgIdx, completeFunc, failFunc)))
+                    if (ManagerBase<StandByMgr>.instance.Add(new StandByBase(StandByType.FactoryMake, mono, (int)Protocol.Collect.s_union, strCon.mBldgIdx, completeFunc, failFunc)))
                     {
                         System.Action workerFunc = null;
                         System.Action workerFailFunc = null;

@@ -565,22 +565,22 @@ public partial class LandMgr : ManagerBase<LandMgr>
 							{
 								// A structure with a pending entry under any of these standby
 								// kinds ends redesign at once and is not picked up.
-								if( ManagerBase<StandByMgr>.instance.Find(3005,(double)strCon.mBldgIdx) != null )
+								if( ManagerBase<StandByMgr>.instance.Find((int)Protocol.Building.s_move,(double)strCon.mBldgIdx) != null )
 								{
 									EndRedesign();
 									return;
 								} 
-								else if( ManagerBase<StandByMgr>.instance.Find(3004,(double)strCon.mBldgIdx) != null )
+								else if( ManagerBase<StandByMgr>.instance.Find((int)Protocol.Building.s_sale,(double)strCon.mBldgIdx) != null )
 								{
 									EndRedesign();
 									return;
 								}
-								else if( ManagerBase<StandByMgr>.instance.Find(3001,(double)strCon.mBldgIdx) != null )
+								else if( ManagerBase<StandByMgr>.instance.Find((int)Protocol.Building.s_start,(double)strCon.mBldgIdx) != null )
 								{
 									EndRedesign();
 									return;
 								}
-								else if( ManagerBase<StandByMgr>.instance.Find(3007,(double)strCon.mBldgIdx) != null )
+								else if( ManagerBase<StandByMgr>.instance.Find((int)Protocol.Building.automade,(double)strCon.mBldgIdx) != null )
 								{
 									EndRedesign();
 									return;
@@ -625,22 +625,22 @@ public partial class LandMgr : ManagerBase<LandMgr>
 						}
 						else if( dummyInfo.mBldgIdx > 0 )
 						{
-							if( ManagerBase<StandByMgr>.instance.Find(3005,(double)dummyInfo.mBldgIdx) != null )
+							if( ManagerBase<StandByMgr>.instance.Find((int)Protocol.Building.s_move,(double)dummyInfo.mBldgIdx) != null )
 							{
 								EndRedesign();
 								return;
 							}
-							else if( ManagerBase<StandByMgr>.instance.Find(3004,(double)dummyInfo.mBldgIdx) != null )
+							else if( ManagerBase<StandByMgr>.instance.Find((int)Protocol.Building.s_sale,(double)dummyInfo.mBldgIdx) != null )
 							{
 								EndRedesign();
 								return;
 							}
-							else if( ManagerBase<StandByMgr>.instance.Find(3001,(double)dummyInfo.mBldgIdx) != null )
+							else if( ManagerBase<StandByMgr>.instance.Find((int)Protocol.Building.s_start,(double)dummyInfo.mBldgIdx) != null )
 							{
 								EndRedesign();
 								return;
 							}
-							else if( ManagerBase<StandByMgr>.instance.Find(3007,(double)dummyInfo.mBldgIdx) != null )
+							else if( ManagerBase<StandByMgr>.instance.Find((int)Protocol.Building.automade,(double)dummyInfo.mBldgIdx) != null )
 							{
 								EndRedesign();
 								return;
@@ -690,7 +690,7 @@ public partial class LandMgr : ManagerBase<LandMgr>
 						{		
 							// Second check after the page exists: a structure still producing is
 							// dropped and its page destroyed.
-							if (ManagerBase<StandByMgr>.instance.Find(3005,(double)structureInfo.mBldgIdx) != null)
+							if (ManagerBase<StandByMgr>.instance.Find((int)Protocol.Building.s_move,(double)structureInfo.mBldgIdx) != null)
 							{
 								// 생산중인 건물은 재배치하지 않음
 								makingObj = null;
