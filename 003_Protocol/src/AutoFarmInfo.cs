@@ -264,7 +264,7 @@ public class AutoFarmInfo : FarmInfo
                 };
 
                 // The reject response is sent only when StandByMgr accepts the new entry.
-                if (StandByMgr.instance.Add(new StandByBase(StandByType.AlbaReject, strCon, 2037, strCon.mBldgIdx, okayReceiveClick, delegate () { })))
+                if (StandByMgr.instance.Add(new StandByBase(StandByType.AlbaReject, strCon, (int)Protocol.Command.arbeit_response, strCon.mBldgIdx, okayReceiveClick, delegate () { })))
                 {
                     ProtocolMgr.instance.friendProtocol.ResponseAlba(strCon.mBldgIdx, 1); // 아이템-고객 거절
                 }

@@ -221,7 +221,7 @@ public class FactoryInfo : RanchFarmInfo
             };
             // The reject response is sent only if the stand-by queue accepted the entry, so a
             // repeat click does not send it twice.
-            if (ManagerBase<StandByMgr>.instance.Add(new StandByBase(StandByType.AlbaReject, this, 2037, strCon.mBldgIdx, act, ()=>{})))
+            if (ManagerBase<StandByMgr>.instance.Add(new StandByBase(StandByType.AlbaReject, this, (int)Protocol.Command.arbeit_response, strCon.mBldgIdx, act, ()=>{})))
 			{
                 ProtocolMgr.instance.friendProtocol.ResponseAlba(strCon.mBldgIdx, 1);
 			}

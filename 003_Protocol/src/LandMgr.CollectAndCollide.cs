@@ -315,7 +315,7 @@ public partial class LandMgr : ManagerBase<LandMgr>
                         }
                     };
 
-                    if (ManagerBase<StandByMgr>.instance.Add(new StandByBase(StandByType.FarmImmediately, strCon, 2020, uidx, closeFarm, failFarm2)))
+                    if (ManagerBase<StandByMgr>.instance.Add(new StandByBase(StandByType.FarmImmediately, strCon, (int)Protocol.Command.cropRevival, uidx, closeFarm, failFarm2)))
                     {
                         // 서버로 즉시 수확 신청 
                         ProtocolMgr.instance.friendProtocol.ReqFastProduct(uidx);
@@ -332,7 +332,7 @@ public partial class LandMgr : ManagerBase<LandMgr>
                             SendBuildingRefresh(strCon);
                         }
                     };
-                    if (ManagerBase<StandByMgr>.instance.Add(new StandByBase(StandByType.FarmImmediately, strCon, 2020, uidx, closeFarm, failFarm2)))
+                    if (ManagerBase<StandByMgr>.instance.Add(new StandByBase(StandByType.FarmImmediately, strCon, (int)Protocol.Command.cropRevival, uidx, closeFarm, failFarm2)))
                     {
                         // 서버로 즉시 수확 신청 
                         ProtocolMgr.instance.friendProtocol.ReqFastProduct(uidx);
@@ -351,7 +351,7 @@ public partial class LandMgr : ManagerBase<LandMgr>
                     }
                 };
 
-                if (ManagerBase<StandByMgr>.instance.Add(new StandByBase(StandByType.RanchImmediately, strCon, 2019, uidx, closeFarm, failFarm2)))
+                if (ManagerBase<StandByMgr>.instance.Add(new StandByBase(StandByType.RanchImmediately, strCon, (int)Protocol.Command.makedFastFinish, uidx, closeFarm, failFarm2)))
                 {
                     // 서버로 즉시 가공 신청 
                     ProtocolMgr.instance.friendProtocol.ReqFastUnion(uidx);
@@ -399,7 +399,7 @@ public partial class LandMgr : ManagerBase<LandMgr>
                     }
                 };
 
-                if (ManagerBase<StandByMgr>.instance.Add(new StandByBase(StandByType.BuildImmediately, dummyInfo, 2017, dummyInfo.mBldgIdx, closeFarm, failFarm2)))
+                if (ManagerBase<StandByMgr>.instance.Add(new StandByBase(StandByType.BuildImmediately, dummyInfo, (int)Protocol.Command.buildingFastFinish, dummyInfo.mBldgIdx, closeFarm, failFarm2)))
                 {
                     ProtocolMgr.instance.friendProtocol.ReqFastBuild(dummyInfo.mBldgIdx,0);
                 }
@@ -414,7 +414,7 @@ public partial class LandMgr : ManagerBase<LandMgr>
                     }
                 };
 
-                if (ManagerBase<StandByMgr>.instance.Add(new StandByBase(StandByType.BuildImmediately, dummyInfo, 2017, dummyInfo.mBldgIdx, closeFarm, failFarm3)))
+                if (ManagerBase<StandByMgr>.instance.Add(new StandByBase(StandByType.BuildImmediately, dummyInfo, (int)Protocol.Command.buildingFastFinish, dummyInfo.mBldgIdx, closeFarm, failFarm3)))
                 {
                     ProtocolMgr.instance.friendProtocol.ReqFastBuild(dummyInfo.mBldgIdx,0);
                 }
@@ -443,7 +443,7 @@ public partial class LandMgr : ManagerBase<LandMgr>
             // queued to re-enable it.
             if (drumCon != null && drumCon.toggleMode == DrumController.ToggleMode.Immediately)
             {
-                if (ManagerBase<StandByMgr>.instance.Add(new StandByBase(StandByType.BuildImmediately, drumCon, 2017, drumCon.mBldgIdx, closeFarm, failFarm3)))
+                if (ManagerBase<StandByMgr>.instance.Add(new StandByBase(StandByType.BuildImmediately, drumCon, (int)Protocol.Command.buildingFastFinish, drumCon.mBldgIdx, closeFarm, failFarm3)))
                 {
                     ProtocolMgr.instance.friendProtocol.ReqFastBuild(drumCon.mBldgIdx,1);
                 }

@@ -673,7 +673,7 @@ public partial class LandMgr : ManagerBase<LandMgr>
 
                 
 
-                if (ManagerBase<StandByMgr>.instance.Add(new StandByBase(StandByType.TimeLeap, obj, 2034, bldgIdx, actSuccess, actFail)))
+                if (ManagerBase<StandByMgr>.instance.Add(new StandByBase(StandByType.TimeLeap, obj, (int)Protocol.Command.time_leap, bldgIdx, actSuccess, actFail)))
                 {
                     ProtocolMgr.instance.friendProtocol.ReqTimeLeap(bldgIdx);
                 }
@@ -784,7 +784,7 @@ public partial class LandMgr : ManagerBase<LandMgr>
                 // The helper count is raised before the request; the fail path lowers it only when
                 // both components are present.
                 ManagerBase<SpotMgr>.instance.AddCount( ESpotType.Alba );
-                if (ManagerBase<StandByMgr>.instance.Add(new StandByBase(StandByType.Alba, obj, 2036, bldgIdx, actSuccess, actFail)))
+                if (ManagerBase<StandByMgr>.instance.Add(new StandByBase(StandByType.Alba, obj, (int)Protocol.Command.arbeit_request, bldgIdx, actSuccess, actFail)))
                 {
                     ProtocolMgr.instance.friendProtocol.ReqAlba(bldgIdx);
                 }

@@ -75,7 +75,7 @@ public partial class LandMgr : ManagerBase<LandMgr>
                 // The Frost request is sent only when StandByMgr accepts the entry. Otherwise no
                 // request goes out, and failFunc undoes the count, the spot removal and the
                 // disabled components.
-                if (ManagerBase<StandByMgr>.instance.Add(new StandByBase(StandByType.Frost, strCon, 2022, strCon.mBldgIdx, completeFunc, failFunc)))
+                if (ManagerBase<StandByMgr>.instance.Add(new StandByBase(StandByType.Frost, strCon, (int)Protocol.Command.buildingFrostStart, strCon.mBldgIdx, completeFunc, failFunc)))
                 {
                     ProtocolMgr.instance.friendProtocol.ReqFrost(strCon.mBldgIdx);
                 }
@@ -159,7 +159,7 @@ public partial class LandMgr : ManagerBase<LandMgr>
                     ManagerBase<SpotMgr>.instance.AddCount(ESpotType.Revival);
                     ManagerBase<SpotMgr>.instance.Remove(ESpotType.Revival, obj.gameObject);
 
-                    if (ManagerBase<StandByMgr>.instance.Add(new StandByBase(StandByType.Revival, strCon, 2020, strCon.mBldgIdx, completeFunc, failFunc)))
+                    if (ManagerBase<StandByMgr>.instance.Add(new StandByBase(StandByType.Revival, strCon, (int)Protocol.Command.cropRevival, strCon.mBldgIdx, completeFunc, failFunc)))
                     {
                         ProtocolMgr.instance.friendProtocol.ReqRevivalCrop(strCon.mBldgIdx);
                     }
@@ -215,7 +215,7 @@ public partial class LandMgr : ManagerBase<LandMgr>
                     ManagerBase<SpotMgr>.instance.AddCount(ESpotType.Revival);
                     ManagerBase<SpotMgr>.instance.Remove(ESpotType.Revival, obj.gameObject);
 
-                    if (ManagerBase<StandByMgr>.instance.Add(new StandByBase(StandByType.Revival, strCon, 2021, strCon.mBldgIdx, completeFunc, failFunc)))
+                    if (ManagerBase<StandByMgr>.instance.Add(new StandByBase(StandByType.Revival, strCon, (int)Protocol.Command.makedRevival, strCon.mBldgIdx, completeFunc, failFunc)))
                     {
                         ProtocolMgr.instance.friendProtocol.ReqRevivalMake(strCon.mBldgIdx);
                     }
@@ -440,7 +440,7 @@ public partial class LandMgr : ManagerBase<LandMgr>
                 Debug.Log("fail");
             };
 
-            if (ManagerBase<StandByMgr>.instance.Add(new StandByBase(StandByType.Stamp, dCon, 2023, dCon.mBldgIdx, completeFunc, failFunc)))
+            if (ManagerBase<StandByMgr>.instance.Add(new StandByBase(StandByType.Stamp, dCon, (int)Protocol.Command.productForAnotherLand, dCon.mBldgIdx, completeFunc, failFunc)))
             {
                 ProtocolMgr.instance.friendProtocol.ReqStamp(dCon.mBldgIdx);
             }

@@ -85,7 +85,7 @@ public class PlayerTooltipPage : GUIZoomControll
                                 {
                                 };
                                 // 알바 소멸
-                                if (ManagerBase<StandByMgr>.instance.Add(new StandByBase(StandByType.AlbaReject, mAttachMono, 2037, strCon.mBldgIdx, completeEvent, failEvent)))
+                                if (ManagerBase<StandByMgr>.instance.Add(new StandByBase(StandByType.AlbaReject, mAttachMono, (int)Protocol.Command.arbeit_response, strCon.mBldgIdx, completeEvent, failEvent)))
                                 {
                                     ProtocolMgr.instance.friendProtocol.ResponseAlba(strCon.mBldgIdx, 1);
                                 }
@@ -122,7 +122,7 @@ public class PlayerTooltipPage : GUIZoomControll
                                     // A pending standby with id 2037 for this building means an
                                     // accept or reject is already in flight. Returning here keeps
                                     // a second response popup from opening for the same helper.
-                                    var mStandByBase = ManagerBase<StandByMgr>.instance.Find(2037, strCon.mBldgIdx);
+                                    var mStandByBase = ManagerBase<StandByMgr>.instance.Find((int)Protocol.Command.arbeit_response, strCon.mBldgIdx);
                                     if (mStandByBase != null)
                                         return;
                                     var popup = GUIPopupController.instance.CreateAlbaPopup_Renew(fidx, strCon.mBldgIdx, friendName);
@@ -178,7 +178,7 @@ public class PlayerTooltipPage : GUIZoomControll
                                     popup.button1Click = () =>
                                     {
                                         // 승낙!!
-                                        if (ManagerBase<StandByMgr>.instance.Add(new StandByBase(StandByType.AlbaAccept, mAttachMono, 2037, strCon.mBldgIdx, completeEvent, failEvent)))
+                                        if (ManagerBase<StandByMgr>.instance.Add(new StandByBase(StandByType.AlbaAccept, mAttachMono, (int)Protocol.Command.arbeit_response, strCon.mBldgIdx, completeEvent, failEvent)))
                                         {
                                             ProtocolMgr.instance.friendProtocol.ResponseAlba(strCon.mBldgIdx, 2);
                                         }
@@ -191,7 +191,7 @@ public class PlayerTooltipPage : GUIZoomControll
                                         b.button1Click = () =>
                                         {
                                             // 거절!!
-                                            if (ManagerBase<StandByMgr>.instance.Add(new StandByBase(StandByType.AlbaReject, mAttachMono, 2037, strCon.mBldgIdx, completeEvent, failEvent)))
+                                            if (ManagerBase<StandByMgr>.instance.Add(new StandByBase(StandByType.AlbaReject, mAttachMono, (int)Protocol.Command.arbeit_response, strCon.mBldgIdx, completeEvent, failEvent)))
                                             {
                                                 ProtocolMgr.instance.friendProtocol.ResponseAlba(strCon.mBldgIdx, 1);
                                             }

@@ -190,7 +190,7 @@ public class RubyFarmInfo : FactoryInfo
 				Singleton<UserInfo>.instance.Alba_SlaveList.Remove(strCon.mBldgIdx);
 				ManagerBase<LandMgr>.instance.SendBuildingRefreshAndCollect(strCon, -1);
 			};
-			if (ManagerBase<StandByMgr>.instance.Add(new StandByBase(StandByType.AlbaReject, this, 2037, strCon.mBldgIdx, okAction, delegate
+			if (ManagerBase<StandByMgr>.instance.Add(new StandByBase(StandByType.AlbaReject, this, (int)Protocol.Command.arbeit_response, strCon.mBldgIdx, okAction, delegate
 			{
 			})))
 			{

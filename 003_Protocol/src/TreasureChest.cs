@@ -46,7 +46,7 @@ public class TreasureChest : MonoBehaviour {
 					if(ManagerBase<SpotMgr>.instance.CheckLimitAction(ESpotType.Treasure) == true)
 						return ;
 					StructureController strCon = GetComponent<StructureController>();
-					if(ManagerBase<StandByMgr>.instance.Find(2024, strCon.mBldgIdx) != null)
+					if(ManagerBase<StandByMgr>.instance.Find((int)Protocol.Command.lottoForAnotherLand, strCon.mBldgIdx) != null)
 						return ;
 					
 	
@@ -72,7 +72,7 @@ public class TreasureChest : MonoBehaviour {
 					};
 					
 					// The request goes out only when the standby manager accepts the entry.
-					if(ManagerBase<StandByMgr>.instance.Add(new StandByBase(StandByType.Lotto, this, 2024, strCon.mBldgIdx, OnPacketOpenPopup, OnPacketError))) {
+					if(ManagerBase<StandByMgr>.instance.Add(new StandByBase(StandByType.Lotto, this, (int)Protocol.Command.lottoForAnotherLand, strCon.mBldgIdx, OnPacketOpenPopup, OnPacketError))) {
 						// 서버에 패킷을 보낸다.
 						ProtocolMgr.instance.friendProtocol.ReqLotto(strCon.mBldgIdx);
 					}
