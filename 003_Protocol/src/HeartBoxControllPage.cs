@@ -44,7 +44,7 @@ public class HeartBoxControllPage : GUIControllerBase
 
         // OK stays inactive until an option is chosen.
         mOkButton.SetControlState(UIButton.CONTROL_STATE.INACTIVE);
-        SetText_shadow(mOkButton.spriteText, Singleton<LanguageMgr>.instance.GetEtc(50505).explanation);
+        SetText_shadow(mOkButton.spriteText, Singleton<LanguageMgr>.instance.GetEtc(EtcData.EtcIdx.ok).explanation);
 
         mExitButton.SetInputDelegate((ref POINTER_INFO ptr) =>
         {

@@ -38,7 +38,7 @@ public class HeroSelectPanel : GUIControllerBase
         selectNameText.Text = Singleton<LanguageMgr>.instance.GetEtc(50154).explanation;
 
         // 확인.
-        okBtn.Text = Singleton<LanguageMgr>.instance.GetEtc(50505).explanation;
+        okBtn.Text = Singleton<LanguageMgr>.instance.GetEtc(EtcData.EtcIdx.ok).explanation;
 
         okBtn.SetInputDelegate(ClickOK);
         // The OK button stays hidden until a class is tapped.

@@ -48,7 +48,7 @@ public class NickNameCheck : GUIControllerBase
         nickExplain.Text = (Singleton<LanguageMgr>.instance.GetEtc(50182)).explanation;
         searchButton.Text = (Singleton<LanguageMgr>.instance.GetEtc(50183)).explanation;
         explanation.Text = (Singleton<LanguageMgr>.instance.GetEtc(50184)).explanation;
-        okayButton.Text = (Singleton<LanguageMgr>.instance.GetEtc(50505)).explanation;
+        okayButton.Text = (Singleton<LanguageMgr>.instance.GetEtc(EtcData.EtcIdx.ok)).explanation;
 
 		// Both buttons start disabled. Search is enabled only by valid input, and OK only after a
 		// successful ID check.

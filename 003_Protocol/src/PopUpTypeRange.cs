@@ -15,7 +15,7 @@ public class PopUpTypeRange : GUIControllerBase {
 
 	void Start () {
 		SetText_shadow( mTitle, Singleton< LanguageMgr >.instance.GetEtc( 50317 ).explanation );
-		mOKbtn.Text = Singleton< LanguageMgr >.instance.GetEtc( 50505 ).explanation;
+		mOKbtn.Text = Singleton< LanguageMgr >.instance.GetEtc( EtcData.EtcIdx.ok ).explanation;
 
 		// Restores the last saved choice, or 0 when nothing has been saved yet.
 		mClickBtnNum = TempUtil.GetInt( "SortType", 0 );

@@ -388,7 +388,7 @@ public class PopupTypeAlba : GUIControllerBase {
 				.GetComponent<UIButton>().Hide(false);
 			NetworkBase.getInstance().LoadImage(fidx, picture.transform, false);
 			button1.transform.localPosition = new Vector3(0.0f, button1.transform.localPosition.y , button1.transform.localPosition.z);
-			button1.Text = LanguageMgr.instance.GetEtc(50505).explanation;
+			button1.Text = LanguageMgr.instance.GetEtc(EtcData.EtcIdx.ok).explanation;
 			Destroy(RewardImage.gameObject);
 			Destroy(button2.gameObject);
 			Destroy(button3.gameObject);
@@ -465,7 +465,7 @@ public class PopupTypeAlba : GUIControllerBase {
 					}
                 }
             };
-			button1.Text = LanguageMgr.instance.GetEtc(50505).explanation;
+			button1.Text = LanguageMgr.instance.GetEtc(EtcData.EtcIdx.ok).explanation;
 			Destroy(RewardImage.gameObject);
 			Destroy(button2.gameObject);
 			Destroy(button3.gameObject);
@@ -491,7 +491,7 @@ public class PopupTypeAlba : GUIControllerBase {
 				.GetComponent<UIButton>().Hide(false);
 			NetworkBase.getInstance().LoadImage(fidx, picture.transform, false);
 			button1.transform.localPosition = new Vector3(0 ,button1.transform.localPosition.y , button1.transform.localPosition.z);
-			button1.Text = LanguageMgr.instance.GetEtc(50505).explanation;
+			button1.Text = LanguageMgr.instance.GetEtc(EtcData.EtcIdx.ok).explanation;
 			Destroy(button2.gameObject);
 			Destroy(RewardImage.gameObject);
 			Destroy(button3.gameObject);
@@ -525,7 +525,7 @@ public class PopupTypeAlba : GUIControllerBase {
 					}
                 }
             };
-			button1.Text = LanguageMgr.instance.GetEtc(50505).explanation;
+			button1.Text = LanguageMgr.instance.GetEtc(EtcData.EtcIdx.ok).explanation;
 			Destroy(button2.gameObject);
 			Destroy(RewardImage.gameObject);
 			Destroy(button3.gameObject);
@@ -557,7 +557,7 @@ public class PopupTypeAlba : GUIControllerBase {
 				.GetComponent<UIButton>().Hide(false);
 			NetworkBase.getInstance().LoadImage(fidx, picture.transform, false);
 			button1.transform.localPosition = new Vector3(0 ,button1.transform.localPosition.y , button1.transform.localPosition.z);
-			button1.Text = LanguageMgr.instance.GetEtc(50505).explanation;
+			button1.Text = LanguageMgr.instance.GetEtc(EtcData.EtcIdx.ok).explanation;
 			Destroy(RewardImage.gameObject);
 			Destroy(button2.gameObject);
 			Destroy(button3.gameObject);
@@ -599,7 +599,7 @@ public class PopupTypeAlba : GUIControllerBase {
 					}
 				}
             };
-			button1.Text = LanguageMgr.instance.GetEtc(50505).explanation;
+			button1.Text = LanguageMgr.instance.GetEtc(EtcData.EtcIdx.ok).explanation;
 			Destroy(button2.gameObject);
 			Destroy(button3.gameObject);
 			SetTitle(LanguageMgr.instance.GetEtc(50632).explanation);

@@ -62,7 +62,7 @@ public class PopupTypeAlbaReport : GUIControllerBase
 		
 		CreateBlackSkin ();
 
-		btn.Text = Singleton<LanguageMgr>.instance.GetEtc(50505).explanation;
+		btn.Text = Singleton<LanguageMgr>.instance.GetEtc(EtcData.EtcIdx.ok).explanation;
 		btn.SetInputDelegate(OkClick);
 		// The OK button's parent is added last so it always scrolls below every row and spacer.
 		scroll.AddItem (btn.transform.parent.gameObject);

@@ -85,7 +85,7 @@ public class PopupTypeBoard : GUIControllerBase
 		}
 		mType = type;
 		
-		button1.Text = Singleton<LanguageMgr>.instance.GetEtc(50505).explanation;
+		button1.Text = Singleton<LanguageMgr>.instance.GetEtc(EtcData.EtcIdx.ok).explanation;
 		
 		exitButton.SetInputDelegate (onExitClick);
 		button1.SetInputDelegate (onButton1Click);
@@ -188,7 +188,7 @@ public class PopupTypeBoard : GUIControllerBase
 		
 		if(type == ButtonType.okay)
 		{
-			buttonName.Text = Singleton<LanguageMgr>.instance.GetEtc(50505).explanation;
+			buttonName.Text = Singleton<LanguageMgr>.instance.GetEtc(EtcData.EtcIdx.ok).explanation;
 		}
 		
 		// Replaces any button1Click set before, so set a custom action after calling this.

@@ -124,7 +124,7 @@ public class PopupTypeBuildSell : GUIControllerBase
 					button.Text = Singleton<LanguageMgr>.instance.GetEtc(50163).explanation;
 					break;
 				case ButtonType.okay:
-					button.Text = Singleton<LanguageMgr>.instance.GetEtc(50505).explanation;
+					button.Text = Singleton<LanguageMgr>.instance.GetEtc(EtcData.EtcIdx.ok).explanation;
 					break;
 				}
 				

@@ -42,7 +42,7 @@ public class PopupTypeCouponItem : GUIControllerBase {
 		
 
 		mOkBtn.SetInputDelegate(OkClick);
-		mOkBtn.Text = Singleton<LanguageMgr>.instance.GetEtc(50505).explanation;
+		mOkBtn.Text = Singleton<LanguageMgr>.instance.GetEtc(EtcData.EtcIdx.ok).explanation;
 
 		// Refreshes the HUD currency display after the reward is applied.
 		MainHud.instance.coinInfo.SetCoinInfo();

@@ -20,7 +20,7 @@ public class PopupTypeEvent : GUIControllerBase
 		SetId (_title);
 		SetExplanation (_explanatioin);
 		
-		okayButton.Text = Singleton<LanguageMgr>.instance.GetEtc(50505).explanation;
+		okayButton.Text = Singleton<LanguageMgr>.instance.GetEtc(EtcData.EtcIdx.ok).explanation;
 		
 		cancelButton.Text = Singleton<LanguageMgr>.instance.GetEtc(50117).explanation;
 		
@@ -87,7 +87,7 @@ public class PopupTypeEvent : GUIControllerBase
         SpriteText Title = obj.transform.FindChild("Title").gameObject.GetComponent<SpriteText>();
         
 		// These labels are set again here, so calling SetId alone also relabels the buttons.
-		okayButton.Text = Singleton<LanguageMgr>.instance.GetEtc(50505).explanation;
+		okayButton.Text = Singleton<LanguageMgr>.instance.GetEtc(EtcData.EtcIdx.ok).explanation;
 		
 		cancelButton.Text = Singleton<LanguageMgr>.instance.GetEtc(50117).explanation;
 		

@@ -24,7 +24,7 @@ public class PopupTypeInviteItem : GUIControllerBase {
 		
 		
 		mOkBtn.SetInputDelegate(OkClick);
-		mOkBtn.Text = Singleton<LanguageMgr>.instance.GetEtc(50505).explanation; 
+		mOkBtn.Text = Singleton<LanguageMgr>.instance.GetEtc(EtcData.EtcIdx.ok).explanation; 
 		
 		for(int i = 0; i < rewardList.Count; i++){
 

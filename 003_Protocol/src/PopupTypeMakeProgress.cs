@@ -149,7 +149,7 @@ public class PopupTypeMakeProgress : GUIControllerBase {
 	
 	public void SetTextInit()
 	{
-		button1.Text = Singleton<LanguageMgr>.instance.GetEtc(50505).explanation;
+		button1.Text = Singleton<LanguageMgr>.instance.GetEtc(EtcData.EtcIdx.ok).explanation;
 		successstext.Text = Singleton<LanguageMgr>.instance.GetEtc(50062).explanation;
 		failtext.Text = Singleton<LanguageMgr>.instance.GetEtc(50063).explanation;
 	}

@@ -189,7 +189,7 @@ public class PopupTypeMakeWarning : GUIControllerBase
 				switch(item)
 				{
 				case ButtonType.okay:
-					btn.Text  = Singleton<LanguageMgr>.instance.GetEtc(50505).explanation;
+					btn.Text  = Singleton<LanguageMgr>.instance.GetEtc(EtcData.EtcIdx.ok).explanation;
 					break;
 				case ButtonType.cancel:
 					btn.Text = Singleton<LanguageMgr>.instance.GetEtc(50117).explanation;

@@ -905,7 +905,7 @@ public class PopupTypeModify : GUIControllerBase {
             case ButtonState.ok:
                 mBrownBtn.gameObject.SetActiveRecursively(false);
                 mOrangeBtn.gameObject.SetActiveRecursively(true);
-                mOrangeBtn.Text = Singleton<LanguageMgr>.instance.GetEtc(50505).explanation;
+                mOrangeBtn.Text = Singleton<LanguageMgr>.instance.GetEtc(EtcData.EtcIdx.ok).explanation;
                 sprite.Hide(true);
                 mOrangeBtn.SetInputDelegate(OkBtnClick);
                 mOrangeBtn.SetSize(183, 81);

@@ -306,7 +306,7 @@ public class PopupTypeProgress_Renew : GUIControllerBase
 		// SetButtonClick.
 		if (type == ButtonType.okay)
 		{
-			button1.Text = Singleton<LanguageMgr>.instance.GetEtc(50505).explanation;
+			button1.Text = Singleton<LanguageMgr>.instance.GetEtc(EtcData.EtcIdx.ok).explanation;
 			button1Click = () =>
 			{
 				if (EZGUIController.instance.isVisible)

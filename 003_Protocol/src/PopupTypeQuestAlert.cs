@@ -26,7 +26,7 @@ public class PopupTypeQuestAlert : GUIControllerBase
 
 		pearlText.Text = string.Format(Singleton<LanguageMgr>.instance.GetEtc(50148).explanation, info.pearlCount.ToString());
 
-		OKButton.Text = Singleton<LanguageMgr>.instance.GetEtc(50505).explanation;
+		OKButton.Text = Singleton<LanguageMgr>.instance.GetEtc(EtcData.EtcIdx.ok).explanation;
 		CancelButton.Text = Singleton<LanguageMgr>.instance.GetEtc(50117).explanation;
 
 		// These delegates are added rather than set, so calling SetCondition twice would send the

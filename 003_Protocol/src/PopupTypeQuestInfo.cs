@@ -122,7 +122,7 @@ public class PopupTypeQuestInfo : GUIControllerBase
 		mFxObj.SetActiveRecursively(false);
 		mTitleBase.Text = Singleton<LanguageMgr>.instance.GetEtc(50269).explanation; // 퀘스트진행중
 		mRewardText.Text = Singleton<LanguageMgr>.instance.GetEtc(50777).explanation; // 보상받기 버튼
-		mOKText.Text = Singleton<LanguageMgr>.instance.GetEtc(50505).explanation; // 확인음
+		mOKText.Text = Singleton<LanguageMgr>.instance.GetEtc(EtcData.EtcIdx.ok).explanation; // 확인음
 		mCompenSation.Text = Singleton<LanguageMgr>.instance.GetEtc(50250).explanation;
 		mCompenSationBase.Text = Singleton<LanguageMgr>.instance.GetEtc(50250).explanation;
 

@@ -31,7 +31,7 @@ public class PopupTypeSNSRewardItem : GUIControllerBase
 	{
 		int			i					= 0;
 
-		mOKBtn.Text = Singleton<LanguageMgr>.instance.GetEtc(50505).explanation;
+		mOKBtn.Text = Singleton<LanguageMgr>.instance.GetEtc(EtcData.EtcIdx.ok).explanation;
 		mExitBtn.SetInputDelegate(ExitClick);
 		mOKBtn.SetInputDelegate(ExitClick);
 

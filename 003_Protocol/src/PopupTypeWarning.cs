@@ -169,7 +169,7 @@ public class PopupTypeWarning : GUIControllerBase
                 switch (type)
                 {
                     case ButtonType.okay:
-                        tempButton.Text = Singleton<LanguageMgr>.instance.GetEtc(50505).explanation;
+                        tempButton.Text = Singleton<LanguageMgr>.instance.GetEtc(EtcData.EtcIdx.ok).explanation;
                         break;
 
                     case ButtonType.cancel:

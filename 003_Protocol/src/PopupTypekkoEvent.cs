@@ -14,7 +14,7 @@ public class PopupTypekkoEvent : GUIControllerBase
 	public PopupTypekkoEvent SetObject(GameObject _obj, int type, System.Action okayEvent)
 	{
 		obj = _obj;
-		okayButton.Text = Singleton<LanguageMgr>.instance.GetEtc( 50505 ).explanation;
+		okayButton.Text = Singleton<LanguageMgr>.instance.GetEtc( EtcData.EtcIdx.ok ).explanation;
 		cancelButton.Text = Singleton<LanguageMgr>.instance.GetEtc( 50117 ).explanation;
 		
 		// The layout is chosen before the tap handlers are attached; every button re-enables

@@ -78,7 +78,7 @@ public class Popup_SNSRewardPage : GUIControllerBase
 
         // Assumes a child named "ButtonName" with a SpriteText under the OK button, else this
         // throws.
-        ok_button.transform.Find("ButtonName").GetComponent<SpriteText>().Text = Singleton<LanguageMgr>.instance.GetEtc(50505).explanation;  //!! ok
+        ok_button.transform.Find("ButtonName").GetComponent<SpriteText>().Text = Singleton<LanguageMgr>.instance.GetEtc(EtcData.EtcIdx.ok).explanation;  //!! ok
 
     
     }

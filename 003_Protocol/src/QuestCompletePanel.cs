@@ -73,7 +73,7 @@ public class QuestCompletePanel : GUIControllerBase
 	
 	public void ChangeBtnImgToNext(SimpleSprite image)
 	{
-		((image).transform.Find("nextText")).GetComponent<SpriteText>().Text = Singleton<LanguageMgr>.instance.GetEtc(50505).explanation;
+		((image).transform.Find("nextText")).GetComponent<SpriteText>().Text = Singleton<LanguageMgr>.instance.GetEtc(EtcData.EtcIdx.ok).explanation;
 		((image).transform.Find("nextText")).GetComponent<SpriteText>().transform.localPosition = new Vector3(0,0,0);
 		((image).transform.Find("nextText")).GetComponent<SpriteText>().SetCharacterSize(20f);
 		

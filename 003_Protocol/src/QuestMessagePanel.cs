@@ -237,7 +237,7 @@ public class QuestMessagePanel : GUIControllerBase
 	public void ChangeBtnImgToOK(SimpleSprite image)
 	{
 		image.Hide(true);
-		((image).transform.Find("nextText")).GetComponent<SpriteText>().Text = Singleton<LanguageMgr>.instance.GetEtc(50505).explanation;
+		((image).transform.Find("nextText")).GetComponent<SpriteText>().Text = Singleton<LanguageMgr>.instance.GetEtc(EtcData.EtcIdx.ok).explanation;
 		((image).transform.Find("nextText")).GetComponent<SpriteText>().transform.localPosition = new Vector3(0,0,0);
 		((image).transform.Find("nextText")).GetComponent<SpriteText>().SetCharacterSize(20f);
 	}

@@ -63,7 +63,7 @@ public class QuestSummaryPanel : GUIControllerBase
 	{
 		backgroundBtn.Text = Singleton<LanguageMgr>.instance.GetEtc(50269).explanation;
 		symoblText.Text = Singleton<LanguageMgr>.instance.GetEtc(50250).explanation;
-		okButton.Text = Singleton<LanguageMgr>.instance.GetEtc(50505).explanation;
+		okButton.Text = Singleton<LanguageMgr>.instance.GetEtc(EtcData.EtcIdx.ok).explanation;
 		
 		CameraController cameraController = Camera.main.gameObject.GetComponent<CameraController>();
 		if( cameraController ) {

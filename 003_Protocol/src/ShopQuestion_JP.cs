@@ -32,7 +32,7 @@ public class ShopQuestion_JP : MonoBehaviour {
 		BTButton buttonExit = transform.Find ("Base/ExitButton").GetComponent<BTButton>();
 		buttonExit.SetInputDelegate( cancelProcess );
 		
-		okButton.Text = LanguageMgr.instance.GetEtc( 50505 ).explanation;
+		okButton.Text = LanguageMgr.instance.GetEtc( EtcData.EtcIdx.ok ).explanation;
 		cancelButton.Text = LanguageMgr.instance.GetEtc( 50117 ).explanation;
 		
 		transform.FindChild("dontShowme_text").GetComponent<SpriteText>().Text = LanguageMgr.instance.GetEtc(50954).explanation;

@@ -25,7 +25,7 @@ public class ShopWarning_JP : MonoBehaviour {
 		SetText( LanguageMgr.instance.GetEtc( 50343 ).explanation, transform.FindChild("Background_memo/Title").GetComponent<SpriteText>().transform );
 		
 		transform.FindChild("mTextField/mEmptyText").GetComponent<SpriteText>().Text = LanguageMgr.instance.GetEtc( 40001 ).explanation;
-		okButton.Text = LanguageMgr.instance.GetEtc( 50505 ).explanation;
+		okButton.Text = LanguageMgr.instance.GetEtc( EtcData.EtcIdx.ok ).explanation;
 		transform.FindChild("dontShowme_text").GetComponent<SpriteText>().Text = LanguageMgr.instance.GetEtc(50954).explanation;
 	}
 	
