@@ -84,7 +84,7 @@ public class BlogWritePage : GUIControllerBase
 			mDefaultTxt.Text = Singleton<LanguageMgr>.instance.GetEtc(50225).explanation;
 		}
 		
-		cancel.Text = Singleton<LanguageMgr>.instance.GetEtc(50117).explanation;
+		cancel.Text = Singleton<LanguageMgr>.instance.GetEtc(EtcData.EtcIdx.cancel).explanation;
 	}
 	
 	private void showAlloeListBtnClick(ref POINTER_INFO ptr)
@@ -199,7 +199,7 @@ public class BlogWritePage : GUIControllerBase
 			data.AddField("index", mBlogIndex.ToString());
 			data.AddField("CurrentPicCount", (mCurrentPicCount+1).ToString());
 			data.AddField("uidx", Singleton<UserInfo>.instance.account.uidx.ToString());
-			EtceteraBindingAndroid.OpenPhotoPicker(data.ToString(), Singleton<LanguageMgr>.instance.GetEtc(50816).explanation, Singleton<LanguageMgr>.instance.GetEtc(50817).explanation, Singleton<LanguageMgr>.instance.GetEtc(50117).explanation);
+			EtceteraBindingAndroid.OpenPhotoPicker(data.ToString(), Singleton<LanguageMgr>.instance.GetEtc(50816).explanation, Singleton<LanguageMgr>.instance.GetEtc(50817).explanation, Singleton<LanguageMgr>.instance.GetEtc(EtcData.EtcIdx.cancel).explanation);
 			
 			SoundMgr.instance.PauseBGM ();
 		}

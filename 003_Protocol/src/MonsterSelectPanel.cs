@@ -119,7 +119,7 @@ public class MonsterSelectPanel : GUIControllerBase
 		base.SetLeftMove(this.leftMoveObj, ManagerBase<GUIControlMgr>.instance.differWidth);
 		base.SetRightMove(this.rightMoveObj, ManagerBase<GUIControlMgr>.instance.differWidth);
 		this.battleBtn.Text = Singleton<LanguageMgr>.instance.GetEtc(50112).explanation;
-		this.cancelBtn.Text = Singleton<LanguageMgr>.instance.GetEtc(50117).explanation;
+		this.cancelBtn.Text = Singleton<LanguageMgr>.instance.GetEtc(EtcData.EtcIdx.cancel).explanation;
 		this.masterBtn.Text = Singleton<LanguageMgr>.instance.GetEtc(50963).explanation;
 		this.easyBtn.SetValueChangedDelegate(new EZValueChangedDelegate(this.ClickRadioBtnAction));
 		this.normalBtn.SetValueChangedDelegate(new EZValueChangedDelegate(this.ClickRadioBtnAction));

@@ -74,7 +74,7 @@ public class PopupTypeAlba : GUIControllerBase {
         SetExplanation(fname);
 
 		button1.Text = LanguageMgr.instance.GetEtc(50326).explanation;
-		button2.Text = LanguageMgr.instance.GetEtc(50117).explanation;
+		button2.Text = LanguageMgr.instance.GetEtc(EtcData.EtcIdx.cancel).explanation;
 		RewardSymbol.Text=LanguageMgr.instance.GetEtc(50250).explanation;
 
         Camera main = Camera.main;
@@ -228,7 +228,7 @@ public class PopupTypeAlba : GUIControllerBase {
 		// Only the first one or two entries are read. An empty array throws on type[0].
 		if (type[0] != ButtonType.immediately){
 			if(type[0] == ButtonType.cancel){
-				button1.Text = LanguageMgr.instance.GetEtc(50117).explanation;
+				button1.Text = LanguageMgr.instance.GetEtc(EtcData.EtcIdx.cancel).explanation;
 				Destroy(button3.gameObject);
 			}
             if (type[0] == ButtonType.add)
@@ -246,7 +246,7 @@ public class PopupTypeAlba : GUIControllerBase {
 			if(type.Length > 1){
                 if (type[1] == ButtonType.cancel)
                 {
-					button2.Text = LanguageMgr.instance.GetEtc(50117).explanation;
+					button2.Text = LanguageMgr.instance.GetEtc(EtcData.EtcIdx.cancel).explanation;
 					Destroy(button3.gameObject);
 				}
                 if (type[1] == ButtonType.add)
@@ -353,7 +353,7 @@ public class PopupTypeAlba : GUIControllerBase {
 			button2.transform.localPosition = new Vector3(96.0f, -169.0f, -3.0f);
 			Destroy(button3.gameObject);
 			button1.Text=LanguageMgr.instance.GetEtc(50326).explanation;
-			button2.Text=LanguageMgr.instance.GetEtc(50117).explanation;
+			button2.Text=LanguageMgr.instance.GetEtc(EtcData.EtcIdx.cancel).explanation;
 			SetTitle(LanguageMgr.instance.GetEtc(50627).explanation);
 			SetExplanation(LanguageMgr.instance.GetEtc(50623).explanation);
 			NotUseExplanation1();

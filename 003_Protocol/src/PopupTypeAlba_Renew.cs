@@ -92,7 +92,7 @@ public class PopupTypeAlba_Renew : GUIControllerBase
 		}
 
 		button1.Text = Singleton< LanguageMgr >.instance.GetEtc( 50326 ).explanation;
-		button2.Text = Singleton< LanguageMgr >.instance.GetEtc( 50117 ).explanation;
+		button2.Text = Singleton< LanguageMgr >.instance.GetEtc( EtcData.EtcIdx.cancel ).explanation;
 		RewardSymbol.Text = Singleton< LanguageMgr >.instance.GetEtc( 50250 ).explanation;
 
 		// Camera.main is captured once, and all three handlers reuse it to unfreeze the camera.
@@ -210,7 +210,7 @@ public class PopupTypeAlba_Renew : GUIControllerBase
 		{
 			if(type[0] == ButtonType.cancel)
 			{
-				button1.Text = Singleton<LanguageMgr>.instance.GetEtc(50117).explanation;
+				button1.Text = Singleton<LanguageMgr>.instance.GetEtc(EtcData.EtcIdx.cancel).explanation;
 				// Destroying an object that is already destroyed (for example by a second cancel
 				// or add below) is a no-op in Unity.
 				Destroy(button3.gameObject);
@@ -235,7 +235,7 @@ public class PopupTypeAlba_Renew : GUIControllerBase
 			{
 				if(type[1] == ButtonType.cancel)
 				{
-					button2.Text = Singleton<LanguageMgr>.instance.GetEtc(50117).explanation;
+					button2.Text = Singleton<LanguageMgr>.instance.GetEtc(EtcData.EtcIdx.cancel).explanation;
 					Destroy(button3.gameObject);
 				}
 				
@@ -332,7 +332,7 @@ public class PopupTypeAlba_Renew : GUIControllerBase
 
 				Destroy(button3.gameObject);
 				button1.Text = Singleton<LanguageMgr>.instance.GetEtc(50326).explanation; 
-				button2.Text = Singleton<LanguageMgr>.instance.GetEtc(50117).explanation;
+				button2.Text = Singleton<LanguageMgr>.instance.GetEtc(EtcData.EtcIdx.cancel).explanation;
 
 				SetText_shadow(mTitle, Singleton<LanguageMgr>.instance.GetEtc(50627).explanation);
 				

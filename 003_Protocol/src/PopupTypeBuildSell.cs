@@ -118,7 +118,7 @@ public class PopupTypeBuildSell : GUIControllerBase
 				switch(type)
 				{
 				case ButtonType.sell:
-					button.Text = Singleton<LanguageMgr>.instance.GetEtc(50117).explanation;
+					button.Text = Singleton<LanguageMgr>.instance.GetEtc(EtcData.EtcIdx.cancel).explanation;
 					break;
 				case ButtonType.cancel:
 					button.Text = Singleton<LanguageMgr>.instance.GetEtc(50163).explanation;

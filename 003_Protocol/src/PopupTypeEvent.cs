@@ -22,7 +22,7 @@ public class PopupTypeEvent : GUIControllerBase
 		
 		okayButton.Text = Singleton<LanguageMgr>.instance.GetEtc(EtcData.EtcIdx.ok).explanation;
 		
-		cancelButton.Text = Singleton<LanguageMgr>.instance.GetEtc(50117).explanation;
+		cancelButton.Text = Singleton<LanguageMgr>.instance.GetEtc(EtcData.EtcIdx.cancel).explanation;
 		
 		// Captured at setup; if there is no main camera the handlers fail when they read its
 		// component.
@@ -89,7 +89,7 @@ public class PopupTypeEvent : GUIControllerBase
 		// These labels are set again here, so calling SetId alone also relabels the buttons.
 		okayButton.Text = Singleton<LanguageMgr>.instance.GetEtc(EtcData.EtcIdx.ok).explanation;
 		
-		cancelButton.Text = Singleton<LanguageMgr>.instance.GetEtc(50117).explanation;
+		cancelButton.Text = Singleton<LanguageMgr>.instance.GetEtc(EtcData.EtcIdx.cancel).explanation;
 		
         Title.Text = _id;
 

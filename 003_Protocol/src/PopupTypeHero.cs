@@ -183,7 +183,7 @@ public class PopupTypeHero : GUIControllerBase {
 						btn.Text = Singleton<LanguageMgr>.instance.GetEtc(EtcData.EtcIdx.ok).explanation;
 						break;
 					case ButtonType.cancel:
-						btn.Text = Singleton<LanguageMgr>.instance.GetEtc(50117).explanation;
+						btn.Text = Singleton<LanguageMgr>.instance.GetEtc(EtcData.EtcIdx.cancel).explanation;
 						break;
 					case ButtonType.fireHero:
 						btn.Text = Singleton<LanguageMgr>.instance.GetEtc(50160).explanation;

@@ -192,7 +192,7 @@ public class PopupTypeMakeWarning : GUIControllerBase
 					btn.Text  = Singleton<LanguageMgr>.instance.GetEtc(EtcData.EtcIdx.ok).explanation;
 					break;
 				case ButtonType.cancel:
-					btn.Text = Singleton<LanguageMgr>.instance.GetEtc(50117).explanation;
+					btn.Text = Singleton<LanguageMgr>.instance.GetEtc(EtcData.EtcIdx.cancel).explanation;
 					break;
 				}
 				i++;

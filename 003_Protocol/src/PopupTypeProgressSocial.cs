@@ -198,7 +198,7 @@ public class PopupTypeProgressSocial : GUIControllerBase
 			switch (type[0])
 			{
 				case ButtonType.cancel:
-					button1.Text = Singleton<LanguageMgr>.instance.GetEtc(50117).explanation;
+					button1.Text = Singleton<LanguageMgr>.instance.GetEtc(EtcData.EtcIdx.cancel).explanation;
 					break;
 				case ButtonType.add:
 					button1.Text = Singleton<LanguageMgr>.instance.GetEtc(50165).explanation;
@@ -213,7 +213,7 @@ public class PopupTypeProgressSocial : GUIControllerBase
 				switch (type[1])
 				{
 					case ButtonType.cancel:
-						button2.Text = Singleton<LanguageMgr>.instance.GetEtc(50117).explanation;
+						button2.Text = Singleton<LanguageMgr>.instance.GetEtc(EtcData.EtcIdx.cancel).explanation;
 						break;
 					case ButtonType.add:
 						button2.Text = Singleton<LanguageMgr>.instance.GetEtc(50165).explanation;

@@ -27,7 +27,7 @@ public class PopupTypeQuestAlert : GUIControllerBase
 		pearlText.Text = string.Format(Singleton<LanguageMgr>.instance.GetEtc(50148).explanation, info.pearlCount.ToString());
 
 		OKButton.Text = Singleton<LanguageMgr>.instance.GetEtc(EtcData.EtcIdx.ok).explanation;
-		CancelButton.Text = Singleton<LanguageMgr>.instance.GetEtc(50117).explanation;
+		CancelButton.Text = Singleton<LanguageMgr>.instance.GetEtc(EtcData.EtcIdx.cancel).explanation;
 
 		// These delegates are added rather than set, so calling SetCondition twice would send the
 		// request twice.

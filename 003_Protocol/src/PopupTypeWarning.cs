@@ -173,7 +173,7 @@ public class PopupTypeWarning : GUIControllerBase
                         break;
 
                     case ButtonType.cancel:
-                        tempButton.Text = Singleton<LanguageMgr>.instance.GetEtc(50117).explanation;
+                        tempButton.Text = Singleton<LanguageMgr>.instance.GetEtc(EtcData.EtcIdx.cancel).explanation;
                         break;
 
                     case ButtonType.upgrade:

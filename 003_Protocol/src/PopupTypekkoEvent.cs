@@ -15,7 +15,7 @@ public class PopupTypekkoEvent : GUIControllerBase
 	{
 		obj = _obj;
 		okayButton.Text = Singleton<LanguageMgr>.instance.GetEtc( EtcData.EtcIdx.ok ).explanation;
-		cancelButton.Text = Singleton<LanguageMgr>.instance.GetEtc( 50117 ).explanation;
+		cancelButton.Text = Singleton<LanguageMgr>.instance.GetEtc( EtcData.EtcIdx.cancel ).explanation;
 		
 		// The layout is chosen before the tap handlers are attached; every button re-enables
 		// picking and unfreezes the camera outside login before closing.

@@ -542,7 +542,7 @@ public class ProfilePage : GUIControllerBase
 				obj.AddField( "index", strIndex );
 				obj.AddField( "uidx", Singleton<UserInfo>.instance.account.uidx.ToString() );
 
-				EtceteraBindingAndroid.OpenPhotoPicker( obj.ToString() , LanguageMgr.instance.GetEtc( 50816 ).explanation , LanguageMgr.instance.GetEtc( 50817 ).explanation , LanguageMgr.instance.GetEtc( 50117 ).explanation );
+				EtceteraBindingAndroid.OpenPhotoPicker( obj.ToString() , LanguageMgr.instance.GetEtc( 50816 ).explanation , LanguageMgr.instance.GetEtc( 50817 ).explanation , LanguageMgr.instance.GetEtc( EtcData.EtcIdx.cancel ).explanation );
 			}
 			else
 			{

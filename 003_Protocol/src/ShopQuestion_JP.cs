@@ -33,7 +33,7 @@ public class ShopQuestion_JP : MonoBehaviour {
 		buttonExit.SetInputDelegate( cancelProcess );
 		
 		okButton.Text = LanguageMgr.instance.GetEtc( EtcData.EtcIdx.ok ).explanation;
-		cancelButton.Text = LanguageMgr.instance.GetEtc( 50117 ).explanation;
+		cancelButton.Text = LanguageMgr.instance.GetEtc( EtcData.EtcIdx.cancel ).explanation;
 		
 		transform.FindChild("dontShowme_text").GetComponent<SpriteText>().Text = LanguageMgr.instance.GetEtc(50954).explanation;
 		
