@@ -136,7 +136,7 @@ public class CropsListItem : UIScrollList
         m = i / 60;
         f = m / 60;
         m = m % 60;
-        sb.AppendFormat(Singleton<LanguageMgr>.instance.GetEtc(50932).explanation, f, m, (int)s);
+        sb.AppendFormat(Singleton<LanguageMgr>.instance.GetEtc(EtcData.EtcIdx.timeSetting_00).explanation, f, m, (int)s);
         return sb.ToString();
     }
 
