@@ -268,7 +268,7 @@ public class PopupTypeQuestInfo : GUIControllerBase
 		Condition.Btns.SetActiveRecursively( !iscomplete );
 
 		Condition.GotoBtnText.Text = Singleton<LanguageMgr>.instance.GetEtc(50778).explanation;
-		Condition.PearlBtnText.Text = Singleton<LanguageMgr>.instance.GetEtc(50618).explanation;
+		Condition.PearlBtnText.Text = Singleton<LanguageMgr>.instance.GetEtc(EtcData.EtcIdx.immediate).explanation;
 		Condition.CompleteText.Text = Singleton<LanguageMgr>.instance.GetEtc(50357).explanation;
 		Condition.CompleteText.gameObject.SetActiveRecursively( iscomplete ); 
 		// Only the current count comes from the server-side progress; the maximum comes from the
