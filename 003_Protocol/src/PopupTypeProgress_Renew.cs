@@ -290,7 +290,7 @@ public class PopupTypeProgress_Renew : GUIControllerBase
 			Destroy(button1.gameObject);
 
 			immediatelyButton.Text = Singleton<LanguageMgr>.instance.GetEtc(EtcData.EtcIdx.immediate).explanation;		// 즉시 버튼
-			allimmediatelyButton.Text = Singleton<LanguageMgr>.instance.GetEtc(50322).explanation;		// 모두 즉시 버튼
+			allimmediatelyButton.Text = Singleton<LanguageMgr>.instance.GetEtc(EtcData.EtcIdx.allimmediate).explanation;		// 모두 즉시 버튼
 
 			// isOnlyImmediately must be set before this call, or the all-immediate button survives
 			// off to one side.
