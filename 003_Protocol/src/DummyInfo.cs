@@ -244,7 +244,7 @@ public class DummyInfo : StructureBase
 		
 		if(Singleton<UserInfo>.instance.canBuyItemByCash(perCount) == false)
 		{
-			GUIPopupController.instance.CreateErrorMessageBox(Singleton<LanguageMgr>.instance.GetEtc(50052).explanation, Singleton<LanguageMgr>.instance.GetEtc(50002).explanation
+			GUIPopupController.instance.CreateErrorMessageBox(Singleton<LanguageMgr>.instance.GetEtc(EtcData.EtcIdx.notenoughcash).explanation, Singleton<LanguageMgr>.instance.GetEtc(50002).explanation
 				,null,null,null);
 			if(completeObj != null)
 				Destroy(completeObj.gameObject);

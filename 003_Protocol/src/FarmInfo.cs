@@ -235,7 +235,7 @@ public class FarmInfo : FarmBase
 		// needs the page reopened.
 		if (!Singleton<UserInfo>.instance.canBuyItemByCash(perlCount))
 		{
-			GUIPopupController.instance.CreateErrorMessageBox(Singleton<LanguageMgr>.instance.GetEtc(50052).explanation, Singleton<LanguageMgr>.instance.GetEtc(50002).explanation, null, null, null);
+			GUIPopupController.instance.CreateErrorMessageBox(Singleton<LanguageMgr>.instance.GetEtc(EtcData.EtcIdx.notenoughcash).explanation, Singleton<LanguageMgr>.instance.GetEtc(50002).explanation, null, null, null);
 			if (this.completePageObj != null)
 			{
 				UnityEngine.Object.Destroy(this.completePageObj.gameObject);

@@ -50,7 +50,7 @@ public class RandAutoFarmInfo : AutoFarmInfo
 		// the number shown when the popup opened.
 		if (!Singleton<UserInfo>.instance.canBuyItemByCash(TempUtil.GetPerlCount((double)this.timer.totalTime)))
 		{
-			GUIPopupController.instance.CreateErrorMessageBox(Singleton<LanguageMgr>.instance.GetEtc(50052).explanation, Singleton<LanguageMgr>.instance.GetEtc(50002).explanation, null, null, null);
+			GUIPopupController.instance.CreateErrorMessageBox(Singleton<LanguageMgr>.instance.GetEtc(EtcData.EtcIdx.notenoughcash).explanation, Singleton<LanguageMgr>.instance.GetEtc(50002).explanation, null, null, null);
 			// On insufficient currency the completion popup is closed as well, leaving only the
 			// error box.
 			if (this.completePageObj != null)
