@@ -416,7 +416,7 @@ public class SNSInvitePage : GUIControllerBase
             if (recvData.time == 0)
             {
                 BTButton messageBtn = pos1.FindChild("MessageBtn").GetComponent<BTButton>();
-                messageBtn.Text = Singleton<LanguageMgr>.instance.GetEtc(50660).explanation; //14 - 친구초대하기; 
+                messageBtn.Text = Singleton<LanguageMgr>.instance.GetEtc(EtcData.EtcIdx.inviteFriend).explanation; //14 - 친구초대하기; 
                 messageBtn.SetInputDelegate(MessageClick);
                 messageBtn.controlIsEnabled = true;
                 // Called after enabling so a Kakao block flag can switch the button off again; the
@@ -614,7 +614,7 @@ public class SNSInvitePage : GUIControllerBase
 
     private void SetCurrentInviteCount(int inviteCount)
     {
-        mInviteText.Text = Singleton<LanguageMgr>.instance.GetEtc(50660).explanation;
+        mInviteText.Text = Singleton<LanguageMgr>.instance.GetEtc(EtcData.EtcIdx.inviteFriend).explanation;
         mCurrentText.Text = Singleton<LanguageMgr>.instance.GetEtc(50473).explanation;
         mCurrentInviteCount.Text = string.Format(Singleton<LanguageMgr>.instance.GetEtc(50789).explanation, inviteCount.ToString());
         MoveSpriteText(mCurrentText.transform, mCurrentInviteCount);
