@@ -13,7 +13,7 @@ public class BoardInfo : MonoBehaviour
 	    {
             // The tooltip is made only once, so a tooltip set beforehand is kept.
             boardTooltip = BoardTooltipPage.Create(gameObject, backgroundType);
-            boardTooltip.SetTooltipText(Singleton<LanguageMgr>.instance.GetEtc(50672).explanation);
+            boardTooltip.SetTooltipText(Singleton<LanguageMgr>.instance.GetEtc((int)KeyDataTable.eNotice.boardText).explanation);
 	    }
 	}
 

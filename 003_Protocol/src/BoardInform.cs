@@ -46,7 +46,7 @@ public class BoardInform : GUIControllerBase
     public void SetBoardObject(GameObject _obj, string tmpStr)
     {
         obj = _obj;
-        if (Singleton<LanguageMgr>.instance.GetEtc(50672).explanation == tmpStr)
+        if (Singleton<LanguageMgr>.instance.GetEtc((int)KeyDataTable.eNotice.boardText).explanation == tmpStr)
         {
             contentText.Text = string.Empty;
         }
