@@ -296,7 +296,7 @@ public class AuthMgr : ManagerBase<AuthMgr>
         // A negative status means no network. The error box's button ends the process.
         if (iNetworkStatus < 0)
         {
-			GUIPopupController.instance.CreateErrorMessageBox(Singleton<LanguageMgr>.instance.GetEtc(50074).explanation,
+			GUIPopupController.instance.CreateErrorMessageBox(Singleton<LanguageMgr>.instance.GetEtc((int)KeyDataTable.eNotice.networkCheck).explanation,
 			Singleton<LanguageMgr>.instance.GetEtc(50084).explanation,
 			delegate()
 			{

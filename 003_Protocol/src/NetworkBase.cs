@@ -910,12 +910,12 @@ public class NetworkBase
             }
             else if(GlobalSceneController.instance.currentScene == SceneType.Login)
     	    {
-        	    GUIPopupController.instance.CreateErrorMessageBox(Singleton<LanguageMgr>.instance.GetEtc(50074).explanation,
+        	    GUIPopupController.instance.CreateErrorMessageBox(Singleton<LanguageMgr>.instance.GetEtc((int)KeyDataTable.eNotice.networkCheck).explanation,
                                                                             Singleton<LanguageMgr>.instance.GetEtc(50075).explanation);//네트워크 연결 실패인 경우, 에러 타입에 상관없이 실행되는 함수 호출
             }
             else
             {
-                GUIPopupController.instance.CreateErrorMessageBox(Singleton<LanguageMgr>.instance.GetEtc(50074).explanation,
+                GUIPopupController.instance.CreateErrorMessageBox(Singleton<LanguageMgr>.instance.GetEtc((int)KeyDataTable.eNotice.networkCheck).explanation,
                                                                         Singleton<LanguageMgr>.instance.GetEtc(50075).explanation);//네트워크 연결 실패인 경우, 에러 타입에 상관없이 실행되는 함수 호출
                  
             }
