@@ -297,7 +297,7 @@ public class AuthMgr : ManagerBase<AuthMgr>
         if (iNetworkStatus < 0)
         {
 			GUIPopupController.instance.CreateErrorMessageBox(Singleton<LanguageMgr>.instance.GetEtc((int)KeyDataTable.eNotice.networkCheck).explanation,
-			Singleton<LanguageMgr>.instance.GetEtc(50084).explanation,
+			Singleton<LanguageMgr>.instance.GetEtc((int)KeyDataTable.eNotice.networkSetting).explanation,
 			delegate()
 			{
 				EtceteraBindingAndroid.killProcess();
