@@ -44,7 +44,7 @@ public class GiftPearlPage : GUIControllerBase
 		for( int i = 0; i < itemCount; ++i )
 		{
 			SpriteText tempTxt = button[i].transform.FindChild("Pearl").GetComponent<SpriteText>();
-			SetText_shadow( tempTxt, string.Format( Singleton<LanguageMgr>.instance.GetEtc( 50761 ).explanation, pearlNumber[i] ) );
+			SetText_shadow( tempTxt, string.Format( Singleton<LanguageMgr>.instance.GetEtc( EtcData.EtcIdx.coinshop_common ).explanation, pearlNumber[i] ) );
             
 
 			// Button names carry a 1-based slot that OnClick parses back into an index; a name

@@ -30,7 +30,7 @@ public class PopupTypeQuestReward : GUIControllerBase
 			SimpleSprite item = rewardPearl.transform.FindChild("Item").GetComponent<SimpleSprite>();
 			item.SetLowerLeftPixel(Singleton<TableInfo>.instance.GetItemImageSize(item.transform, 3, 0, 1));
 			rewardPearl.transform.FindChild("ItemTitle").GetComponent<SpriteText>().Text = Singleton<LanguageMgr>.instance.GetEtc(50745).explanation;
-			rewardPearl.transform.FindChild("ItemCount").GetComponent<SpriteText>().Text = string.Format(Singleton<LanguageMgr>.instance.GetEtc(50761).explanation, questData.Pearl);
+			rewardPearl.transform.FindChild("ItemCount").GetComponent<SpriteText>().Text = string.Format(Singleton<LanguageMgr>.instance.GetEtc(EtcData.EtcIdx.coinshop_common).explanation, questData.Pearl);
 			mScroll.AddItem(rewardPearl);
 		}
 		if(questData.ItemID != 0)
