@@ -29,7 +29,7 @@ public class PopupTypeBuyMiniProfile : GUIControllerBase {
 
 	void SetBtns()
 	{
-		 mBuyBtn.Text = Singleton<LanguageMgr>.instance.GetEtc(50159).explanation;
+		 mBuyBtn.Text = Singleton<LanguageMgr>.instance.GetEtc(EtcData.EtcIdx.buy).explanation;
 		 mCancelBtn.Text = Singleton<LanguageMgr>.instance.GetEtc(EtcData.EtcIdx.cancel).explanation;
 
 		SetText_shadow(mTitle, Singleton<LanguageMgr>.instance.GetMiniProfileName(mMiniprofile.keyString));

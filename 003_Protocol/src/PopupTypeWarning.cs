@@ -181,7 +181,7 @@ public class PopupTypeWarning : GUIControllerBase
                         break;
 
                     case ButtonType.buy:
-                        tempButton.Text = Singleton<LanguageMgr>.instance.GetEtc(50159).explanation;
+                        tempButton.Text = Singleton<LanguageMgr>.instance.GetEtc(EtcData.EtcIdx.buy).explanation;
                         break;
 
                     case ButtonType.dropOut:
