@@ -211,7 +211,7 @@ public class LottoControllPage : GUIControllerBase {
 			
 			// The request is sent only when StandByMgr accepts the pending entry, so the success
 			// and failure callbacks are in place before any reply comes in.
-			if(bldgIdx > 0 && ManagerBase<StandByMgr>.instance.Add(new StandByBase(StandByType.Collect, 2024, bldgIdx, actionSuccess, actionFailure)))
+			if(bldgIdx > 0 && ManagerBase<StandByMgr>.instance.Add(new StandByBase(StandByType.Collect, (int)Protocol.Command.lottoForAnotherLand, bldgIdx, actionSuccess, actionFailure)))
 			{
 				ProtocolMgr.instance.friendProtocol.ReqLotto(bldgIdx);
 			}
