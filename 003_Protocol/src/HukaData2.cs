@@ -1,8 +1,8 @@
 using UnityEngine;
 
-public class HukaData2 : PawnBaseData 
+public class WinderData : PawnBaseData 
 {
-	public HukaData2() : base()
+	public WinderData() : base()
 	{
 		
 	}

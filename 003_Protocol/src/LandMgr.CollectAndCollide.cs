@@ -660,7 +660,7 @@ public partial class LandMgr : ManagerBase<LandMgr>
                     }
                 case (int)LandWorkerMgr.WorkerType.Winder:
                     {
-                        if (workerActorList[i].GetComponent<HukaData2>() != null)
+                        if (workerActorList[i].GetComponent<WinderData>() != null)
                         {
 							WorkerActor workerActor = workerActorList[i];
 

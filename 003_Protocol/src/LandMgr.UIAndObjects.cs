@@ -507,7 +507,7 @@ public partial class LandMgr : ManagerBase<LandMgr>
                 PBD = obj.AddComponent<HukaData>();
                 break;
             case 5:
-                PBD = obj.AddComponent<HukaData2>();
+                PBD = obj.AddComponent<WinderData>();
                 break;
             case 6:
                 PBD = obj.AddComponent<HukaData3>();

@@ -34,7 +34,7 @@ public class LandWorkerMgr : ManagerBase<LandWorkerMgr> {
 
     /// <summary>
     /// Index i here is read as WorkerType i by GetWorkerType and FindWorker(). It holds six
-    /// entries, so HukaData2 and HukaData3 map to Winder and Cat.
+    /// entries, so WinderData and HukaData3 map to Winder and Cat.
     /// </summary>
     List<Type> typeList = new List<Type>();
     /// <summary>
@@ -56,7 +56,7 @@ public class LandWorkerMgr : ManagerBase<LandWorkerMgr> {
         typeList.Add(typeof(BeaverData));
         typeList.Add(typeof(WorkerDragonData));
         typeList.Add(typeof(HukaData));
-        typeList.Add(typeof(HukaData2));
+        typeList.Add(typeof(WinderData));
         typeList.Add(typeof(HukaData3));
 
         workFarmKeyStringList.Add("tree");

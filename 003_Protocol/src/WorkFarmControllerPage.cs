@@ -126,14 +126,14 @@ public class WorkFarmControllerPage : GUIScaleZoomControll
 
             PawnBaseData pawndata = workerActor.GetComponent<PawnBaseData>();
 
-            // HukaData, HukaData2 and HukaData3 count for all three jobs; WukaData only for trees,
+            // HukaData, WinderData and HukaData3 count for all three jobs; WukaData only for trees,
             // BeaverData only for fishing and WorkerDragonData only for artifacts.
             if (workerActor.IsWorkAbleState())
             {
                 // Tree
                 if (pawndata is WukaData || 
                     pawndata is HukaData || 
-                    pawndata is HukaData2 || 
+                    pawndata is WinderData || 
                     pawndata is HukaData3)
                 {
                     tree_worker_Cnt++;
@@ -145,7 +145,7 @@ public class WorkFarmControllerPage : GUIScaleZoomControll
                 // FishingHole
                 if (pawndata is BeaverData ||
                     pawndata is HukaData || 
-                    pawndata is HukaData2 || 
+                    pawndata is WinderData || 
                     pawndata is HukaData3)
                 {
                     fishingHole_worker_Cnt++;
@@ -156,7 +156,7 @@ public class WorkFarmControllerPage : GUIScaleZoomControll
             {
                 if (pawndata is WorkerDragonData ||
                     pawndata is HukaData ||
-                    pawndata is HukaData2 ||
+                    pawndata is WinderData ||
                     pawndata is HukaData3)
                 {
                     artifact_worker_Cnt++;
@@ -206,21 +206,21 @@ public class WorkFarmControllerPage : GUIScaleZoomControll
         switch(_farmInfoType)
         {
             case FarmInfoType.TREE:
-                if (data is WukaData || data is HukaData || data is HukaData2 || data is HukaData3)
+                if (data is WukaData || data is HukaData || data is WinderData || data is HukaData3)
                 {
                     LandMgr.instance.SendCutWood(actor, farmObj);
                     isSend = true;
                 }
                 break;
             case FarmInfoType.FISHING_HOLE:
-                if (data is BeaverData || data is HukaData || data is HukaData2 || data is HukaData3)
+                if (data is BeaverData || data is HukaData || data is WinderData || data is HukaData3)
                 {
                     LandMgr.instance.SendFishing(actor, farmObj);
                     isSend = true;
                 }                
                 break;
             case FarmInfoType.ARTI_FACT:
-                if (data is WorkerDragonData || data is HukaData || data is HukaData2 || data is HukaData3)
+                if (data is WorkerDragonData || data is HukaData || data is WinderData || data is HukaData3)
                 {
                     LandMgr.instance.SendArtifact(actor, farmObj);                    
                     isSend = true;

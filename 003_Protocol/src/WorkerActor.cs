@@ -359,7 +359,7 @@ public class WorkerActor : BaseActor
 			{
 				owner.SpawnEffectEx("Prefab/fx_workman_3_dig_001", owner.transform.position, Quaternion.Euler(270, 0, 0));
 			}
-			else if(owner.pawnBaseData is HukaData2)
+			else if(owner.pawnBaseData is WinderData)
 			{
 				owner.SpawnEffectEx("Prefab/fx_workman_3_dig_001", owner.transform.position, Quaternion.Euler(270, 0, 0));
 			}
@@ -406,7 +406,7 @@ public class WorkerActor : BaseActor
 			{
 				owner.SpawnEffectEx("Prefab/fx_workman_3_dig_001", owner.transform.position, Quaternion.Euler(270, 0, 0));
 			}
-			else if(owner.pawnBaseData is HukaData2)
+			else if(owner.pawnBaseData is WinderData)
 			{
 				owner.SpawnEffectEx("Prefab/fx_workman_3_dig_001", owner.transform.position, Quaternion.Euler(270, 0, 0));
 			}
@@ -656,7 +656,7 @@ public class WorkerActor : BaseActor
 			{
 				owner.SpawnEffectEx("Prefab/fx_workman_3_dig_001", owner.transform.position, Quaternion.Euler(270, 0, 0));
 			}
-			else if(owner.pawnBaseData is HukaData2)
+			else if(owner.pawnBaseData is WinderData)
 			{
 				owner.SpawnEffectEx("Prefab/fx_workman_3_dig_001", owner.transform.position, Quaternion.Euler(270, 0, 0));
 			}
@@ -728,7 +728,7 @@ public class WorkerActor : BaseActor
 			{
 				owner.SpawnEffectEx("Prefab/fx_workman_3_dig_001", owner.transform.position, Quaternion.Euler(270, 0, 0));
 			}
-			else if(owner.pawnBaseData is HukaData2)
+			else if(owner.pawnBaseData is WinderData)
 			{
 				owner.SpawnEffectEx("Prefab/fx_workman_3_dig_001", owner.transform.position, Quaternion.Euler(270, 0, 0));
 			}
@@ -1453,7 +1453,7 @@ public class WorkerActor : BaseActor
 			{
 				owner.SpawnEffectEx("Prefab/fx_workman_3_dig_001", owner.transform.position, Quaternion.Euler(270, 0, 0));
 			}
-			else if(owner.pawnBaseData is HukaData2)
+			else if(owner.pawnBaseData is WinderData)
 			{
 				owner.SpawnEffectEx("Prefab/fx_workman_3_dig_001", owner.transform.position, Quaternion.Euler(270, 0, 0));
 			}

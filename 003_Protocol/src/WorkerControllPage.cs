@@ -141,7 +141,7 @@ public class WorkerControllPage : GUIScaleZoomControll
                 base.transform.FindChild("ArchaeologyButton").GetComponent<UIButton>().SetControlState(UIButton.CONTROL_STATE.NORMAL);
                 base.transform.FindChild("FishingButton").GetComponent<UIButton>().SetControlState(UIButton.CONTROL_STATE.NORMAL);
             }
-            else if (component is HukaData2)
+            else if (component is WinderData)
             {
                 this.workerType = 5;
                 base.transform.FindChild("WoodButton").GetComponent<UIButton>().SetControlState(UIButton.CONTROL_STATE.NORMAL);
