@@ -1,7 +1,7 @@
 using UnityEngine;
-public class HukaData3 : PawnBaseData 
+public class CatData : PawnBaseData 
 {
-	public HukaData3() : base()
+	public CatData() : base()
 	{
 		
 	}

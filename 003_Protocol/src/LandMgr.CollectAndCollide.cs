@@ -672,7 +672,7 @@ public partial class LandMgr : ManagerBase<LandMgr>
                     }
                 case (int)LandWorkerMgr.WorkerType.Cat:
                     {
-                        if (workerActorList[i].GetComponent<HukaData3>() != null)
+                        if (workerActorList[i].GetComponent<CatData>() != null)
                         {
 							WorkerActor workerActor = workerActorList[i];
 

@@ -510,7 +510,7 @@ public partial class LandMgr : ManagerBase<LandMgr>
                 PBD = obj.AddComponent<WinderData>();
                 break;
             case 6:
-                PBD = obj.AddComponent<HukaData3>();
+                PBD = obj.AddComponent<CatData>();
                 break;
             default:
                 PBD = obj.AddComponent<WukaData>();

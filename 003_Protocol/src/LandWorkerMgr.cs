@@ -34,7 +34,7 @@ public class LandWorkerMgr : ManagerBase<LandWorkerMgr> {
 
     /// <summary>
     /// Index i here is read as WorkerType i by GetWorkerType and FindWorker(). It holds six
-    /// entries, so WinderData and HukaData3 map to Winder and Cat.
+    /// entries, so WinderData and CatData map to Winder and Cat.
     /// </summary>
     List<Type> typeList = new List<Type>();
     /// <summary>
@@ -57,7 +57,7 @@ public class LandWorkerMgr : ManagerBase<LandWorkerMgr> {
         typeList.Add(typeof(WorkerDragonData));
         typeList.Add(typeof(HukaData));
         typeList.Add(typeof(WinderData));
-        typeList.Add(typeof(HukaData3));
+        typeList.Add(typeof(CatData));
 
         workFarmKeyStringList.Add("tree");
         workFarmKeyStringList.Add("fishinghole");

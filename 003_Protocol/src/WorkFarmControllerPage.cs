@@ -126,7 +126,7 @@ public class WorkFarmControllerPage : GUIScaleZoomControll
 
             PawnBaseData pawndata = workerActor.GetComponent<PawnBaseData>();
 
-            // HukaData, WinderData and HukaData3 count for all three jobs; WukaData only for trees,
+            // HukaData, WinderData and CatData count for all three jobs; WukaData only for trees,
             // BeaverData only for fishing and WorkerDragonData only for artifacts.
             if (workerActor.IsWorkAbleState())
             {
@@ -134,7 +134,7 @@ public class WorkFarmControllerPage : GUIScaleZoomControll
                 if (pawndata is WukaData || 
                     pawndata is HukaData || 
                     pawndata is WinderData || 
-                    pawndata is HukaData3)
+                    pawndata is CatData)
                 {
                     tree_worker_Cnt++;
                 }
@@ -146,7 +146,7 @@ public class WorkFarmControllerPage : GUIScaleZoomControll
                 if (pawndata is BeaverData ||
                     pawndata is HukaData || 
                     pawndata is WinderData || 
-                    pawndata is HukaData3)
+                    pawndata is CatData)
                 {
                     fishingHole_worker_Cnt++;
                 }
@@ -157,7 +157,7 @@ public class WorkFarmControllerPage : GUIScaleZoomControll
                 if (pawndata is WorkerDragonData ||
                     pawndata is HukaData ||
                     pawndata is WinderData ||
-                    pawndata is HukaData3)
+                    pawndata is CatData)
                 {
                     artifact_worker_Cnt++;
                 }
@@ -206,21 +206,21 @@ public class WorkFarmControllerPage : GUIScaleZoomControll
         switch(_farmInfoType)
         {
             case FarmInfoType.TREE:
-                if (data is WukaData || data is HukaData || data is WinderData || data is HukaData3)
+                if (data is WukaData || data is HukaData || data is WinderData || data is CatData)
                 {
                     LandMgr.instance.SendCutWood(actor, farmObj);
                     isSend = true;
                 }
                 break;
             case FarmInfoType.FISHING_HOLE:
-                if (data is BeaverData || data is HukaData || data is WinderData || data is HukaData3)
+                if (data is BeaverData || data is HukaData || data is WinderData || data is CatData)
                 {
                     LandMgr.instance.SendFishing(actor, farmObj);
                     isSend = true;
                 }                
                 break;
             case FarmInfoType.ARTI_FACT:
-                if (data is WorkerDragonData || data is HukaData || data is WinderData || data is HukaData3)
+                if (data is WorkerDragonData || data is HukaData || data is WinderData || data is CatData)
                 {
                     LandMgr.instance.SendArtifact(actor, farmObj);                    
                     isSend = true;

@@ -363,7 +363,7 @@ public class WorkerActor : BaseActor
 			{
 				owner.SpawnEffectEx("Prefab/fx_workman_3_dig_001", owner.transform.position, Quaternion.Euler(270, 0, 0));
 			}
-			else if(owner.pawnBaseData is HukaData3)
+			else if(owner.pawnBaseData is CatData)
 			{
 				owner.SpawnEffectEx("Prefab/fx_workman_3_dig_001", owner.transform.position, Quaternion.Euler(270, 0, 0));
 			}
@@ -410,7 +410,7 @@ public class WorkerActor : BaseActor
 			{
 				owner.SpawnEffectEx("Prefab/fx_workman_3_dig_001", owner.transform.position, Quaternion.Euler(270, 0, 0));
 			}
-			else if(owner.pawnBaseData is HukaData3)
+			else if(owner.pawnBaseData is CatData)
 			{
 				owner.SpawnEffectEx("Prefab/fx_workman_3_dig_001", owner.transform.position, Quaternion.Euler(270, 0, 0));
 			}
@@ -660,7 +660,7 @@ public class WorkerActor : BaseActor
 			{
 				owner.SpawnEffectEx("Prefab/fx_workman_3_dig_001", owner.transform.position, Quaternion.Euler(270, 0, 0));
 			}
-			else if(owner.pawnBaseData is HukaData3)
+			else if(owner.pawnBaseData is CatData)
 			{
 				owner.SpawnEffectEx("Prefab/fx_workman_3_dig_001", owner.transform.position, Quaternion.Euler(270, 0, 0));
 			}
@@ -732,7 +732,7 @@ public class WorkerActor : BaseActor
 			{
 				owner.SpawnEffectEx("Prefab/fx_workman_3_dig_001", owner.transform.position, Quaternion.Euler(270, 0, 0));
 			}
-			else if(owner.pawnBaseData is HukaData3)
+			else if(owner.pawnBaseData is CatData)
 			{
 				owner.SpawnEffectEx("Prefab/fx_workman_3_dig_001", owner.transform.position, Quaternion.Euler(270, 0, 0));
 			}
@@ -1457,7 +1457,7 @@ public class WorkerActor : BaseActor
 			{
 				owner.SpawnEffectEx("Prefab/fx_workman_3_dig_001", owner.transform.position, Quaternion.Euler(270, 0, 0));
 			}
-			else if(owner.pawnBaseData is HukaData3)
+			else if(owner.pawnBaseData is CatData)
 			{
 				owner.SpawnEffectEx("Prefab/fx_workman_3_dig_001", owner.transform.position, Quaternion.Euler(270, 0, 0));
 			}

@@ -148,7 +148,7 @@ public class WorkerControllPage : GUIScaleZoomControll
                 base.transform.FindChild("ArchaeologyButton").GetComponent<UIButton>().SetControlState(UIButton.CONTROL_STATE.NORMAL);
                 base.transform.FindChild("FishingButton").GetComponent<UIButton>().SetControlState(UIButton.CONTROL_STATE.NORMAL);
             }
-            else if (component is HukaData3)
+            else if (component is CatData)
             {
                 this.workerType = 6;
                 base.transform.FindChild("WoodButton").GetComponent<UIButton>().SetControlState(UIButton.CONTROL_STATE.NORMAL);
