@@ -312,9 +312,9 @@ public class NetworkBase
     {
         Debug.Log("delete my picture");
         WWWForm form = new WWWForm();
-        form.AddField("enid", Scecurity.Encrypt(Singleton<UserInfo>.instance.account.uidx.ToString()));
-        form.AddField("sk", Scecurity.Encrypt(Singleton<UserInfo>.instance.nkey.ToString()));
-        form.AddField("m", Scecurity.Encrypt("del"));
+        form.AddField("enid", Security.Encrypt(Singleton<UserInfo>.instance.account.uidx.ToString()));
+        form.AddField("sk", Security.Encrypt(Singleton<UserInfo>.instance.nkey.ToString()));
+        form.AddField("m", Security.Encrypt("del"));
         WWW www = new WWW(m_szImageUploadUrl, form);
         yield return www;
         Debug.LogWarning(www.text);
@@ -348,11 +348,11 @@ public class NetworkBase
 
         WWWForm form = new WWWForm();
 
-        form.AddField("enid", Scecurity.Encrypt(Singleton<UserInfo>.instance.account.uidx.ToString()));
-        form.AddField("sk", Scecurity.Encrypt(Singleton<UserInfo>.instance.nkey.ToString()));
-        form.AddField("fn", Scecurity.Encrypt(Singleton<UserInfo>.instance.account.uidx.ToString()));
+        form.AddField("enid", Security.Encrypt(Singleton<UserInfo>.instance.account.uidx.ToString()));
+        form.AddField("sk", Security.Encrypt(Singleton<UserInfo>.instance.nkey.ToString()));
+        form.AddField("fn", Security.Encrypt(Singleton<UserInfo>.instance.account.uidx.ToString()));
         if (jsonObject["index"].str != "0")
-            form.AddField("index", Scecurity.Encrypt(jsonObject["index"].str));
+            form.AddField("index", Security.Encrypt(jsonObject["index"].str));
         if (jsonObject["index"].str != "0")
             photoIndex = int.Parse(jsonObject["index"].str);
         Singleton<PictureManager>.instance.AddPhotoTex(Singleton<UserInfo>.instance.account.uidx, photoIndex, texture);
@@ -389,12 +389,12 @@ public class NetworkBase
         WWWForm form = new WWWForm();
 
         EZGUIController.instance.IsIndiCator(true);
-        form.AddField("m", Scecurity.Encrypt("copy"));
-        form.AddField("blogid", Scecurity.Encrypt(blogindex));
-        form.AddField("enid", Scecurity.Encrypt(blogid));
-        form.AddField("blogid_copy", Scecurity.Encrypt(copyblogindex));
-        form.AddField("enid_copy", Scecurity.Encrypt(Singleton<UserInfo>.instance.account.uidx.ToString()));
-        form.AddField("sk", Scecurity.Encrypt(Singleton<UserInfo>.instance.nkey.ToString()));
+        form.AddField("m", Security.Encrypt("copy"));
+        form.AddField("blogid", Security.Encrypt(blogindex));
+        form.AddField("enid", Security.Encrypt(blogid));
+        form.AddField("blogid_copy", Security.Encrypt(copyblogindex));
+        form.AddField("enid_copy", Security.Encrypt(Singleton<UserInfo>.instance.account.uidx.ToString()));
+        form.AddField("sk", Security.Encrypt(Singleton<UserInfo>.instance.nkey.ToString()));
         WWW www = new WWW(m_szBlogImageUploadUrl, form);
         yield return www;
         if (www.error != null)
@@ -412,10 +412,10 @@ public class NetworkBase
     {
         WWWForm form = new WWWForm();
 
-        form.AddField("blogid", Scecurity.Encrypt(jsonObject["index"].str));
-        form.AddField("blogimgidx", Scecurity.Encrypt(jsonObject["CurrentPicCount"].str));
-        form.AddField("enid", Scecurity.Encrypt(Singleton<UserInfo>.instance.account.uidx.ToString()));
-        form.AddField("sk", Scecurity.Encrypt(Singleton<UserInfo>.instance.nkey.ToString()));
+        form.AddField("blogid", Security.Encrypt(jsonObject["index"].str));
+        form.AddField("blogimgidx", Security.Encrypt(jsonObject["CurrentPicCount"].str));
+        form.AddField("enid", Security.Encrypt(Singleton<UserInfo>.instance.account.uidx.ToString()));
+        form.AddField("sk", Security.Encrypt(Singleton<UserInfo>.instance.nkey.ToString()));
         EZGUIController.instance.IsIndiCator(true);
 
         byte[] imgs = Convert.FromBase64String(jsonObject["data"].str);
@@ -792,7 +792,7 @@ public class NetworkBase
         if (!mSendChecker[ID])
         {
             WWWForm form = new WWWForm();
-            String jsonData = Scecurity.Encrypt(msg);
+            String jsonData = Security.Encrypt(msg);
             form.AddField("enc", jsonData);
             WWW www = new WWW(m_szActionUrl, form);
             yield return www;
@@ -818,7 +818,7 @@ public class NetworkBase
             Debug.Log("NetWorkBase SendTo() SendData : " + msg + "\n");
         }
         WWWForm form = new WWWForm();
-        form.AddField("enc", Scecurity.Encrypt(msg));
+        form.AddField("enc", Security.Encrypt(msg));
         WWW www = new WWW(m_szActionUrl, form);
         yield return www;
 
@@ -845,7 +845,7 @@ public class NetworkBase
     bool CheckWWWData(string wwwText)
     {
 
-        string	packet =	Scecurity.Decrypt(wwwText);
+        string	packet =	Security.Decrypt(wwwText);
 
         int cmd = 0;
         VK.JSONObject ojb = new VK.JSONObject(packet);
@@ -865,7 +865,7 @@ public class NetworkBase
     private void DoRecieve(string sendString, string recieveData)
     {
         m_nFailCnt = 0;
-        recieveData = Scecurity.Decrypt(recieveData);
+        recieveData = Security.Decrypt(recieveData);
         VK.JSONObject packet = new VK.JSONObject(recieveData);
         try
         {
@@ -1783,9 +1783,9 @@ public class NetworkBase
         }
     }
 
-    public class Scecurity
+    public class Security
     {
-        public Scecurity()
+        public Security()
         {
         }
         public static string DNEncrypt(string Data)

@@ -1,5 +1,5 @@
 // Plain stand-in of the game's server: the "enc" envelope of protocolz.php, the same cipher as the client's
-// NetworkBase.Scecurity (TripleDES CBC, zero padding, key/IV = ASCII of NetworkBase.m_key / m_szIv, hex text).
+// NetworkBase.Security (TripleDES CBC, zero padding, key/IV = ASCII of NetworkBase.m_key / m_szIv, hex text).
 using System;
 using System.Security.Cryptography;
 using System.Text;
@@ -19,7 +19,7 @@ namespace StandInServer
             return des;
         }
 
-        // JSON text -> lowercase hex, as Scecurity.Encrypt.
+        // JSON text -> lowercase hex, as Security.Encrypt.
         public static string Encrypt(string text)
         {
             using (TripleDES des = Create())
