@@ -1,7 +1,7 @@
 /// <summary>
 /// 값을 부드럽게 움직이게 해주는 클래스
 /// </summary>
-public class SmoothCalculaendr {
+public class SmoothCalculator {
 
     /// <summary>
     /// 현재 값
