@@ -1,11 +1,11 @@
 using UnityEngine;
 
-public class AnotheLandSceneState : SceneState
+public class AnotherLandSceneState : SceneState
 {
 	
 	private LandUpdater landUpdater;
 	
-	public AnotheLandSceneState()
+	public AnotherLandSceneState()
 	{
 		type = SceneType.AnotherLand;
 		Initialize();

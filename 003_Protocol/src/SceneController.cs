@@ -144,7 +144,7 @@ public class SceneController : MonoBehaviour
         sceneStateList.Add(new LoginSceneState());
         sceneStateList.Add(new MainSceneState());
         sceneStateList.Add(new CombatLobbySceneState());
-        sceneStateList.Add(new AnotheLandSceneState());
+        sceneStateList.Add(new AnotherLandSceneState());
 
         // This cast assumes the SceneType values match the build indexes of the scenes.
         currentScene = (SceneType)Application.loadedLevel;
