@@ -41,7 +41,7 @@ public class WorkerActor : BaseActor
 	/// </summary>
 	public bool IsPickAbleState()
 	{
-		if(StateMachine.currentState is WokerIdleState
+		if(StateMachine.currentState is WorkerIdleState
 			|| StateMachine.currentState is WorkerPatrolState
 			|| StateMachine.currentState is CallUpState
 		)
@@ -55,7 +55,7 @@ public class WorkerActor : BaseActor
 	{
 		if(isStandBy && workList.Count <= 0)
 		{
-			if( StateMachine.currentState is WokerIdleState
+			if( StateMachine.currentState is WorkerIdleState
 				|| StateMachine.currentState is WorkerPatrolState
 				|| StateMachine.currentState is PickUpState
 				|| StateMachine.currentState is CallUpState
@@ -71,7 +71,7 @@ public class WorkerActor : BaseActor
 	{
 		if(isStandBy && workList.Count <= 0)
 		{
-			if( StateMachine.currentState is WokerIdleState
+			if( StateMachine.currentState is WorkerIdleState
 				|| StateMachine.currentState is WorkerPatrolState
 				|| StateMachine.currentState is PickUpState
 				|| StateMachine.currentState is OtherState
@@ -95,7 +95,7 @@ public class WorkerActor : BaseActor
 			if(StateMachine.currentState is JumpingState
 				|| StateMachine.currentState is StretchState
 				|| StateMachine.currentState is CallUpState
-				|| StateMachine.currentState is WokerIdleState
+				|| StateMachine.currentState is WorkerIdleState
 				|| StateMachine.currentState is OtherState
 				|| StateMachine.currentState is MoveToPointState
 				|| StateMachine.currentState is PickUpState
@@ -131,7 +131,7 @@ public class WorkerActor : BaseActor
 	{
 		base.Init(data, guiPage);
 
-		States[(int)EActorState.Idle] = new WokerIdleState(this);
+		States[(int)EActorState.Idle] = new WorkerIdleState(this);
 		States[(int)EActorState.build0] = new WorkState(this);
 		States[(int)EActorState.Patrol] = new WorkerPatrolState(this);
 		States[(int)EActorState.Other] = new OtherState(this);
@@ -249,10 +249,10 @@ public class WorkerActor : BaseActor
 		}
 	}
 
-	public class WokerIdleState : State<BaseActor>{
+	public class WorkerIdleState : State<BaseActor>{
 		public WorkerActor owner;
 
-		public WokerIdleState(WorkerActor owner){
+		public WorkerIdleState(WorkerActor owner){
 			this.owner = owner;
 		}
 
