@@ -323,9 +323,9 @@ public class ArcherActor : HeroActor
     }
 
     //Archer相关动作处理
-    public class ArcherBrithState : BattleBirthState
+    public class ArcherBirthState : BattleBirthState
     {
-        public ArcherBrithState(BattleActor o)
+        public ArcherBirthState(BattleActor o)
             : base(o)
         {
         }

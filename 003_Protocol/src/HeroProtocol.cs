@@ -115,7 +115,7 @@ public class HeroProtocol : Protocol.ProtocolBase
 				switch (battleActor.pawnBaseData.charClass)
 				{
 				case CharClass.Archer:
-					brithState = new ArcherActor.ArcherBrithState(battleActor);
+					brithState = new ArcherActor.ArcherBirthState(battleActor);
 					break;
 				case CharClass.Berserker:
 					brithState = new BerserkerActor.BerserkerBrithState(battleActor);
