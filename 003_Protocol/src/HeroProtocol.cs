@@ -124,7 +124,7 @@ public class HeroProtocol : Protocol.ProtocolBase
 					brithState = new SorceressActor.SorceressBrithState(battleActor);
 					break;
 				case CharClass.Warrior:
-					brithState = new WarriorActor.WarriorBrithState(battleActor);
+					brithState = new WarriorActor.WarriorBirthState(battleActor);
 					break;
 				case CharClass.Wizard:
 					brithState = new WizardActor.WizardBrithState(battleActor);

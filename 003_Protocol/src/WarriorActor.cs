@@ -145,11 +145,11 @@ public class WarriorActor : HeroActor
 
     }
 
-    public class WarriorBrithState : BattleBirthState
+    public class WarriorBirthState : BattleBirthState
     {
 
        
-        public WarriorBrithState(BattleActor o)
+        public WarriorBirthState(BattleActor o)
             : base(o)
         {
 
