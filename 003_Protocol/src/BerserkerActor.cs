@@ -184,9 +184,9 @@ public class BerserkerActor : HeroActor
     #endregion State
 
     #region Unit Spawn Effect
-    public class BerserkerBrithState : BattleBirthState
+    public class BerserkerBirthState : BattleBirthState
     {
-        public BerserkerBrithState(BattleActor o)
+        public BerserkerBirthState(BattleActor o)
             : base(o)
         {
         }

@@ -118,7 +118,7 @@ public class HeroProtocol : Protocol.ProtocolBase
 					brithState = new ArcherActor.ArcherBirthState(battleActor);
 					break;
 				case CharClass.Berserker:
-					brithState = new BerserkerActor.BerserkerBrithState(battleActor);
+					brithState = new BerserkerActor.BerserkerBirthState(battleActor);
 					break;
 				case CharClass.Sorcerer:
 					brithState = new SorceressActor.SorceressBrithState(battleActor);
