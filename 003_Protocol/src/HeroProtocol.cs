@@ -121,7 +121,7 @@ public class HeroProtocol : Protocol.ProtocolBase
 					brithState = new BerserkerActor.BerserkerBirthState(battleActor);
 					break;
 				case CharClass.Sorcerer:
-					brithState = new SorceressActor.SorceressBrithState(battleActor);
+					brithState = new SorceressActor.SorceressBirthState(battleActor);
 					break;
 				case CharClass.Warrior:
 					brithState = new WarriorActor.WarriorBirthState(battleActor);

@@ -193,9 +193,9 @@ public class SorceressActor : HeroActor
         }
     }
 
-    public class SorceressBrithState : BattleBirthState
+    public class SorceressBirthState : BattleBirthState
     {
-        public SorceressBrithState(BattleActor o)
+        public SorceressBirthState(BattleActor o)
             : base(o)
         {
 
