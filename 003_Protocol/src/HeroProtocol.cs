@@ -127,7 +127,7 @@ public class HeroProtocol : Protocol.ProtocolBase
 					brithState = new WarriorActor.WarriorBirthState(battleActor);
 					break;
 				case CharClass.Wizard:
-					brithState = new WizardActor.WizardBrithState(battleActor);
+					brithState = new WizardActor.WizardBirthState(battleActor);
 					break;
 				}
 				// The real position and scale are saved before the hero is moved off-screen, so

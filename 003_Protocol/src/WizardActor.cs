@@ -151,9 +151,9 @@ public class WizardActor : HeroActor
         }
     }
 
-    public class WizardBrithState : BattleBirthState
+    public class WizardBirthState : BattleBirthState
     {
-        public WizardBrithState(BattleActor o)
+        public WizardBirthState(BattleActor o)
             : base(o)
         {
 
