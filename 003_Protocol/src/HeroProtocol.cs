@@ -109,34 +109,34 @@ public class HeroProtocol : Protocol.ProtocolBase
 				SoundMgr.instance.PauseBGM();
 				UIManager.instance.LockInput();
 				var battleActor = heroObj.GetComponent<BattleActor>() as BattleActor;
-				BattleActor.BattleBirthState brithState = null;
-				// There is no default case. A class outside these five leaves brithState null, and
+				BattleActor.BattleBirthState birthState = null;
+				// There is no default case. A class outside these five leaves birthState null, and
 				// the next line throws.
 				switch (battleActor.pawnBaseData.charClass)
 				{
 				case CharClass.Archer:
-					brithState = new ArcherActor.ArcherBirthState(battleActor);
+					birthState = new ArcherActor.ArcherBirthState(battleActor);
 					break;
 				case CharClass.Berserker:
-					brithState = new BerserkerActor.BerserkerBirthState(battleActor);
+					birthState = new BerserkerActor.BerserkerBirthState(battleActor);
 					break;
 				case CharClass.Sorcerer:
-					brithState = new SorceressActor.SorceressBirthState(battleActor);
+					birthState = new SorceressActor.SorceressBirthState(battleActor);
 					break;
 				case CharClass.Warrior:
-					brithState = new WarriorActor.WarriorBirthState(battleActor);
+					birthState = new WarriorActor.WarriorBirthState(battleActor);
 					break;
 				case CharClass.Wizard:
-					brithState = new WizardActor.WizardBirthState(battleActor);
+					birthState = new WizardActor.WizardBirthState(battleActor);
 					break;
 				}
 				// The real position and scale are saved before the hero is moved off-screen, so
 				// the birth state can restore them.
-				brithState.savedPos   = battleActor.transform.position;
-				brithState.savedScale = heroObj.transform.localScale;
+				birthState.savedPos   = battleActor.transform.position;
+				birthState.savedScale = heroObj.transform.localScale;
 				// This runs when the birth animation ends. It re-enables dragging, restores the
 				// music and input that were paused below, and reports the hire quest.
-				brithState.updateEndFunc = delegate()
+				birthState.updateEndFunc = delegate()
 				{
 					if (heroObj.GetComponent<PickableMover>() is PickableMover)
 						heroObj.GetComponent<PickableMover>().enabled = true;
@@ -145,13 +145,13 @@ public class HeroProtocol : Protocol.ProtocolBase
 					SoundMgr.instance.ResumeBGM();
 					UIManager.instance.UnlockInput();
 
-					heroObj.transform.localScale = brithState.savedScale;
+					heroObj.transform.localScale = birthState.savedScale;
 					
 					ProtocolMgr.instance.questProtocol.ReqQuestComplte(1); // “영웅을 고용하라”
 				};
 				// The hero is parked far above the land until the birth state brings it in.
 				battleActor.transform.position = new Vector3(0f, 2000f, 0f);
-				battleActor.StateMachine.ChangeState(brithState);
+				battleActor.StateMachine.ChangeState(birthState);
 				
 				// This is set after the state change. updateEndFunc sets it back to true.
 				SoundMgr.instance.playBGM = false;
