@@ -5,7 +5,7 @@ using System.Collections.Generic;
 /// <summary>
 /// Orders friends by point, highest first.
 /// </summary>
-public class FriendSortTemp : IComparer<UserInfo.FriendInfo>
+public class FriendPointComparer : IComparer<UserInfo.FriendInfo>
 {
 
     #region IComparer<UserInfo.FriendInfo> 成员
