@@ -45,7 +45,7 @@ public class CoinInfomation : GUIControllerBase
 		if(this == null)
 			return;
 		
-		SetText<SpriteText>(gameObject, "WorkText", string.Format(Singleton<LanguageMgr>.instance.GetEtc(EtcData.ID.ID_50436).explanation, ManagerBase<LandWorkerMgr>.instance.workerCount, ManagerBase<LandWorkerMgr>.instance.totalWorkerCount));
+		SetText<SpriteText>(gameObject, "WorkText", string.Format(Singleton<LanguageMgr>.instance.GetEtc(EtcData.ID.CountOfTotal).explanation, ManagerBase<LandWorkerMgr>.instance.workerCount, ManagerBase<LandWorkerMgr>.instance.totalWorkerCount));
 	}
 	
 	
@@ -87,7 +87,7 @@ public class CoinInfomation : GUIControllerBase
             {
                 Icon.SetLowerLeftPixel(new Vector3(384, 448));
             }
-            ExpBase.GetComponent<BTButton>().Text = string.Format(string.Format(Singleton<LanguageMgr>.instance.GetEtc(EtcData.ID.ID_50766).explanation, mExpHoure, mExpMinutes));
+            ExpBase.GetComponent<BTButton>().Text = string.Format(string.Format(Singleton<LanguageMgr>.instance.GetEtc(EtcData.ID.HoursMinutes).explanation, mExpHoure, mExpMinutes));
         }
         else
         {
@@ -129,7 +129,7 @@ public class CoinInfomation : GUIControllerBase
             {
                 Icon.SetLowerLeftPixel(new Vector3(384, -192));
             }
-            CoinBase.GetComponent<BTButton>().Text = string.Format(string.Format(Singleton<LanguageMgr>.instance.GetEtc(EtcData.ID.ID_50766).explanation, mCoinHoure, mCoinMinutes));
+            CoinBase.GetComponent<BTButton>().Text = string.Format(string.Format(Singleton<LanguageMgr>.instance.GetEtc(EtcData.ID.HoursMinutes).explanation, mCoinHoure, mCoinMinutes));
         }
         else
         {

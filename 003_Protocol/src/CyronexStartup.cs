@@ -44,7 +44,7 @@ public class CyronexStartup :  MonoBehaviour {
 	/// </summary>
 	private void StartPatchProcess()
 	{
-		mTipTextString = Singleton<LanguageMgr>.instance.GetEtc(EtcData.ID.ID_51115).explanation;
+		mTipTextString = Singleton<LanguageMgr>.instance.GetEtc(EtcData.ID.LoadingGameData).explanation;
         GameObject tip = ManagerBase<UIFullController>.instance.CreateTipText( mTipTextString, true );
 		if( tip!=null)
 		{

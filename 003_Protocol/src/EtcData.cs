@@ -3,21 +3,21 @@
 /// </summary>
 public static class EtcData
 {
-	// The id is the number in the name.
+	// Each is named by its text.
 	public static class ID
 	{
-		public const int ID_50153 = 50153;
-		public const int ID_50177 = 50177;
-		public const int ID_50178 = 50178;
-		public const int ID_50231 = 50231;
-		public const int ID_50393 = 50393;
-		public const int ID_50394 = 50394;
-		public const int ID_50395 = 50395;
-		public const int ID_50396 = 50396;
-		public const int ID_50436 = 50436;
-		public const int ID_50620 = 50620;
-		public const int ID_50766 = 50766;
-		public const int ID_51115 = 51115;
+		public const int Join = 50153;
+		public const int Login = 50177;
+		public const int FindId = 50178;
+		public const int Error = 50231;
+		public const int EnterId = 50393;
+		public const int EnterPassword = 50394;
+		public const int IdTooLong = 50395;
+		public const int PasswordTooLong = 50396;
+		public const int CountOfTotal = 50436;
+		public const int AccountSuspended = 50620;
+		public const int HoursMinutes = 50766;
+		public const int LoadingGameData = 51115;
 	}
 
 	// Named texts; each is the id the other screens use for the same text.

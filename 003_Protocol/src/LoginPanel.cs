@@ -39,9 +39,9 @@ public class LoginPanel : GUIControllerBase
 	
 	void Start ()
 	{
-		loginButton.Text = Singleton<LanguageMgr>.instance.GetEtc(EtcData.ID.ID_50177).explanation;
-		findButton.Text = Singleton<LanguageMgr>.instance.GetEtc(EtcData.ID.ID_50178).explanation;
-		JoinButton.Text = Singleton<LanguageMgr>.instance.GetEtc(EtcData.ID.ID_50153).explanation;
+		loginButton.Text = Singleton<LanguageMgr>.instance.GetEtc(EtcData.ID.Login).explanation;
+		findButton.Text = Singleton<LanguageMgr>.instance.GetEtc(EtcData.ID.FindId).explanation;
+		JoinButton.Text = Singleton<LanguageMgr>.instance.GetEtc(EtcData.ID.Join).explanation;
 		
 		// The text fields must render through the UI camera, so each field and its sprite text get
 		// it explicitly.
@@ -113,22 +113,22 @@ public class LoginPanel : GUIControllerBase
 		// 아이디나 비밀번호가 없을 때
 		if(idText.Text.Trim().Length == 0)
 		{
-			GUIPopupController.instance.CreateErrorMessageBox(Singleton<LanguageMgr>.instance.GetEtc(EtcData.ID.ID_50231).explanation, Singleton<LanguageMgr>.instance.GetEtc(EtcData.ID.ID_50393).explanation);	
+			GUIPopupController.instance.CreateErrorMessageBox(Singleton<LanguageMgr>.instance.GetEtc(EtcData.ID.Error).explanation, Singleton<LanguageMgr>.instance.GetEtc(EtcData.ID.EnterId).explanation);	
 			SetLoginButtonEnable(true);
 		}
 		else if(passText.Text.Trim().Length == 0)
 		{
-			GUIPopupController.instance.CreateErrorMessageBox(Singleton<LanguageMgr>.instance.GetEtc(EtcData.ID.ID_50231).explanation, Singleton<LanguageMgr>.instance.GetEtc(EtcData.ID.ID_50394).explanation);			
+			GUIPopupController.instance.CreateErrorMessageBox(Singleton<LanguageMgr>.instance.GetEtc(EtcData.ID.Error).explanation, Singleton<LanguageMgr>.instance.GetEtc(EtcData.ID.EnterPassword).explanation);			
 			SetLoginButtonEnable(true);
 		}
 		else if(idText.spriteText.Text.Length > LoginIDMaxLenth)
 		{
-			GUIPopupController.instance.CreateErrorMessageBox(Singleton<LanguageMgr>.instance.GetEtc(EtcData.ID.ID_50231).explanation, string.Format(Singleton<LanguageMgr>.instance.GetEtc(EtcData.ID.ID_50395).explanation, LoginIDMaxLenth));			
+			GUIPopupController.instance.CreateErrorMessageBox(Singleton<LanguageMgr>.instance.GetEtc(EtcData.ID.Error).explanation, string.Format(Singleton<LanguageMgr>.instance.GetEtc(EtcData.ID.IdTooLong).explanation, LoginIDMaxLenth));			
 			SetLoginButtonEnable(true);
 		}
 		else if(passText.spriteText.Text.Length > PassWordMaxLenth)
 		{
-			GUIPopupController.instance.CreateErrorMessageBox(Singleton<LanguageMgr>.instance.GetEtc(EtcData.ID.ID_50231).explanation, Singleton<LanguageMgr>.instance.GetEtc(EtcData.ID.ID_50396).explanation);
+			GUIPopupController.instance.CreateErrorMessageBox(Singleton<LanguageMgr>.instance.GetEtc(EtcData.ID.Error).explanation, Singleton<LanguageMgr>.instance.GetEtc(EtcData.ID.PasswordTooLong).explanation);
 			SetLoginButtonEnable(true);
 		}
 		else
@@ -276,7 +276,7 @@ public class LoginPanel : GUIControllerBase
 	{
 		if(Singleton<GameInfo>.instance.isUserBlock)
 		{
-			tempMent = string.Format(Singleton<LanguageMgr>.instance.GetEtc(EtcData.ID.ID_50620).explanation, Singleton<GameInfo>.instance.suspension.ToString(), Singleton<GameInfo>.instance.suspensionMent);
+			tempMent = string.Format(Singleton<LanguageMgr>.instance.GetEtc(EtcData.ID.AccountSuspended).explanation, Singleton<GameInfo>.instance.suspension.ToString(), Singleton<GameInfo>.instance.suspensionMent);
 			return true;
 		}
 		

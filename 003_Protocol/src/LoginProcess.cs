@@ -145,7 +145,7 @@ public class LoginProcess : MonoBehaviour
 	{
 		if(Singleton<GameInfo>.instance.isUserBlock)
 		{
-			tempMent = string.Format(Singleton<LanguageMgr>.instance.GetEtc(EtcData.ID.ID_50620).explanation, Singleton<GameInfo>.instance.suspension.ToString(), Singleton<GameInfo>.instance.suspensionMent);
+			tempMent = string.Format(Singleton<LanguageMgr>.instance.GetEtc(EtcData.ID.AccountSuspended).explanation, Singleton<GameInfo>.instance.suspension.ToString(), Singleton<GameInfo>.instance.suspensionMent);
 			return true;
 		}
 		
