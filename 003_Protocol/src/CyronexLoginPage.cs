@@ -36,7 +36,7 @@ public class CyronexLoginPage : MonoBehaviour {
 	}
 		
 	private void SetLoginMessage(){
-		startingMessage.Text = Singleton<LanguageMgr>.instance.GetEtc((int)KeyDataTable.eHotTime.intete).explanation;
+		startingMessage.Text = Singleton<LanguageMgr>.instance.GetEtc((int)KeyDataTable.eHotTime.startingMessage).explanation;
 		
 		if(loginText.TotalWidth + mExtraSpace > startingMessage.width){
 			startingMessage.SetSize(loginText.TotalWidth + mExtraSpace, startingMessage.height);

@@ -14,6 +14,6 @@ public class KeyDataTable
 
 	public enum eHotTime
 	{
-		intete = 51058,		// 로그인 시작 문구 (실패 시 51059)
+		startingMessage = 51058,		// 로그인 시작 문구 (실패 시 51059)
 	}
 }
