@@ -159,7 +159,7 @@ public class FaceBookLoginPage : MonoBehaviour {
 	
 	private bool CheckUserBlock(){
 		if(Singleton<GameInfo>.instance.isUserBlock){
-			tempMent = String.Format( Singleton<LanguageMgr>.instance.GetEtc((int)KeyDataTable.eNotice.fenreTo_blockMessage).explanation, Singleton<GameInfo>.instance.suspension.ToString() , Singleton<GameInfo>.instance.suspensionMent );
+			tempMent = String.Format( Singleton<LanguageMgr>.instance.GetEtc((int)KeyDataTable.eNotice.blockMessage).explanation, Singleton<GameInfo>.instance.suspension.ToString() , Singleton<GameInfo>.instance.suspensionMent );
 			return true;
 		}		
 		return false;

@@ -8,7 +8,7 @@ public class KeyDataTable
 		networkCheck			= 50074,	// 네트워크 오류 제목 (AuthMgr와 같음)
 		networkSetting			= 50084,	// 네트워크 연결 안내
 		kakaoLogin				= 50177,	// 로그인 버튼
-		fenreTo_blockMessage	= 50620,	// 이용 정지 안내: {0}, {1}
+		blockMessage	= 50620,	// 이용 정지 안내: {0}, {1}
 		boardText				= 50672,	// 게시판 기본 문구 (BoardInform)
 	}
 
