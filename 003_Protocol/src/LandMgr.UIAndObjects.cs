@@ -489,41 +489,41 @@ public partial class LandMgr : ManagerBase<LandMgr>
         boxCol.center = new UnityEngine.Vector3(0.0f, 1.0f, 0.0f);
         boxCol.isTrigger = true;
 
-        PawnBaseData PBD;
+        PawnBaseData pawnData;
         // Any type outside 1–6 falls back to WukaData, while the prefab above still uses
         // workerType-1.
         switch (workerType)
         {
             case 1:
-                PBD = obj.AddComponent<WukaData>();
+                pawnData = obj.AddComponent<WukaData>();
                 break;
             case 2:
-                PBD = obj.AddComponent<BeaverData>();
+                pawnData = obj.AddComponent<BeaverData>();
                 break;
             case 3:
-                PBD = obj.AddComponent<WorkerDragonData>();
+                pawnData = obj.AddComponent<WorkerDragonData>();
                 break;
             case 4:
-                PBD = obj.AddComponent<HukaData>();
+                pawnData = obj.AddComponent<HukaData>();
                 break;
             case 5:
-                PBD = obj.AddComponent<WinderData>();
+                pawnData = obj.AddComponent<WinderData>();
                 break;
             case 6:
-                PBD = obj.AddComponent<CatData>();
+                pawnData = obj.AddComponent<CatData>();
                 break;
             default:
-                PBD = obj.AddComponent<WukaData>();
+                pawnData = obj.AddComponent<WukaData>();
                 break;
         }
 
-        PBD.Init(obj);        
-        PBD.SetCharClass(CharClass.NotClass);
+        pawnData.Init(obj);        
+        pawnData.SetCharClass(CharClass.NotClass);
         // Land workers move at half the speed set by Init.
-        PBD.runSpeed /= 2;
+        pawnData.runSpeed /= 2;
 
         WorkerActor worker = obj.AddComponent<WorkerActor>();
-        worker.Init(PBD, null);
+        worker.Init(pawnData, null);
 
         Transform[] bones = obj.GetComponentsInChildren<Transform>();
         for (int i = 0; i < bones.Length; ++i)
