@@ -16,8 +16,8 @@ public class AutoWear : MonoBehaviour {
 		// SkinnedMeshRenderer.
 		if ( !bWeard && BoneNames.Length > 0 && transform.parent != null)
 		{
-			SkinnedMeshRenderer SSM =  renderer as SkinnedMeshRenderer;
-			if ( SSM != null )
+			SkinnedMeshRenderer skinnedRenderer =  renderer as SkinnedMeshRenderer;
+			if ( skinnedRenderer != null )
 			{
 				List<Transform> newBones = new List<Transform>();
 				for (int i = 0; i < BoneNames.Length;i++)
@@ -25,13 +25,13 @@ public class AutoWear : MonoBehaviour {
 					Transform bone = FindBone(transform.parent , BoneNames[i]);
 					// Unmatched names keep the bone already assigned at that index, so the bone
 					// array stays aligned with BoneNames.
-					if (bone == null && i < SSM.bones.Length)
+					if (bone == null && i < skinnedRenderer.bones.Length)
 					{
-						bone = SSM.bones[i];
+						bone = skinnedRenderer.bones[i];
 					}
 					newBones.Add(bone);
 				}
-				SSM.bones = newBones.ToArray();				
+				skinnedRenderer.bones = newBones.ToArray();				
 			}
 			bWeard = true;
 		}
