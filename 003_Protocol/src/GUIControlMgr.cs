@@ -417,21 +417,21 @@ public class GUIControlMgr : ManagerBase<GUIControlMgr>
         foreach(GUIControllerBase guiCon in mUIAttachList)
         {
             if(guiCon == null) continue;
-            GUIControllerBase mano = guiCon.GetComponent<GUIControllerBase>(); 
+            GUIControllerBase controller = guiCon.GetComponent<GUIControllerBase>(); 
             if(IsUIHide)
             {
                 // Hidden tooltips are disabled and parked at (3000, 3000, 3000); showing only
                 // re-enables them, and their controller is left to position them again.
-                if(mano.mbCamerIsVisible || mano.enabled)
+                if(controller.mbCamerIsVisible || controller.enabled)
                 {
-                    mano.enabled = false;
+                    controller.enabled = false;
                     guiCon.transform.position = Vector3.one * 3000f;
                 }
             }
             else
             {
-                if(mano.mbCamerIsVisible == true || mano.enabled == false)
-                    mano.enabled = true;
+                if(controller.mbCamerIsVisible == true || controller.enabled == false)
+                    controller.enabled = true;
             }
         }
         // Effects are deactivated on hide, but on show each one goes through Show, which only
@@ -455,8 +455,8 @@ public class GUIControlMgr : ManagerBase<GUIControlMgr>
         }
         if(obj is PlayerTooltipPage)
         {
-            PlayerTooltipPage mano = obj as PlayerTooltipPage;
-            mano.enabled = true;
+            PlayerTooltipPage playerTooltip = obj as PlayerTooltipPage;
+            playerTooltip.enabled = true;
             return;
         }
         if(obj == null) return;
