@@ -357,7 +357,7 @@ public class NewBoardPage : GUIControllerBase
 			SimpleSprite bg0 = content1.transform.FindChild( "middle_image" ).GetComponent<SimpleSprite>();
 			SimpleSprite newBg0 = ((Component)boardScrollList.CreateItem(content)).GetComponent<SimpleSprite>();
 			
-			SimpleSprite rtlt = newBg0.transform.FindChild("Photo").gameObject.GetComponent<SimpleSprite>();
+			SimpleSprite photoSprite = newBg0.transform.FindChild("Photo").gameObject.GetComponent<SimpleSprite>();
             SpriteText dateText = newBg0.transform.FindChild("Date").gameObject.GetComponent<SpriteText>();
 			SpriteText nameText = newBg0.transform.FindChild("Name").gameObject.GetComponent<SpriteText>();
 			SpriteText nameText2 = newBg0.transform.FindChild("Name2").gameObject.GetComponent<SpriteText>();
@@ -372,11 +372,11 @@ public class NewBoardPage : GUIControllerBase
             }
             else
             {
-                NetworkBase.getInstance().LoadImage(LIST.uidx, rtlt.transform);
+                NetworkBase.getInstance().LoadImage(LIST.uidx, photoSprite.transform);
         			
-    			photoBtn.userDatas = rtlt.transform;
+    			photoBtn.userDatas = photoSprite.transform;
                 nameText.Text = LIST.Name;
-    			nameText.userDatas = rtlt.transform;
+    			nameText.userDatas = photoSprite.transform;
             }
 			
 			dateText.Text = TimeDate( LIST.Time );
