@@ -254,11 +254,11 @@ public class PlatformMgr
 		
 		// When several rows match, the last one wins. If none matches, cyronexAuthInfo keeps its
 		// previous or default value.
-		foreach (TableStructure.CyronexAuthInfo wemeinfo in XMLImporter.ImportTextAssetText<TableStructure.CyronexAuthInfos>(text.text).List)
+		foreach (TableStructure.CyronexAuthInfo authInfo in XMLImporter.ImportTextAssetText<TableStructure.CyronexAuthInfos>(text.text).List)
 		{
-			if (wemeinfo.Country == mCountryType.ToString() && wemeinfo.Target == mTargetServer.ToString())
+			if (authInfo.Country == mCountryType.ToString() && authInfo.Target == mTargetServer.ToString())
 			{
-				cyronexAuthInfo = wemeinfo;
+				cyronexAuthInfo = authInfo;
 				Debug.Log("loading complet CyronexAuth xml...");
 			}
 		}
