@@ -199,9 +199,9 @@ public class BossDragonActor : BossBaseActor
 
                 if (notifyEvt.notifyType == AnimNotifyEventType.Other)
                 {
-                    CameraController cmr = Camera.main.GetComponent<CameraController>();
+                    CameraController cameraController = Camera.main.GetComponent<CameraController>();
 
-                    cmr.ShakeCameraAlvevik(0.7f, 0.5f, 50, 1);        // 카메라 쉐이크
+                    cameraController.ShakeCameraAlvevik(0.7f, 0.5f, 50, 1);        // 카메라 쉐이크
 
                 }
             }
@@ -462,8 +462,8 @@ public class BossDragonActor : BossBaseActor
                     if (skillIndex == 0)
                     {
                         // 카메라 쉐이크
-                        CameraController sdp = Camera.mainCamera.GetComponent<CameraController>();
-                        sdp.ShakeCameraAlvevik(0.7f, 0.9f, 50f, 20);
+                        CameraController cameraController = Camera.mainCamera.GetComponent<CameraController>();
+                        cameraController.ShakeCameraAlvevik(0.7f, 0.9f, 50f, 20);
 
                         // attackEvent 쏴준다.
                         foreach (var target in targetActorList)
