@@ -32,8 +32,8 @@ public class PingCheck : MonoBehaviour
                 }
                 else
                 {
-                    GameObject olb = new GameObject("PingCheck");
-                    instance = olb.AddComponent<PingCheck>();
+                    GameObject pingObject = new GameObject("PingCheck");
+                    instance = pingObject.AddComponent<PingCheck>();
                 }
             }
             return instance;
