@@ -139,13 +139,13 @@ public class BattleResultFriendBox : GUIControllerBase
 
         // A stand-by entry guards the request. If it ends without a reply, an error box is shown
         // and the game goes back to the Logo scene. If Add returns false, no request is sent.
-        StandByBase SBB = new StandByBase( StandByType.FriendAdd, 
+        StandByBase standByBase = new StandByBase( StandByType.FriendAdd, 
                                            2005, 
                                            0, 
                                            delegate(int a){}, 
                                            delegate(){SBEndAction();}
                                           );
-        if( ManagerBase<StandByMgr>.instance.Add( SBB ) )
+        if( ManagerBase<StandByMgr>.instance.Add( standByBase ) )
         {
             ProtocolMgr.instance.friendProtocol.ReqSetFriendAdd( m_TeamInfo.uidx , 
                                                 delegate()
@@ -160,7 +160,7 @@ public class BattleResultFriendBox : GUIControllerBase
                                                     m_NormalBaseGroup.SetActiveRecursively(false);
                                                     m_FriendAddBtn.SetControlState( UIButton.CONTROL_STATE.DISABLED );
                                                     
-                                                    SBB.DestroyMe();
+                                                    standByBase.DestroyMe();
                                                 });
         }
     }
