@@ -405,31 +405,31 @@ public class MonsterSelectPanel : GUIControllerBase
 		this.currentBattleMode = mode;
 		Singleton<UserInfo>.instance.battles.BattleMode = mode;
 		Singleton<UserInfo>.instance.battles.BattleLevel = (int)mode;
-		int num = this.monsterIndex + (int)mode;
-		int num2 = (!Singleton<GameInfo>.instance.isMasterMode) ? Singleton<UserInfo>.instance.battles.usableBattleIndex : Singleton<UserInfo>.instance.battles.usableMmodeIndex;
-		// num3 is the highest unlocked boss slot, and num4 is how far the player got within that
+		int tableRow = this.monsterIndex + (int)mode;
+		int usableIndex = (!Singleton<GameInfo>.instance.isMasterMode) ? Singleton<UserInfo>.instance.battles.usableBattleIndex : Singleton<UserInfo>.instance.battles.usableMmodeIndex;
+		// unlockedSlot is the highest unlocked boss slot, and slotProgress is how far the player got within that
 		// slot (the offset of 3 is removed in master mode). Bosses below that slot show all three
 		// difficulties.
-		int num3 = num2 / Singleton<GameInfo>.instance.monDivideSection;
-		// For example, with usableBattleIndex 20 and a section of 9, num3 = 2 and num4 = 2, so
+		int unlockedSlot = usableIndex / Singleton<GameInfo>.instance.monDivideSection;
+		// For example, with usableBattleIndex 20 and a section of 9, unlockedSlot = 2 and slotProgress = 2, so
 		// boss 2 opens Easy and Normal.
-		int num4 = (num2 - ((!Singleton<GameInfo>.instance.isMasterMode) ? 0 : 3)) % Singleton<GameInfo>.instance.monDivideSection;
-		if (this.selectedSlotIdx < num3)
+		int slotProgress = (usableIndex - ((!Singleton<GameInfo>.instance.isMasterMode) ? 0 : 3)) % Singleton<GameInfo>.instance.monDivideSection;
+		if (this.selectedSlotIdx < unlockedSlot)
 		{
 			this.ChangeMonPic(3);
 		}
 		else
 		{
-			this.ChangeMonPic(num4);
+			this.ChangeMonPic(slotProgress);
 		}
 		// The star count comes from the monster table row for the boss plus the difficulty; a
 		// non-numeric cell makes int.Parse throw.
-		int num5 = int.Parse(Singleton<BattleMgr>.instance.monsterTable.GetStringFromTable(Singleton<BattleMgr>.instance.monTableName, "StarGrade", num));
+		int starGrade = int.Parse(Singleton<BattleMgr>.instance.monsterTable.GetStringFromTable(Singleton<BattleMgr>.instance.monTableName, "StarGrade", tableRow));
 		// Divides by 9 directly rather than by monDivideSection.
 		BattlePagePanel.SetBossName(this.monNameText, this.monsterIndex / 9);
 		for (int i = 0; i < this.starImages.Length; i++)
 		{
-			if (i < num5)
+			if (i < starGrade)
 			{
 				this.starImages[i].SetState(0);
 			}
