@@ -102,13 +102,13 @@ public class BattleMgr : Singleton<BattleMgr>
 	public void starImages(BattleMode mode, UIStateToggleBtn[] starImages)
 	{
 		// The mode value is added to the base monster index to choose the table row.
-		int num = monsterIndex + (int)mode;
+		int tableRow = monsterIndex + (int)mode;
 		// Throws if the StarGrade cell is not an integer. With grade 3 and five images, the first
 		// three get state 0 and the last two state 1.
-		int num2 = int.Parse(monsterTable.GetStringFromTable(monTableName, "StarGrade", num));
+		int starGrade = int.Parse(monsterTable.GetStringFromTable(monTableName, "StarGrade", tableRow));
 		for (int i = 0; i < starImages.Length; i++)
 		{
-			(starImages[i]).SetState((i < num2) ? 0 : 1);
+			(starImages[i]).SetState((i < starGrade) ? 0 : 1);
 		}
 	}
 
