@@ -76,15 +76,15 @@ public class CloudController : SignBase
 			{
 				// A slot counts as stamped when fIdx is a positive user index or below -1 (a heart
 				// stamp); 0 and -1 mark an empty slot, so all sixteen must be filled to open.
-				int num = 0;
+				int stampCount = 0;
 				for (int i = 0; i < this.signInfoList.Length; i++)
 				{
 					if (this.signInfoList[i].fIdx < -1L || this.signInfoList[i].fIdx > 0L)
 					{
-						num++;
+						stampCount++;
 					}
 				}
-				if (num > 15)
+				if (stampCount > 15)
 				{
 					ManagerBase<LandMgr>.instance.SendOpen(base.gameObject);
 				}
@@ -102,10 +102,10 @@ public class CloudController : SignBase
 		{
 			if (ptr.targetObj is UIButton)
 			{
-				UIButton uIButton = ptr.targetObj as UIButton;
+				UIButton tappedButton = ptr.targetObj as UIButton;
 				for (int i = 0; i < this.buttons.Length; i++)
 				{
-					if (this.buttons[i] == uIButton && this.signInfoList[i].fIdx > 0L && this.signInfoList[i].fIdx != Singleton<UserInfo>.instance.account.uidx)
+					if (this.buttons[i] == tappedButton && this.signInfoList[i].fIdx > 0L && this.signInfoList[i].fIdx != Singleton<UserInfo>.instance.account.uidx)
 					{
 						if (Singleton<PictureManager>.instance.IsInactiveUser(this.signInfoList[i].fIdx))
 						{
@@ -121,8 +121,8 @@ public class CloudController : SignBase
 					// Stamp position is the button's x scaled by the cloud page scale, and 15
 					// units below its lower edge (half its height under its centre).
 					this.tempPos.x = ptr.targetObj.transform.localPosition.x * ManagerBase<GUIControlMgr>.instance.GetCloudPage().gameObject.transform.localScale.x;
-					float num = ptr.targetObj.gameObject.GetComponent<UIButton>().height / 2f;
-					this.tempPos.y = ptr.targetObj.transform.localPosition.y - num - 15f;
+					float halfHeight = ptr.targetObj.gameObject.GetComponent<UIButton>().height / 2f;
+					this.tempPos.y = ptr.targetObj.transform.localPosition.y - halfHeight - 15f;
 					this.tempPos.z = -4f;
 					Singleton<GameInfo>.instance.cloudStampPos = this.tempPos;
 					ManagerBase<LandMgr>.instance.SendFactoryStamp(this);
@@ -131,15 +131,15 @@ public class CloudController : SignBase
 		}
 		else if (GlobalSceneController.instance.currentScene == SceneType.Main && ptr.targetObj is UIButton)
 		{
-			UIButton uIButton2 = ptr.targetObj as UIButton;
+			UIButton tappedButton = ptr.targetObj as UIButton;
 			for (int j = 0; j < this.buttons.Length; j++)
 			{
-				if (this.buttons[j] == uIButton2)
+				if (this.buttons[j] == tappedButton)
 				{
-					SimpleSprite component = uIButton2.transform.FindChild("Photo").GetComponent<SimpleSprite>();
+					SimpleSprite photo = tappedButton.transform.FindChild("Photo").GetComponent<SimpleSprite>();
 					if (this.signInfoList[j].fIdx > 0L)
 					{
-						if (component != null && component.gameObject.renderer.enabled)
+						if (photo != null && photo.gameObject.renderer.enabled)
 						{
 							if (Singleton<PictureManager>.instance.IsInactiveUser(this.signInfoList[j].fIdx))
 							{
@@ -151,7 +151,7 @@ public class CloudController : SignBase
 					else if ((this.signInfoList[j].fIdx == 0L || this.signInfoList[j].fIdx == -1L) && this.heartStampWarning == null)
 					{
 						this.heartStampWarning = this.ShowHeartStampPopup(ptr.targetObj.gameObject);
-						Debug.Log(component + "/" + component.IsHidden());
+						Debug.Log(photo + "/" + photo.IsHidden());
 					}
 				}
 			}
@@ -162,14 +162,14 @@ public class CloudController : SignBase
 	{
 		string path = "Prefab/Fx_Rain_Drop_001";
 		Animation componentInChildren = base.GetComponentInChildren<Animation>();
-		string text = "building_flow_cloud_Ani_Idle_001";
-		string text2 = "building_flow_cloud_Ani_Make_001";
+		string idleClip = "building_flow_cloud_Ani_Idle_001";
+		string makeClip = "building_flow_cloud_Ani_Make_001";
 		if (componentInChildren != null)
 		{
-			componentInChildren.PlayQueued(text, QueueMode.PlayNow);
-			componentInChildren.PlayQueued(text2, QueueMode.CompleteOthers);
+			componentInChildren.PlayQueued(idleClip, QueueMode.PlayNow);
+			componentInChildren.PlayQueued(makeClip, QueueMode.CompleteOthers);
 		}
-		GameObject gameObject = null;
+		GameObject lastRainDrop = null;
 		for (int i = 0; i < ManagerBase<FarmMgr, FarmBase>.instance.list.Count; i++)
 		{
 			if (!(ManagerBase<FarmMgr, FarmBase>.instance.list[i] is PlantFarmInfo))
@@ -183,13 +183,13 @@ public class CloudController : SignBase
 			}
 			if (plantFarmInfo.plantsState == FarmBase.EPlantsState.SPROUT || plantFarmInfo.plantsState == FarmBase.EPlantsState.INTERMEDIATE)
 			{
-				GameObject gameObject2 = UnityEngine.Object.Instantiate(Singleton<ResourceMgr>.instance.Load(path)) as GameObject;
-				gameObject2.transform.position = plantFarmInfo.gameObject.transform.position;
+				GameObject rainDrop = UnityEngine.Object.Instantiate(Singleton<ResourceMgr>.instance.Load(path)) as GameObject;
+				rainDrop.transform.position = plantFarmInfo.gameObject.transform.position;
 				// Rain cuts growth by 30% of the production time; if that would exceed the time
 				// left, the timer is advanced by its total time less 3 seconds instead. Example:
 				// production 1000 s cuts 300 s.
-				double num = plantFarmInfo.timer.totalTime - plantFarmInfo.mProductTime * decreaseRate;
-				if (num < 0.0)
+				double timeLeftAfterRain = plantFarmInfo.timer.totalTime - plantFarmInfo.mProductTime * decreaseRate;
+				if (timeLeftAfterRain < 0.0)
 				{
 					plantFarmInfo.timer.CalcTime(plantFarmInfo.timer.totalTime - 3.0);
 				}
@@ -197,13 +197,13 @@ public class CloudController : SignBase
 				{
 					plantFarmInfo.timer.CalcTime(plantFarmInfo.mProductTime * decreaseRate);
 				}
-				gameObject = gameObject2;
+				lastRainDrop = rainDrop;
 			}
 			// The sound is attached to the most recent rain effect and is checked on every loop
 			// pass, so later farms can start another loop on the same effect.
-			if (gameObject != null)
+			if (lastRainDrop != null)
 			{
-				base.StartCoroutine(this.PlaySoundLoopForObj(gameObject, "Sound/Main/se_rain_loop", 0f));
+				base.StartCoroutine(this.PlaySoundLoopForObj(lastRainDrop, "Sound/Main/se_rain_loop", 0f));
 			}
 		}
 	}
@@ -211,32 +211,32 @@ public class CloudController : SignBase
 	private IEnumerator PlaySoundLoopForObj(GameObject root, string soundName, float delay)
 	{
 		yield return new WaitForSeconds(delay);
-		GameObject gameObject = new GameObject(base.name);
-		gameObject.transform.parent = root.transform;
-		gameObject.AddComponent("AudioSource");
-		gameObject.audio.clip = Singleton<AssetBundleMgr>.instance.Load<AudioClip>(soundName);
-		gameObject.audio.loop = true;
-		gameObject.audio.ignoreListenerVolume = true;
-		gameObject.audio.volume = 0.8f;
-		gameObject.audio.Play();
+		GameObject soundObject = new GameObject(base.name);
+		soundObject.transform.parent = root.transform;
+		soundObject.AddComponent("AudioSource");
+		soundObject.audio.clip = Singleton<AssetBundleMgr>.instance.Load<AudioClip>(soundName);
+		soundObject.audio.loop = true;
+		soundObject.audio.ignoreListenerVolume = true;
+		soundObject.audio.volume = 0.8f;
+		soundObject.audio.Play();
 		yield break;
 	}
 
 	public override void AddSelfSign()
 	{
-		long num = 0L;
+		long lowestIdx = 0L;
 		for (int i = 0; i < this.signInfoList.Length; i++)
 		{
-			if (num > this.signInfoList[i].fIdx)
+			if (lowestIdx > this.signInfoList[i].fIdx)
 			{
-				num = this.signInfoList[i].fIdx;
+				lowestIdx = this.signInfoList[i].fIdx;
 			}
 		}
 		// Only adds when some slot already holds a negative index; with every slot at 0 or a
 		// positive index, nothing is added here.
-		if (num < 0L)
+		if (lowestIdx < 0L)
 		{
-			this.AddSign(num - 1L, null, string.Empty, -1L);
+			this.AddSign(lowestIdx - 1L, null, string.Empty, -1L);
 		}
 		this.CheckOpenButton();
 	}
@@ -380,15 +380,15 @@ public class CloudController : SignBase
 
 	public int GetSignCount()
 	{
-		int num = 0;
+		int count = 0;
 		for (int i = 0; i < this.signInfoList.Length; i++)
 		{
 			if (this.signInfoList[i].fIdx > 0L || this.signInfoList[i].fIdx < -1L)
 			{
-				num++;
+				count++;
 			}
 		}
-		return num;
+		return count;
 	}
 
 	/// <summary>
@@ -400,13 +400,13 @@ public class CloudController : SignBase
 		{
 			// Eight hours in seconds; the remaining time is capped to this so the progress bar
 			// stays within 0..1. Example: 14400 s left gives 0.5.
-			double num = 28800.0;
-			double num2 = this.reuseTime - ManagerBase<LandMgr>.instance.dMainTime;
-			if (num2 > num)
+			double maxTime = 28800.0;
+			double timeLeft = this.reuseTime - ManagerBase<LandMgr>.instance.dMainTime;
+			if (timeLeft > maxTime)
 			{
-				num2 = num;
+				timeLeft = maxTime;
 			}
-			this.timer = new CustomTimer((long)num2);
+			this.timer = new CustomTimer((long)timeLeft);
 			this.remainTimePopup = GUIPopupController.instance.CreateProgressPopup_Renew(ProgressType_R.progress3D);
 			this.remainTimePopup.Set3DStructure(this.structureInfo.keyString);
 			this.remainTimePopup.SetTimeText(this.timer.GetStringTime());
@@ -422,7 +422,7 @@ public class CloudController : SignBase
 			{
 				this.remainTimePopup = null;
 			});
-			this.remainTimePopup.progressBar.Value = (float)(num2 / num);
+			this.remainTimePopup.progressBar.Value = (float)(timeLeft / maxTime);
 			UIManager.instance.UnlockInput();
 		}
 		else
@@ -458,29 +458,29 @@ public class CloudController : SignBase
 	}
 
 	/// <summary>
-	/// num is taken before reuseTime is decreased, so the popup shows this frame's value and closes
+	/// timeLeft is taken before reuseTime is decreased, so the popup shows this frame's value and closes
 	/// one frame after the time passes zero.
 	/// </summary>
 	protected override void _Update()
 	{
 		base._Update();
-		double num = this.reuseTime - ManagerBase<LandMgr>.instance.dMainTime;
+		double timeLeft = this.reuseTime - ManagerBase<LandMgr>.instance.dMainTime;
 		this.reuseTime -= Time.deltaTime;
 		if (this.remainTimePopup != null)
 		{
 			this.timer.CalcTime(Time.deltaTime);
-			double num2 = 28800.0;
-			this.remainTimePopup.progressBar.Value = (float)(1.0 - num / num2);
+			double maxTime = 28800.0;
+			this.remainTimePopup.progressBar.Value = (float)(1.0 - timeLeft / maxTime);
 			this.remainTimePopup.SetTimeText(this.timer.GetStringTime());
 			// On expiry the popup closes, camera and picking are released when the GUI is visible,
 			// and reuseTime resets so the next click opens the page.
-			if (num < 0.0)
+			if (timeLeft < 0.0)
 			{
 				if (EZGUIController.instance.isVisible)
 				{
 					ManagerBase<PickController>.instance.enabled = true;
-					GameObject gameObject = GameObject.Find("Main Camera");
-					gameObject.GetComponent<MainCameraController>().isFreezed = false;
+					GameObject mainCamera = GameObject.Find("Main Camera");
+					mainCamera.GetComponent<MainCameraController>().isFreezed = false;
 				}
 				this.remainTimePopup.Hide();
 				this.remainTimePopup = null;
@@ -551,8 +551,8 @@ public class CloudController : SignBase
 				if (!this.HasSign(Singleton<UserInfo>.instance.account.uidx) && this.GetSignCount() != 16)
 				{
 					this.tempPos.x = uiObj.transform.localPosition.x * ManagerBase<GUIControlMgr>.instance.GetCloudPage().gameObject.transform.localScale.x;
-					float num = uiObj.gameObject.GetComponent<UIButton>().height / 2f;
-					this.tempPos.y = uiObj.transform.localPosition.y - num - 15f;
+					float halfHeight = uiObj.gameObject.GetComponent<UIButton>().height / 2f;
+					this.tempPos.y = uiObj.transform.localPosition.y - halfHeight - 15f;
 					this.tempPos.z = -4f;
 					Singleton<GameInfo>.instance.cloudStampPos = this.tempPos;
 					ManagerBase<LandMgr>.instance.SendSelfStamp(base.gameObject);
