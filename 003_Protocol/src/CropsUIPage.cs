@@ -269,11 +269,11 @@ public partial class CropsUIPage : GUIControllerBase
     private string GetTimeInfo(int time)
     {
         StringBuilder stringBuilder = new StringBuilder();
-        float num = (float)(time % 60);
-        int num2 = time / 60;
-        int num3 = num2 / 60;
-        num2 %= 60;
-        stringBuilder.AppendFormat(Singleton<LanguageMgr>.instance.GetEtc(50932).explanation, int.Parse(num3.ToString()), int.Parse(num2.ToString()), (int)num);
+        float seconds = (float)(time % 60);
+        int minutes = time / 60;
+        int hours = minutes / 60;
+        minutes %= 60;
+        stringBuilder.AppendFormat(Singleton<LanguageMgr>.instance.GetEtc(50932).explanation, int.Parse(hours.ToString()), int.Parse(minutes.ToString()), (int)seconds);
         return stringBuilder.ToString();
     }
 }
