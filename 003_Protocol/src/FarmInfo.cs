@@ -309,9 +309,9 @@ public class FarmInfo : FarmBase
 	protected int PearCount(int day, int houre, int minute)
 	{
 		// Total minutes divided by 480, truncated: 1 day 2 hours (1560 minutes) gives 3.25, so 3.
-		int num = day * 24 * 60 + houre * 60 + minute;
-		float num2 = (float)num / 480f;
-		return (int)num2;
+		int totalMinutes = day * 24 * 60 + houre * 60 + minute;
+		float pearlCount = (float)totalMinutes / 480f;
+		return (int)pearlCount;
 	}
 	public override void _Start()
 	{
