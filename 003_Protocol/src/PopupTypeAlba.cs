@@ -825,40 +825,40 @@ public class PopupTypeAlba : GUIControllerBase {
         // Each clover stands for two grade points, and clovers 0 to 4 show my grade while 5 to 9
         // show the friend's. For grade 7 the first three clovers stay lit, clovers 3 and 4 are
         // disabled, and a half clover is laid over clover 3 because 7 % 2 is 1.
-        int num1 = myGrade / 2;
-        int num2 = myGrade % 2;
-        int num3 = friendGrade / 2;
-        int num4 = friendGrade % 2;
+        int myClover = myGrade / 2;
+        int myHalf = myGrade % 2;
+        int friendClover = friendGrade / 2;
+        int friendHalf = friendGrade % 2;
         // Disabling runs from the first unearned clover up to index 4, so a grade of 10 leaves all
         // five of a row lit, and a grade of 0 disables the whole row.
-        for (int index = num1; index < 5; ++index)
+        for (int index = myClover; index < 5; ++index)
             clovers[index].controlIsEnabled = false;
-        if (num2 > 0)
+        if (myHalf > 0)
         {
-            GameObject gameObject = Instantiate(ResourceMgr.instance.Load("Prefab_UI/Common/clover1_half")) as GameObject;
-            gameObject.transform.parent = clovers[0].transform.parent;
-            gameObject.transform.localScale = Vector3.one;
+            GameObject myHalfClover = Instantiate(ResourceMgr.instance.Load("Prefab_UI/Common/clover1_half")) as GameObject;
+            myHalfClover.transform.parent = clovers[0].transform.parent;
+            myHalfClover.transform.localScale = Vector3.one;
             // The half clover takes the position of the first disabled clover and sits 1 unit
             // nearer on z, so it draws in front of the dimmed clover beneath it.
-            Vector3 vector3 = clovers[num1].transform.localPosition;
-            gameObject.transform.localPosition = new Vector3(vector3.x, vector3.y, vector3.z - 1f);
+            Vector3 myCloverPos = clovers[myClover].transform.localPosition;
+            myHalfClover.transform.localPosition = new Vector3(myCloverPos.x, myCloverPos.y, myCloverPos.z - 1f);
             // The new half clover copies this popup's active state, so it shows or hides along
             // with the rest of the popup.
-            gameObject.SetActiveRecursively(this.gameObject.active);
+            myHalfClover.SetActiveRecursively(this.gameObject.active);
         }
         // The friend's row is offset by 5 into the same array, so grade 3 leaves clover 5 lit and
         // disables clovers 6 to 9.
-        for (int index = num3; index < 5; ++index)
+        for (int index = friendClover; index < 5; ++index)
             clovers[index + 5].controlIsEnabled = false;
-        if (num4 <= 0)
+        if (friendHalf <= 0)
             return;
-        GameObject gameObject1 = Instantiate(ResourceMgr.instance.Load("Prefab_UI/Common/clover1_half")) as GameObject;
+        GameObject friendHalfClover = Instantiate(ResourceMgr.instance.Load("Prefab_UI/Common/clover1_half")) as GameObject;
         // Parenting to the same transform as the friend's clovers keeps the half clover's local
-        // position in the same space as clovers[num3 + 5].
-        gameObject1.transform.parent = clovers[6].transform.parent;
-        gameObject1.transform.localScale = Vector3.one;
-        Vector3 vector3_1 = clovers[num3 + 5].transform.localPosition;
-        gameObject1.transform.localPosition = new Vector3(vector3_1.x, vector3_1.y, vector3_1.z - 1f);
-        gameObject1.SetActiveRecursively(this.gameObject.active);
+        // position in the same space as clovers[friendClover + 5].
+        friendHalfClover.transform.parent = clovers[6].transform.parent;
+        friendHalfClover.transform.localScale = Vector3.one;
+        Vector3 friendCloverPos = clovers[friendClover + 5].transform.localPosition;
+        friendHalfClover.transform.localPosition = new Vector3(friendCloverPos.x, friendCloverPos.y, friendCloverPos.z - 1f);
+        friendHalfClover.SetActiveRecursively(this.gameObject.active);
     }
 }
