@@ -130,13 +130,12 @@ public class CropsListItem : UIScrollList
     string GetTimeInfo(int time)
     {
         StringBuilder sb = new StringBuilder();
-        int i = time;
-        int f, m;
-        float s = i % 60; ;
-        m = i / 60;
-        f = m / 60;
-        m = m % 60;
-        sb.AppendFormat(Singleton<LanguageMgr>.instance.GetEtc(EtcData.EtcIdx.timeSetting_00).explanation, f, m, (int)s);
+        int hours, minutes;
+        int seconds = time % 60;
+        minutes = time / 60;
+        hours = minutes / 60;
+        minutes = minutes % 60;
+        sb.AppendFormat(Singleton<LanguageMgr>.instance.GetEtc(EtcData.EtcIdx.timeSetting_00).explanation, hours, minutes, seconds);
         return sb.ToString();
     }
 
