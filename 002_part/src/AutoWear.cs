@@ -10,11 +10,11 @@ public class AutoWear : MonoBehaviour {
 	}
 	
 	// Update is called once per frame
-	bool bWeard = false;
+	bool bWorn = false;
 	void Update () {
-		// Waits until the object has a parent, then runs once: bWeard is set even when there is no
+		// Waits until the object has a parent, then runs once: bWorn is set even when there is no
 		// SkinnedMeshRenderer.
-		if ( !bWeard && BoneNames.Length > 0 && transform.parent != null)
+		if ( !bWorn && BoneNames.Length > 0 && transform.parent != null)
 		{
 			SkinnedMeshRenderer skinnedRenderer =  renderer as SkinnedMeshRenderer;
 			if ( skinnedRenderer != null )
@@ -33,7 +33,7 @@ public class AutoWear : MonoBehaviour {
 				}
 				skinnedRenderer.bones = newBones.ToArray();				
 			}
-			bWeard = true;
+			bWorn = true;
 		}
 	}
 
