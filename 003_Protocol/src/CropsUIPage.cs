@@ -269,11 +269,11 @@ public partial class CropsUIPage : GUIControllerBase
     private string GetTimeInfo(int time)
     {
         StringBuilder stringBuilder = new StringBuilder();
-        float seconds = (float)(time % 60);
+        int seconds = time % 60;
         int minutes = time / 60;
         int hours = minutes / 60;
         minutes %= 60;
-        stringBuilder.AppendFormat(Singleton<LanguageMgr>.instance.GetEtc(50932).explanation, int.Parse(hours.ToString()), int.Parse(minutes.ToString()), (int)seconds);
+        stringBuilder.AppendFormat(Singleton<LanguageMgr>.instance.GetEtc(EtcData.EtcIdx.timeSetting_00).explanation, hours, minutes, seconds);
         return stringBuilder.ToString();
     }
 }

@@ -140,13 +140,13 @@ public class Popup_FactoryIngredient : GUIControllerBase {
 
         int temptime = time;
 
-        int hour, min, sec;
-        float second = temptime % 60;
+        int hour, min;
+        int second = temptime % 60;
         temptime /= 60;
         hour = temptime / 60;
         temptime %= 60;
         min = temptime;
-        stb.AppendFormat(Singleton<LanguageMgr>.instance.GetEtc(EtcData.EtcIdx.timeSetting_00).explanation, hour, min, (int)second);
+        stb.AppendFormat(Singleton<LanguageMgr>.instance.GetEtc(EtcData.EtcIdx.timeSetting_00).explanation, hour, min, second);
         return stb.ToString();
     }
 	void Exit(ref POINTER_INFO ptr) {
