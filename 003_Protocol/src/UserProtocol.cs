@@ -1665,15 +1665,8 @@ public class UserProtocol : ProtocolBase
 
 				EtceteraBindingAndroid.showWebView(fileName2);
 
-				System.Action onDismiss = null;
-				onDismiss = delegate()
-				{
-					EtceteraManager.dismissingViewControllerEvent -= onDismiss;
-					Debug.Log("EtceteraManager.dismissingViewControllerEvent");
-					Debug.Log(GlobalSceneController.instance.currentScene);
-					ReqLoginWithUUID(string.Empty, string.Empty, 8);	// 우리계정 패스워드 의미 없음
-				};
-				EtceteraManager.dismissingViewControllerEvent += onDismiss;
+				EtceteraManager.dismissingViewControllerEvent -= OnKakaoJoinDismissed;
+				EtceteraManager.dismissingViewControllerEvent += OnKakaoJoinDismissed;
 			}
 			else
 			{
@@ -1692,6 +1685,16 @@ public class UserProtocol : ProtocolBase
 				GlobalSceneController.instance.LoadLevel(SceneType.Main, true, false);
 			}
 		}
+	}
+
+	// The Kakao join page's dismiss handler: one stays registered however often the login succeeds,
+	// and it removes itself when the page closes.
+	void OnKakaoJoinDismissed()
+	{
+		EtceteraManager.dismissingViewControllerEvent -= OnKakaoJoinDismissed;
+		Debug.Log("EtceteraManager.dismissingViewControllerEvent");
+		Debug.Log(GlobalSceneController.instance.currentScene);
+		ReqLoginWithUUID(string.Empty, string.Empty, 8);	// 우리계정 패스워드 의미 없음
 	}
 
     private void SetLoginData(JSONObject jsonObject)
