@@ -380,13 +380,17 @@ public class FarmJobTests : IClassFixture<FarmStart>
         Assert.NotNull(ManagerBase<LandWorkerMgr>.instance.FindWorkingWorker(tree.gameObject));
     }
 
-    // Picking the heart box opens it; a choice and OK open the box (4007), and OK again closes it.
+    // Picking the heart box opens it; a choice and OK open the box (4007), and OK again closes it. A finger pressed on
+    // the other option without a tap chooses nothing.
     static void OpenHeartBox(Func<HeartBoxControllPage, UIButton> choice)
     {
         Pick(Building(13).gameObject);
         Run(() => Page<HeartBoxControllPage>() != null);
         HeartBoxControllPage box = Page<HeartBoxControllPage>();
         choice(box).Tap();
+        UIButton other = choice(box) == box.Button1 ? box.Button2 : box.Button1;
+        POINTER_INFO press = new POINTER_INFO { evt = POINTER_INFO.INPUT_EVENT.PRESS, targetObj = other };
+        other.OnInput(ref press);
         box.mOkButton.Tap();
         Run(() => box.selectedIndex == 3);
         box.mOkButton.Tap();

@@ -94,13 +94,11 @@ public class HeartBoxControllPage : GUIControllerBase
             
 
             mOkButton.SetControlState(UIButton.CONTROL_STATE.ACTIVE);
+            selectedIndex = _index;
         }
 
 
 
-        // This is set even for non-tap events, so any pointer event on a button records its
-        // choice.
-        selectedIndex = _index;
     }
 
     public void Hide()
