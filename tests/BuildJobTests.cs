@@ -179,6 +179,18 @@ public class BuildJobTests : IClassFixture<BuildStart>
 			Tap(popup.exitButton);
 			Frames(1);
 			CloseShop(shop);
+
+			// The client still counts 2000 gold, the server 10: the server refuses the field (3001), and the placed
+			// field is taken away with the one build count it took when its stand-by (20 s) fails, with the refusal in a
+			// message box.
+			int fields = Singleton<LimitBuildMgr>.instance.GetCount("farm01");
+			Account.gold = 2000;
+			Tap(Button(Place((int)ShopPage.Btn.farming, -12, -8), "OkButton"));
+			Assert.True(PlayerHost.RunUntil(() => Account.gold == 10 && Land.IsNoneState(), 1200));
+			Tap(Find<PopupTypeWarning>().button1);
+			Frames(3);
+			Assert.Equal(fields, Singleton<LimitBuildMgr>.instance.GetCount("farm01"));
+			Assert.Equal(count, Me.Buildings.Count);
 		}
 		finally { Me.Gold = Account.gold = gold; }
 	}

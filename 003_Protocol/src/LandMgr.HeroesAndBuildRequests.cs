@@ -323,16 +323,15 @@ public partial class LandMgr : ManagerBase<LandMgr>{
 			}
 		};
 		
-		// The second callback undoes the build on failure. The build count is subtracted once here
-		// and a second time when the object still exists, then asset info is requested again so
-		// gold and resources match the server.
+		// The second callback undoes the build on failure. The build count added above is
+		// subtracted, the object is removed when it still exists, then asset info is requested
+		// again so gold and resources match the server.
 		Action dragFunc = () => {
 			if(consecutively) {
 				BuildStateEnd();
 			}
 			Singleton<LimitBuildMgr>.instance.SubBuildCount(info.keyString);
 			if(obj != null) {
-				Singleton<LimitBuildMgr>.instance.SubBuildCount(info.keyString);
 				ManagerBase<LandWorkerMgr>.instance.RemoveWaitingList(obj.gameObject);
 				UnityEngine.Object.DestroyImmediate(obj.gameObject);
 			}
