@@ -149,13 +149,18 @@ public class SocialJobTests : IClassFixture<SocialStart>
 		Assert.Equal(Srv(Me).Buildings.Count, LandMgr.instance.structureList.Count);
 	}
 
-	// A dead crop on the friend's farm gets the revival mark; the farm's pick sends the revival (2020).
+	// A dead crop on the friend's farm gets the revival mark; the farm's pick sends the revival (2020). A ranch's spoilt
+	// milk is revived the same way (2021), and the ranch can be picked again after it.
 	[Fact]
 	public void HelpReviveDeadCropOnFriendIsland()
 	{
 		long now = StandInServer.Commands.Now();
 		StandInServer.Crop crop = new StandInServer.Crop { Building = 2, Type = 1, Finish = now - 7200, Decay = now - 3600 };
+		StandInServer.Building ranchBuilding = new StandInServer.Building { Idx = 3, Type = 3, X = -60, Z = -60 };
+		StandInServer.Made milk = new StandInServer.Made { Building = 3, Type = 1, Count = 1, Finish = now - 7200, Decay = now - 3600 };
 		Srv(Jun).Crops.Add(crop);
+		Srv(Jun).Buildings.Add(ranchBuilding);
+		Srv(Jun).Made.Add(milk);
 		try
 		{
 			int hearts = Srv(Me).Heart;
@@ -168,8 +173,15 @@ public class SocialJobTests : IClassFixture<SocialStart>
 			Assert.True(crop.Decay > now && crop.Finish >= now);
 			Assert.Equal(hearts + 1, Srv(Me).Heart);
 			Assert.Equal(Srv(Me).Heart, Singleton<UserInfo>.instance.account.heart);
+
+			StructureController ranch = LandMgr.instance.structureList.OfType<StructureController>().First(c => c.mBldgIdx == milk.Building);
+			Assert.Equal(FarmBase.EPlantsState.DEAD, ranch.farmInfo.plantsState);
+			LandMgr.instance.SendRevival(ranch);
+			Assert.True(PlayerHost.RunUntil(() => ranch.farmInfo.plantsState == FarmBase.EPlantsState.COMPLETE, 300));
+			Assert.True(milk.Decay > now);
+			Assert.True(ranch.enabled && ranch.farmInfo.enabled);
 		}
-		finally { Srv(Jun).Crops.Remove(crop); }
+		finally { Srv(Jun).Crops.Remove(crop); Srv(Jun).Buildings.Remove(ranchBuilding); Srv(Jun).Made.Remove(milk); }
 	}
 
 	[Fact]

@@ -170,12 +170,13 @@ public partial class LandMgr : ManagerBase<LandMgr>
                 }
                 else
                 {
-                    // Unlike the crop branch, this completeFunc never re-enables strCon or
-                    // farmInfo. Only failFunc turns them back on.
                     System.Action completeFunc = delegate ()
                     {
                         if (strCon != null && farmInfo != null)
                         {
+                            strCon.enabled = true;
+                            farmInfo.enabled = true;
+
                             farmInfo.decayTime = 9999999;
                             farmInfo.SetState(FarmBase.EPlantsState.COMPLETE);
 
