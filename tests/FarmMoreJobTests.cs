@@ -157,8 +157,8 @@ public class FarmMoreJobTests : IClassFixture<FarmMoreStart>
     }
 
     // Picking the cloud opens its page and its stamp list (2033); with sixteen stamps "open" makes it rain (4011): the
-    // growing corn is 30% of its grow time (36 s) nearer its harvest on the client and the server, the stamps are used up
-    // and the cloud rests.
+    // growing corn is 30% of its grow time (36 s) nearer its harvest on the client and the server, with one rain sound,
+    // the stamps are used up and the cloud rests.
     [Fact]
     public void OpenTheCloud()
     {
@@ -171,7 +171,9 @@ public class FarmMoreJobTests : IClassFixture<FarmMoreStart>
         Run(() => Page<CloudFactoryPage>() != null && cloud.GetSignCount() == 16);
         Page<CloudFactoryPage>().OpenBtn.Tap();
         Run(() => cloud.reuseTime > 0);
+        PlayerHost.Step();
 
+        Assert.Single(UnityEngine.Object.FindObjectsOfType(typeof(AudioSource)).Cast<AudioSource>(), s => s.transform.parent != null && s.transform.parent.name.StartsWith("Fx_Rain_Drop"));
         Assert.True(corn.timer.totalTime < left - 30);
         Assert.Equal(finish - 36, crop.Finish);
         Assert.DoesNotContain(me.Stamps, t => t[0] == 21);

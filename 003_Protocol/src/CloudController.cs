@@ -199,12 +199,11 @@ public class CloudController : SignBase
 				}
 				lastRainDrop = rainDrop;
 			}
-			// The sound is attached to the most recent rain effect and is checked on every loop
-			// pass, so later farms can start another loop on the same effect.
-			if (lastRainDrop != null)
-			{
-				base.StartCoroutine(this.PlaySoundLoopForObj(lastRainDrop, "Sound/Main/se_rain_loop", 0f));
-			}
+		}
+		// One rain sound loops, attached to the last rain effect.
+		if (lastRainDrop != null)
+		{
+			base.StartCoroutine(this.PlaySoundLoopForObj(lastRainDrop, "Sound/Main/se_rain_loop", 0f));
 		}
 	}
 
