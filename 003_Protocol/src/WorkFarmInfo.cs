@@ -246,11 +246,11 @@ public class WorkFarmInfo : FarmInfo {
 	{
 		base.Refresh(index, completeTime, decayTime);
 		
-		// A new type index reloads data from plantTable, replaces the harvest UI and spawns a new
-		// plant object under this farm.
+		// A new type index reloads data from workFarmTable, replaces the harvest UI and spawns a
+		// new plant object under this farm.
 		if(index != plantInfo.typeIndex)
 		{
-			plantInfo = (TableInfo.PlantInfo)Singleton<TableInfo>.instance.plantTable[index];
+			plantInfo = (TableInfo.PlantInfo)Singleton<TableInfo>.instance.workFarmTable[index];
 			this.decayTime = plantInfo.decayTime;
 			mProductTime = plantInfo.productTime;
 			mProductIndex = plantInfo.productIndex;
