@@ -872,7 +872,7 @@ public class GameInfo : Singleton<GameInfo>
 		return true;
 	}
 	
-	public void CheckMultipleTime(int MultipleValue, int  multipleTime)
+	public void CheckMultipleTime(ref int MultipleValue, int  multipleTime)
 	{
 		DateTime multipleDateTime = CustomTimer.ConvertFromUnixTimestamp(multipleTime);
 						

@@ -202,7 +202,7 @@ public class ItemProtocol : Protocol.ProtocolBase
                     Singleton<UserInfo>.instance.account.coinMultiple = 4 ;
                 }
                 Singleton<UserInfo>.instance.account.coinMltipleTime = (int)jsonObject["info"][2].ln;
-                Singleton<GameInfo>.instance.CheckMultipleTime(Singleton<UserInfo>.instance.account.coinMultiple,
+                Singleton<GameInfo>.instance.CheckMultipleTime(ref Singleton<UserInfo>.instance.account.coinMultiple,
                                                                                 Singleton<UserInfo>.instance.account.coinMltipleTime);
             }
             else if (inv_type == 401 || inv_type == 402)
@@ -216,7 +216,7 @@ public class ItemProtocol : Protocol.ProtocolBase
                     Singleton<UserInfo>.instance.account.expMultiple = 4;
                 }
                     Singleton<UserInfo>.instance.account.expMltipleTime = (int)jsonObject["info"][2].ln;
-                Singleton<GameInfo>.instance.CheckMultipleTime(Singleton<UserInfo>.instance.account.expMultiple,
+                Singleton<GameInfo>.instance.CheckMultipleTime(ref Singleton<UserInfo>.instance.account.expMultiple,
                                                 Singleton<UserInfo>.instance.account.expMltipleTime);
             }
             // The standby entry is matched by reply code plus item type, so the same inv_type must

@@ -1855,8 +1855,8 @@ public class UserProtocol : ProtocolBase
 
 			accountInfo.blackcash = (int)jsonObject["user_ext"]["pl_ext"].ln;
 
-            Singleton<GameInfo>.instance.CheckMultipleTime(accountInfo.coinMultiple, accountInfo.coinMltipleTime);
-            Singleton<GameInfo>.instance.CheckMultipleTime(accountInfo.expMultiple, accountInfo.expMltipleTime);
+            Singleton<GameInfo>.instance.CheckMultipleTime(ref accountInfo.coinMultiple, accountInfo.coinMltipleTime);
+            Singleton<GameInfo>.instance.CheckMultipleTime(ref accountInfo.expMultiple, accountInfo.expMltipleTime);
 
 			if (jsonObject["attendance"] != null)
 			{
