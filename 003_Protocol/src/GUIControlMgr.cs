@@ -307,12 +307,11 @@ public class GUIControlMgr : ManagerBase<GUIControlMgr>
     }
     public void RemoveEffectObj(GUIControllerBase obj)
     {
-        // Only the component is destroyed here and its game object remains; effects not in the
-        // list are ignored.
+        // The effect's game object is destroyed with it; effects not in the list are ignored.
         if(mUIEffectList.Contains(obj))
         {            
             mUIEffectList.Remove(obj);
-            Object.Destroy(obj);
+            Object.Destroy(obj.gameObject);
         }
     }
     public void RemovePopUpObj()
@@ -535,10 +534,10 @@ public class GUIControlMgr : ManagerBase<GUIControlMgr>
     public BoardInform GetBoardInfoPage()
     {
         string str = "UI_Prefab/BoardInform";
-        GameObject go = AddFullObj(str);
+        GameObject go = SetFullObj(str);
         BoardInform bin = go.GetComponent<BoardInform>();
         // A board page without a BoardInform component is destroyed immediately and null is
-        // returned; the list entry added by AddFullObj stays.
+        // returned; its list entry stays, and SetFullObj reloads the page for a null entry.
         if(bin == null)
         {
             Object.DestroyImmediate(go);
