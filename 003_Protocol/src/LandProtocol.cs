@@ -158,15 +158,15 @@ public class LandProtocol : Protocol.ProtocolBase {
 			return;
 		}
 
-        // Replies are matched to requests in order. A null head entry is never removed, so it
-        // blocks every later callback.
+        // Replies are matched to requests in order. The head entry is removed even when it is
+        // null, so it never blocks the later callbacks.
         if (afterMonKillFuncs.Count > 0)
         {
             if (afterMonKillFuncs[0] != null)
             {
                 afterMonKillFuncs[0]((int)jsonObject["info"][0].ln);
-                afterMonKillFuncs.RemoveAt(0);
             }
+            afterMonKillFuncs.RemoveAt(0);
         }
 
         PostProcess(Protocol.Land.s_landmob_kill, (int)jsonObject["info"][0].ln);
