@@ -166,13 +166,15 @@ public class PopupTypeMiniProfile : GUIControllerBase
         {
             if (btn.Value)
             {
+                // Already selected: no event fires, so the look is refreshed and the items of the
+                // new page are loaded here.
                 BTButton base_btn = btn.transform.FindChild("Base").GetComponent<BTButton>();
 				base_btn.SetControlState( UIButton.CONTROL_STATE.CLICKED );
+                SetItems();
             }
             else
             {
-                // Setting Value fires PageBtnAction, which loads the items. If it was already true
-                // no event fires, so only the look is refreshed.
+                // Setting Value fires PageBtnAction, which loads the items.
                 btn.Value = true;
             }
         }
