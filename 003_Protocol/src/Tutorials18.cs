@@ -51,15 +51,6 @@ public class Tutorials18 : TutorialBase
 			}					
 			break;		
 		case GameEventID.ChangedScene:			
-			// In the main scene the menu button marker is added if
-			// absent.
-			if( (int)evt.param0 == (int)SceneType.Main )
-			{
-				navi = MainHud.instance.navi;
-				if(navi != null && null == FindHelpUI(navi.MenuBtn.gameObject))
-					CreateHelpUI(navi.MenuBtn);		
-			}						
-			
 			// Guest-book writing is only watched while in AnotherLand. Any other scene clears markers
 			// and stops that watch, so a write elsewhere cannot finish the step.
 			if((int)evt.param0 == (int)SceneType.AnotherLand)
@@ -71,6 +62,15 @@ public class Tutorials18 : TutorialBase
 				ClearUI();				
 				Watch( GameEventID.WriteGuestBook, false );
 			}	
+			
+			// In the main scene the menu button marker is added if absent, after the markers of
+			// the scene left are cleared.
+			if( (int)evt.param0 == (int)SceneType.Main )
+			{
+				navi = MainHud.instance.navi;
+				if(navi != null && null == FindHelpUI(navi.MenuBtn.gameObject))
+					CreateHelpUI(navi.MenuBtn);		
+			}						
 			break;		
 		case GameEventID.UIReady:
 			{
