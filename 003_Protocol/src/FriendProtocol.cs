@@ -908,6 +908,9 @@ public class FriendProtocol : ProtocolBase
     public void ReqSetRecvGift(long friendUidx, int itemIdx, int count, Action FriendRecvGiftAfterEvent)
     {
         JSONObject jsonObject = CreateUidxJson();
+        jsonObject.AddField(friendUidx);
+        jsonObject.AddField(itemIdx);
+        jsonObject.AddField(count);
         SendJsonDataObject((int)Cmd.friend_recv_gift, jsonObject);
 
         ProcessFriendRecvGiftAfterEvent = FriendRecvGiftAfterEvent;
